@@ -1,0 +1,1001 @@
+using TelleZo.Controls;
+using System.Windows;
+using Telerik.Windows.Controls;
+
+namespace TelleZo.Editors.Entitats
+{
+    /// <summary>
+    /// Manteniment de les entitats tipus clients, proveïdors, comercials
+    /// </summary>
+    public partial class Entitat : System.Windows.Controls.Grid
+    {
+        #region CONTROLS
+
+        /// <summary>
+        /// Set to this instance at the start of InitializeComponent; it stays null until then.
+        /// </summary>
+        internal Entitat FrmEntitats;
+        /// <summary>
+        /// Outermost child of this Grid. The button bar and the tab control sit inside its Content,
+        /// so it can cover the whole screen while work is running.
+        /// </summary>
+        internal RadBusyIndicator busyIndicator = new RadBusyIndicator();
+
+        // Barra de botons
+        internal System.Windows.Controls.Button BtAfegir = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtAfegirText = new System.Windows.Controls.TextBlock();
+        internal System.Windows.Controls.Button BtEliminar = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtEliminarText = new System.Windows.Controls.TextBlock();
+        internal System.Windows.Controls.Button BtDocument = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtDocumentText = new System.Windows.Controls.TextBlock();
+        /// <summary>
+        /// Shown beside BtDocumentText inside the same horizontal StackPanel, so the document
+        /// button carries both a caption and a number.
+        /// </summary>
+        internal System.Windows.Controls.TextBlock BtNumDocument = new System.Windows.Controls.TextBlock();
+        internal System.Windows.Controls.Button BtSortir = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtsortirText = new System.Windows.Controls.TextBlock();
+        /// <summary>
+        /// Tab order on screen, and so each tab's SelectedIndex, follows the Items.Add sequence at
+        /// the end of InitializeComponent. SelectionChanged is a routed event that bubbles, so
+        /// TabEntitats_SelectionChanged also receives selection changes from the ComboBoxes inside
+        /// the tabs, such as CmbColors and CmbMesNoPagoClient.
+        /// </summary>
+        internal System.Windows.Controls.TabControl TabEntitats = new System.Windows.Controls.TabControl();
+
+        // Pestanya client
+        internal System.Windows.Controls.TabItem DadesClient = new System.Windows.Controls.TabItem();
+        internal System.Windows.Controls.Grid GridDadesClient = new System.Windows.Controls.Grid();
+        internal System.Windows.Shapes.Rectangle DadesEntitatClient = new System.Windows.Shapes.Rectangle();
+        internal System.Windows.Controls.Label LbDadesClient = new System.Windows.Controls.Label();
+        internal System.Windows.Shapes.Line LineClient = new System.Windows.Shapes.Line();
+        internal System.Windows.Controls.Label LbNumClient = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtNumClient = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbCodiClient = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtCodiClient = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbDNI = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtDNIClient = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbDataAlta = new System.Windows.Controls.Label();
+        internal RadDateTimePicker TxtDataClient = new RadDateTimePicker();
+        internal System.Windows.Controls.Label LbNomFiscal = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtNomFiscalClient = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbNomComercial = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtNomComercialClient = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbDireccio = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtDireccioClient = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbCP = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtCPClient = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbPoblacio = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtPoblacioClient = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbProvincia = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtProvinciaClient = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbMail = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtMailClient = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbTelefon = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtTelefonClient = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbMobil = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtMobilClient = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbFax = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtFaxClient = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbWWW = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtWWWClient = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Image ImatgeClient = new System.Windows.Controls.Image();
+        internal System.Windows.Controls.Button BtFoto = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtCanviarFoto = new System.Windows.Controls.TextBlock();
+        internal System.Windows.Controls.Button BtEliminarFoto = new System.Windows.Controls.Button();
+        internal System.Windows.Shapes.Rectangle DadesComptabilitatClient = new System.Windows.Shapes.Rectangle();
+        internal System.Windows.Controls.Label LbCompta = new System.Windows.Controls.Label();
+        internal System.Windows.Shapes.Line LineCompta = new System.Windows.Shapes.Line();
+        internal System.Windows.Controls.Label LbDiaPago1 = new System.Windows.Controls.Label();
+        internal RadNumericUpDown TxtDiaPago1Client = new RadNumericUpDown();
+        internal System.Windows.Controls.Label LbDiaPago2 = new System.Windows.Controls.Label();
+        internal RadNumericUpDown TxtDiaPago2Client = new RadNumericUpDown();
+        internal System.Windows.Controls.Label LbDiaPago3 = new System.Windows.Controls.Label();
+        internal RadNumericUpDown TxtDiaPago3Client = new RadNumericUpDown();
+        internal System.Windows.Controls.Label LbMesNoPago = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.ComboBox CmbMesNoPagoClient = new System.Windows.Controls.ComboBox();
+        internal System.Windows.Controls.Label LbComptabilitat = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtComptabilitatClient = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbRetencio = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtRetencioClient = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbAnticipo = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtAnticipoClient = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbRisc = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtRiscClient = new System.Windows.Controls.TextBox();
+        internal System.Windows.Shapes.Rectangle DadesAdicionals = new System.Windows.Shapes.Rectangle();
+        internal System.Windows.Controls.Label LbDades2Client = new System.Windows.Controls.Label();
+        internal System.Windows.Shapes.Line Line2Client = new System.Windows.Shapes.Line();
+        internal System.Windows.Controls.Label LbTarifa = new System.Windows.Controls.Label();
+        internal SearchingControl searchingControlTarifaClient = new SearchingControl();
+        internal System.Windows.Controls.Label LbPagament = new System.Windows.Controls.Label();
+        internal SearchingControl searchingControlPagamentClient = new SearchingControl();
+        internal System.Windows.Controls.Label LbComercial = new System.Windows.Controls.Label();
+        internal SearchingControl searchingControlComercial1Client = new SearchingControl();
+        internal System.Windows.Controls.Label LbComercial2 = new System.Windows.Controls.Label();
+        internal SearchingControl searchingControlComercial2Client = new SearchingControl();
+        internal System.Windows.Controls.Label LbDescompte1 = new System.Windows.Controls.Label();
+        internal RadMaskedTextBox TxtDescompte1Client = new RadMaskedTextBox();
+        internal System.Windows.Controls.Label LbDescompte_1 = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.Label LbDescompte2 = new System.Windows.Controls.Label();
+        internal RadMaskedTextBox TxtDescompte2Client = new RadMaskedTextBox();
+        internal System.Windows.Controls.Label LbDescompte_2 = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.Label LbDescompte3 = new System.Windows.Controls.Label();
+        internal RadMaskedTextBox TxtDescompte3Client = new RadMaskedTextBox();
+        internal System.Windows.Controls.Label LbDescompte_3 = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.Label LbDescomptePP = new System.Windows.Controls.Label();
+        internal RadMaskedTextBox TxtDescomptePPClient = new RadMaskedTextBox();
+        internal System.Windows.Controls.Label LbDescompte_PP = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.Label LbIva = new System.Windows.Controls.Label();
+        internal SearchingControl searchingControlIvaClient = new SearchingControl();
+        internal System.Windows.Controls.Label LbRetencio2 = new System.Windows.Controls.Label();
+        internal RadMaskedTextBox TxtRetencio2Client = new RadMaskedTextBox();
+        internal System.Windows.Controls.Label LbRetencio_2 = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.Label LbObvervacions = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtObservacionsClient = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbTexteDocuments = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtTexteDocumentsClient = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbPublicitat = new System.Windows.Controls.Label();
+        internal SearchingControl searchingControlPublicitatClient = new SearchingControl();
+        internal System.Windows.Controls.Label LbTipusClient = new System.Windows.Controls.Label();
+        internal SearchingControl searchingControlTipusClient = new SearchingControl();
+        internal System.Windows.Controls.Label LbIdioma = new System.Windows.Controls.Label();
+        internal SearchingControl searchingControlIdiomaClient = new SearchingControl();
+        internal System.Windows.Controls.Label LbBloquejat = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.CheckBox ChkBloquejatClient = new System.Windows.Controls.CheckBox();
+        internal System.Windows.Controls.Label LbDataBloqueig = new System.Windows.Controls.Label();
+        internal RadDateTimePicker TxtDataBloqueigClient = new RadDateTimePicker();
+        internal System.Windows.Controls.Label LbMotiuBloqueig = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtMotiuBloqueigClient = new System.Windows.Controls.TextBox();
+
+        // Pestanya comercial
+        internal System.Windows.Controls.TabItem DadesComercial = new System.Windows.Controls.TabItem();
+        internal System.Windows.Controls.Grid GridDadesComercial = new System.Windows.Controls.Grid();
+        internal System.Windows.Shapes.Rectangle DadesEntitatComercial = new System.Windows.Shapes.Rectangle();
+        internal System.Windows.Controls.Label LbDadesComercial = new System.Windows.Controls.Label();
+        internal System.Windows.Shapes.Line LineComercial = new System.Windows.Shapes.Line();
+        internal System.Windows.Controls.Label LbNumComercial = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtNumComercial = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbDataAltaComercial = new System.Windows.Controls.Label();
+        internal RadDateTimePicker TxtDataAltaComercial = new RadDateTimePicker();
+        internal System.Windows.Controls.Label LbDNIComercial = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtDNIComercial = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbNom = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtNom = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbDireccioComercial = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtDireccioComercial = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbCPComercial = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtCPComercial = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbPoblacioComercial = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtPoblacioComercial = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbProvinciaComercial = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtProvinciaComercial = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbMailComercial = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtMailComercial = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbTelefonComercial = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtTelefonComercial = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbMobilComercial = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtMobilComercial = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbFaxComercial = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtFaxComercial = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbWWWComercial = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtWWWComercial = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Image ImatgeComercial = new System.Windows.Controls.Image();
+        internal System.Windows.Controls.Button BtFotoComercial = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtCanviarFotoComercial = new System.Windows.Controls.TextBlock();
+        internal System.Windows.Controls.Button BtEliminarFotoComercial = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.Label LbTipusComercial = new System.Windows.Controls.Label();
+        internal SearchingControl searchingControlTipusComercial = new SearchingControl();
+        internal System.Windows.Controls.Label LbTaulaComissions = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.ComboBox CmbTaulaComissions = new System.Windows.Controls.ComboBox();
+
+        // Pestanya proveïdor
+        internal System.Windows.Controls.TabItem DadesProveidor = new System.Windows.Controls.TabItem();
+        internal System.Windows.Controls.Grid GridDadesProveidor = new System.Windows.Controls.Grid();
+        internal System.Windows.Shapes.Rectangle DadesEntitatProveidor = new System.Windows.Shapes.Rectangle();
+        internal System.Windows.Controls.Label LbDadesProveidor = new System.Windows.Controls.Label();
+        internal System.Windows.Shapes.Line LineProveidor = new System.Windows.Shapes.Line();
+        internal System.Windows.Controls.Label LbNumProveidor = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtNumProveidor = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbDataAltaProveidor = new System.Windows.Controls.Label();
+        internal RadDateTimePicker TxtDataProveidor = new RadDateTimePicker();
+        internal System.Windows.Controls.Label LbDNIProveidor = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtDNIProveidor = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbNumeroProveidor = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtNumeroProveidor = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbNumeroClient = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtNumeroClient = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbNomFiscalProveidor = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtNomFiscalProveidor = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbNomComercialProveidor = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtNomComercialProveidor = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbDireccioProveidor = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtDireccioProveidor = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbCPProveidor = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtCPProveidor = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbPoblacioProveidor = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtPoblacioProveidor = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbProvinciaProveidor = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtProvinciaProveidor = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbMailProveidor = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtMailProveidor = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbTelefonProveidor = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtTelefonProveidor = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbMobilProveidor = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtMobilProveidor = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbFaxProveidor = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtFaxProveidor = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbWWWProveidor = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtWWWProveidor = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Image ImatgeProveidor = new System.Windows.Controls.Image();
+        internal System.Windows.Controls.Button BtFotoProveidor = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtCanviarFotoProveidor = new System.Windows.Controls.TextBlock();
+        internal System.Windows.Controls.Button BtEliminarFotoProveidor = new System.Windows.Controls.Button();
+        internal System.Windows.Shapes.Rectangle DadesComptabilitatProveidor = new System.Windows.Shapes.Rectangle();
+        internal System.Windows.Controls.Label LbComptaProveidor = new System.Windows.Controls.Label();
+        internal System.Windows.Shapes.Line LineComptaProveidor = new System.Windows.Shapes.Line();
+        internal System.Windows.Controls.Label LbDiaPago1Proveidor = new System.Windows.Controls.Label();
+        internal RadNumericUpDown TxtDiaPago1Proveidor = new RadNumericUpDown();
+        internal System.Windows.Controls.Label LbDiaPago2Proveidor = new System.Windows.Controls.Label();
+        internal RadNumericUpDown TxtDiaPago2Proveidor = new RadNumericUpDown();
+        internal System.Windows.Controls.Label LbDiaPago3Proveidor = new System.Windows.Controls.Label();
+        internal RadNumericUpDown TxtDiaPago3Proveidor = new RadNumericUpDown();
+        internal System.Windows.Controls.Label LbMesNoPagoProveidor = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.ComboBox CmbMesNoPagoProveidor = new System.Windows.Controls.ComboBox();
+        internal System.Windows.Controls.Label LbComptabilitatProveidor = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtComptabilitatProveidor = new System.Windows.Controls.TextBox();
+        internal System.Windows.Shapes.Rectangle DadesAdicionalsProveidor = new System.Windows.Shapes.Rectangle();
+        internal System.Windows.Controls.Label LbDades2Proveidor = new System.Windows.Controls.Label();
+        internal System.Windows.Shapes.Line Line2Proveidor = new System.Windows.Shapes.Line();
+        internal System.Windows.Controls.Label LbTarifaProveidor = new System.Windows.Controls.Label();
+        internal SearchingControl searchingControlTarifaProveidor = new SearchingControl();
+        internal System.Windows.Controls.Label LbPagamentProveidor = new System.Windows.Controls.Label();
+        internal SearchingControl searchingControlPagamentProveidor = new SearchingControl();
+        internal System.Windows.Controls.Label LbDescompte1Proveidor = new System.Windows.Controls.Label();
+        internal RadMaskedTextBox TxtDescompte1Proveidor = new RadMaskedTextBox();
+        internal System.Windows.Controls.Label LbDescompte_1Proveidor = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.Label LbDescompte2Proveidor = new System.Windows.Controls.Label();
+        internal RadMaskedTextBox TxtDescompte2Proveidor = new RadMaskedTextBox();
+        internal System.Windows.Controls.Label LbDescompte_2Proveidor = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.Label LbDescompte3Proveidor = new System.Windows.Controls.Label();
+        internal RadMaskedTextBox TxtDescompte3Proveidor = new RadMaskedTextBox();
+        internal System.Windows.Controls.Label LbDescompte_3Proveidor = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.Label LbDescomptePPProveidor = new System.Windows.Controls.Label();
+        internal RadMaskedTextBox TxtDescomptePPProveidor = new RadMaskedTextBox();
+        internal System.Windows.Controls.Label LbDescompte_PPProveidor = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.Label LbIvaProveidor = new System.Windows.Controls.Label();
+        internal SearchingControl searchingControlIvaProveidor = new SearchingControl();
+        internal System.Windows.Controls.Label LbRecarrec = new System.Windows.Controls.Label();
+        internal RadMaskedTextBox TxtRecarrec = new RadMaskedTextBox();
+        internal System.Windows.Controls.Label LbObvervacionsProveidor = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtObservacionsProveidor = new System.Windows.Controls.TextBox();
+
+        // Pestanya banc
+        internal System.Windows.Controls.TabItem DadesBanc = new System.Windows.Controls.TabItem();
+        internal System.Windows.Controls.Grid GridDadesBanc = new System.Windows.Controls.Grid();
+        internal System.Windows.Shapes.Rectangle DadesEntitatBanc = new System.Windows.Shapes.Rectangle();
+        internal System.Windows.Controls.Label LbDadesBanc = new System.Windows.Controls.Label();
+        internal System.Windows.Shapes.Line LineBanc = new System.Windows.Shapes.Line();
+        internal System.Windows.Controls.Label LbDNIBanc = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtDNIBanc = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbCodiBanc = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtCodiBanc = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbNomBanc = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtNomBanc = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Label LbNomComercialBanc = new System.Windows.Controls.Label();
+        internal System.Windows.Controls.TextBox TxtNomComercialBanc = new System.Windows.Controls.TextBox();
+        internal System.Windows.Controls.Image ImatgeBanc = new System.Windows.Controls.Image();
+        internal System.Windows.Controls.Button BtFotoBanc = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtCanviarFotoBanc = new System.Windows.Controls.TextBlock();
+        internal System.Windows.Controls.Button BtEliminarFotoBanc = new System.Windows.Controls.Button();
+
+        // Pestanya direccions
+        internal System.Windows.Controls.TabItem DadesDireccions = new System.Windows.Controls.TabItem();
+        internal System.Windows.Controls.Grid GridDirecciones = new System.Windows.Controls.Grid();
+        internal System.Windows.Controls.Button BtnAfegirAdreca = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtAfegirAdrecaText = new System.Windows.Controls.TextBlock();
+        internal System.Windows.Controls.Button BtnModificarAdreca = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtnModificarAdrecaText = new System.Windows.Controls.TextBlock();
+        internal System.Windows.Controls.Button BtnEliminarAdreca = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtEliminarAdrecaText = new System.Windows.Controls.TextBlock();
+        internal RadGridView RadGridDireccions = new RadGridView();
+        internal GridViewDataColumn Id_EntitatDireccio = new GridViewDataColumn();
+        internal GridViewDataColumn ColId_Entitat = new GridViewDataColumn();
+        internal GridViewCheckBoxColumn PerDefecte = new GridViewCheckBoxColumn();
+        internal GridViewDataColumn Domicili = new GridViewDataColumn();
+        internal GridViewDataColumn CP = new GridViewDataColumn();
+        internal GridViewDataColumn Poblacio = new GridViewDataColumn();
+        internal GridViewDataColumn Provincia = new GridViewDataColumn();
+        internal GridViewDataColumn Email = new GridViewDataColumn();
+        internal GridViewDataColumn Telefono1 = new GridViewDataColumn();
+        internal GridViewDataColumn Telefono2 = new GridViewDataColumn();
+        internal GridViewDataColumn Mobil = new GridViewDataColumn();
+        internal GridViewDataColumn Fax = new GridViewDataColumn();
+        internal RadDataPager radDataPager1 = new RadDataPager();
+
+        // Pestanya bancs
+        internal System.Windows.Controls.TabItem DadesBancs = new System.Windows.Controls.TabItem();
+        internal System.Windows.Controls.Grid GridDadesBancaries = new System.Windows.Controls.Grid();
+        internal System.Windows.Controls.Button BtnAfegirBanc = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtAfegirBancText = new System.Windows.Controls.TextBlock();
+        internal System.Windows.Controls.Button BtnModificarBanc = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtModificarBancText = new System.Windows.Controls.TextBlock();
+        internal System.Windows.Controls.Button BtnEliminarBanc = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtEliminarBancText = new System.Windows.Controls.TextBlock();
+        internal RadGridView RadGridBancs = new RadGridView();
+        internal GridViewDataColumn Id_BancEntitat = new GridViewDataColumn();
+        internal GridViewDataColumn Id_Banc = new GridViewDataColumn();
+        internal GridViewCheckBoxColumn BancPerDefecte = new GridViewCheckBoxColumn();
+        internal GridViewDataColumn BancNomFiscal = new GridViewDataColumn();
+        internal GridViewDataColumn BancNomComercial = new GridViewDataColumn();
+        internal GridViewDataColumn BancCodi = new GridViewDataColumn();
+        internal GridViewDataColumn Oficina = new GridViewDataColumn();
+        internal GridViewDataColumn DC = new GridViewDataColumn();
+        internal GridViewDataColumn NumeroCompte = new GridViewDataColumn();
+        internal GridViewDataColumn IBAN = new GridViewDataColumn();
+        internal GridViewDataColumn BancDomicili = new GridViewDataColumn();
+        internal GridViewDataColumn BancPoblacio = new GridViewDataColumn();
+        internal GridViewDataColumn BancCP = new GridViewDataColumn();
+        internal GridViewDataColumn BancProvincia = new GridViewDataColumn();
+        internal GridViewDataColumn BancTelefon = new GridViewDataColumn();
+        internal GridViewDataColumn BancFax = new GridViewDataColumn();
+        internal RadDataPager radDataPager2 = new RadDataPager();
+
+        // Pestanya grups de colors
+        internal System.Windows.Controls.TabItem TabGrupsColors = new System.Windows.Controls.TabItem();
+        internal System.Windows.Controls.Grid GridGrupsColors = new System.Windows.Controls.Grid();
+        internal System.Windows.Controls.Button BtAfegirGrupColors = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtAfegirGrupColorsText = new System.Windows.Controls.TextBlock();
+        internal System.Windows.Controls.Button BtnEditarGrupColors = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtEditarText = new System.Windows.Controls.TextBlock();
+        internal System.Windows.Controls.Button BtEliminarGrupColors = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtEliminarGrupColorsText = new System.Windows.Controls.TextBlock();
+        internal System.Windows.Controls.ComboBox CmbColors = new System.Windows.Controls.ComboBox();
+        internal System.Windows.Controls.Button BtnDeleteFilter = new System.Windows.Controls.Button();
+        internal RadGridView RadGridGrupColors = new RadGridView();
+        internal GridViewDataColumn Id_ProveidorsGrupsColors = new GridViewDataColumn();
+        internal GridViewDataColumn Id_GrupColors = new GridViewDataColumn();
+        internal GridViewDataColumn ColNom = new GridViewDataColumn();
+        internal RadDataPager radDataPagerGrupColors = new RadDataPager();
+
+        // Pestanya pressupostos
+        internal System.Windows.Controls.TabItem TabPressupostos = new System.Windows.Controls.TabItem();
+        internal System.Windows.Controls.Grid GridPressupostos = new System.Windows.Controls.Grid();
+        internal System.Windows.Controls.Button BtnEditarPressupost = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtEditarPressupostText = new System.Windows.Controls.TextBlock();
+        internal System.Windows.Controls.Button BtnExportarPressupost = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtExportarTextPressupost = new System.Windows.Controls.TextBlock();
+        internal RadGridView RadGridPresupuestos = new RadGridView();
+        internal GridViewDataColumn PresNumeroDocument = new GridViewDataColumn();
+        internal GridViewDataColumn PresReferencia = new GridViewDataColumn();
+        internal GridViewDateColumn PresDataDocument = new GridViewDateColumn();
+        internal GridViewComboBoxColumn PresProjecte = new GridViewComboBoxColumn();
+        internal GridViewMaskedTextBoxColumn PresImportBase = new GridViewMaskedTextBoxColumn();
+        internal GridViewMaskedTextBoxColumn PresImportIva = new GridViewMaskedTextBoxColumn();
+        internal GridViewMaskedTextBoxColumn PresRetencio = new GridViewMaskedTextBoxColumn();
+        internal GridViewMaskedTextBoxColumn PresImport = new GridViewMaskedTextBoxColumn();
+        internal GridViewComboBoxColumn PresId_Tarifa = new GridViewComboBoxColumn();
+        internal GridViewComboBoxColumn PresId_FormaPagament = new GridViewComboBoxColumn();
+        internal GridViewCheckBoxColumn PresTancat = new GridViewCheckBoxColumn();
+        internal GridViewCheckBoxColumn PresUrgent = new GridViewCheckBoxColumn();
+        internal RadDataPager radDataPagerPresupuestos = new RadDataPager();
+
+        // Pestanya comandes
+        internal System.Windows.Controls.TabItem TabComandes = new System.Windows.Controls.TabItem();
+        internal System.Windows.Controls.Grid GridComandes = new System.Windows.Controls.Grid();
+        internal System.Windows.Controls.Button BtnEditarComanda = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtEditarComandaText = new System.Windows.Controls.TextBlock();
+        internal System.Windows.Controls.Button BtnExportarComanda = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtExportarTextComanda = new System.Windows.Controls.TextBlock();
+        internal RadGridView RadGridPedidos = new RadGridView();
+        internal GridViewDataColumn PedNumeroDocument = new GridViewDataColumn();
+        internal GridViewDataColumn PedReferencia = new GridViewDataColumn();
+        internal GridViewDateColumn PedDataDocument = new GridViewDateColumn();
+        internal GridViewComboBoxColumn PedProjecte = new GridViewComboBoxColumn();
+        internal GridViewMaskedTextBoxColumn PedImportBase = new GridViewMaskedTextBoxColumn();
+        internal GridViewMaskedTextBoxColumn PedImportIva = new GridViewMaskedTextBoxColumn();
+        internal GridViewMaskedTextBoxColumn PedRetencio = new GridViewMaskedTextBoxColumn();
+        internal GridViewMaskedTextBoxColumn PedImport = new GridViewMaskedTextBoxColumn();
+        internal GridViewComboBoxColumn PedId_Tarifa = new GridViewComboBoxColumn();
+        internal GridViewComboBoxColumn PedId_FormaPagament = new GridViewComboBoxColumn();
+        internal GridViewCheckBoxColumn PedTancat = new GridViewCheckBoxColumn();
+        internal GridViewCheckBoxColumn PedUrgent = new GridViewCheckBoxColumn();
+        internal RadDataPager radDataPagerPedidos = new RadDataPager();
+
+        // Pestanya albarans
+        internal System.Windows.Controls.TabItem TabAlbarans = new System.Windows.Controls.TabItem();
+        internal System.Windows.Controls.Grid GridAlbarans = new System.Windows.Controls.Grid();
+        internal System.Windows.Controls.Button BtnEditarAlbara = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtEditarAlbaraText = new System.Windows.Controls.TextBlock();
+        internal System.Windows.Controls.Button BtnExportarAlbara = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtExportarTextAlbara = new System.Windows.Controls.TextBlock();
+        internal RadGridView RadGridAlbarans = new RadGridView();
+        internal GridViewDataColumn AlbNumeroDocument = new GridViewDataColumn();
+        internal GridViewDataColumn AlbReferencia = new GridViewDataColumn();
+        internal GridViewDateColumn AlbDataDocument = new GridViewDateColumn();
+        internal GridViewComboBoxColumn AlbProjecte = new GridViewComboBoxColumn();
+        internal GridViewMaskedTextBoxColumn AlbImportBase = new GridViewMaskedTextBoxColumn();
+        internal GridViewMaskedTextBoxColumn AlbImportIva = new GridViewMaskedTextBoxColumn();
+        internal GridViewMaskedTextBoxColumn AlbRetencio = new GridViewMaskedTextBoxColumn();
+        internal GridViewMaskedTextBoxColumn AlbImport = new GridViewMaskedTextBoxColumn();
+        internal GridViewComboBoxColumn AlbId_Tarifa = new GridViewComboBoxColumn();
+        internal GridViewComboBoxColumn AlbId_FormaPagament = new GridViewComboBoxColumn();
+        internal GridViewCheckBoxColumn AlbTancat = new GridViewCheckBoxColumn();
+        internal GridViewCheckBoxColumn AlbUrgent = new GridViewCheckBoxColumn();
+        internal RadDataPager radDataPagerAlbarans = new RadDataPager();
+
+        // Pestanya factures pendents
+        internal System.Windows.Controls.TabItem TabFactures = new System.Windows.Controls.TabItem();
+        internal System.Windows.Controls.Grid GridFactures = new System.Windows.Controls.Grid();
+        internal System.Windows.Controls.Button BtnEditarFactura = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtEditarFacturaText = new System.Windows.Controls.TextBlock();
+        internal System.Windows.Controls.Button BtnExportarFacturesPendents = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtExportarTextFacturesPendents = new System.Windows.Controls.TextBlock();
+        internal RadGridView RadGridFactures = new RadGridView();
+        internal GridViewDataColumn FacNumeroDocument = new GridViewDataColumn();
+        internal GridViewDataColumn FacReferencia = new GridViewDataColumn();
+        internal GridViewDateColumn FacDataDocument = new GridViewDateColumn();
+        internal GridViewDataColumn FacProjecte = new GridViewDataColumn();
+        internal GridViewMaskedTextBoxColumn FacImportBase = new GridViewMaskedTextBoxColumn();
+        internal GridViewMaskedTextBoxColumn FacImportIva = new GridViewMaskedTextBoxColumn();
+        internal GridViewMaskedTextBoxColumn FacRetencio = new GridViewMaskedTextBoxColumn();
+        internal GridViewMaskedTextBoxColumn FacImport = new GridViewMaskedTextBoxColumn();
+        internal GridViewDataColumn FacId_Tarifa = new GridViewDataColumn();
+        internal GridViewDataColumn FacId_FormaPagament = new GridViewDataColumn();
+        internal GridViewDataColumn FacEstatFactura = new GridViewDataColumn();
+        internal RadDataPager radDataPagerFactures = new RadDataPager();
+
+        // Pestanya factures pagades
+        internal System.Windows.Controls.TabItem TabFacturesPagades = new System.Windows.Controls.TabItem();
+        internal System.Windows.Controls.Grid GridFacturesPagades = new System.Windows.Controls.Grid();
+        internal System.Windows.Controls.Button BtnEditarFacturaPagada = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtEditarFacturaPagadaText = new System.Windows.Controls.TextBlock();
+        internal System.Windows.Controls.Button BtnExportarFacturesPagades = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtExportarTextFacturesPagades = new System.Windows.Controls.TextBlock();
+        internal RadGridView RadGridFacturesPagades = new RadGridView();
+        internal GridViewDataColumn FacNumeroDocumentPagada = new GridViewDataColumn();
+        internal GridViewDataColumn FacReferenciaPagada = new GridViewDataColumn();
+        internal GridViewDateColumn FacDataDocumentPagada = new GridViewDateColumn();
+        internal GridViewDataColumn FacProjectePagada = new GridViewDataColumn();
+        internal GridViewMaskedTextBoxColumn FacImportBasePagada = new GridViewMaskedTextBoxColumn();
+        internal GridViewMaskedTextBoxColumn FacImportIvaPagada = new GridViewMaskedTextBoxColumn();
+        internal GridViewMaskedTextBoxColumn FacRetencioPagada = new GridViewMaskedTextBoxColumn();
+        internal GridViewMaskedTextBoxColumn FacImportPagada = new GridViewMaskedTextBoxColumn();
+        internal GridViewDataColumn FacId_TarifaPagada = new GridViewDataColumn();
+        internal GridViewDataColumn FacId_FormaPagamentPagada = new GridViewDataColumn();
+        internal GridViewDataColumn FacEstatFacturaPagada = new GridViewDataColumn();
+        internal RadDataPager radDataPagerFacturesPagades = new RadDataPager();
+
+        // Pestanya rebuts pendents
+        internal System.Windows.Controls.TabItem TabRebutsPendents = new System.Windows.Controls.TabItem();
+        internal System.Windows.Controls.Grid GridRebutsPendents = new System.Windows.Controls.Grid();
+        internal System.Windows.Controls.Button BtnEditarRebutPendent = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtEditarTextRebutPendent = new System.Windows.Controls.TextBlock();
+        internal System.Windows.Controls.Button BtnExportarRebutPendent = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtExportarTextRebutPendent = new System.Windows.Controls.TextBlock();
+        internal RadGridView RadGridRebutsPendents = new RadGridView();
+        internal GridViewDataColumn Id_RebutPendent = new GridViewDataColumn();
+        internal GridViewDataColumn Id_DocumentPendent = new GridViewDataColumn();
+        internal GridViewDataColumn CodiRebutPendent = new GridViewDataColumn();
+        internal GridViewDateColumn DataGeneratPendent = new GridViewDateColumn();
+        internal GridViewDateColumn DataVencimentPendent = new GridViewDateColumn();
+        internal GridViewComboBoxColumn EstatRebutPendent = new GridViewComboBoxColumn();
+        internal GridViewDateColumn DataPagatPendent = new GridViewDateColumn();
+        internal GridViewMaskedTextBoxColumn ImportPendent = new GridViewMaskedTextBoxColumn();
+        internal GridViewMaskedTextBoxColumn ImportPendentPendent = new GridViewMaskedTextBoxColumn();
+        internal RadDataPager radDataPagerRebutsPendents = new RadDataPager();
+
+        // Pestanya rebuts pagats
+        internal System.Windows.Controls.TabItem TabRebutsPagats = new System.Windows.Controls.TabItem();
+        internal System.Windows.Controls.Grid GridRebutsPagats = new System.Windows.Controls.Grid();
+        internal System.Windows.Controls.Button BtnEditarRebutPagat = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtEditarTextRebutPagat = new System.Windows.Controls.TextBlock();
+        internal System.Windows.Controls.Button BtnExportarRebutPagat = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.TextBlock BtExportarTextRebutPagat = new System.Windows.Controls.TextBlock();
+        internal RadGridView RadGridRebutsPagats = new RadGridView();
+        internal GridViewDataColumn Id_RebutPagat = new GridViewDataColumn();
+        internal GridViewDataColumn Id_DocumentPagat = new GridViewDataColumn();
+        internal GridViewDataColumn CodiRebutPagat = new GridViewDataColumn();
+        internal GridViewDateColumn DataGeneratPagat = new GridViewDateColumn();
+        internal GridViewDateColumn DataVencimentPagat = new GridViewDateColumn();
+        internal GridViewComboBoxColumn EstatRebutPagat = new GridViewComboBoxColumn();
+        internal GridViewDateColumn DataPagatPagat = new GridViewDateColumn();
+        internal GridViewMaskedTextBoxColumn ImportPagat = new GridViewMaskedTextBoxColumn();
+        internal RadDataPager radDataPagerRebutsPagat = new RadDataPager();
+
+        // Pestanya mapa
+        internal System.Windows.Controls.TabItem Google = new System.Windows.Controls.TabItem();
+        internal System.Windows.Controls.Grid GridMaps = new System.Windows.Controls.Grid();
+        internal System.Windows.Controls.WebBrowser Maps = new System.Windows.Controls.WebBrowser();
+
+        #endregion
+
+        #region DISSENY
+
+        /// <summary>
+        /// Builds the whole screen in code from the controls created in the field initialisers, so
+        /// it must run exactly once per instance. A second call would throw when an element already
+        /// in a panel is added again, since a WPF element can have only one logical parent. It
+        /// would also subscribe every handler a second time.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            FrmEntitats = this;
+
+            // Barra de botons
+            BtAfegir.Content = BtAfegirText;
+            BtEliminar.Content = BtEliminarText;
+            System.Windows.Controls.StackPanel textDocument = new System.Windows.Controls.StackPanel { Orientation = System.Windows.Controls.Orientation.Horizontal };
+            AfegirFills(textDocument, BtDocumentText, BtNumDocument);
+            BtDocument.Content = textDocument;
+            BtSortir.Content = BtsortirText;
+
+            System.Windows.Controls.StackPanel barraBotons = new System.Windows.Controls.StackPanel { Orientation = System.Windows.Controls.Orientation.Horizontal };
+            AfegirFills(barraBotons, BtAfegir, BtEliminar, BtDocument, BtSortir);
+
+            BtAfegir.Click += BtAfegir_Click;
+            BtEliminar.Click += BtEliminar_Click;
+            BtDocument.Click += BtDocument_Click;
+            BtSortir.Click += BtSortir_Click;
+            TabEntitats.SelectionChanged += TabEntitats_SelectionChanged;
+
+            // Pestanyes
+            DissenyClient();
+            DissenyComercial();
+            DissenyProveidor();
+            DissenyBanc();
+            DissenyDireccions();
+            DissenyBancs();
+            DissenyGrupsColors();
+            DissenyPressupostos();
+            DissenyComandes();
+            DissenyAlbarans();
+            DissenyFactures();
+            DissenyFacturesPagades();
+            DissenyRebutsPendents();
+            DissenyRebutsPagats();
+            DissenyMaps();
+
+            TabEntitats.Items.Add(DadesClient);
+            TabEntitats.Items.Add(DadesComercial);
+            TabEntitats.Items.Add(DadesProveidor);
+            TabEntitats.Items.Add(DadesBanc);
+            TabEntitats.Items.Add(DadesDireccions);
+            TabEntitats.Items.Add(DadesBancs);
+            TabEntitats.Items.Add(TabGrupsColors);
+            TabEntitats.Items.Add(TabPressupostos);
+            TabEntitats.Items.Add(TabComandes);
+            TabEntitats.Items.Add(TabAlbarans);
+            TabEntitats.Items.Add(TabFactures);
+            TabEntitats.Items.Add(TabFacturesPagades);
+            TabEntitats.Items.Add(TabRebutsPendents);
+            TabEntitats.Items.Add(TabRebutsPagats);
+            TabEntitats.Items.Add(Google);
+
+            System.Windows.Controls.DockPanel contingut = new System.Windows.Controls.DockPanel();
+            System.Windows.Controls.DockPanel.SetDock(barraBotons, System.Windows.Controls.Dock.Top);
+            AfegirFills(contingut, barraBotons, TabEntitats);
+            busyIndicator.Content = contingut;
+            Children.Add(busyIndicator);
+        }
+
+        /// <summary>
+        /// Children are added in back-to-front order: a later child draws over an earlier one in
+        /// the same cell. That is why each section's Rectangle comes before its Label and Line. No
+        /// row or column is assigned here.
+        /// </summary>
+        private void DissenyClient()
+        {
+            // The button's content is the TextBlock field rather than a string, so the caption can
+            // be changed through BtCanviarFoto.
+            BtFoto.Content = BtCanviarFoto;
+            // Each control may appear only once in this list and in no other panel. A repeat
+            // throws because the element already has a parent.
+            AfegirFills(GridDadesClient,
+                DadesEntitatClient, LbDadesClient, LineClient,
+                LbNumClient, TxtNumClient, LbCodiClient, TxtCodiClient, LbDNI, TxtDNIClient,
+                LbDataAlta, TxtDataClient, LbNomFiscal, TxtNomFiscalClient, LbNomComercial, TxtNomComercialClient,
+                LbDireccio, TxtDireccioClient, LbCP, TxtCPClient, LbPoblacio, TxtPoblacioClient,
+                LbProvincia, TxtProvinciaClient, LbMail, TxtMailClient, LbTelefon, TxtTelefonClient,
+                LbMobil, TxtMobilClient, LbFax, TxtFaxClient, LbWWW, TxtWWWClient,
+                ImatgeClient, BtFoto, BtEliminarFoto,
+                DadesComptabilitatClient, LbCompta, LineCompta,
+                LbDiaPago1, TxtDiaPago1Client, LbDiaPago2, TxtDiaPago2Client, LbDiaPago3, TxtDiaPago3Client,
+                LbMesNoPago, CmbMesNoPagoClient, LbComptabilitat, TxtComptabilitatClient,
+                LbRetencio, TxtRetencioClient, LbAnticipo, TxtAnticipoClient, LbRisc, TxtRiscClient,
+                DadesAdicionals, LbDades2Client, Line2Client,
+                LbTarifa, searchingControlTarifaClient, LbPagament, searchingControlPagamentClient,
+                LbComercial, searchingControlComercial1Client, LbComercial2, searchingControlComercial2Client,
+                LbDescompte1, TxtDescompte1Client, LbDescompte_1, LbDescompte2, TxtDescompte2Client, LbDescompte_2,
+                LbDescompte3, TxtDescompte3Client, LbDescompte_3, LbDescomptePP, TxtDescomptePPClient, LbDescompte_PP,
+                LbIva, searchingControlIvaClient, LbRetencio2, TxtRetencio2Client, LbRetencio_2,
+                LbObvervacions, TxtObservacionsClient, LbTexteDocuments, TxtTexteDocumentsClient,
+                LbPublicitat, searchingControlPublicitatClient, LbTipusClient, searchingControlTipusClient,
+                LbIdioma, searchingControlIdiomaClient, LbBloquejat, ChkBloquejatClient,
+                LbDataBloqueig, TxtDataBloqueigClient, LbMotiuBloqueig, TxtMotiuBloqueigClient);
+            // The grid becomes the tab's content only after it is filled, so the tab never shows a
+            // half-built grid.
+            DadesClient.Content = GridDadesClient;
+
+            // TxtNIF_KeyDown is shared by the client, agent, supplier and bank tabs, so any change
+            // to it affects all four.
+            TxtDNIClient.KeyDown += TxtNIF_KeyDown;
+            TxtDataClient.SelectionChanged += TxtDataClient_SelectionChanged;
+            // TxtNumeric_KeyDown is shared by every numeric text box on all entity tabs. That
+            // includes the postcode, phone, mobile, fax, account, retention, advance and risk
+            // fields.
+            TxtCPClient.KeyDown += TxtNumeric_KeyDown;
+            TxtTelefonClient.KeyDown += TxtNumeric_KeyDown;
+            TxtMobilClient.KeyDown += TxtNumeric_KeyDown;
+            TxtFaxClient.KeyDown += TxtNumeric_KeyDown;
+            // BtFoto_Click and BtEliminarFoto_Click are also wired to the agent, supplier and bank
+            // photo buttons. The handlers receive the clicked button as sender, and that is their
+            // only way to tell which entity is meant.
+            BtFoto.Click += BtFoto_Click;
+            BtEliminarFoto.Click += BtEliminarFoto_Click;
+            // Each payment-day control has its own handler. Unlike the text boxes, these do not
+            // share one.
+            TxtDiaPago1Client.ValueChanged += TxtDiaPago1Client_ValueChanged;
+            TxtDiaPago2Client.ValueChanged += TxtDiaPago2Client_ValueChanged;
+            TxtDiaPago3Client.ValueChanged += TxtDiaPago3Client_ValueChanged;
+            TxtComptabilitatClient.KeyDown += TxtNumeric_KeyDown;
+            TxtRetencioClient.KeyDown += TxtNumeric_KeyDown;
+            TxtAnticipoClient.KeyDown += TxtNumeric_KeyDown;
+            TxtRiscClient.KeyDown += TxtNumeric_KeyDown;
+            // Click fires on user interaction only. Setting IsChecked from code does not raise it.
+            ChkBloquejatClient.Click += ChkBloquejatClient_Click;
+            TxtDataBloqueigClient.SelectionChanged += TxtDataBloqueigClient_SelectionChanged;
+        }
+
+        /// <summary>
+        /// Same layout pattern as the client tab: it carries only the master data section plus the
+        /// agent type and commission table. There are no accounting or extra-data blocks.
+        /// </summary>
+        private void DissenyComercial()
+        {
+            BtFotoComercial.Content = BtCanviarFotoComercial;
+            // Back-to-front order: the background rectangle is added first so the labels and
+            // fields draw above it.
+            AfegirFills(GridDadesComercial,
+                DadesEntitatComercial, LbDadesComercial, LineComercial,
+                LbNumComercial, TxtNumComercial, LbDataAltaComercial, TxtDataAltaComercial,
+                LbDNIComercial, TxtDNIComercial, LbNom, TxtNom,
+                LbDireccioComercial, TxtDireccioComercial, LbCPComercial, TxtCPComercial,
+                LbPoblacioComercial, TxtPoblacioComercial, LbProvinciaComercial, TxtProvinciaComercial,
+                LbMailComercial, TxtMailComercial, LbTelefonComercial, TxtTelefonComercial,
+                LbMobilComercial, TxtMobilComercial, LbFaxComercial, TxtFaxComercial,
+                LbWWWComercial, TxtWWWComercial,
+                ImatgeComercial, BtFotoComercial, BtEliminarFotoComercial,
+                LbTipusComercial, searchingControlTipusComercial, LbTaulaComissions, CmbTaulaComissions);
+            DadesComercial.Content = GridDadesComercial;
+
+            // Here the date handler is wired before the key handlers. The order of subscription
+            // across different controls has no effect.
+            TxtDataAltaComercial.SelectionChanged += TxtDataAltaComercial_SelectionChanged;
+            TxtDNIComercial.KeyDown += TxtNIF_KeyDown;
+            TxtCPComercial.KeyDown += TxtNumeric_KeyDown;
+            TxtTelefonComercial.KeyDown += TxtNumeric_KeyDown;
+            TxtMobilComercial.KeyDown += TxtNumeric_KeyDown;
+            TxtFaxComercial.KeyDown += TxtNumeric_KeyDown;
+            // Reuses the client tab's photo handlers; see DissenyClient.
+            BtFotoComercial.Click += BtFoto_Click;
+            BtEliminarFotoComercial.Click += BtEliminarFoto_Click;
+        }
+
+        /// <summary>
+        /// Mirrors the client tab. The supplier tab has TxtRecarrec instead of the client's
+        /// retention, advance and risk fields, and has no blocking fields.
+        /// </summary>
+        private void DissenyProveidor()
+        {
+            BtFotoProveidor.Content = BtCanviarFotoProveidor;
+            // Back-to-front order within the shared cell: rectangles first, then labels and
+            // fields.
+            AfegirFills(GridDadesProveidor,
+                DadesEntitatProveidor, LbDadesProveidor, LineProveidor,
+                LbNumProveidor, TxtNumProveidor, LbDataAltaProveidor, TxtDataProveidor,
+                LbDNIProveidor, TxtDNIProveidor, LbNumeroProveidor, TxtNumeroProveidor,
+                LbNumeroClient, TxtNumeroClient, LbNomFiscalProveidor, TxtNomFiscalProveidor,
+                LbNomComercialProveidor, TxtNomComercialProveidor, LbDireccioProveidor, TxtDireccioProveidor,
+                LbCPProveidor, TxtCPProveidor, LbPoblacioProveidor, TxtPoblacioProveidor,
+                LbProvinciaProveidor, TxtProvinciaProveidor, LbMailProveidor, TxtMailProveidor,
+                LbTelefonProveidor, TxtTelefonProveidor, LbMobilProveidor, TxtMobilProveidor,
+                LbFaxProveidor, TxtFaxProveidor, LbWWWProveidor, TxtWWWProveidor,
+                ImatgeProveidor, BtFotoProveidor, BtEliminarFotoProveidor,
+                DadesComptabilitatProveidor, LbComptaProveidor, LineComptaProveidor,
+                LbDiaPago1Proveidor, TxtDiaPago1Proveidor, LbDiaPago2Proveidor, TxtDiaPago2Proveidor,
+                LbDiaPago3Proveidor, TxtDiaPago3Proveidor, LbMesNoPagoProveidor, CmbMesNoPagoProveidor,
+                LbComptabilitatProveidor, TxtComptabilitatProveidor,
+                DadesAdicionalsProveidor, LbDades2Proveidor, Line2Proveidor,
+                LbTarifaProveidor, searchingControlTarifaProveidor, LbPagamentProveidor, searchingControlPagamentProveidor,
+                LbDescompte1Proveidor, TxtDescompte1Proveidor, LbDescompte_1Proveidor,
+                LbDescompte2Proveidor, TxtDescompte2Proveidor, LbDescompte_2Proveidor,
+                LbDescompte3Proveidor, TxtDescompte3Proveidor, LbDescompte_3Proveidor,
+                LbDescomptePPProveidor, TxtDescomptePPProveidor, LbDescompte_PPProveidor,
+                LbIvaProveidor, searchingControlIvaProveidor, LbRecarrec, TxtRecarrec,
+                LbObvervacionsProveidor, TxtObservacionsProveidor);
+            DadesProveidor.Content = GridDadesProveidor;
+
+            TxtDataProveidor.SelectionChanged += TxtDataProveidor_SelectionChanged;
+            TxtDNIProveidor.KeyDown += TxtNIF_KeyDown;
+            TxtCPProveidor.KeyDown += TxtNumeric_KeyDown;
+            TxtTelefonProveidor.KeyDown += TxtNumeric_KeyDown;
+            TxtMobilProveidor.KeyDown += TxtNumeric_KeyDown;
+            TxtFaxProveidor.KeyDown += TxtNumeric_KeyDown;
+            // Reuses the client tab's photo handlers; see DissenyClient.
+            BtFotoProveidor.Click += BtFoto_Click;
+            BtEliminarFotoProveidor.Click += BtEliminarFoto_Click;
+            // The supplier payment days have their own handlers, separate from the client ones.
+            TxtDiaPago1Proveidor.ValueChanged += TxtDiaPago1Proveidor_ValueChanged;
+            TxtDiaPago2Proveidor.ValueChanged += TxtDiaPago2Proveidor_ValueChanged;
+            TxtDiaPago3Proveidor.ValueChanged += TxtDiaPago3Proveidor_ValueChanged;
+            TxtComptabilitatProveidor.KeyDown += TxtNumeric_KeyDown;
+        }
+
+        /// <summary>
+        /// Minimal tab: identity fields and photo only.
+        /// </summary>
+        private void DissenyBanc()
+        {
+            BtFotoBanc.Content = BtCanviarFotoBanc;
+            AfegirFills(GridDadesBanc,
+                DadesEntitatBanc, LbDadesBanc, LineBanc,
+                LbDNIBanc, TxtDNIBanc, LbCodiBanc, TxtCodiBanc,
+                LbNomBanc, TxtNomBanc, LbNomComercialBanc, TxtNomComercialBanc,
+                ImatgeBanc, BtFotoBanc, BtEliminarFotoBanc);
+            DadesBanc.Content = GridDadesBanc;
+
+            TxtDNIBanc.KeyDown += TxtNIF_KeyDown;
+            // The bank code goes through the same numeric key filter as the phone fields.
+            TxtCodiBanc.KeyDown += TxtNumeric_KeyDown;
+            BtFotoBanc.Click += BtFoto_Click;
+            BtEliminarFotoBanc.Click += BtEliminarFoto_Click;
+        }
+
+        /// <summary>
+        /// Column order in AfegirColumnes is the display order of the grid's columns. Paging is
+        /// done by a RadDataPager added as a sibling in the same panel; nothing here binds it to
+        /// the grid.
+        /// </summary>
+        private void DissenyDireccions()
+        {
+            BtnAfegirAdreca.Content = BtAfegirAdrecaText;
+            BtnModificarAdreca.Content = BtnModificarAdrecaText;
+            BtnEliminarAdreca.Content = BtEliminarAdrecaText;
+            AfegirColumnes(RadGridDireccions,
+                Id_EntitatDireccio, ColId_Entitat, PerDefecte, Domicili, CP, Poblacio, Provincia,
+                Email, Telefono1, Telefono2, Mobil, Fax);
+            // Buttons go in first and the grid and pager last, so within the shared cell the grid
+            // and pager draw on top.
+            AfegirFills(GridDirecciones, BtnAfegirAdreca, BtnModificarAdreca, BtnEliminarAdreca, RadGridDireccions, radDataPager1);
+            DadesDireccions.Content = GridDirecciones;
+
+            BtnAfegirAdreca.Click += BtnAfegirAdreca_Click;
+            BtnModificarAdreca.Click += BtnModificarAdreca_Click;
+            BtnEliminarAdreca.Click += BtnEliminarAdreca_Click;
+            // A double-click on the grid has its own handler alongside the modify button.
+            RadGridDireccions.MouseDoubleClick += RadGridDireccions_MouseDoubleClick;
+        }
+
+        /// <summary>
+        /// Bank accounts of the entity. This is separate from the DadesBanc tab, which edits a bank
+        /// entity itself.
+        /// </summary>
+        private void DissenyBancs()
+        {
+            BtnAfegirBanc.Content = BtAfegirBancText;
+            BtnModificarBanc.Content = BtModificarBancText;
+            BtnEliminarBanc.Content = BtEliminarBancText;
+            // Display order of the account columns. The code, office, control digit, account
+            // number and IBAN columns are kept side by side.
+            AfegirColumnes(RadGridBancs,
+                Id_BancEntitat, Id_Banc, BancPerDefecte, BancNomFiscal, BancNomComercial, BancCodi,
+                Oficina, DC, NumeroCompte, IBAN, BancDomicili, BancPoblacio, BancCP, BancProvincia,
+                BancTelefon, BancFax);
+            AfegirFills(GridDadesBancaries, BtnAfegirBanc, BtnModificarBanc, BtnEliminarBanc, RadGridBancs, radDataPager2);
+            DadesBancs.Content = GridDadesBancaries;
+
+            // The handler names carry a RadBancs_ prefix, which keeps them apart from the main
+            // bar's BtAfegir_Click and BtEliminar_Click.
+            BtnAfegirBanc.Click += RadBancs_BtAfegir_Click;
+            BtnModificarBanc.Click += RadBancs_BtModificar_Click;
+            BtnEliminarBanc.Click += RadBancs_BtEliminar_Click;
+            RadGridBancs.MouseDoubleClick += RadGridBancs_MouseDoubleClick;
+        }
+
+        /// <summary>
+        /// Also holds a ComboBox filter and a button to clear it, unlike the other list tabs.
+        /// </summary>
+        private void DissenyGrupsColors()
+        {
+            BtAfegirGrupColors.Content = BtAfegirGrupColorsText;
+            BtnEditarGrupColors.Content = BtEditarText;
+            BtEliminarGrupColors.Content = BtEliminarGrupColorsText;
+            AfegirColumnes(RadGridGrupColors, Id_ProveidorsGrupsColors, Id_GrupColors, ColNom);
+            AfegirFills(GridGrupsColors,
+                BtAfegirGrupColors, BtnEditarGrupColors, BtEliminarGrupColors, CmbColors, BtnDeleteFilter,
+                RadGridGrupColors, radDataPagerGrupColors);
+            TabGrupsColors.Content = GridGrupsColors;
+
+            BtAfegirGrupColors.Click += BtAfegirGrupColors_Click;
+            BtnEditarGrupColors.Click += BtnEditarGrupColors_Click;
+            BtEliminarGrupColors.Click += BtEliminarGrupColors_Click;
+            // CmbColors.SelectionChanged bubbles on to TabEntitats.SelectionChanged after this
+            // handler runs, so the tab handler also fires for filter changes.
+            CmbColors.SelectionChanged += CmbColors_SelectionChanged;
+            BtnDeleteFilter.Click += BtnDeleteFilter_Click;
+            RadGridGrupColors.MouseDoubleClick += RadGridGrupColors_MouseDoubleClick;
+        }
+
+        /// <summary>
+        /// The quote, order and delivery-note tabs share one column layout: number, reference,
+        /// date, project, base, VAT, retention, total, rate, payment method, closed and urgent.
+        /// </summary>
+        private void DissenyPressupostos()
+        {
+            BtnEditarPressupost.Content = BtEditarPressupostText;
+            BtnExportarPressupost.Content = BtExportarTextPressupost;
+            AfegirColumnes(RadGridPresupuestos,
+                PresNumeroDocument, PresReferencia, PresDataDocument, PresProjecte, PresImportBase,
+                PresImportIva, PresRetencio, PresImport, PresId_Tarifa, PresId_FormaPagament,
+                PresTancat, PresUrgent);
+            AfegirFills(GridPressupostos, BtnEditarPressupost, BtnExportarPressupost, RadGridPresupuestos, radDataPagerPresupuestos);
+            TabPressupostos.Content = GridPressupostos;
+
+            BtnEditarPressupost.Click += BtnEditarPressupost_Click;
+            BtnExportarPressupost.Click += BtnExportarPressupost_Click;
+            // The quotes grid uses the generically named RadGridDocuments_MouseDoubleClick. The
+            // orders and delivery-note grids each have their own handler.
+            RadGridPresupuestos.MouseDoubleClick += RadGridDocuments_MouseDoubleClick;
+        }
+
+        /// <summary>
+        /// Same column layout as the quotes tab, with the Ped prefix.
+        /// </summary>
+        private void DissenyComandes()
+        {
+            BtnEditarComanda.Content = BtEditarComandaText;
+            BtnExportarComanda.Content = BtExportarTextComanda;
+            AfegirColumnes(RadGridPedidos,
+                PedNumeroDocument, PedReferencia, PedDataDocument, PedProjecte, PedImportBase,
+                PedImportIva, PedRetencio, PedImport, PedId_Tarifa, PedId_FormaPagament,
+                PedTancat, PedUrgent);
+            AfegirFills(GridComandes, BtnEditarComanda, BtnExportarComanda, RadGridPedidos, radDataPagerPedidos);
+            TabComandes.Content = GridComandes;
+
+            BtnEditarComanda.Click += BtnEditarComanda_Click;
+            BtnExportarComanda.Click += BtnExportarComanda_Click;
+            RadGridPedidos.MouseDoubleClick += RadGridPedidos_MouseDoubleClick;
+        }
+
+        /// <summary>
+        /// Same column layout as the quotes tab, with the Alb prefix.
+        /// </summary>
+        private void DissenyAlbarans()
+        {
+            BtnEditarAlbara.Content = BtEditarAlbaraText;
+            BtnExportarAlbara.Content = BtExportarTextAlbara;
+            AfegirColumnes(RadGridAlbarans,
+                AlbNumeroDocument, AlbReferencia, AlbDataDocument, AlbProjecte, AlbImportBase,
+                AlbImportIva, AlbRetencio, AlbImport, AlbId_Tarifa, AlbId_FormaPagament,
+                AlbTancat, AlbUrgent);
+            AfegirFills(GridAlbarans, BtnEditarAlbara, BtnExportarAlbara, RadGridAlbarans, radDataPagerAlbarans);
+            TabAlbarans.Content = GridAlbarans;
+
+            BtnEditarAlbara.Click += BtnEditarAlbara_Click;
+            BtnExportarAlbara.Click += BtnExportarAlbara_Click;
+            RadGridAlbarans.MouseDoubleClick += RadGridAlbarans_MouseDoubleClick;
+        }
+
+        /// <summary>
+        /// Differs from the quote-style tabs: project, rate and payment method are plain data
+        /// columns rather than combo box columns. There are no closed or urgent flags; a status
+        /// column takes their place.
+        /// </summary>
+        private void DissenyFactures()
+        {
+            BtnEditarFactura.Content = BtEditarFacturaText;
+            BtnExportarFacturesPendents.Content = BtExportarTextFacturesPendents;
+            AfegirColumnes(RadGridFactures,
+                FacNumeroDocument, FacReferencia, FacDataDocument, FacProjecte, FacImportBase,
+                FacImportIva, FacRetencio, FacImport, FacId_Tarifa, FacId_FormaPagament, FacEstatFactura);
+            AfegirFills(GridFactures, BtnEditarFactura, BtnExportarFacturesPendents, RadGridFactures, radDataPagerFactures);
+            TabFactures.Content = GridFactures;
+
+            BtnEditarFactura.Click += BtnEditarFactura_Click;
+            BtnExportarFacturesPendents.Click += BtnExportarFacturesPendents_Click;
+            RadGridFactures.MouseDoubleClick += RadGridFactures_MouseDoubleClick;
+        }
+
+        /// <summary>
+        /// Same columns as the pending invoice tab, with the Pagada suffix.
+        /// </summary>
+        private void DissenyFacturesPagades()
+        {
+            BtnEditarFacturaPagada.Content = BtEditarFacturaPagadaText;
+            BtnExportarFacturesPagades.Content = BtExportarTextFacturesPagades;
+            AfegirColumnes(RadGridFacturesPagades,
+                FacNumeroDocumentPagada, FacReferenciaPagada, FacDataDocumentPagada, FacProjectePagada,
+                FacImportBasePagada, FacImportIvaPagada, FacRetencioPagada, FacImportPagada,
+                FacId_TarifaPagada, FacId_FormaPagamentPagada, FacEstatFacturaPagada);
+            AfegirFills(GridFacturesPagades, BtnEditarFacturaPagada, BtnExportarFacturesPagades, RadGridFacturesPagades, radDataPagerFacturesPagades);
+            TabFacturesPagades.Content = GridFacturesPagades;
+
+            // This Edit button shares BtnEditarFactura_Click with the pending invoice tab. The
+            // handler receives this button as sender. Double-click has a separate handler per
+            // grid.
+            BtnEditarFacturaPagada.Click += BtnEditarFactura_Click;
+            BtnExportarFacturesPagades.Click += BtnExportarFacturesPagades_Click;
+            RadGridFacturesPagades.MouseDoubleClick += RadGridFacturesPagades_MouseDoubleClick;
+        }
+
+        /// <summary>
+        /// Receipt columns: ids, code, generated and due dates, status, paid date, amount and
+        /// outstanding amount.
+        /// </summary>
+        private void DissenyRebutsPendents()
+        {
+            BtnEditarRebutPendent.Content = BtEditarTextRebutPendent;
+            BtnExportarRebutPendent.Content = BtExportarTextRebutPendent;
+            AfegirColumnes(RadGridRebutsPendents,
+                Id_RebutPendent, Id_DocumentPendent, CodiRebutPendent, DataGeneratPendent,
+                DataVencimentPendent, EstatRebutPendent, DataPagatPendent, ImportPendent, ImportPendentPendent);
+            AfegirFills(GridRebutsPendents, BtnEditarRebutPendent, BtnExportarRebutPendent, RadGridRebutsPendents, radDataPagerRebutsPendents);
+            TabRebutsPendents.Content = GridRebutsPendents;
+
+            BtnEditarRebutPendent.Click += BtnEditarRebutPendent_Click;
+            BtnExportarRebutPendent.Click += BtnExportarRebutPendent_Click;
+            RadGridRebutsPendents.MouseDoubleClick += RadGridRebutsPendents_MouseDoubleClick;
+        }
+
+        /// <summary>
+        /// Same as the pending receipts tab but without the outstanding amount column.
+        /// </summary>
+        private void DissenyRebutsPagats()
+        {
+            BtnEditarRebutPagat.Content = BtEditarTextRebutPagat;
+            BtnExportarRebutPagat.Content = BtExportarTextRebutPagat;
+            AfegirColumnes(RadGridRebutsPagats,
+                Id_RebutPagat, Id_DocumentPagat, CodiRebutPagat, DataGeneratPagat,
+                DataVencimentPagat, EstatRebutPagat, DataPagatPagat, ImportPagat);
+            AfegirFills(GridRebutsPagats, BtnEditarRebutPagat, BtnExportarRebutPagat, RadGridRebutsPagats, radDataPagerRebutsPagat);
+            TabRebutsPagats.Content = GridRebutsPagats;
+
+            BtnEditarRebutPagat.Click += BtnEditarRebutPagat_Click;
+            BtnExportarRebutPagat.Click += BtnExportarRebutPagat_Click;
+            RadGridRebutsPagats.MouseDoubleClick += RadGridRebutsPagats_MouseDoubleClick;
+        }
+
+        /// <summary>
+        /// The WebBrowser is the only child of the map grid; nothing is loaded into it here.
+        /// </summary>
+        private void DissenyMaps()
+        {
+            GridMaps.Children.Add(Maps);
+            Google.Content = GridMaps;
+        }
+
+        /// <summary>
+        /// Adds the elements in argument order, which sets both their order in the panel and their
+        /// z-order. An empty list adds nothing. Each element must not already have a parent, or
+        /// Children.Add throws and the elements after it are left unadded.
+        /// </summary>
+        private static void AfegirFills(System.Windows.Controls.Panel panell, params UIElement[] fills)
+        {
+            foreach (UIElement fill in fills)
+                panell.Children.Add(fill);
+        }
+
+        /// <summary>
+        /// Appends the columns in argument order, which is their display order. An empty list adds
+        /// nothing. A column instance belongs to one grid only, so each field column is passed to
+        /// exactly one call.
+        /// </summary>
+        private static void AfegirColumnes(RadGridView graella, params Telerik.Windows.Controls.GridViewColumn[] columnes)
+        {
+            foreach (Telerik.Windows.Controls.GridViewColumn columna in columnes)
+                graella.Columns.Add(columna);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+using Sys.CoreGestor.BLL.Entitats;
+using Sys.CoreGestor.DAL.Comandas;
+using Sys.CoreGestor.DAL.Entitats;
+
+
+namespace TelleZo.Editors.Entitats
+{
+    public partial class Entitat : Grid
+    {
+    }
+}
