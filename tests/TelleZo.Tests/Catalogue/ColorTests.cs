@@ -1,0 +1,37 @@
+using Sys.CoreGestor.BLL.Colors;
+using Sys.CoreGestor.DAL.Colors;
+using Xunit;
+
+namespace TelleZo.Tests.Catalogue
+{
+    public class ColorTests
+    {
+        public ColorTests()
+        {
+            TestDatabase.Ensure();
+        }
+
+        [Fact]
+        public void CreateReadChangeAndDeleteAColour()
+        {
+            color gestor = new color();
+            Assert.True(gestor.CreateNewMainObject("Blanco test"));
+            gestor.FilaColor.RGB = "#FFFFFF";
+            Assert.True(gestor.Save());
+            int id = gestor.FilaColor.Id_Color;
+            Assert.True(id > 0);
+
+            color other = new color();
+            other.fillColor(id);
+            Assert.True(other.Loaded);
+            Assert.Equal("Blanco test", other.FilaColor.Nom);
+            other.FilaColor.Descripcio = "changed";
+            Assert.True(other.Save());
+            Assert.Equal("changed", new color().getColor(id).Colors[0].Descripcio);
+
+            other.FilaColor.Delete();
+            Assert.True(other.Save());
+            Assert.Equal(0, new color().getColor(id).Colors.Count);
+        }
+    }
+}
