@@ -5,16 +5,12 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using TelleZo.Desing;
-using Transitions;
 using System.Windows.Automation.Peers;
 using System.Windows.Automation.Provider;
-using Sys.CoreGestor.BLL;
 using Telerik.Windows.Controls;
 using System.Windows.Forms;
 using Sys.CoreGestor.DAL.Sales.DSSales;
 using Sys.CoreGestor.DAL.Tariffs.DSTariffs;
-using Sys.CoreGestor.BLL.Tariffs;
-using Sys.CoreGestor.BLL.Arranques;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.DAL.Invoices;
 using Sys.CoreGestor.DAL.Arranques.DSArranques;
@@ -24,14 +20,10 @@ using Telerik.Windows;
 using Telerik.Windows.Data;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.DAL.Sales;
-using Sys.Component;
 using System.Xml;
-using System.Windows.Controls.DataVisualization.Charting.Primitives;
 using Sys.CoreGestor.DAL.Colors;
 using CoreGestor.Presentation.BLL.DAL.ImagenesArticles;
-using CoreGestor.Presentation.BLL.TelleZo;
 using Sys.CoreGestor.DAL.Stocks;
-using Sys.CoreGestor.BLL.Stocks;
 
 namespace TelleZo
 {

@@ -1,8 +1,6 @@
 using TelleZo.Controls;
 using TelleZo.Desing;
 using Sys.CoreGestor.BLL.Articles;
-using Sys.CoreGestor.BLL.Contacts;
-using Sys.CoreGestor.BLL.Families;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -14,11 +12,9 @@ using System.Windows.Media;
 using Telerik.Windows.Controls;
 using Microsoft.Win32;
 using Telerik.Windows.Controls.GridView;
-using Telerik.Windows.Controls.Data.StyleSelectors;
 using System.Collections.Specialized;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using TelleZo.Resources.idiomas;
-using Sys.CoreGestor.BLL.Generics;
 
 namespace TelleZo
 {

@@ -9,7 +9,7 @@ namespace TelleZo {
     /// <summary>
     /// Assistent
     /// </summary>
-    public partial class Assistent : System.Windows.Window, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector {
+    public partial class Assistent : System.Windows.Window {
         /// <summary>
         /// Lets the user pick a colour for the current material line from only the colours its
         /// supplier offers, filtered through the article's price tables or rates. It does nothing

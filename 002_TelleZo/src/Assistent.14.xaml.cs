@@ -6,8 +6,6 @@ using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Colors;
 using Telerik.Windows.Controls;
 using System.Xml;
-using Sys.CoreGestor.BLL;
-using Sys.CoreGestor.BLL.Tarifes;
 using Sys.CoreGestor.DAL.Tarifas;
 using Sys.CoreGestor.DAL.FamiliesArticles.DSArticlesComplex;
 using Sys.CoreGestor.DAL.FamiliesArticles.DSArticlesComplexTableAdapters;

@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Windows;
-using Sys.CoreGestor.ToolsPublic.Dades;
 using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using System.Data;

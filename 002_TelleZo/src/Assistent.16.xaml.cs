@@ -7,9 +7,7 @@ using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Series;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.DAL.Entitats;
-using Sys.CoreGestor.BLL.Peticions;
 using Sys.CoreGestor.DAL.Peticions;
-using Sys.CoreGestor.BLL.Contactos;
 using Linq=System.Linq;
 
 namespace TelleZo {

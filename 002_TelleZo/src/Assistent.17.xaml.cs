@@ -6,7 +6,6 @@ namespace TelleZo
     using System.Windows;
     using System.Windows.Controls;
     using Sys.CoreGestor.BLL.Colors;
-    using Sys.CoreGestor.BLL.Tarifes;
     using Sys.CoreGestor.DAL.FamiliesArticles;
     using Telerik.Windows.Controls;
     using TelleZo.Controls;

@@ -28,7 +28,7 @@ namespace TelleZo
             {
                 Id_ProveidorPreus = (long)item.Id_Proveidor;
             }
-            else if (!Utils.Functions.IsEmptyOrNull(searchingControlProveidor.SelectedItem))
+            else if (!Functions.IsEmptyOrNull(searchingControlProveidor.SelectedItem))
             {
                 Id_ProveidorPreus = (long)searchingControlProveidor.SelectedItem;
             }
@@ -38,7 +38,7 @@ namespace TelleZo
             {
                 IdSerie = item.Id_Serie;
             }
-            else if (!Utils.Functions.IsEmptyOrNull(searchingControlSerie.SelectedItem))
+            else if (!Functions.IsEmptyOrNull(searchingControlSerie.SelectedItem))
             {
                 IdSerie = (int)searchingControlSerie.SelectedItem;
             }
@@ -47,7 +47,7 @@ namespace TelleZo
             {
                 Id_Color = item.Id_Color;
             }
-            else if (!Utils.Functions.IsEmptyOrNull(searchingControlColor.SelectedItem))
+            else if (!Functions.IsEmptyOrNull(searchingControlColor.SelectedItem))
             {
                 Id_Color = (int)searchingControlColor.SelectedItem;
             }

@@ -6,26 +6,14 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using TelleZo.Controls;
-using Sys.CoreGestor;
-using Sys.CoreGestor.BLL;
-using Sys.CoreGestor.BLL.Entitats;
 using Sys.CoreGestor.BLL.Articles;
-using Sys.CoreGestor.BLL.DocumentsClients;
-using Sys.CoreGestor.BLL.OfertesTarifes;
 using Sys.CoreGestor.BLL.Series;
 using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.DAL.OfertesTarifes;
 using Sys.CoreGestor.DAL.Series;
-using Sys.CoreGestor.Comptabilitat.GestorClients;
-using Sys.CoreGestor.Comptabilitat.Disseny.Linies.Presentacio;
 using Telerik.Windows.Controls;
-using Sys.CoreGestor.Comptabilitat.BLL;
-using Sys.CoreGestor.Comptabilitat;
-using Sys.CoreGestor.BLL.Executables;
 using Telerik.Windows.Controls.GridView;
-using Telerik.Windows.Controls.GridView.EditForm;
-using Telerik.Windows.Controls.DockingView;
 
 
 #endregion

@@ -1,8 +1,5 @@
 using System.Data;
 using System.Windows.Controls;
-using CoreUtils._cn;
-using CoreUtils._extensions;
-using Sys.CoreGestor.BLL.Documents;
 using Sys.CoreGestor.DAL.Articles;
 using Telerik.Windows.Controls;
 using System.ComponentModel;

@@ -1,9 +1,4 @@
-using BIMFace.Models;
-using CoreGestor.CtsMimezoDev.Configurations.Authentication;
 using CoreGestor.DAL.DataSources.conexionbd;
-using CoreGestor.Models;
-using TelleZo.Models;
-using TelleZo.Models.Proyectos;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using System.Windows;

@@ -9,31 +9,11 @@ using Telerik.Windows.Data;
 using Sys.CoreGestor.DAL;
 using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.FamiliesArticles;
-using Sys.CoreGestor.BLL;
-using Sys.CoreGestor.BLL.Identificadors;
 using Sys.CoreGestor.DAL.Proveidors;
 using Sys.CoreGestor.BLL.Colors;
-using Sys.CoreGestor.BLL.Entitats;
-using Sys.CoreGestor.BLL.Plantilles;
-using Sys.CoreGestor.BLL.PlantillesEtiquetes;
-using Sys.CoreGestor.BLL.PlantillesAlbarans;
-using Sys.CoreGestor.BLL.Djocs;
-using Sys.CoreGestor.BLL.Vendes;
-using Sys.CoreGestor.BLL.Terminis;
-using Sys.CoreGestor.BLL.Originals;
-using Sys.CoreGestor.BLL.ComandesProveidors;
-using Sys.CoreGestor.BLL.Simulador;
-using Sys.CoreGestor.BLL.Configuracio;
-using Sys.CoreGestor.BLL.Configuracio.Relacions;
 using Sys.CoreGestor.BLL.Series;
-using Sys.CoreGestor.BLL.Materials;
-using Sys.CoreGestor.BLL.Servei;
-using Sys.CoreGestor.BLL.Albarans;
-using Sys.CoreGestor.BLL.Djocs.Dietaris;
 
 
-using Telerik.Windows.Examples.Scheduler;
-using CoreGestor.Descompte;
 
 namespace TelleZo
 {

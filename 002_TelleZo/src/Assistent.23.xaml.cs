@@ -4,16 +4,10 @@ using System.Windows;
 using TelleZo.Controls;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Colors;
-using Sys.CoreGestor.BLL.CoreVerticals;
-using Sys.CoreGestor.BLL.CoreVerticals.ConstructorPartidaText;
-using Sys.CoreGestor.BLL.Suppliers;
-using Sys.CoreGestor.BLL.Tarifes;
 using Sys.CoreGestor.DAL.Colors;
 using Sys.CoreGestor.DAL.CoreVerticals;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.DAL.FamiliesArticles.DSArticlesComplexTableAdapters;
-using Sys.TelleZo.Controls.AssistentsControls.AssistentMuntatge;
-using Sys.TelleZo.Controls.UserControlsData.Obres;
 using DAL = Sys.CoreGestor.DAL.CoreVerticals.DSMuntatges;
 
 namespace TelleZo

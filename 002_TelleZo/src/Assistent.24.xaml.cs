@@ -2,22 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using Sys.CoreGestor.GeneralResources;
-using Microsoft.Reporting.WinForms;
-using AutoCompleteTextBox.Editors;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.DAL.Entitats;
 using System.Data;
 using System.Windows.Threading;
-using TelleZo.Globalization;
-using ControlsUC.ControlOrigen;
-using CoreGestor.Ven;
-using Sys.CoreGestor;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Series;
-using Sys.CoreGestor.GeneralResources.Ven;
-using Sys.CoreGestor.BLL.Ven;
-using Sys.CoreGestor.BLL.Entitats;
 using Telerik.Windows.Controls;
 
 namespace TelleZo

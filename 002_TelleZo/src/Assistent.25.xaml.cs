@@ -14,9 +14,7 @@ using TelleZo.Controls;
 
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.DAL.FamiliesArticles.DSArticlesComplexTableAdapters;
-using Sys.CoreGestor.BLL.Articles.Validate;
 using Sys.CoreGestor.BLL.Articles;
-using Sys.CoreGestor.BLL.TotalArticles.Validate;
 using Sys.CoreGestor.BLL.Colors;
 
 namespace TelleZo

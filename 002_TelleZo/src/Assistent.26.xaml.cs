@@ -4,40 +4,22 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Telerik.Windows.Controls;
-using Telerik.Windows.Documents.FormatProviders.Html;
-using Telerik.Windows.Documents.FormatProviders.Pdf;
-using Telerik.Windows.Documents.FormatProviders.Rtf;
-using Telerik.Windows.Documents.FormatProviders.Txt;
-using Telerik.Windows.Documents.FormatProviders.Xaml;
-using Telerik.Windows.Documents.Model;
-using Telerik.Windows.Controls.VideoPlayback;
 
-using Sys.CoreGestor.Common;
 using Sys.CoreGestor.DAL.Gestor;
-using Sys.CoreGestor.BLL.Configuracio;
-using Sys.CoreGestor.BLL.Autenticacions;
-using Sys.CoreGestor.BLL.Operadors;
-using Sys.CoreGestor.BLL.Entitats;
 using System.Windows.Interop;
-using CoreGestor;
-using Sys.CoreGestor.Common.Controls;
 
-using MisavoDrawingPrimitives;
 using Sys.CoreGestor.DAL.MetallCadiraUnitats;
 using Sys.CoreGestor.DAL.FamiliesFerratges;
-using Telerik.Windows.Controls.ScheduleView;
 using Sys.CoreGestor.DAL;
 using Telerik.Windows.Data;
 
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.FamiliesArticles;
-using Sys.CoreGestor.BLL.LiniesVenda;
 
 using Sys.CoreGestor.DAL.Pressupostos;
 using Sys.CoreGestor.BLL.Series;
 using Sys.CoreGestor.BLL.Colors;
-using Sys.CoreGestor.BLL.Tarifes;
 
 
 namespace TelleZo

@@ -5,12 +5,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Sys.CoreGestor.BLL.Articles;
-using Sys.CoreGestor.BLL.Families;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using System.Xml.Serialization;
 using Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticlesTableAdapters;
-using TelleZo.Classes;
-using Sys.CoreGestor.BLL.Tarifes;
 using Sys.CoreGestor.DAL.FamiliesArticles.DSArticlesComplexTableAdapters;
 
 namespace TelleZo

@@ -2,15 +2,12 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Sys.CoreGestor;
 using TelleZo.Desing;
 using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.DAL.Tarifes;
 using System.Xml;
 using Telerik.Windows.Controls.GridView;
-using Sys.CoreGestor.XMLClasses;
-using Sys.CoreGestor.Editors;
 
 namespace TelleZo
 {

@@ -9,8 +9,6 @@ using System.Xml.Linq;
 using Telerik.Windows.Controls;
 
 
-using Sys.CoreGestor;
-using Sys.CoreGestor.Common;
 
 namespace TelleZo
 {

@@ -15,16 +15,9 @@ using System.Windows.Forms;
 using Sys.CoreGestor.DAL.Comercials;
 using Sys.CoreGestor.DAL.Comercials.Documents;
 using Sys.CoreGestor.DAL.Paquets;
-using Sys.CoreGestor.PluginSystem.CoreObjects;
-using Sys.CoreGestor.PluginSystem.Interfaces;
-using Sys.CoreGestor.PluginSystem;
-using Sys.CoreGestor.BLL.Caixes;
 using System.Windows.Controls.Primitives;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Docking;
-using Sys.CoreGestor.BLL.Comercials.Documents;
-using TelleZo.Global_Classes;
-using Sys.CoreGestor;
 
 namespace TelleZo
 {

@@ -5,14 +5,11 @@ using System.Windows.Media;
 using System.Data;
 using Telerik.Windows.Controls;
 
-using Sys.CoreGestor.BLL;
-using Sys.CoreGestor.BLL.Documents;
 using System.ComponentModel;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.XMLClasses;
 using System.Drawing;
 using Sys.CoreGestor.DAL.Entitats;
-using Sys.CoreGestor.BLL.Proveidors;
 using Sys.CoreGestor.DAL.Series;
 using Sys.CoreGestor.BLL.Series;
 using Sys.CoreGestor.BLL.Colors;

@@ -2,27 +2,18 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Sys.CoreGestor.BLL.Articles;
-using Sys.CoreGestor.BLL.Documents;
-using Sys.CoreGestor.BLL.Proveidors;
-using Sys.CoreGestor.BLL.Tarifes;
 using Sys.CoreGestor.DAL.Articles;
 using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.DAL.Preus;
 using Sys.CoreGestor.DAL.Tarifes;
-using Sys.CoreGestor.UTIL.Articles;
-using Sys.CoreGestor.UTIL.Documents;
-using Sys.CoreGestor.UTIL.Proveidors;
-using Sys.CoreGestor.UTIL.Series;
 using Sys.CoreGestor.BLL.Series;
 using Telerik.Windows.Controls;
 using Sys.CoreGestor.DAL.Colors;
 using Sys.CoreGestor.DAL.Series;
-using Sys.CoreGestor.BLL.GrupColors;
 using Sys.CoreGestor.BLL.Colors;
 using TelleZo.Desing;
-using TelleZo.UTIL.Configuration;
 
 namespace TelleZo
 {

@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Windows;
 using TelleZo.Controls;
-using TelleZo.Formularis;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Telerik.Windows;
 using Telerik.Windows.Controls;

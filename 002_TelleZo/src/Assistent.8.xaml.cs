@@ -1,22 +1,10 @@
-using Sys.CoreForms.Forms;
 using Sys.CoreGestor.Entities.DAL;
-using Sys.CoreGestor.Entities.Innova;
-using Sys.CoreGestor.BLL;
 using Sys.CoreGestor.BLL.Articles;
-using Sys.CoreGestor.Configs;
-using Sys.CoreGestor.Actions;
 using Sys.CoreGestor.DAL;
 using Sys.CoreGestor.DAL.Preus;
-using Innova;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticlesTableAdapters;
-using Microsoft.Reporting.WinForms;
-using MSCrmTools.Sample081.Controls;
-using Sys.MicroActions;
-using TelleZo.Actions;
 using TelleZo.Controls;
-using TelleZo.Enumerations;
-using TextEditor;
 using Media = System.Windows.Media;
 using System;
 using System.Collections.Generic;
@@ -27,8 +15,6 @@ using System.Windows.Controls;
 using Telerik.Windows.Data;
 using Telerik.Windows.Controls;
 
-using Sys.CoreForms;
-using CRM;
 using Sys.CoreGestor.DAL.Documents;
 
 namespace TelleZo

@@ -19,7 +19,6 @@ using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Documents;
 
-using Sys.CoreGestor;
 
 namespace TelleZo
 {

@@ -13,7 +13,6 @@ using Sys.CoreGestor.BLL.Colors;
 using Sys.CoreGestor.BLL.Documents;
 using Sys.CoreGestor.BLL.Empreses;
 using Sys.CoreGestor.BLL.Families;
-using Sys.CoreGestor.BLL.GrupColors;
 using Sys.CoreGestor.BLL.Proveidors;
 using Sys.CoreGestor.BLL.Security;
 using Sys.CoreGestor.BLL.Series;

@@ -6,36 +6,27 @@ using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
-using Telerik.Windows.Media.Imaging;
 using TelleZo;
 using Sys.CoreGestor.BLL.Colors;
 using Sys.CoreGestor.BLL.Documents;
 using Sys.CoreGestor.BLL.Series;
-using Sys.CoreGestor.BLL.Tarifes;
-using Sys.CoreGestor.CoreDAL;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.DAL.ArticlesProveidor;
 using Sys.CoreGestor.DAL.DocumentsCVD;
 using Sys.CoreGestor.DAL.Materials;
 using Sys.CoreGestor.DAL.Series;
 using Sys.CoreGestor.DAL.Colors;
-using Sys.CoreGestor.MappingDataRow;
 using TelleZo.Controls;
-using Sys.CoreGestor;
 using TelleZo.Resources.idiomas;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.DAL.Tarifes;
 using Sys.CoreGestor.DAL.Stock;
-using Sys.CoreGestor.BLL.Genericos;
 using Sys.CoreGestor.DAL.Generico;
-using Sys.CoreGestor.BLL.Familias;
 using System.Windows.Input;
 using Sys.CoreGestor.DAL.Documents;
 using Keyboard = System.Windows.Input.Keyboard;
-using Sys.CoreGestor.BLL.Clientes;
 using Sys.CoreGestor.DAL.Clientes;
 using Sys.CoreGestor.DAL.DocumentsCVD.DocumentLiniesTableAdapters;
-using Sys.CoreGestor.BLL.Empreses;
 
 namespace TelleZo
 {

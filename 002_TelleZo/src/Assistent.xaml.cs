@@ -25,14 +25,12 @@ using Microsoft.Win32;
 using Sys.CoreGestor.BLL.Users;
 using Sys.CoreGestor.BLL.Companys;
 using System.Xml;
-using Microsoft.Reporting.WinForms;
 using Sys.CoreGestor.BLL.TraduccioActual;
 using Sys.CoreGestor.XMLClasses;
 using System.Windows.Resources;
 using Sys.CoreGestor.BLL.ArticlesComplex;
 
 using Sys.CoreGestor.DAL.FamiliesArticles;
-using Telerik.Windows.Controls.Charting;
 using TipusIvaBLL = Sys.CoreGestor.BLL.TipusIva.TipusIva;
 
 

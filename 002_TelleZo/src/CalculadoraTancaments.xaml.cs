@@ -1,10 +1,6 @@
 using TelleZo.Controls;
-using TelleZo.Funcions;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Colors;
-using Sys.CoreGestor.BLL.FamiliesArticles;
-using Sys.CoreGestor.BLL.Formules;
-using Sys.CoreGestor.BLL.Materials;
 using Sys.CoreGestor.BLL.Series;
 using System;
 using System.Collections.Generic;
@@ -14,14 +10,10 @@ using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.DAL.MaterialsPerfil;
 using Sys.CoreGestor.DAL.Articles;
 using Sys.CoreGestor.DAL.Materials;
-using Sys.CoreGestor.BLL.ArticlesComplex;
 using Sys.CoreGestor.BLL.Clients;
 using Telerik.Windows.Controls;
-using Sys.CoreGestor.BLL.Tarifes;
 using Sys.CoreGestor.DAL.Tarifes;
-using Sys.CoreGestor.BLL.Configuracions;
 using Sys.CoreGestor.DAL.Configuracions;
-using Sys.CoreGestor.BLL.ArticlesProveidors;
 
 namespace TelleZo
 {

@@ -8,7 +8,6 @@ using Telerik.Windows.Controls;
 using System.Windows.Markup;
 using Telerik.Windows.Data;
 using Sys.CoreGestor.DAL.Tarifes;
-using Sys.CoreGestor;
 using System.Data;
 
 namespace TelleZo

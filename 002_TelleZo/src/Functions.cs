@@ -10,11 +10,9 @@ using System.Windows.Media;
 
 using System.IO;
 using System.Data.SqlTypes;
-using TelleZo.Printer;
 using Sys.CoreGestor.BLL.Documents;
 using Telerik.Windows.Controls;
 using Sys.CoreGestor.DAL.Documents;
-using Sys.CoreGestor.BLL._Shared;
 
 namespace TelleZo
 {

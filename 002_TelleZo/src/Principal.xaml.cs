@@ -55,7 +55,6 @@ using TelleZo.Editors.Documents;
 using TelleZo.Editors.Configuracions;
 using TelleZo.Editors.Magatzem;
 using TelleZo.Editors;
-using Telerik.Windows.Controls.Navigation;
 using Sys.CoreGestor.BLL.Productions;
 using TelleZo.Editors.Productions;
 using Sys.CoreGestor.DAL.General;

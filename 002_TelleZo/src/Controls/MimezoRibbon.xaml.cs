@@ -6,6 +6,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 
 using Sys.CoreGestor.BLL.Security;
+using Telerik.Windows;
 using Telerik.Windows.Controls;
 using Sys.CoreControls;
 using Telerik.Windows.Controls.Docking;

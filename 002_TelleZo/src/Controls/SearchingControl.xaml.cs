@@ -10,7 +10,6 @@ using Telerik.Windows.Controls;
 using System;
 using Microsoft.Win32;
 using Telerik.Windows.Controls.GridView;
-using TelleZo.Resources;
 
 namespace TelleZo.Controls
 {

@@ -1,8 +1,6 @@
 namespace TelleZo.Llistats
 {
     using System;
-    using Sys.CoreControls.TelerikControls;
-    using Sys.CoreControls.TelerikControls.GridViewBehaviors;
     using Telerik.Windows.Controls;
     using Telerik.Windows.Data;
 

@@ -17,24 +17,16 @@ using System.Xml;
 #region Using Sys Controls
 using TelleZo.Resources.idiomas;
 using Telerik.Windows.Controls.GridView;
-using TelleZo.Resources;
 using TelleZo.Validators;
 using TelleZo.Controls;
 using TelleZo.Editors.Series;
 using TelleZo.Editors.Articles;
-using TelleZo.Editors;
 using Sys.CoreGestor.XMLClasses;
 #endregion
 
 #region Using Sys Classes
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Documents.Venda;
-using Sys.CoreGestor.Enums;
-using Sys.CoreGestor.BLL.DocumentsDetall;
-using Sys.CoreGestor.BLL.Calces;
-using Sys.CoreGestor.BLL.FamiliesSeries;
-using Sys.CoreGestor.BLL.Manufacturants;
-using Sys.CoreGestor.BLL.Models;
 using Sys.CoreGestor.BLL.Proveidors;
 using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.FamiliesArticles;

@@ -5,7 +5,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Microsoft.Win32;
 using Telerik.Windows.Controls;
-using TelleZo.Core;
 using TelleZo.Desing;
 using Sys.CoreGestor.BLL.Series;
 using Sys.CoreGestor.BLL.Articles;

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
-using TelleZo.Core;
 using Sys.CoreGestor.BLL.Series;
 using Sys.CoreGestor.BLL.GrupColors;
 using Sys.CoreGestor.DAL.FamiliesArticles;

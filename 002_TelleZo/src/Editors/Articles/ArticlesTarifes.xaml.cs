@@ -36,13 +36,8 @@ using System.Windows.Media;
 
 #region BLL
 
-using Sys.CoreGestor.BLL;
 using Sys.CoreGestor.BLL.Articles;
-using Sys.CoreGestor.BLL.Auditoria;
 using Sys.CoreGestor.BLL.Colors;
-using Sys.CoreGestor.BLL.Entitats;
-using Sys.CoreGestor.BLL.Tarifes;
-using Sys.CoreGestor.BLL.TipusIva;
 using Sys.CoreGestor.BLL.Series;
 
 #endregion
@@ -65,8 +60,6 @@ using TelleZo.Validators;
 #endregion
 
 
-using VSCommon.Controls;
-using TelleZo.Resources;
 using TelleZo.Resources.idiomas;
 
 using System.Data;

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using TelleZo.CoreWPF.Controls;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using System.Windows.Threading;
 using System.Data.SqlClient;

@@ -7,14 +7,11 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.ComponentModel;
-using TelleZo.Resources.udt;
 
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Controls.Docking;
 
-using Sys.CoreGestor;
-using Sys.CoreGestor.BLL.Family;
 using Sys.CoreGestor.BLL.Series;
 using Sys.CoreGestor.BLL.GrupColors;
 using Sys.CoreGestor.BLL.Tarifes;

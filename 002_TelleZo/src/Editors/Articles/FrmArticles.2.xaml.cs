@@ -1,14 +1,9 @@
 using System;
 using System.Windows.Controls;
 using System.Linq;
-using CoreWPF.CoreObjects;
 using System.Windows;
 using System.Runtime.CompilerServices;
-using TelleZo.Resources;
-using CoreWPF.CoreControls;
-using CoreWPF;
 using Telerik.Windows.Controls;
-using TelleZo.Resources.Styles;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.FamiliesArticles;
@@ -18,7 +13,6 @@ using Sys.CoreGestor.DAL.Colors;
 using Sys.CoreGestor.BLL.Colors;
 using Telerik.Windows.Data;
 using Sys.CoreGestor.DAL.Tallas;
-using Sys.CoreGestor.BLL.Tallas;
 
 namespace TelleZo.Editors.Articles
 {

@@ -10,25 +10,15 @@ using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.XMLClasses;
 using TelleZo.Desing;
 using System.Xml;
-using Sys.CoreGestor.UtilsWPFWindows;
-using Sys.CoreGestor.XMLClasses.TelleZoUtils;
 using System.Security.Cryptography;
-using Sys.CoreGestor.TelleZoCalculos;
 using Sys.CoreGestor.DAL.Comandes;
-using Sys.CoreGestor.BLL.Materials;
-using Sys.CoreGestor.BLL.Tints;
 using Sys.CoreGestor.BLL.Articles;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Controls;
-using Sys.CoreGestor.BLL.FamiliesArticles;
 using Telerik.Windows;
 using System.Collections.Specialized;
 using Telerik.Windows.Data;
 using Telerik.Windows.Controls.Docking;
-using Sys.CoreGestor.BLL;
-using Sys.CoreGestor.BLL.DocumentosGestor;
-using Sys.CoreGestor.DocumentFormats.Pdf;
-using Sys.CoreGestor;
 
 namespace TelleZo.Editors.Articles
 {

@@ -1,4 +1,3 @@
-using CoreControls;
 using System;
 using System.Drawing;
 using System.Windows;
@@ -19,8 +18,6 @@ using ArticleTarifa = TelleZo.WService.ArticleTarifa;
 using Article = TelleZo.WService.Article;
 using PartidaPressupost = TelleZo.WService.PartidaPressupost;
 using GrupColorsBase = TelleZo.WService.GrupColorsBase;
-using TelleZo.Gestors;
-using TelleZo.Utils;
 using ArticleProveidorPVP = TelleZo.WService.ArticleProveidorPVP;
 
 namespace TelleZo.Editors.Articles

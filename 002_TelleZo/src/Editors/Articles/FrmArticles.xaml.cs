@@ -1,7 +1,6 @@
 #region
 
 using TelleZo.Desing;
-using Hermes.Structures;
 using System;
 using System.ComponentModel;
 using System.Windows;
@@ -14,7 +13,7 @@ using Telerik.Windows.Controls.GridView;
 
 namespace TelleZo.Editors.Articles
 {
-    public partial class FrmArticles : System.Windows.Controls.Grid, System.IDisposable, System.Windows.Markup.IComponentConnector
+    public partial class FrmArticles : System.Windows.Controls.Grid, System.IDisposable
     {
         #region Atributos
 

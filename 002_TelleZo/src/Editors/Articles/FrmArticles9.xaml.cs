@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.DAL.Articles;
-using Sys.CoreGestor.BLL.FamiliesArticles;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.BLL.Documents.Venda;
 using Sys.CoreGestor.DAL.Documents;

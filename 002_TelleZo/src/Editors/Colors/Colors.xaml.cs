@@ -10,9 +10,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Docking;
-using CoreControls;
 using Sys.CoreGestor.BLL.Colors;
-using Sys.CoreGestor.Core;
 
 namespace TelleZo.Editors.Colors
 {

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
-using Sys.CoreGestor.BLL.GrupColors;
 
 namespace TelleZo.Editors.Colors
 {

@@ -5,8 +5,6 @@ using System.Windows.Controls;
 using Telerik.Windows.Data;
 using Telerik.Windows.Controls;
 using System.Data.SqlClient;
-using Utilidades;
-using Gestor.Clases;
 
 
 namespace TelleZo.Editors.Documents

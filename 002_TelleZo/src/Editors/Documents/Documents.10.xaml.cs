@@ -1,5 +1,3 @@
-using TelleZo.Source;
-using Sys.CoreGestor;
 using Sys.CoreGestor.BLL.Clients;
 using Sys.CoreGestor.DAL.Clients;
 using System.Data;
@@ -7,34 +5,19 @@ using System.Data.Odbc;
 using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
-using Sys.CoreGestor.BLL.Tarifes;
 using Sys.CoreGestor.DAL.Tarifes;
-using Sys.CoreGestor.BLL.Impostos;
 using Sys.CoreGestor.DAL.Impostos;
-using Sys.CoreGestor.BLL.Material;
 using Sys.CoreGestor.DAL.Material;
-using Sys.CoreGestor.BLL.Pagaments;
 using Sys.CoreGestor.DAL.Pagaments;
 using System;
 using System.Linq;
-using Sys.CoreGestor.BLL.CPC;
 using Sys.CoreGestor.DAL.CPC;
-using TelleZo.Source.Forms;
-using Telerik.Windows.Controls.Navigation;
-using Sys.CoreGestor.Source;
 using Telerik.Windows.Controls.Docking;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Controls.Scheduler;
 using Sys.CoreGestor.DAL.Projectes;
-using Sys.CoreGestor.BLL.Categoria;
-using Sys.CoreGestor.BLL.Planificacio;
-using Sys.CoreGestor.BLL.Projectes;
-using Sys.CoreGestor.BLL.Documents;
-using Sys.CoreGestor.Source.Report;
-using Microsoft.Reporting.WinForms;
 using Sys.CoreGestor.DAL.Documents;
 using ReportFactura = TelleZo.Reports.Factura.Factura;
-using Sys.CoreGestor.BLL.Materials;
 
 namespace TelleZo.Editors.Documents
 {

@@ -2,12 +2,9 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using TelleZo.RadBusyIndicatorShowUtil;
-using Sys.CoreGestor.BLL.Documents.Venda;
 using Sys.CoreGestor.BLL.Documents;
 using Sys.CoreGestor.DAL.Documents;
 using TelleZo.Resources.idiomas;
-using Sys.CoreGestor.BLL.Documents.Factures;
 
 namespace TelleZo.Editors.Documents
 {

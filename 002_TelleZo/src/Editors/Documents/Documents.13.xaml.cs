@@ -1,14 +1,9 @@
 using Sys.CoreGestor.DAL.Documents;
 using System.Windows;
 using System.Windows.Controls;
-using Sys.CoreGestor.Constants;
-using Sys.CoreGestor.BLL.Documents.Base;
-using TelleZo.OpenXML.Exceles;
 using TelleZo.Controls;
 using System.Windows.Threading;
-using Sys.CoreGestor.BLL.Documents.Venda;
 using Telerik.Windows.Controls;
-using Sys.CoreGestor.BLL.Documents.Document;
 
 namespace TelleZo.Editors.Documents
 {

@@ -6,15 +6,10 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
 
-using Sys.CoreGestor.BLL.Rent;
 using Sys.CoreGestor.DAL.Rent;
 using Sys.CoreGestor.BLL.Documents;
-using Sys.CoreGestor.BLL.Documents.Venda;
 using Sys.CoreGestor.BLL.Clients;
-using Sys.CoreGestor;
 using Sys.CoreGestor.DAL.Documents;
-using Sys.CoreGestor.BLL.Stock;
-using Sys.CoreGestor.BLL.Stock.ValoracioStock;
 
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
@@ -22,18 +17,13 @@ using Telerik.Windows.Controls.GridView;
 using TelleZo.Controls;
 using TelleZo.Desing;
 
-using Sys.CoreGestor.BLL.Stock.Calculos;
 using Sys.CoreGestor.BLL.Security;
-using Sys.CoreGestor.BLL.Suministros.Llumguia;
 
-using Sys.CoreGestor.BLL.Descomponer;
-using Sys.CoreGestor.BLL.Stock.Valoracio;
-using Sys.CoreGestor.BLL.Suministros;
 
 
 namespace TelleZo.Editors.Documents
 {
-    public partial class Documents : System.Windows.Controls.Grid, System.Windows.Markup.IComponentConnector
+    public partial class Documents : System.Windows.Controls.Grid
     {
         /// <summary>
         /// Opens the material dialog for the invoice line being edited, and when it is accepted

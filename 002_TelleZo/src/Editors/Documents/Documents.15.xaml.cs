@@ -1,8 +1,5 @@
-using Sys.CoreGestor.BLL.Documents.Genric;
-using Sys.CoreGestor.BLL.Documents.Venda;
 using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.Treballadors;
-using TelleZo.CustomClasses;
 using System;
 using System.Linq;
 using System.Windows;
@@ -14,12 +11,9 @@ using Sys.CoreGestor.DAL.Articles;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Clients;
 using Sys.CoreGestor.BLL.Comercials;
-using TelleZo.Utils;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using TelleZo.Resources.idiomas;
-using Sys.CoreGestor.BLL.UserSettings;
-using TelleZo.Editors.Linies;
 
 namespace TelleZo.Editors.Documents
 {

@@ -3,10 +3,8 @@ using System.Data;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Sys.CoreGestor.Errors;
 using System.Windows.Controls.Primitives;
 using Microsoft.Win32;
-using CoreControls;
 using Telerik.Windows.Controls;
 
 namespace TelleZo.Editors.Documents

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using TelleZo.Resources.idiomas;
-using Sys.CoreGestor.BLL.Documents.Venda;
 using Sys.CoreGestor.BLL.TipusIva;
 using Sys.CoreGestor.DAL.Documents;
 

@@ -2,14 +2,10 @@
 
 using TelleZo.Resources.idiomas;
 using Sys.CoreControls;
-using Sys.CoreGestor.BLL.Administration;
 using Sys.CoreGestor.BLL.Clients;
 using Sys.CoreGestor.BLL.Documents;
 using Sys.CoreGestor.BLL.Documents.Venda;
 using Sys.CoreGestor.BLL.Empreses;
-using Sys.CoreGestor.BLL.Expedients;
-using Sys.CoreGestor.BLL.Materials;
-using Sys.CoreGestor.BLL.Parameters;
 using Sys.CoreGestor.BLL.Security;
 using Sys.CoreGestor.DAL.Administration;
 using Sys.CoreGestor.DAL.Clients.DGGestDataSetTableAdapters;
@@ -39,22 +35,9 @@ namespace TelleZo.Editors.Documents
     {
         #region Fields
 
-        private Assistent _asist;
-        private MaterialDocument _mat;
-        private PressupostVenda _gestorPressupost;
-
-        private AlbaraVenda _gestorAlbara;
-
-        private FacturaVenda _gestorFactura;
-
-        private string _arguments;
-        private BackgroundWorker _backgroundWorker;
-
         #endregion
 
         #region Properties
-
-        public int TipusDocument { get; set; }
 
         #endregion
 

@@ -6,25 +6,17 @@ using System.Xml;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using TelleZo.Common.Main;
 using TelleZo.Editors.Documents;
 using Sys.CoreControls;
 using Sys.CoreGestor.BLL.Documents;
-using Sys.CoreGestor.BLL.Documents.Venda;
-using Sys.CoreGestor.ClassUtils;
 using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.XMLClasses;
 using Telerik.Windows.Controls;
 using System.IO;
 using TelleZo.Resources.idiomas;
-using TelleZo.Reports.Gestors;
-using Telerik.Windows.Controls.Input;
-using Telerik.Windows.Controls.Data.PropertyGrid;
 using TelleZo.Desing;
 using System.Drawing.Imaging;
 using Telerik.Windows.Controls.Docking;
-using TelleZo.Desing.Entitats;
-using TelleZo.Barra;
 
 namespace TelleZo.Editors.Documents
 {

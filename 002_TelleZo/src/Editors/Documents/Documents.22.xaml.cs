@@ -3,9 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Controls.Primitives;
-using Sys.CoreControls;
-using Sys.CoreGestor.BLL.Impostos;
-using VersionOffline;
 
 namespace TelleZo.Editors.Documents
 {

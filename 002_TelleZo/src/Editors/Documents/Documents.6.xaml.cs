@@ -1,12 +1,10 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Sys.CoreControls;
 using System.ComponentModel;
 
 using System.Collections.Specialized;
 using System.Data;
-using Sys.CoreGestor;
 using Telerik.Windows.Controls;
 
 using System.Threading;

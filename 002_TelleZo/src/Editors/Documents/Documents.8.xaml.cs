@@ -3,21 +3,8 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using TelleZo.Pickers.Documents;
-using TelleZo.Pickers.Material;
-using TelleZo.Pickers.Tarifa;
-using TelleZo.Pickers.Terceros;
-using TelleZo.Pickers.Terceros.Clientes;
-using TelleZo.Pickers.Zonas;
 using TelleZo.Resources.idiomas;
-using Sys.CoreGestor.BLL.Configuration;
-using Sys.CoreGestor.BLL.Documents.Venda;
-using Sys.CoreGestor.BLL.General;
-using Sys.CoreGestor.BLL.General.Calculos;
 using Sys.CoreGestor.BLL.Security;
-using Sys.CoreGestor.BLL.Terceros.Clients;
-using Sys.CoreGestor.BLL.Terceros.Clients.Tarifa;
-using Sys.CoreGestor.Types;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Scheduler;
 

@@ -12,14 +12,6 @@ using TelleZo;
 using TelleZo.Controls;
 using TelleZo.Functions;
 
-using Sys.Ajuda.BLL;
-using Sys.ComuGestor.BLL.Configuracio;
-using Sys.CoreGestor;
-using Sys.CoreGestor.BLL.Accessos;
-using Sys.CoreGestor.BLL.Companyies;
-using Sys.CoreGestor.BLL.Configuracio;
-using Sys.CoreGestor.BLL.Documents;
-using Sys.CoreGestor.BLL.Documents.Venda;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Clients;
 using Sys.CoreGestor.DAL.Accessos;

@@ -14,17 +14,15 @@ using Sys.CoreGestor.BLL.Documents.Venda;
 using Sys.CoreGestor.BLL.Security;
 using Telerik.Windows.Data;
 using Sys.CoreGestor.Common;
-using Telerik.Windows.Controls.Input;
 using System.Windows.Media.Effects;
 using TelleZo.Controls;
 using Sys.CoreGestor.BLL.Structure.Dossier;
 using Sys.CoreGestor.DAL.Structure.Contractes;
 using TelleZo.Reports.Documents;
-using Microsoft.Reporting.WinForms;
 
 namespace TelleZo.Editors.Documents
 {
-    public partial class Documents : Grid, System.Windows.Markup.IComponentConnector
+    public partial class Documents : Grid
     {
 
         private const int midaCanvasDibuix = 200;

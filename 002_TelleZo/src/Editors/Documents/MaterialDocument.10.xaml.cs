@@ -5,13 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Telerik.Windows.Controls;
 using Sys.CoreGestor.BLL.Articles;
-using Sys.CoreGestor.BLL.Senders;
-using Sys.CoreGestor.BLL.Messages;
-using Sys.CoreGestor.Enums;
-using Sys.CoreGestor.BLL.Empreses;
 using TelleZo.Desing;
-using Sys.CoreGestor;
-using CoreUtilities;
 
 namespace TelleZo.Editors.Documents
 {

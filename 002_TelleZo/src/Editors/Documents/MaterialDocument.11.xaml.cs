@@ -11,7 +11,7 @@ namespace TelleZo.Editors.Documents
     /// <summary>
     /// Interaction logic for MaterialDocument.xaml
     /// </summary>
-    public partial class MaterialDocument : Window,IDisposable,IComponentConnector
+    public partial class MaterialDocument : Window,IDisposable
     {
         #region Public Properties
 

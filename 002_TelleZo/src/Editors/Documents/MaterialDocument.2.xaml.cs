@@ -4,8 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Automation.Peers;
 using System.Windows.Controls;
-using Microsoft.Reporting.WinForms;
-using TelleZo.Editors.Comercial;
 using TelleZo.Editors.Documents;
 using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.FamiliesArticles;
@@ -15,28 +13,7 @@ using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.Capitols;
 using Sys.CoreGestor.DAL.Colors;
 using Sys.CoreGestor.DAL.Hores;
-using Sys.CoreGestor.Gestors;
-using Sys.CoreGestor.Gestors.Capitols;
-using Sys.CoreGestor.Gestors.Colors;
-using Sys.CoreGestor.Gestors.Comercial;
-using Sys.CoreGestor.Gestors.Configuracio;
-using Sys.CoreGestor.Gestors.Documents;
-using Sys.CoreGestor.Gestors.Entitats;
-using Sys.CoreGestor.Gestors.Enums;
-using Sys.CoreGestor.Gestors.FamiliesArticles;
-using Sys.CoreGestor.Gestors.Hores;
-using Sys.CoreGestor.Gestors.Print;
-using Sys.CoreGestor.Gestors.Printer;
-using Sys.CoreGestor.Gestors.Printer.Enums;
-using Sys.CoreGestor.Gestors.Printer.Params;
-using Sys.CoreGestor.Gestors.Projectes;
-using Sys.CoreGestor.Gestors.Projectes.Enums;
-using Sys.CoreGestor.Gestors.Series;
-using Sys.CoreGestor.Gestors.Templates;
-using Sys.CoreGestor.Gestors.Unitats;
-using Sys.CoreGestor.Gestors.User;
-using CoreControls.Controls.Buttons;
-using Function = Sys.CoreGestor.Gestors.Functions;
+using Function = TelleZo.Functions;
 
 namespace TelleZo.Editors.Documents
 {

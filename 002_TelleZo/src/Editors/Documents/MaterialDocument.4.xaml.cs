@@ -4,7 +4,6 @@ using System.Windows;
 using System.Xml;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using System.Windows.Forms;
-using Sys.CoreGestor.Lib;
 using Sys.CoreGestor.XMLClasses;
 using TelleZo.Desing;
 using Sys.CoreGestor.DAL.Entitats;

@@ -8,24 +8,15 @@ namespace TelleZo.Editors.Documents
     using Telerik.Windows.Controls;
     using Telerik.Windows.Data;
 
-    using CoreControls;
-    using CoreControls.Comu;
     using Sys.CoreGestor.BLL.Articles;
-    using Sys.CoreGestor.BLL.CPPacks;
-    using Sys.CoreGestor.BLL.Configuracio;
-    using Sys.CoreGestor.BLL.Documents;
-    using Sys.CoreGestor.BLL.Entitats;
-    using Sys.CoreGestor.BLL.Seriespacks;
 
     using Sys.CoreGestor.DAL.CPPacks;
     using Sys.CoreGestor.DAL.Seriespacks;
 
     using TelleZo.Controls;
     using Sys.CoreGestor.DAL.FamiliesArticles;
-    using Ext.Windows.MessageBoxControl;
     using Sys.CoreGestor.DAL.Colors;
     using Sys.CoreGestor.BLL.Colors;
-    using Sys.CoreGestor.Utils;
     using Sys.CoreGestor.DAL.Entitats;
     using Sys.CoreGestor.DAL.Series;
 

@@ -3,20 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Sys.CoreGestor;
 using Sys.CoreGestor.DAL.Gestors;
 using Sys.CoreGestor.DAL.Gestors.PercentatgeColor;
-using Sys.Extensions;
-using Sys.Parametres;
 using System.Data;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.Gestors.Entitats;
-using CoreControls;
 using TelleZo.Controls;
-using TelleZo.Classes;
 using TreeViewItemExtended = Sys.Extensions.TreeViewItemExtended;
-using Sys.Helpers;
 using Sys.CoreGestor.DAL.Entitats.DataSetGestorComandesExt;
 
 namespace TelleZo.Editors.Documents

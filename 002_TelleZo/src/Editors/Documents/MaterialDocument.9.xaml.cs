@@ -1,22 +1,14 @@
 using System.Windows;
-using Sys.CoreGestor.BLL;
 using Sys.CoreGestor.BLL.Colors;
-using Sys.CoreGestor.BLL.Configuration;
-using Sys.CoreGestor.BLL.Materials;
 using Microsoft.Win32;
 using System.Windows.Media.Imaging;
 using System.Windows.Controls;
 using TelleZo.Desing;
-using Sys.CoreGestor.BLL.ColorsByArticle;
-using Sys.CoreGestor.BLL.GlassType;
 using Sys.CoreGestor.DAL.ColorsByArticle;
-using Telerik.Windows.Controls.Charting;
-using Telerik.Windows.Controls.Data.PropertyGrid;
 using Telerik.Windows.Controls.GridView;
 using System.Windows.Media;
 using System;
 using System.Linq;
-using Telerik.Windows.DragDrop;
 using Sys.CoreGestor.BLL.Articles;
 
 namespace TelleZo.Editors.Documents

@@ -12,7 +12,6 @@ using System.Data.SqlClient;
 using System.Data.Common;
 
 using Sys.CoreControls;
-using Sys.CoreGestor;
 using Sys.CoreGestor.XMLClasses;
 using Sys.CoreGestor.BLL.Documents;
 using Sys.CoreGestor.BLL.Security;

@@ -7,6 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
+using TelleZo.Layout;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Data;
 
@@ -198,7 +199,7 @@ namespace TelleZo.Editors.Documents
                 colDataPagat.DataFormatString = "dd/MM/yyyy";
                 grid.Columns.Add(colDataPagat);               
 
-                GridViewColumn colTemplatePrint = new GridViewColumn();
+                Telerik.Windows.Controls.GridViewColumn colTemplatePrint = new Telerik.Windows.Controls.GridViewColumn();
                 TextBlock tbColTemplatePrint = new TextBlock()
                 {
                     TextWrapping = TextWrapping.Wrap,

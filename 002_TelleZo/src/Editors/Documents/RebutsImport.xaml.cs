@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
-using Telerik.Windows.Controls.Input;
 using Sys.CoreGestor.DAL.Documents;
 using Telerik.Windows.Controls;
 

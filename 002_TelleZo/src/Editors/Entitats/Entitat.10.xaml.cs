@@ -2,19 +2,12 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
-using CoreGestor.BLL;
-using Sys.CoreGestor;
-using Sys.CoreGestor.BLL.Comercials;
-using Sys.CoreGestor.BLL.Proveidors;
 using Sys.CoreGestor.DAL.Direccio;
 using Sys.CoreGestor.DAL.Entitats;
-using Sys.CoreGestor.Properties;
 using DataRow = System.Data.DataRow;
 using DataRowState = System.Data.DataRowState;
 using Sys.CoreGestor.DAL.Aplicacio;
-using Sys.CoreGestor.BLL.Aplicacio;
 using Sys.CoreGestor.BLL.Clients;
-using Sys.CoreGestor.BLL.Bancs;
 
 namespace TelleZo.Editors.Entitats
 {

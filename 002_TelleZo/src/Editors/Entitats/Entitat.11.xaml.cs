@@ -9,13 +9,9 @@ using System.Data;
 using System.Windows.Threading;
 
 
-using Sys.CoreGestor.BLL.Configuracio;
-using Sys.CoreGestor.BLL.Entitats;
 using Sys.CoreGestor.DAL.Entitats;
-using Sys.CoreGestor.BLL.Documents;
 using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.Utils.Telerik;
-using Sys.CoreGestor.BLL;
 
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;

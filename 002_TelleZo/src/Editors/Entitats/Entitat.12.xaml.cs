@@ -1,20 +1,8 @@
 using TelleZo.Resources.idiomas;
-using Sys.CoreGestor;
-using Sys.CoreGestor.BLL.Albarans;
-using Sys.CoreGestor.BLL.Bancs;
 using Sys.CoreGestor.BLL.Clients;
-using Sys.CoreGestor.BLL.Comercials;
-using Sys.CoreGestor.BLL.ConfiguracioModuls;
 using Sys.CoreGestor.BLL.Documents;
-using Sys.CoreGestor.BLL.Empreses;
-using Sys.CoreGestor.BLL.Exepcions;
-using Sys.CoreGestor.BLL.Facturacions;
 using Sys.CoreGestor.BLL.FormesPagaments;
-using Sys.CoreGestor.BLL.Pedidos;
-using Sys.CoreGestor.BLL.Presupostos;
 using Sys.CoreGestor.BLL.Projectes;
-using Sys.CoreGestor.BLL.Proveidors;
-using Sys.CoreGestor.BLL.Rebuts;
 using Sys.CoreGestor.BLL.Tarifes;
 using Sys.CoreGestor.DAL.Albarans;
 using Sys.CoreGestor.DAL.Facturacions;
@@ -27,7 +15,6 @@ using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.Input;
 using Telerik.Windows.Data;
 
 namespace TelleZo.Editors.Entitats

@@ -1,16 +1,10 @@
-using Sys.CoreGestor;
 using Sys.CoreGestor.BLL.Clients;
-using Sys.CoreGestor.BLL.Proveidors;
-using Sys.CoreGestor.BLL.Bancs;
-using Sys.CoreGestor.BLL.Documents;
-using Sys.CoreGestor.BLL.Entitats;
 using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.Documents;
 using Telerik.Windows.Controls;
 using System;
 using System.Windows.Controls;
 using System.Linq;
-using TelleZo.Resources;
 using TelleZo.Resources.idiomas;
 using System.Data;
 using System.Threading;

@@ -1,6 +1,7 @@
 using TelleZo.Controls;
 using System.Windows;
 using Telerik.Windows.Controls;
+using TelleZo.Layout;
 
 namespace TelleZo.Editors.Entitats
 {

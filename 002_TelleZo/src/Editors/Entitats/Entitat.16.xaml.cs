@@ -1,13 +1,9 @@
-using TelleZo.Utilities;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Telerik.Windows;
-using Telerik.Windows.Controls.Charting;
-using Telerik.Windows.Controls.DragDrop;
 using Telerik.Windows.Data;
-using Sys.CoreGestor;
 using Sys.CoreGestor.DAL;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
@@ -16,10 +12,6 @@ using Sys.CoreGestor.DAL.Comandes;
 using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.Tarifes;
 using Sys.CoreGestor.DAL.Actuacions;
-using TelleZo.Editors;
-using Sys.CoreGestor.BLL.Utilities.RebutsPagaments;
-using TelleZo.Editors.Frames;
-using TelleZo.Editors.Frames.Entitats;
 using Sys.CoreGestor.DAL.Moviments;
 using Sys.CoreGestor.DAL.Colors;
 

@@ -6,25 +6,13 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
-using TelleZo.BLL;
-using TelleZo.BLL.Facturacio;
 using TelleZo.Properties;
-using TelleZo.Connexio;
 using Telerik.Windows.Data;
 using TelleZo.Resources.idiomas;
 using TelleZo.Editors.Documents;
 using TelleZo.DAL;
 
-using Sys.CoreGestor.CodiLocalitzacio;
-using Sys.CoreGestor.Utils.Extensions;
-using Sys.CoreGestor.BLL.Numeracions;
-using Sys.CoreGestor.BLL.Entitats;
 using Sys.CoreGestor.BLL.Clients;
-using Sys.CoreGestor.BLL.Bancs;
-using Sys.CoreGestor.BLL.Facturacio.Factura;
-using Sys.CoreGestor.BLL.Facturacio.TiquetReserva;
-using Sys.CoreGestor.BLL.Proveidors;
-using Sys.CoreGestor.BLL.Comercials;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Documents.Compra;
 using Sys.CoreGestor.BLL.Documents.Venda;
@@ -34,8 +22,6 @@ using Sys.CoreGestor.DAL.FamiliesArticles;
 
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
-using TelleZo.Client.Model.Tariffes;
-using TelleZo.Client.Filters;
 
 
 #endregion

@@ -3,19 +3,11 @@ using System.Data;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using CoreControls;
-using TelleZo.DesktopModules.Clients;
-using TelleZo.DesktopModules.Comercials;
-using Sys.CoreGestor;
-using Sys.CoreGestor.BLL;
 using Sys.CoreGestor.BLL.Colors;
-using Sys.CoreGestor.BLL.Entitats;
-using Sys.CoreGestor.BLL.StoredFiles;
 using Sys.CoreGestor.DAL.Colors;
 using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.StoredFiles;
 using Telerik.Windows.Controls;
-using Sys.Standard;
 using StoredFile = Sys.CoreGestor.BLL.StoredFiles.StoredFile;
 
 namespace TelleZo.Editors.Entitats

@@ -1,5 +1,4 @@
 using TelleZo.Resources.idiomas;
-using Sys.CoreGestor.BLL;
 using Sys.CoreGestor.BLL.Clients;
 using Sys.CoreGestor.BLL.Proveidors;
 using Sys.CoreGestor.BLL.Comercials;
@@ -13,7 +12,6 @@ using System.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Data;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Media.Imaging;
 using System.Windows.Data;
 using System.Data;
 
@@ -294,7 +292,7 @@ namespace TelleZo.Editors.Entitats
         {
             switch (_tipusentitat)
             {
-                case (int)Enums.TipusEntitat.Client:
+                case (int)FunctionsMimezo.TipusEntitat.Client:
                     // An empty code is replaced by "1" before the uniqueness check, so an empty
                     // code is checked and saved as "1".
                     if (TxtCodiClient.Text.Length == 0) TxtCodiClient.Text = "1"; //Fix inicial pels elements que no funcionen amb strings buits
@@ -331,7 +329,7 @@ namespace TelleZo.Editors.Entitats
                         TxtNumClient.Focus();
                     }
                     break;
-                case (int)Enums.TipusEntitat.Proveidor:
+                case (int)FunctionsMimezo.TipusEntitat.Proveidor:
                     if (TxtNumeroProveidor.Text.Length == 0) TxtNumeroProveidor.Text = "1"; //Fix inicial pels elements que no funcionen amb strings buits
                     // The code check comes first, then the colour-group check, then the field
                     // validation. Each failure shows only its own message.
@@ -367,7 +365,7 @@ namespace TelleZo.Editors.Entitats
                         TxtNomFiscalProveidor.Focus();
                     }
                     break;
-                case (int)Enums.TipusEntitat.Comercial:
+                case (int)FunctionsMimezo.TipusEntitat.Comercial:
                     if (IsValidComercial())
                     {
                         if (!_backgroundWorker.IsBusy)
@@ -385,7 +383,7 @@ namespace TelleZo.Editors.Entitats
                         if ((int)searchingControlTipusComercial.SelectedItem == -1) MessageBox.Show(idiomas.mb_entitat_31, idiomas.mb_revise_los_datos_del_formulario, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                     }
                     break;
-                case (int)Enums.TipusEntitat.Banc:
+                case (int)FunctionsMimezo.TipusEntitat.Banc:
                     if (IsValidBanc())
                     {
                         if (!_backgroundWorker.IsBusy)
@@ -409,7 +407,7 @@ namespace TelleZo.Editors.Entitats
         {
             switch (_tipusentitat)
             {
-                case (int)Enums.TipusEntitat.Client:
+                case (int)FunctionsMimezo.TipusEntitat.Client:
                     // Deletion requires an explicit Yes. Any other answer leaves the record
                     // untouched.
                     if (MessageBox.Show(idiomas.mb_entitat_32 + _gestorClients.FilaEntitat.NomFiscal + "?" + "\r\n" + idiomas.mb_el_proceso_no_se_puede_revertir, idiomas.mb_eliminacion_registro, MessageBoxButton.YesNo, MessageBoxImage.Exclamation) == System.Windows.MessageBoxResult.Yes)
@@ -428,7 +426,7 @@ namespace TelleZo.Editors.Entitats
                         }
                     }
                     break;
-                case (int)Enums.TipusEntitat.Proveidor:
+                case (int)FunctionsMimezo.TipusEntitat.Proveidor:
                     if (MessageBox.Show(idiomas.mb_entitat_33 + _gestorProveidors.FilaEntitat.NomFiscal + "?" + "\r\n" + idiomas.mb_el_proceso_no_se_puede_revertir, idiomas.mb_eliminacion_registro, MessageBoxButton.YesNo, MessageBoxImage.Exclamation) == System.Windows.MessageBoxResult.Yes)
                     {
                         if (!_backgroundWorker.IsBusy)
@@ -443,7 +441,7 @@ namespace TelleZo.Editors.Entitats
                         }
                     }
                     break;
-                case (int)Enums.TipusEntitat.Comercial:
+                case (int)FunctionsMimezo.TipusEntitat.Comercial:
                     if (MessageBox.Show(idiomas.mb_entitat_34 + _gestorComercials.FilaEntitat.NomFiscal + "?" + "\r\n" + idiomas.mb_el_proceso_no_se_puede_revertir, idiomas.mb_eliminacion_registro, MessageBoxButton.YesNo, MessageBoxImage.Exclamation) == System.Windows.MessageBoxResult.Yes)
                     {
                         if (!_backgroundWorker.IsBusy)
@@ -456,7 +454,7 @@ namespace TelleZo.Editors.Entitats
                         }
                     }
                     break;
-                case (int)Enums.TipusEntitat.Banc:
+                case (int)FunctionsMimezo.TipusEntitat.Banc:
                     if (MessageBox.Show(idiomas.mb_entitat_35 + _gestorBancs.FilaEntitat.NomFiscal + "?" + "\r\n" + idiomas.mb_el_proceso_no_se_puede_revertir, idiomas.mb_eliminacion_registro, MessageBoxButton.YesNo, MessageBoxImage.Exclamation) == System.Windows.MessageBoxResult.Yes)
                     {
                         if (!_backgroundWorker.IsBusy)

@@ -4,12 +4,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
-using Sys.CoreGestor;
-using Sys.CoreGestor.BLL.Bancs;
 using Sys.CoreGestor.BLL.Clients;
-using Sys.CoreGestor.BLL.Comercials;
-using Sys.CoreGestor.BLL.Entitats;
-using Sys.CoreGestor.BLL.Proveidors;
 using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.Tables;
 using Telerik.Windows.Controls;
@@ -39,7 +34,7 @@ namespace TelleZo.Editors.Entitats
           // dialog opens.
           switch (_tipusentitat)
           {
-            case (int)TipusEntitat.Client:
+            case (int)FunctionsMimezo.TipusEntitat.Client:
               var frmBanc = new CrearBanc(_editingBanc, true, _tipusentitat);
               // The main window owns the dialog, so the dialog stays in front of it. Hiding the
               // dialog from the taskbar makes it look like part of the editor.
@@ -128,7 +123,7 @@ namespace TelleZo.Editors.Entitats
               // Re-enabled whether or not the dialog was confirmed.
               Application.Current.MainWindow.IsEnabled = true;
               break;
-            case (int)TipusEntitat.Proveidor:
+            case (int)FunctionsMimezo.TipusEntitat.Proveidor:
               var frmBanc2 = new CrearBanc(_editingBanc, true, _tipusentitat);
               frmBanc2.Owner = Application.Current.MainWindow;
               frmBanc2.ShowInTaskbar = false;
@@ -195,7 +190,7 @@ namespace TelleZo.Editors.Entitats
               frmBanc2 = null;
               Application.Current.MainWindow.IsEnabled = true;
               break;
-            case (int)TipusEntitat.Comercial:
+            case (int)FunctionsMimezo.TipusEntitat.Comercial:
               var frmBanc3 = new CrearBanc(_editingBanc, true, _tipusentitat);
               frmBanc3.Owner = Application.Current.MainWindow;
               frmBanc3.ShowInTaskbar = false;
@@ -259,7 +254,7 @@ namespace TelleZo.Editors.Entitats
               frmBanc3 = null;
               Application.Current.MainWindow.IsEnabled = true;
               break;
-            case (int)TipusEntitat.Banc:
+            case (int)FunctionsMimezo.TipusEntitat.Banc:
               var frmBanc4 = new CrearBanc(_editingBanc, true, _tipusentitat);
               frmBanc4.Owner = Application.Current.MainWindow;
               frmBanc4.ShowInTaskbar = false;

@@ -5,13 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using TelleZo.Resources.idiomas;
-using Sys.CoreGestor.BLL.Bancs;
 using Sys.CoreGestor.BLL.Clients;
-using Sys.CoreGestor.BLL.Comercials;
-using Sys.CoreGestor.BLL.Proveidors;
-using Sys.CoreGestor.BLL.Entitats;
-using Sys.CoreGestor.BLL.Tpv.Perfil;
-using Sys.CoreGestor.Tools;
 
 namespace TelleZo.Editors.Entitats
 {

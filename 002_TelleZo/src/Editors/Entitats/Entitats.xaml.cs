@@ -1,7 +1,7 @@
 using System.Windows;
 using Telerik.Windows.Controls;
+using TelleZo.Layout;
 using System.Linq;
-using Sys.CoreControls;
 using System.Windows.Data;
 using System.Windows.Controls;
 using Telerik.Windows.Controls.GridView;

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using TelleZo.Resources.idiomas;
 using TelleZo.Validators;
-using Sys.CoreGestor.BLL.Families;
 using Sys.CoreGestor.BLL.Proveidors;
 using Sys.CoreGestor.BLL.Tarifes;
 using Sys.CoreGestor.BLL.TipusIva;

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Sys.CoreGestor.BLL.Proveidors;
 
 namespace TelleZo.Editors.Familias
 {

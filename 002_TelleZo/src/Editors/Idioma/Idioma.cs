@@ -1,8 +1,6 @@
-using Sys.CoreGestor.BLL;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Sys.CoreGestor.BLL.Idiomes;
 using Sys.CoreGestor.BLL.Traduccions;
 using TelleZo.Resources.idiomas;
 using System.ComponentModel;

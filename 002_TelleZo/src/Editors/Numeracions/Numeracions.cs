@@ -5,10 +5,7 @@ using System.Windows.Controls;
 using System.Linq;
 using System.Data.SqlClient;
 
-using Sys.CoreGestor.BLL;
 using Sys.CoreGestor.DAL.Numeracions;
-using Sys.CoreGestor.BLL.Almacenes;
-using Sys.CoreGestor.BLL.Clientes;
 using Sys.CoreGestor.BLL.Numeracions;
 
 using TelleZo.Resources;

@@ -2,7 +2,6 @@ using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Sys.CoreGestor.BLL;
 using Sys.CoreGestor.BLL.Partidas;
 
 using TelleZo.Resources.idiomas;

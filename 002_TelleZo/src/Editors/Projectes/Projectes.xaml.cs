@@ -9,8 +9,6 @@ using Sys.CoreGestor.DAL.Projectes;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Data;
 using TelleZo.Layout;
-using Telerik.Windows.Controls.Navigation;
-using TelleZo.Classes.TelerikControlsTranslation;
 using Telerik.Windows.Controls.GridView;
 using Sys.CoreGestor.BLL.Documents.Venda;
 using Sys.CoreGestor.DAL.Documents;

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Windows;
 using System.Windows.Controls;
-using Sys.CoreGestor.BLL.Publicitat;
 using System.Security.Cryptography.X509Certificates;
 using Telerik.Windows.Controls;
 using System.Windows.Input;

@@ -1,11 +1,9 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Sys.CoreGestor.BLL;
 using Sys.CoreGestor.BLL.Security;
 using Sys.CoreGestor.DAL.Empreses;
 using Sys.CoreGestor.DAL.Entitats;
-using Sys.CoreGestor.BLL.Entitats;
 using Sys.CoreControls;
 using System.Windows.Input;
 

@@ -3,12 +3,7 @@ using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Sys.CoreGestor.Common.FrontEnd;
-using Sys.CoreGestor.BLL.Generic;
-using Sys.CoreGestor.Common.Exceptions;
-using Sys.CoreGestor.Common.BBDD;
 using Telerik.Windows.Controls.GridView;
-using Sys.CoreGestor.Common;
 using Sys.CoreGestor.BLL.Series;
 
 namespace TelleZo.Editors.Series

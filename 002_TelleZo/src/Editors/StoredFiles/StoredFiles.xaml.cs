@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Windows.Input;
 using System.Windows.Markup;
 using System.ComponentModel;
-using Sys.CoreGestor;
 using Sys.CoreGestor.BLL.StoredFiles;
 using Sys.CoreGestor.DAL.StoredFiles;
 using System.Diagnostics;

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using TelleZo.Controls;
 using System.Linq;
-using Sys.CoreGestor.BLL.Tarifes;
 
 namespace TelleZo.Editors.Tarifes
 {

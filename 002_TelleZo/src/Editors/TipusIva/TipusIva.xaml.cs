@@ -4,10 +4,6 @@ using System.Windows.Input;
 using System.Resources;
 using System.Globalization;             // CultureInfo
 using System.Threading;                 // Thread
-using Sys.CoreGestor;
-using TelleZo.Utilitats;
-using TelleZo.Utilitats.Navegador;
-using TelleZo.Editors.Edicio;
 
 namespace TelleZo.Editors.TipusIva
 {

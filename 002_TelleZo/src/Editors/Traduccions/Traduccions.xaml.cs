@@ -10,7 +10,6 @@ namespace TelleZo.Editors.Traduccions
     using Sys.CoreGestor.DAL.Traduccions;
     using Sys.CoreGestor.Resources;
     using Telerik.Windows.Controls;
-    using Telerik.Windows.Controls.Input;
     using Sys.CoreGestor.BLL.Idiomes;
 
     public partial class Traduccions : Window

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
-using Sys.CoreGestor;
 
 using TelleZo.Llistats;
 using TelleZo.Llistats.Articles;

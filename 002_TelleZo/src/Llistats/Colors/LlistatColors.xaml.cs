@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
-using TelleZo.Resources;
 using Telerik.Windows.Controls;
 
 namespace TelleZo.Llistats.Colors

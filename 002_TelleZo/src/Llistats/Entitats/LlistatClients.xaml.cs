@@ -19,6 +19,7 @@ using TelleZo.Editors.Entitats;
 using TelleZo.Resources;
 using TelleZo.Resources.idiomas;
 using Telerik.Windows.Controls;
+using TelleZo.Layout;
 using Telerik.Windows.Data;
 using System.Data;
 using Telerik.Windows.Controls.GridView;

@@ -2,7 +2,6 @@ using TelleZo.Controls;
 using TelleZo.Editors.Entitats;
 using TelleZo.Resources;
 using TelleZo.Resources.idiomas;
-using Sys.CoreGestor;
 using Sys.CoreGestor.BLL.Comercials;
 using Sys.CoreGestor.DAL.Entitats.DSEntitatsTableAdapters;
 using System;
@@ -16,6 +15,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
+using TelleZo.Layout;
 using Telerik.Windows.Controls.GridView;
 
 namespace TelleZo.Llistats.Entitats

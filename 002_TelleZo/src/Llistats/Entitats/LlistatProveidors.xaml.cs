@@ -2,7 +2,6 @@ using TelleZo.Controls;
 using TelleZo.Editors.Entitats;
 using TelleZo.Resources;
 using TelleZo.Resources.idiomas;
-using Sys.CoreGestor;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Documents.Compra;
 using Sys.CoreGestor.BLL.FormesPagaments;
@@ -20,6 +19,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
+using TelleZo.Layout;
 using Telerik.Windows.Controls.GridView;
 
 namespace TelleZo.Llistats.Entitats

@@ -9,7 +9,6 @@ using System.Windows.Markup;
 using TelleZo.Controls;
 using Sys.CoreGestor.BLL.Clients;
 using Sys.CoreGestor.BLL.Documents;
-using Sys.CoreGestor.BLL.Idiomes;
 using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.Idiomes;

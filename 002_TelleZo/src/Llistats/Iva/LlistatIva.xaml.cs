@@ -1,5 +1,6 @@
 using TelleZo.Resources;
 using Telerik.Windows.Controls;
+using TelleZo.Layout;
 using Telerik.Windows.Controls.GridView;
 using Sys.CoreGestor.BLL.TipusIva;
 using SC = Sys.CoreGestor.DAL.TipusIva.DSTipusIva;

@@ -11,7 +11,6 @@ using TelleZo.Resources.idiomas;
 using Sys.CoreControls;
 using Sys.CoreGestor.BLL.Empreses;
 using Sys.CoreGestor.DAL.Empreses;
-using Sys.CoreGestor.BLL;
 
 namespace TelleZo.Llistats.Security
 {

@@ -14,7 +14,6 @@ using Telerik.Windows.Controls;
 using System.ComponentModel;
 using System.Threading;
 using System.Collections.Specialized;
-using TelleZo.Resources;
 using System.Data;
 using System.Text.RegularExpressions;
 
