@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Shapes;
 using System.Windows.Media;
 
-using TelleZo.Resources.Themes;
 
 namespace TelleZo.Desing
 {

@@ -9,7 +9,6 @@ using System.Windows.Media.Imaging;
 using System.IO;
 using System.Windows.Shapes;
 using System.Xml.Serialization;
-using TelleZo.Configurador_Ventanillas.Configuration;
 
 namespace TelleZo.Desing
 {
