@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Drawing.Design;
 using System.ComponentModel;
+using System.ComponentModel.Design;
 using System.Windows.Input;
 using System.Collections.Generic;
 using System.Data;

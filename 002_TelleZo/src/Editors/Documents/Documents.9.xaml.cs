@@ -10,7 +10,6 @@ using System.Windows.Media.Animation;
 
 using TelleZo;
 using TelleZo.Controls;
-using TelleZo.Functions;
 
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Clients;
