@@ -1,0 +1,3 @@
+-- The list of companies.
+CREATE VIEW "EmpresesVista" AS
+SELECT "Id_Empresa", "NomEmpresa", "Alias", "DataCreacio" FROM "Empreses";
