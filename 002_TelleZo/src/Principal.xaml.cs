@@ -260,7 +260,7 @@ namespace TelleZo
                             //log entrada al programa
                             using (Auditoria AuditoriaGestor = new Auditoria())
                             {
-                                AuditoriaGestor.initializeConnections(CoreSettings.instance().AdministrationWriteConnectionString);
+                                AuditoriaGestor.initializeConnections(CoreSettings.instance().ConnectionString);
                                 AuditoriaGestor.CreateNewMainObject("Inici Sessió", "Versión: " + Assembly.GetExecutingAssembly().GetName().Version.ToString() + " - Cuenta: " + UserSession.instance().CurrentUserGestor.FilaUsuari.Login);
                                 AuditoriaGestor.Save();
                             }
@@ -298,7 +298,7 @@ namespace TelleZo
                             //log entrada al programa
                             using (Auditoria AuditoriaGestor = new Auditoria())
                             {
-                                AuditoriaGestor.initializeConnections(CoreSettings.instance().AdministrationWriteConnectionString);
+                                AuditoriaGestor.initializeConnections(CoreSettings.instance().ConnectionString);
                                 AuditoriaGestor.CreateNewMainObject("Inici Sessió", "Versión: " + Assembly.GetExecutingAssembly().GetName().Version.ToString() + " - Cuenta: " + UserSession.instance().CurrentUserGestor.FilaUsuari.Login);
                                 AuditoriaGestor.Save();
                             }
@@ -463,7 +463,8 @@ namespace TelleZo
         /// <param name="mensaje">Missatge d'error de la validació</param>
         public bool ComprovarPassword(string User, string Password, out string mensaje)
         {
-            bool Ok = UserSession.instance().Login(User, Password, out mensaje);
+            mensaje = string.Empty;
+            bool Ok = UserSession.instance().Login(User, Password, ref mensaje);
 
             // The ribbon's security state is filled only after a successful login.
             if (Ok)

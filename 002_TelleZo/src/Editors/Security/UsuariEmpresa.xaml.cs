@@ -246,7 +246,7 @@ namespace TelleZo.Editors.Security
         {
             if (IsValidForm())
             {
-                _editingUsuari.passwd = txtpasswd.Text.Trim();
+                _editingUsuari.passwd = _cipher.Cipher(txtpasswd.Text.Trim());
 
                 if (searchingControlIdioma.SelectedItem != null)
                     _editingUsuari.IdiomaAplicacio = searchingControlIdioma.SelectedItem.ToString();
