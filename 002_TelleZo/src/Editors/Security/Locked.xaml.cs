@@ -6,11 +6,8 @@ namespace TelleZo.Editors.Security
     using System.Windows.Controls;
     using System.Windows.Documents;
     using System.Windows.Input;
-using Sys.CoreGestor.Enum;
-using Sys.CoreGestor.Exceptions;
 using Sys.CoreGestor.BLL.Security;
 using Sys.CoreControls;
-using Sys.CoreGestor.Services;
 
 using System.ComponentModel;
 using System.Data;

@@ -5,10 +5,7 @@ namespace TelleZo.Editors.Security
     using System.Windows.Controls;
     using System.Windows.Input;
     using TelleZo.Validators;
-    using TelleZo.Validators.CanExecuteConditions;
     using Sys.CoreControls;
-    using Sys.CoreControls.Editors;
-    using Sys.CoreControls.Util;
     using Sys.CoreGestor.BLL.Security;
     using Sys.CoreGestor.DAL.Empreses;
     using TelleZo.Resources.idiomas;

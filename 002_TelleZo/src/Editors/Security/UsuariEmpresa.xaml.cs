@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using TelleZo.Controls;
 using Sys.CoreGestor.DAL.Empreses;
 using Sys.CoreGestor.BLL;
-using Sys.CoreGestor.DAL.Security;
 using Sys.CoreControls;
 using System.Windows.Input;
 using Sys.CoreGestor.BLL.Security;

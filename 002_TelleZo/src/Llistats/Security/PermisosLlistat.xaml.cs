@@ -3,7 +3,6 @@ using TelleZo.Editors.Security;
 using TelleZo.Resources;
 using TelleZo.Resources.idiomas;
 using Sys.CoreControls;
-using Sys.CoreGestor.BLL.Registres;
 using Sys.CoreGestor.BLL.Security;
 using Sys.CoreGestor.DAL.Empreses;
 using System;
