@@ -96,7 +96,7 @@ namespace TelleZo.Tests.Security
         }
 
         [Fact]
-        public void LoginIsRefusedForAWrongPasswordAnInactiveUserAndAUserAlreadyLoggedIn()
+        public void LoginIsRefusedForAWrongPasswordAnInactiveUserAndAUserAlreadyLoggedInUntilFreed()
         {
             NewUser("inactiu", "secret", false);
             NewUser("enus", "secret", true, true);
@@ -108,6 +108,19 @@ namespace TelleZo.Tests.Security
             Assert.False(UserSession.instance().Login("enus", "secret", ref message));
             Assert.Equal("Usuario en uso, consulte con su administrador de sistemas.", message);
             Assert.Equal(string.Empty, CoreSettings.instance().ConnectionString);
+
+            // Freed as the Locked screen does: it lists the company's logged-in users, then saves each one's flag.
+            Empresa empresa = new Empresa();
+            empresa.initializeConnections(CoreSettings.instance().AdministrationConnectionString);
+            empresa.fillEmpresa(1);
+            DSEmpreses.UsuarisEmpresesRow enus = empresa.DataSet.UsuarisEmpreses.Single(u => u.Logined && u.Login == "enus");
+            Usuari gestor = new Usuari();
+            gestor.initializeConnections(Admin);
+            gestor.fillUsuari(enus.Id_UsuariEmpresa);
+            gestor.FilaUsuari.Logined = false;
+            Assert.True(gestor.Save());
+            Assert.True(UserSession.instance().Login("enus", "secret", ref message), message);
+            UserSession.instance().LogOff();
         }
 
         [Fact]
