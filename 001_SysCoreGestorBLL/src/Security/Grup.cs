@@ -70,8 +70,7 @@ namespace Sys.CoreGestor.BLL.Security
                 foreach (DSEmpreses.GrupsRow row in _dsEmpreses.Grups)
                     if (row.RowState == DataRowState.Added) nous.Add(row, row.GetPermisosGrupsRows());
 
-                DataTable deleted = _dsEmpreses.PermisosGrups.GetChanges(DataRowState.Deleted);
-                if (deleted != null) _taPermisosGrups.Update(_dsEmpreses.PermisosGrups.Select(null, null, DataViewRowState.Deleted));
+                if (_dsEmpreses.PermisosGrups.GetChanges(DataRowState.Deleted) != null) _taPermisosGrups.Update(_dsEmpreses.PermisosGrups.Select(null, null, DataViewRowState.Deleted));
                 if (_dsEmpreses.Grups.GetChanges() != null) _taGrups.Update(_dsEmpreses.Grups);
                 foreach (KeyValuePair<DSEmpreses.GrupsRow, DSEmpreses.PermisosGrupsRow[]> nou in nous)
                     foreach (DSEmpreses.PermisosGrupsRow pg in nou.Value) pg.Id_Grup = nou.Key.Id_Grup;
