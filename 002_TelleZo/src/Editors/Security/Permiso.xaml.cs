@@ -5,6 +5,7 @@ namespace TelleZo.Editors.Security
     using System.Windows.Controls;
     using System.Windows.Input;
     using TelleZo.Validators;
+    using Sys.CoreControls;
     using Sys.CoreGestor.BLL.Security;
     using Sys.CoreGestor.DAL.Empreses;
     using TelleZo.Resources.idiomas;
