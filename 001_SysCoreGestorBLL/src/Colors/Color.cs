@@ -151,12 +151,17 @@ namespace Sys.CoreGestor.BLL.Colors
             return fgRet;
         }
 
-        public override System.Data.DataSet DataSet
+        public new DSColors DataSet
         {
             get
             {
                 return _dsColors;
             }
+        }
+
+        protected override System.Data.DataSet MainDataSet
+        {
+            get { return _dsColors; }
         }
 
         public DSColors.ColorsRow FilaColor

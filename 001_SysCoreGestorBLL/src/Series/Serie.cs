@@ -205,12 +205,17 @@ namespace Sys.CoreGestor.BLL.Series
         /// Retorna el Dataset de la Serie cargada
         /// </remarks>
         /// </summary>
-        public override DataSet DataSet
+        public new DSSeries DataSet
         {
             get
             {
                 return _dsSeries;
             }
+        }
+
+        protected override DataSet MainDataSet
+        {
+            get { return _dsSeries; }
         }
         /// <summary>
         /// <remarks>

@@ -33,5 +33,19 @@ namespace TelleZo.Tests.Catalogue
             Assert.True(other.Save());
             Assert.Equal(0, new color().getColor(id).Colors.Count);
         }
+
+        [Fact]
+        public void AColourIsNotDeletedWhileASupplierGroupGivesIt()
+        {
+            color gestor = new color();
+            gestor.CreateNewMainObject("En uso test");
+            Assert.True(gestor.Save());
+            int id = gestor.FilaColor.Id_Color;
+            CatalogueSql.Execute("INSERT INTO \"RelacioGrupColorProveidorColor\" (\"Id_ProveidorsGrupsColors\", \"Id_Color\") VALUES (1, @p0)", id);
+
+            gestor.FilaColor.Delete();
+            Assert.False(gestor.Save());
+            Assert.Equal(1, new color().getColor(id).Colors.Count);
+        }
     }
 }

@@ -1,0 +1,7 @@
+-- Profile series.
+CREATE TABLE "Series" (
+    "Id_Serie" serial PRIMARY KEY,
+    "Nom" text NOT NULL,
+    "Descripcio" text,
+    "DescripcioPressupost" text
+);

@@ -1,0 +1,13 @@
+-- Price tariffs: sale or cost, a parent tariff, the default one, the way the price is calculated.
+CREATE TABLE "Tarifes" (
+    "Id_Tarifa" serial PRIMARY KEY,
+    "Nom" text NOT NULL,
+    "Descripcio" text,
+    "Cost" boolean NOT NULL DEFAULT false,
+    "TarifaPerDefecte" boolean NOT NULL DEFAULT false,
+    "IvaInclos" boolean NOT NULL DEFAULT false,
+    "Id_TarifaPare" integer,
+    "Id_TipoCalculPreu" integer,
+    "IncrementCost" numeric NOT NULL DEFAULT 0,
+    "IncrementVenta" numeric NOT NULL DEFAULT 0
+);
