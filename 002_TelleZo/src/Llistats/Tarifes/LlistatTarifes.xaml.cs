@@ -401,24 +401,24 @@ namespace TelleZo.Llistats.Tarifes
 
             GridViewDataColumn radGridViewDataColumn3 = new GridViewDataColumn();
             radGridViewDataColumn3.Header = idiomas.incremento__riesgo;
-            radGridViewDataColumn3.UniqueName = "TantxCentCost";
+            radGridViewDataColumn3.UniqueName = "IncrementCost";
             radGridViewDataColumn3.Width = new GridViewLength(75, GridViewLengthUnitType.Star);
-            radGridViewDataColumn3.SetBinding(TextBox.TextProperty, new Binding("[TantxCentCost]"));
+            radGridViewDataColumn3.SetBinding(TextBox.TextProperty, new Binding("[IncrementCost]"));
             // The percentage format multiplies the stored value by 100. For example, a stored 0.15
             // is shown as 15%.
             radGridViewDataColumn3.DataFormatString = "{0:p}";
 
             GridViewDataColumn radGridViewDataColumn4 = new GridViewDataColumn();
             radGridViewDataColumn4.Header = idiomas.incremento;
-            radGridViewDataColumn4.UniqueName = "TantxCentVenda";
+            radGridViewDataColumn4.UniqueName = "IncrementVenta";
             radGridViewDataColumn4.Width = new GridViewLength(75, GridViewLengthUnitType.Star);
-            radGridViewDataColumn4.SetBinding(TextBox.TextProperty, new Binding("[TantxCentVenda]"));
+            radGridViewDataColumn4.SetBinding(TextBox.TextProperty, new Binding("[IncrementVenta]"));
             radGridViewDataColumn4.DataFormatString = "{0:p}";
 
             GridViewComboBoxColumn radGridViewComboBoxColumn2 = new GridViewComboBoxColumn();
             radGridViewComboBoxColumn2.Header = idiomas.tipo_incremento;
-            radGridViewComboBoxColumn2.UniqueName = "TipoCalculPreu";
-            radGridViewComboBoxColumn2.SetBinding(System.Windows.Controls.Primitives.Selector.SelectedValueProperty, new Binding("[TipoCalculPreu]"));
+            radGridViewComboBoxColumn2.UniqueName = "Id_TipoCalculPreu";
+            radGridViewComboBoxColumn2.SetBinding(System.Windows.Controls.Primitives.Selector.SelectedValueProperty, new Binding("[Id_TipoCalculPreu]"));
             radGridViewComboBoxColumn2.ItemsSource = _gestorTarifes.getListTipoCalculPreu();
             radGridViewComboBoxColumn2.DisplayMemberPath = "Texto";
             radGridViewComboBoxColumn2.SelectedValueMemberPath = "ValueInt";
@@ -454,7 +454,7 @@ namespace TelleZo.Llistats.Tarifes
                     {
                         // Combo columns are matched on the stored value rather than the displayed
                         // text. Searching by a parent tariff's name will therefore not find its
-                        // children; only the raw Id_TarifaPare or TipoCalculPreu value is
+                        // children; only the raw Id_TarifaPare or Id_TipoCalculPreu value is
                         // compared.
                         if (regex.IsMatch(row[column.UniqueName].ToString().ToUpper()))
                         {
