@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Drawing.Design;
 using System.ComponentModel;
+using System.ComponentModel.Design;
 using System.Windows.Input;
 using System.Collections.Generic;
 using System.Data;
@@ -10,7 +11,6 @@ using Telerik.Windows.Controls;
 using System;
 using Microsoft.Win32;
 using Telerik.Windows.Controls.GridView;
-using TelleZo.Resources;
 
 namespace TelleZo.Controls
 {
