@@ -11,7 +11,7 @@ namespace Sys.CoreGestor.BLL.TipusClients
     {
         private DSTipusClients _dsTipusClients = new DSTipusClients();
         private TipusClientsTableAdapter _taTipusClients = new TipusClientsTableAdapter();
-        private DSTipusClients.TipusClientsRow _filaTipusClients = null;
+        private DSTipusClients.TipusClientsRow _filaTipusClient = null;
 
         #region Constructors
 
@@ -76,7 +76,7 @@ namespace Sys.CoreGestor.BLL.TipusClients
 
         public override Boolean ClearDataSet()
         {
-            _filaTipusClients = null;
+            _filaTipusClient = null;
             _dsTipusClients.Clear();
             return true;
         }
@@ -84,7 +84,7 @@ namespace Sys.CoreGestor.BLL.TipusClients
         public override bool CreateNewMainObject()
         {
             bool res = CreateNewMainObject(_dsTipusClients);
-            if (res) _filaTipusClients = _dsTipusClients.TipusClients[_dsTipusClients.TipusClients.Count - 1];
+            if (res) _filaTipusClient = _dsTipusClients.TipusClients[_dsTipusClients.TipusClients.Count - 1];
 
             return res;
         }
@@ -123,7 +123,7 @@ namespace Sys.CoreGestor.BLL.TipusClients
 
         public DSTipusClients.TipusClientsRow FilaTipusClient
         {
-            get { return _filaTipusClients; }
+            get { return _filaTipusClient; }
         }
 
         #endregion
@@ -182,7 +182,7 @@ namespace Sys.CoreGestor.BLL.TipusClients
             if (_dsTipusClients.TipusClients.Count == 1)
             {
                 _loaded = true;
-                _filaTipusClients = _dsTipusClients.TipusClients[0];
+                _filaTipusClient = _dsTipusClients.TipusClients[0];
             }
         }
 

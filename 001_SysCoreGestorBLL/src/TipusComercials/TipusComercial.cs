@@ -11,7 +11,7 @@ namespace Sys.CoreGestor.BLL.TipusComercials
     {
         private DSTipusComercials _dsTipusComercials = new DSTipusComercials();
         private TipusComercialsTableAdapter _taTipusComercials = new TipusComercialsTableAdapter();
-        private DSTipusComercials.TipusComercialsRow _filaTipusComercials = null;
+        private DSTipusComercials.TipusComercialsRow _filaTipusComercial = null;
 
         #region Constructors
 
@@ -76,7 +76,7 @@ namespace Sys.CoreGestor.BLL.TipusComercials
 
         public override Boolean ClearDataSet()
         {
-            _filaTipusComercials = null;
+            _filaTipusComercial = null;
             _dsTipusComercials.Clear();
             return true;
         }
@@ -84,7 +84,7 @@ namespace Sys.CoreGestor.BLL.TipusComercials
         public override bool CreateNewMainObject()
         {
             bool res = CreateNewMainObject(_dsTipusComercials);
-            if (res) _filaTipusComercials = _dsTipusComercials.TipusComercials[_dsTipusComercials.TipusComercials.Count - 1];
+            if (res) _filaTipusComercial = _dsTipusComercials.TipusComercials[_dsTipusComercials.TipusComercials.Count - 1];
 
             return res;
         }
@@ -123,7 +123,7 @@ namespace Sys.CoreGestor.BLL.TipusComercials
 
         public DSTipusComercials.TipusComercialsRow FilaTipusComercial
         {
-            get { return _filaTipusComercials; }
+            get { return _filaTipusComercial; }
         }
 
         #endregion
@@ -174,15 +174,10 @@ namespace Sys.CoreGestor.BLL.TipusComercials
             }
         }
 
+        /// <summary>The same as fillAllTipusComercial (the sales-rep editor calls it by this name).</summary>
         public void fillAllTipusComercials()
         {
-            _dsTipusComercials.TipusComercials.Clear();
-            _taTipusComercials.Fill(_dsTipusComercials.TipusComercials);
-
-            if (_dsTipusComercials.TipusComercials.Count > 0)
-            {
-                _loaded = true;
-            }
+            fillAllTipusComercial();
         }
 
         public void fillTipuComercial(Int32 id)
@@ -193,7 +188,7 @@ namespace Sys.CoreGestor.BLL.TipusComercials
             if (_dsTipusComercials.TipusComercials.Count == 1)
             {
                 _loaded = true;
-                _filaTipusComercials = _dsTipusComercials.TipusComercials[0];
+                _filaTipusComercial = _dsTipusComercials.TipusComercials[0];
             }
         }
 
