@@ -7,8 +7,8 @@ namespace Sys.CoreGestor.BLL.Numeracions
 {
     /// <summary>
     /// Numbering series. Holds one DSNumeracions; FilaNumeracio is the current series after a
-    /// single-row fill or a create. A new document or card takes Lletres + Numeros + Numeracio, and
-    /// the caller moves the counter Numeracio on by one and saves it.
+    /// single-row fill or a create. A new document or card takes Lletres + Numeros + Numeracio; then
+    /// the caller moves the counter Numeracio on by one, keeping its width, and saves it.
     /// </summary>
     public class Numeracio : CoreObject, IDisposable
     {

@@ -11,8 +11,8 @@ namespace Sys.CoreGestor.DAL.Numeracions
         }
 
         /// <summary>
-        /// A numbering series: the number a document or card of type TipusDocument takes is
-        /// Lletres + Numeros + Numeracio, where Numeracio is the last counter given, zero-padded.
+        /// A numbering series: the next document or card of type TipusDocument takes the number
+        /// Lletres + Numeros + Numeracio, where Numeracio is the zero-padded counter.
         /// </summary>
         public class NumeracionsDataTable : TypedTable<NumeracionsRow>
         {
