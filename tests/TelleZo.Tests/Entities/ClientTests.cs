@@ -1,0 +1,75 @@
+using System.Linq;
+using Sys.CoreGestor.BLL.Clients;
+using Sys.CoreGestor.BLL.Entitats;
+using Sys.CoreGestor.DAL.Entitats;
+using Xunit;
+
+namespace TelleZo.Tests.Entities
+{
+    public class ClientTests
+    {
+        public ClientTests()
+        {
+            TestDatabase.Ensure();
+        }
+
+        [Fact]
+        public void CreateAClientWithAddressAndBankAccountThenChangeAndDeleteIt()
+        {
+            Client gestor = new Client();
+            Assert.True(gestor.CreateNewClientAndEntitat());
+            gestor.FilaEntitat.NomFiscal = "Fusteria Test SL";
+            gestor.FilaEntitat.DNI = "B11111111";
+            gestor.FilaClient.CodiClient = "CT-0001";
+            gestor.AddNewEntitatDireccio(gestor.FilaEntitat.Id_Entitat);
+            gestor.FilaEntitat.GetEntitatDireccioRows().Single().Poblacio = "Girona";
+            DSEntitats.BancsEntitatsRow compte = gestor.DataSet.BancsEntitats.NewBancsEntitatsRow();
+            compte.Id_Entitat = gestor.FilaEntitat.Id_Entitat;
+            compte.IBAN = "ES7620770024003102575766";
+            compte.PerDefecte = true;
+            gestor.DataSet.BancsEntitats.AddBancsEntitatsRow(compte);
+            Assert.True(gestor.Save());
+            long idClient = gestor.FilaClient.Id_Client;
+            long idEntitat = gestor.FilaClient.Id_Entitat;
+            Assert.True(idEntitat > 0);
+
+            Client other = new Client();
+            other.fillClientByCodi("CT-0001");
+            Assert.True(other.Loaded);
+            Assert.Equal(idClient, other.FilaClient.Id_Client);
+            Assert.Equal("Fusteria Test SL", other.FilaEntitat.NomFiscal);
+            Assert.True(other.FilaEntitat.GetEntitatDireccioRows().Single().PerDefecte);
+            Assert.Equal("ES7620770024003102575766", other.FilaEntitat.GetBancsEntitatsRows().Single().IBAN);
+            other.fillAllClients();
+            Assert.Equal("Girona", other.DataSet.ClientsVista.Single(c => c.Id_Client == idClient)["Poblacio"]);
+
+            other.fillClientByNIF("B11111111");
+            other.FilaClient.Bloquejat = true;
+            other.FilaEntitat.NomComercial = "Fusteria";
+            Assert.True(other.Save());
+            gestor.fillClient(idClient);
+            Assert.True(gestor.FilaClient.Bloquejat);
+            Assert.Equal("Fusteria", gestor.FilaEntitat.NomComercial);
+
+            gestor.FilaClient.Delete();
+            Assert.True(gestor.Save());
+            other = new Client();
+            other.fillClient(idClient);
+            Assert.False(other.Loaded);
+            Assert.Equal(0, new Entitat().getEntitat(idEntitat).EntitatDireccio.Count);
+        }
+
+        [Fact]
+        public void SimilarEntitiesAreFoundByAMisspelledName()
+        {
+            Entitat gestor = new Entitat();
+            gestor.CreateNewMainObject();
+            gestor.FilaEntitat.NomFiscal = "Alumínios Garrotxa SA";
+            Assert.True(gestor.Save());
+
+            Assert.Contains(new Entitat().getEntitatsSimilar("Aluminios Garotxa SA"), e => e.Id_Entitat == gestor.FilaEntitat.Id_Entitat);
+            Assert.Contains(new Entitat().getEntitatsSimilar("garrotxa"), e => e.Id_Entitat == gestor.FilaEntitat.Id_Entitat);
+            Assert.DoesNotContain(new Entitat().getEntitatsSimilar("Vidres Empordà"), e => e.Id_Entitat == gestor.FilaEntitat.Id_Entitat);
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using System.Linq;
+using Sys.CoreGestor.BLL.Proveidors;
+using Sys.CoreGestor.DAL.Entitats;
+using Xunit;
+
+namespace TelleZo.Tests.Entities
+{
+    public class ProveidorTests
+    {
+        public ProveidorTests()
+        {
+            TestDatabase.Ensure();
+        }
+
+        [Fact]
+        public void ANewSupplierKeepsItsColourGroupsAndTheirColours()
+        {
+            Proveidor gestor = new Proveidor();
+            Assert.True(gestor.CreateNewProveidorAndEntitat());
+            gestor.FilaEntitat.NomFiscal = "Perfils Test SA";
+            gestor.FilaProveidor.CodiProveidor = "PT-01";
+            DSEntitats.ProveidorsGrupsColorsRow grup = gestor.DataSet.ProveidorsGrupsColors.NewProveidorsGrupsColorsRow();
+            grup.Id_Proveidor = gestor.FilaProveidor.Id_Proveidor;
+            grup.Id_GrupColors = 901;
+            gestor.DataSet.ProveidorsGrupsColors.AddProveidorsGrupsColorsRow(grup);
+            DSEntitats.RelacioGrupColorProveidorColorRow color = gestor.DataSet.RelacioGrupColorProveidorColor.NewRelacioGrupColorProveidorColorRow();
+            color.Id_ProveidorsGrupsColors = grup.Id_ProveidorsGrupsColors;
+            color.Id_Color = 902;
+            color.PerDefecte = true;
+            gestor.DataSet.RelacioGrupColorProveidorColor.AddRelacioGrupColorProveidorColorRow(color);
+            Assert.True(gestor.Save());
+            long id = gestor.FilaProveidor.Id_Proveidor;
+
+            DSEntitats ds = new Proveidor().getProveidor(id);
+            Assert.Equal("Perfils Test SA", ds.Proveidors.Single().EntitatRow.NomFiscal);
+            Assert.Equal(902, ds.ProveidorsGrupsColors.Single(g => g.Id_GrupColors == 901).GetRelacioGrupColorProveidorColorRows().Single().Id_Color);
+
+            Proveidor other = new Proveidor();
+            other.fillGrupColors(901);
+            Assert.True(other.Loaded);
+            other.fillColor(902);
+            Assert.True(other.Loaded);
+
+            other.fillProveidorByCodi("PT-01");
+            Assert.True(other.Loaded);
+            other.FilaProveidor.Delete();
+            Assert.True(other.Save());
+            other.fillGrupColors(901);
+            Assert.False(other.Loaded);
+            other.fillColor(902);
+            Assert.False(other.Loaded);
+        }
+    }
+}
