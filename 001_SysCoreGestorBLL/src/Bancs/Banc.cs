@@ -101,7 +101,7 @@ namespace Sys.CoreGestor.BLL.Bancs
 
         protected Boolean HasDependencies(Int64 idBanc)
         {
-            Object count = _taBancs.getCountsOfChilds(idBanc);
+            Object count = _taBancs.getCountsOfChilds((int)idBanc);
             return count != null && Int64.Parse(count.ToString()) > 0;
         }
 
@@ -115,7 +115,7 @@ namespace Sys.CoreGestor.BLL.Bancs
             _loaded = _dsEntitats.BancsVista.Count > 0;
         }
 
-        public void fillBanc(Int64 IdBanc)
+        public void fillBanc(Int32 IdBanc)
         {
             ClearDataSet();
             _taBancs.FillByBanc(_dsEntitats.Bancs, IdBanc);

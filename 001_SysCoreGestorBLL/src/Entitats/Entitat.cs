@@ -288,7 +288,7 @@ namespace Sys.CoreGestor.BLL.Entitats
         }
 
         /// <summary>The bank accounts held at the bank; Loaded when there is any.</summary>
-        public void fillEntitatBanc(long Id_Banc)
+        public void fillEntitatBanc(int Id_Banc)
         {
             _taBancsEntitat.FillByBanc(_dsEntitats.BancsEntitats, Id_Banc);
             _loaded = _dsEntitats.BancsEntitats.Count > 0;

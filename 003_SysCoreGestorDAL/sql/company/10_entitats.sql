@@ -31,7 +31,7 @@ CREATE TABLE "EntitatDireccio" (
 CREATE TABLE "BancsEntitats" (
     "Id_BancEntitat" bigserial PRIMARY KEY,
     "Id_Entitat" bigint NOT NULL,
-    "Id_Banc" bigint,
+    "Id_Banc" integer,
     "BancCodi" text,
     "BancNomFiscal" text,
     "BancNomComercial" text,
@@ -114,7 +114,7 @@ CREATE TABLE "Comercials" (
 );
 
 CREATE TABLE "Bancs" (
-    "Id_Banc" bigserial PRIMARY KEY,
+    "Id_Banc" serial PRIMARY KEY,
     "Id_Entitat" bigint NOT NULL,
     "Codi" text
 );

@@ -16,7 +16,7 @@ namespace Sys.CoreGestor.DAL.Entitats
 
             protected override void Build()
             {
-                Key<long>("Id_Banc");
+                Key<int>("Id_Banc");
                 Col<long>("Id_Entitat");
                 Col<string>("Codi");
             }
@@ -25,14 +25,14 @@ namespace Sys.CoreGestor.DAL.Entitats
 
             public BancsRow NewBancsRow() { return NewTypedRow(); }
             public void AddBancsRow(BancsRow row) { Rows.Add(row); }
-            public BancsRow FindById_Banc(long Id_Banc) { return FindTyped(Id_Banc); }
+            public BancsRow FindById_Banc(int Id_Banc) { return FindTyped(Id_Banc); }
         }
 
         public class BancsRow : TypedRow
         {
             internal BancsRow(DataRowBuilder rb) : base(rb) { }
 
-            public long Id_Banc { get { return Get<long>("Id_Banc"); } set { Set("Id_Banc", value); } }
+            public int Id_Banc { get { return Get<int>("Id_Banc"); } set { Set("Id_Banc", value); } }
             public long Id_Entitat { get { return Get<long>("Id_Entitat"); } set { Set("Id_Entitat", value); } }
             public string Codi { get { return Get<string>("Codi"); } set { Set("Codi", value); } }
 
@@ -46,7 +46,7 @@ namespace Sys.CoreGestor.DAL.Entitats
 
             protected override void Build()
             {
-                Col<long>("Id_Banc");
+                Col<int>("Id_Banc");
                 Col<long>("Id_Entitat");
                 Col<string>("Codi");
                 Col<string>("NomFiscal");
@@ -62,7 +62,7 @@ namespace Sys.CoreGestor.DAL.Entitats
         {
             internal BancsVistaRow(DataRowBuilder rb) : base(rb) { }
 
-            public long Id_Banc { get { return Get<long>("Id_Banc"); } }
+            public int Id_Banc { get { return Get<int>("Id_Banc"); } }
             public long Id_Entitat { get { return Get<long>("Id_Entitat"); } }
             public string NomFiscal { get { return Get<string>("NomFiscal"); } }
         }

@@ -139,7 +139,7 @@ namespace Sys.CoreGestor.DAL.Entitats
             {
                 Key<long>("Id_BancEntitat");
                 Col<long>("Id_Entitat");
-                Col<long>("Id_Banc");
+                Col<int>("Id_Banc");
                 Col<string>("BancCodi");
                 Col<string>("BancNomFiscal");
                 Col<string>("BancNomComercial");
@@ -177,7 +177,7 @@ namespace Sys.CoreGestor.DAL.Entitats
 
             public long Id_BancEntitat { get { return Get<long>("Id_BancEntitat"); } set { Set("Id_BancEntitat", value); } }
             public long Id_Entitat { get { return Get<long>("Id_Entitat"); } set { Set("Id_Entitat", value); } }
-            public long Id_Banc { get { return Get<long>("Id_Banc"); } set { Set("Id_Banc", value); } }
+            public int Id_Banc { get { return Get<int>("Id_Banc"); } set { Set("Id_Banc", value); } }
             public string BancCodi { get { return Get<string>("BancCodi"); } set { Set("BancCodi", value); } }
             public string BancNomFiscal { get { return Get<string>("BancNomFiscal"); } set { Set("BancNomFiscal", value); } }
             public string BancNomComercial { get { return Get<string>("BancNomComercial"); } set { Set("BancNomComercial", value); } }

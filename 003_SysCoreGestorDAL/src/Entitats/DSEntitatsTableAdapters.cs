@@ -52,7 +52,7 @@ namespace Sys.CoreGestor.DAL.Entitats.DSEntitatsTableAdapters
         }
 
         /// <summary>The bank accounts held at the bank.</summary>
-        public int FillByBanc(DSEntitats.BancsEntitatsDataTable dataTable, long Id_Banc)
+        public int FillByBanc(DSEntitats.BancsEntitatsDataTable dataTable, int Id_Banc)
         {
             return FillWhere(dataTable, "\"Id_Banc\" = @p0", Id_Banc);
         }
@@ -254,7 +254,7 @@ namespace Sys.CoreGestor.DAL.Entitats.DSEntitatsTableAdapters
     {
         public BancsTableAdapter() : base("Bancs") { }
 
-        public int FillByBanc(DSEntitats.BancsDataTable dataTable, long Id_Banc)
+        public int FillByBanc(DSEntitats.BancsDataTable dataTable, int Id_Banc)
         {
             return FillWhere(dataTable, "\"Id_Banc\" = @p0", Id_Banc);
         }
@@ -270,7 +270,7 @@ namespace Sys.CoreGestor.DAL.Entitats.DSEntitatsTableAdapters
         }
 
         /// <summary>How many bank accounts are held at the bank.</summary>
-        public object getCountsOfChilds(long Id_Banc)
+        public object getCountsOfChilds(int Id_Banc)
         {
             return Scalar("SELECT count(*) FROM \"BancsEntitats\" WHERE \"Id_Banc\" = @p0", Id_Banc);
         }

@@ -22,7 +22,7 @@ namespace TelleZo.Tests.Entities
             gestor.FilaEntitat.DNI = "A08000001";
             gestor.FilaBanc.Codi = "9901";
             Assert.True(gestor.Save());
-            long id = gestor.FilaBanc.Id_Banc;
+            int id = gestor.FilaBanc.Id_Banc;
 
             Client client = new Client();
             client.CreateNewClientAndEntitat("Client amb compte");
