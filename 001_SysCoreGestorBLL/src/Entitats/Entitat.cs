@@ -201,7 +201,8 @@ namespace Sys.CoreGestor.BLL.Entitats
         /// <summary>
         /// Saves the rows of one kind of entity (suppliers, sales reps, banks) with their entities. A
         /// deleted row still in use (hasDependencies) is restored and stops the save with false; the
-        /// others take their entity, addresses and bank accounts with them.
+        /// others take their entity, addresses and bank accounts with them, unless the entity is
+        /// also of another kind (a client that is also a supplier keeps its entity).
         /// </summary>
         protected bool SaveTipus(DSEntitats ds, DataTable taula, string columnaId, Func<long, bool> hasDependencies, Action update, string file)
         {
@@ -216,6 +217,7 @@ namespace Sys.CoreGestor.BLL.Entitats
                     }
 
                     long idEntitat = Convert.ToInt64(row["Id_Entitat", DataRowVersion.Original]);
+                    if (Convert.ToInt64(_taEntitat.getCountsOfTipus(idEntitat)) > 1) continue;
                     foreach (DataRow fila in ds.Entitat.Cast<DataRow>().Concat(ds.EntitatDireccio).Concat(ds.BancsEntitats)
                         .Where(r => r.RowState != DataRowState.Deleted && (long)r["Id_Entitat"] == idEntitat).ToArray())
                         fila.Delete();

@@ -30,6 +30,13 @@ namespace Sys.CoreGestor.DAL.Entitats.DSEntitatsTableAdapters
         {
             return FillWhere(dataTable, "\"NomFiscal\" = @p0 OR \"NomComercial\" = @p0", text);
         }
+
+        /// <summary>How many clients, suppliers, sales reps and banks the entity is.</summary>
+        public object getCountsOfTipus(long Id_Entitat)
+        {
+            return Scalar("SELECT (SELECT count(*) FROM \"Clients\" WHERE \"Id_Entitat\" = @p0) + (SELECT count(*) FROM \"Proveidors\" WHERE \"Id_Entitat\" = @p0) + " +
+                "(SELECT count(*) FROM \"Comercials\" WHERE \"Id_Entitat\" = @p0) + (SELECT count(*) FROM \"Bancs\" WHERE \"Id_Entitat\" = @p0)", Id_Entitat);
+        }
     }
 
     public class EntitatDireccioTableAdapter : TableAdapterBase<DSEntitats.EntitatDireccioDataTable>

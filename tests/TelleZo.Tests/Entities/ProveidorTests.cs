@@ -1,4 +1,5 @@
 using System.Linq;
+using Sys.CoreGestor.BLL.Clients;
 using Sys.CoreGestor.BLL.Proveidors;
 using Sys.CoreGestor.DAL.Entitats;
 using Xunit;
@@ -49,6 +50,27 @@ namespace TelleZo.Tests.Entities
             Assert.False(other.Loaded);
             other.fillColor(902);
             Assert.False(other.Loaded);
+        }
+
+        [Fact]
+        public void AnEntityThatIsAlsoAClientKeepsItsDataWhenItStopsBeingASupplier()
+        {
+            Proveidor gestor = new Proveidor();
+            gestor.CreateNewProveidorAndEntitat();
+            gestor.FilaEntitat.NomFiscal = "Vidres Test SL";
+            Assert.True(gestor.Save());
+            long idEntitat = gestor.FilaEntitat.Id_Entitat;
+            Assert.False(new Proveidor().CreateFromEntitat(idEntitat));
+
+            Client client = new Client();
+            Assert.True(client.CreateFromEntitat(idEntitat));
+            Assert.True(client.Save());
+
+            gestor.FilaProveidor.Delete();
+            Assert.True(gestor.Save());
+            Client other = new Client();
+            other.fillClient(client.FilaClient.Id_Client);
+            Assert.Equal("Vidres Test SL", other.FilaEntitat.NomFiscal);
         }
     }
 }
