@@ -20,6 +20,7 @@ namespace TelleZo.Tests.Entities
             Assert.True(gestor.CreateNewClientAndEntitat());
             gestor.FilaEntitat.NomFiscal = "Fusteria Test SL";
             gestor.FilaEntitat.DNI = "B11111111";
+            gestor.FilaEntitat.Imatge = new byte[] { 1, 2, 3 };
             gestor.FilaClient.CodiClient = "CT-0001";
             gestor.AddNewEntitatDireccio(gestor.FilaEntitat.Id_Entitat);
             gestor.FilaEntitat.GetEntitatDireccioRows().Single().Poblacio = "Girona";
@@ -38,6 +39,7 @@ namespace TelleZo.Tests.Entities
             Assert.True(other.Loaded);
             Assert.Equal(idClient, other.FilaClient.Id_Client);
             Assert.Equal("Fusteria Test SL", other.FilaEntitat.NomFiscal);
+            Assert.Equal(new byte[] { 1, 2, 3 }, other.FilaEntitat.Imatge);
             Assert.True(other.FilaEntitat.GetEntitatDireccioRows().Single().PerDefecte);
             Assert.Equal("ES7620770024003102575766", other.FilaEntitat.GetBancsEntitatsRows().Single().IBAN);
             other.fillAllClients();
@@ -47,6 +49,8 @@ namespace TelleZo.Tests.Entities
             other.FilaClient.Bloquejat = true;
             other.FilaEntitat.NomComercial = "Fusteria";
             Assert.True(other.Save());
+            gestor.fillClientSenseImatge(idClient);
+            Assert.True(gestor.FilaEntitat.IsImatgeNull());
             gestor.fillClient(idClient);
             Assert.True(gestor.FilaClient.Bloquejat);
             Assert.Equal("Fusteria", gestor.FilaEntitat.NomComercial);
