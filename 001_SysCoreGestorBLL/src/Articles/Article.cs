@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Sys.CoreGestor.DAL.FamiliesArticles;
+using DSFamiliesArticlesTableAdapters = Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticlesTableAdapters;
 using System.Data;
 using System.ComponentModel;
 using System.Collections;
@@ -16,7 +17,8 @@ namespace Sys.CoreGestor.BLL.Articles
         /// The values are stored as ints and compared with Id_TipusCalcul (Directe 1 to Metros 4),
         /// so members must not be reordered or renumbered.
         /// </summary>
-        public enum TipoCalculo { Directe = 1, Taula, Superficie, Metros };
+        public enum TipoCalculo { Directe = 1, Taula, Superficie, Metros
+            , Porte, Acabats, Complex, ConReferenciaCruzada, MetroCuadradoLuz, Mosquitera, Nothing, Por_Tablas, Quantitat, escuadrat_por_superficie, m2, mm, multicolor };
         /// <summary>
         /// Stored as int in ArticlesIncrementsPreus, counting from 1.
         /// </summary>
@@ -27,6 +29,7 @@ namespace Sys.CoreGestor.BLL.Articles
         /// </summary>
         public enum TipusMaterial { Model = 1, Acabats, Muntatge, Registre, Vidre, Tapajunts, Mosquitera, Varis
             , Transport, Marco, Hoja, Junquillo, Poste, Barrotillo, Lama, Monobloc, Panel, Mat
+            , Bastidor, Cristal, Vidres, Material, MaterialVidre, Mosquiteres, Muntatges, Nothing, Persianes, Roda
         };
         /// <summary>
         /// Built on first use by getListTipusCalculs, or rebuilt by
@@ -926,7 +929,8 @@ namespace Sys.CoreGestor.BLL.Articles
         /// The same object that the fill methods clear and refill, so a caller holding it sees
         /// those changes.
         /// </summary>
-        public override DataSet DataSet { get { return _dsArticles; } }
+        public new DSFamiliesArticles DataSet { get { return _dsArticles; } }
+        protected override DataSet MainDataSet { get { return _dsArticles; } }
 
         public DSFamiliesArticles.ArticlesRow FilaArticle { get { return _filaArticle; } }
         #endregion
@@ -1181,10 +1185,19 @@ namespace Sys.CoreGestor.BLL.Articles
 
             Dictionary<TipoCalculo, TipoCalculoItem> dctMat = new Dictionary<TipoCalculo, TipoCalculoItem>();
             dctMat.Add(TipoCalculo.Directe, tcDirecte);
-            dctPanel.Add(TipoCalculo.Taula, tcTaula);
+            dctMat.Add(TipoCalculo.Taula, tcTaula);
             dctMat.Add(TipoCalculo.Superficie, tcSuperficie);
             dctMat.Add(TipoCalculo.Metros, tcMetros);
             _relTipusMaterialTipoCalculo.Add(TipusMaterial.Mat, dctMat);
+
+            // Every calculation type, for the article editor (Material) and the article list's glass column (MaterialVidre).
+            Dictionary<TipoCalculo, TipoCalculoItem> dctTots = new Dictionary<TipoCalculo, TipoCalculoItem>();
+            dctTots.Add(TipoCalculo.Directe, tcDirecte);
+            dctTots.Add(TipoCalculo.Taula, tcTaula);
+            dctTots.Add(TipoCalculo.Superficie, tcSuperficie);
+            dctTots.Add(TipoCalculo.Metros, tcMetros);
+            _relTipusMaterialTipoCalculo.Add(TipusMaterial.Material, dctTots);
+            _relTipusMaterialTipoCalculo.Add(TipusMaterial.MaterialVidre, dctTots);
 
         }
 

@@ -1,0 +1,11 @@
+-- Read-only lists of families and articles.
+CREATE VIEW "FamiliesVista" AS
+    SELECT "Id_Familia", "Id_FamiliaPare", "NomFamilia" FROM "Families";
+
+CREATE VIEW "LlistaFamilies" AS
+    SELECT f."Id_Familia", f."NomFamilia", p."NomFamilia" AS "NomFamiliaPare"
+    FROM "Families" f LEFT JOIN "Families" p ON p."Id_Familia" = f."Id_FamiliaPare";
+
+CREATE VIEW "LlistaArticles" AS
+    SELECT a."Id_Article", a."Referencia", a."Descripcio", f."NomFamilia"
+    FROM "Articles" a LEFT JOIN "Families" f ON f."Id_Familia" = a."Id_Familia";
