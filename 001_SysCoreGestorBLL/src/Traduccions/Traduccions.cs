@@ -9,6 +9,7 @@ using System.Resources;
 using Sys.CoreControls;
 using Sys.CoreGestor.BLL.Security;
 using Sys.CoreGestor.DAL.Traduccions;
+using DSTraduccionsTableAdapters = Sys.CoreGestor.DAL.Traduccions.DSTraduccionsTableAdapters;
 using Sys.CoreGestor.Resources;
 
 namespace Sys.CoreGestor.BLL.Traduccions

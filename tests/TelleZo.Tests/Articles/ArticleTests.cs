@@ -45,5 +45,151 @@ namespace TelleZo.Tests.Articles
             gestor.fillArticle(id, true);
             Assert.False(gestor.Loaded);
         }
+
+        [Fact]
+        public void AnArticleInUseIsNotDeleted()
+        {
+            long id = NewArticle("ART-USED", Article.TipoCalculo.Directe);
+            ArticleComplex complex = new ArticleComplex();
+            Assert.True(complex.CreateNewMainObject());
+            DSArticlesComplex.ArticlesComplexPartsRow part = complex.DataSet.ArticlesComplexParts.NewArticlesComplexPartsRow();
+            part.Id_ArticleComplex = complex.FilaArticleComplex.Id_ArticleComplex;
+            part.Id_Article = id;
+            complex.DataSet.ArticlesComplexParts.AddArticlesComplexPartsRow(part);
+            Assert.True(complex.Save());
+
+            Article gestor = new Article();
+            gestor.fillArticle(id, true);
+            gestor.FilaArticle.Delete();
+            gestor.Save();
+            gestor.fillArticle(id, true);
+            Assert.True(gestor.Loaded);
+        }
+
+        [Fact]
+        public void SuppliersAndSeriesOfAnArticle()
+        {
+            long id = NewArticle("ART-PROV", Article.TipoCalculo.Directe);
+            Article gestor = new Article();
+            gestor.fillArticle(id, true);
+            Assert.True(gestor.AddNewArticleProveidor(id, 501));
+            DSFamiliesArticles.ArticlesProveidorsRow prov = gestor.DataSet.ArticlesProveidors[0];
+            prov.PerDefecte = true;
+            Assert.True(gestor.AddNewArticleProveidorSerie(prov.Id_ArticleProveidor));
+            DSFamiliesArticles.ArticleProveidorSerieRow serie = gestor.DataSet.ArticleProveidorSerie[0];
+            serie.Id_Serie = 7;
+            serie.Predeterminat = true;
+            serie.Imatge = "<Dibuix/>";
+            serie.AmpleMinim = 400;
+            serie.AmpleMaxim = 2400;
+            Assert.True(gestor.Save());
+
+            Article other = new Article();
+            other.fillArticlesProveidors(501);
+            Assert.True(other.Loaded);
+            other.fillArticle(id, true);
+            DSFamiliesArticles.ArticlesProveidorsRow loaded = other.DataSet.ArticlesProveidors.Single();
+            Assert.True(loaded.PerDefecte);
+            DSFamiliesArticles.ArticleProveidorSerieRow loadedSerie = loaded.GetArticleProveidorSerieRows().Single();
+            Assert.Equal(7, loadedSerie.Id_Serie);
+            Assert.Equal(2400m, loadedSerie.AmpleMaxim);
+
+            // Removing the supplier removes its series too.
+            loaded.Delete();
+            Assert.True(other.Save());
+            other.fillArticlesProveidorsSeries(7);
+            Assert.False(other.Loaded);
+        }
+
+        /// <summary>Makes a price table of the article (heights 1000/2000 by widths 500/1000) for supplier 601, colour group 3, tariff 1.</summary>
+        private static void AddTaula(Article gestor, long id)
+        {
+            Assert.True(gestor.AddNewTaula(id));
+            DSFamiliesArticles.TaulesRow taula = gestor.DataSet.Taules.Last();
+            taula.Id_Proveidor = 601;
+            taula.Id_GrupColors = 3;
+            taula.Id_Tarifa = 1;
+            decimal[] alts = { 1000, 2000 }, amples = { 500, 1000 };
+            foreach (decimal alt in alts)
+            {
+                gestor.AddNewTaulaFila(taula.Id_Taula);
+                gestor.DataSet.TaulesFiles.Last().Valor = alt;
+            }
+            foreach (decimal ample in amples)
+            {
+                gestor.AddNewTaulaColumna(taula.Id_Taula);
+                gestor.DataSet.TaulesColumnes.Last().Valor = ample;
+            }
+            foreach (DSFamiliesArticles.TaulesFilesRow fila in gestor.DataSet.TaulesFiles.Where(f => f.Id_Taula == taula.Id_Taula).ToArray())
+                foreach (DSFamiliesArticles.TaulesColumnesRow columna in gestor.DataSet.TaulesColumnes.Where(c => c.Id_Taula == taula.Id_Taula).ToArray())
+                {
+                    gestor.AddNewTaulaValorTarifa(fila.Id_Fila, columna.Id_Columna);
+                    gestor.DataSet.TaulesValorsTarifes.Last().Id_Tarifa = 1;
+                    gestor.DataSet.TaulesValorsTarifes.Last().PreuProveidor = fila.Valor / 10 + columna.Valor / 100;
+                }
+        }
+
+        private static decimal PreuTaula(long id, decimal alt, decimal ample)
+        {
+            Article gestor = new Article();
+            gestor.fillPreu(id, 1, 601, null, 3, alt, ample);
+            Assert.True(gestor.Loaded);
+            return gestor.DataSet.TaulesValorsTarifes.Single().PreuProveidor;
+        }
+
+        [Fact]
+        public void PriceTableBySizeWithIncreases()
+        {
+            long id = NewArticle("ART-TAULA", Article.TipoCalculo.Taula);
+            Article gestor = new Article();
+            gestor.fillArticle(id, true);
+            AddTaula(gestor, id);
+            Assert.True(gestor.Save());
+
+            // A size is priced by the first row and column that reach it.
+            Assert.Equal(110m, PreuTaula(id, 900, 800));
+            Assert.Equal(210m, PreuTaula(id, 1500, 1000));
+            Article fora = new Article();
+            fora.fillPreu(id, 1, 601, null, 3, 2500, 800);
+            Assert.False(fora.Loaded);
+
+            // A 10 % increase, then a fixed one of 5, on every cell of the table.
+            gestor.fillArticle(id, true);
+            foreach (DSFamiliesArticles.TaulesValorsTarifesRow cell in gestor.DataSet.TaulesValorsTarifes) cell.PreuProveidor *= 1 + 0.10m;
+            Assert.True(gestor.Save());
+            gestor.fillArticle(id, true);
+            foreach (DSFamiliesArticles.TaulesValorsTarifesRow cell in gestor.DataSet.TaulesValorsTarifes) cell.PreuProveidor += 5;
+            Assert.True(gestor.Save());
+            Assert.Equal(110m * 1.10m + 5, PreuTaula(id, 900, 800));
+
+            // Deleting the table removes its rows, columns and cells.
+            gestor.fillArticle(id, true);
+            gestor.DataSet.Taules.Single().Delete();
+            Assert.True(gestor.Save());
+            gestor.fillArticle(id, true);
+            Assert.Equal(0, gestor.DataSet.TaulesFiles.Count + gestor.DataSet.TaulesValorsTarifes.Count);
+        }
+
+        [Fact]
+        public void PricePerTariffWithoutATable()
+        {
+            long id = NewArticle("ART-TARIFA", Article.TipoCalculo.Directe);
+            Article gestor = new Article();
+            gestor.fillArticle(id, true);
+            Assert.True(gestor.AddNewArticleTarifa(id));
+            DSFamiliesArticles.ArticlesTarifesRow preu = gestor.DataSet.ArticlesTarifes[0];
+            preu.Id_Tarifa = 1;
+            preu.Id_Proveidor = 602;
+            preu.Id_GrupColors = 4;
+            preu.PrecioCost = 12.5m;
+            Assert.True(gestor.Save());
+
+            Article lookup = new Article();
+            lookup.fillPreu(id, 1, 602, null, 4, null, null);
+            Assert.True(lookup.Loaded);
+            Assert.Equal(12.5m, lookup.DataSet.ArticlesTarifes.Single().PrecioCost);
+            lookup.fillPreu(id, 1, 602, null, 5, null, null);
+            Assert.Equal(0, lookup.DataSet.ArticlesTarifes.Count);
+        }
     }
 }
