@@ -2,16 +2,10 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Sys.CoreGestor.BLL.Articles;
-using Sys.CoreGestor.DAL.Generic;
 using System.Data.SqlClient;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
-using Sys.CoreGestor.DAL.Entities;
 using Sys.CoreGestor.DAL.Documents;
-using Sys.CoreGestor.DAL.Articles;
-using Sys.CoreGestor.DAL._Shared;
-using Sys.CoreGestor.DAL.Projects;
-using Sys.CoreGestor.DAL.FormasDePago;
 
 using System.Deployment.Application;
 using Sys.CoreGestor.DAL.Tarifes;
