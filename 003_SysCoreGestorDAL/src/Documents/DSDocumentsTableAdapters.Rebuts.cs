@@ -1,0 +1,48 @@
+using System.Data;
+using Sys.CoreGestor.DAL._base;
+
+namespace Sys.CoreGestor.DAL.Documents.DSDocumentsTableAdapters
+{
+    public class RebutsTableAdapter : TableAdapterBase<DSDocuments.RebutsDataTable>
+    {
+        public RebutsTableAdapter() : base("Rebuts") { }
+
+        public int FillByDocument(DSDocuments.RebutsDataTable dataTable, long Id_Document)
+        {
+            return FillQuery(dataTable, "SELECT * FROM " + From + " WHERE \"Id_Document\" = @p0 ORDER BY \"DataVenciment\", \"Id_Rebut\"", Id_Document);
+        }
+
+        public int FillByBancEntitat(DSDocuments.RebutsDataTable dataTable, long Id_BancEntitat)
+        {
+            return FillWhere(dataTable, "\"Id_BancEntitat\" = @p0", Id_BancEntitat);
+        }
+
+        /// <summary>The terms of the payment method (days after the invoice, per cent of the amount).</summary>
+        public DataTable GetTerminisFormaPagament(int Id_FormaPagament)
+        {
+            DataTable terminis = new DataTable("FormesPagamentsTerminis");
+            FillQuery(terminis, "SELECT \"Dies\", \"TantxCent\" FROM \"FormesPagamentsTerminis\" WHERE \"Id_FormaPagament\" = @p0 ORDER BY \"Dies\"", Id_FormaPagament);
+            return terminis;
+        }
+    }
+
+    public class RebutsPagamentsTableAdapter : TableAdapterBase<DSDocuments.RebutsPagamentsDataTable>
+    {
+        public RebutsPagamentsTableAdapter() : base("RebutsPagaments") { }
+
+        public int FillByDocument(DSDocuments.RebutsPagamentsDataTable dataTable, long Id_Document)
+        {
+            return FillWhere(dataTable, "\"Id_Rebut\" IN (SELECT \"Id_Rebut\" FROM \"Rebuts\" WHERE \"Id_Document\" = @p0)", Id_Document);
+        }
+    }
+
+    public class RebutsVistaTableAdapter : TableAdapterBase<DSDocuments.RebutsVistaDataTable>
+    {
+        public RebutsVistaTableAdapter() : base("RebutsVista") { }
+
+        public int FillByClient(DSDocuments.RebutsVistaDataTable dataTable, long Id_Client)
+        {
+            return FillWhere(dataTable, "\"Id_Client\" = @p0", Id_Client);
+        }
+    }
+}
