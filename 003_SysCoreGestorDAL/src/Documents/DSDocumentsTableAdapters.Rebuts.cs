@@ -17,7 +17,7 @@ namespace Sys.CoreGestor.DAL.Documents.DSDocumentsTableAdapters
             return FillWhere(dataTable, "\"Id_BancEntitat\" = @p0", Id_BancEntitat);
         }
 
-        /// <summary>The terms of the payment method (days after the invoice, per cent of the amount).</summary>
+        /// <summary>The terms of the payment method (days after the invoice, share of the amount).</summary>
         public DataTable GetTerminisFormaPagament(int Id_FormaPagament)
         {
             DataTable terminis = new DataTable("FormesPagamentsTerminis");

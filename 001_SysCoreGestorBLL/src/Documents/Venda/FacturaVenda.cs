@@ -163,7 +163,7 @@ namespace Sys.CoreGestor.BLL.Documents.Venda
 
         /// <summary>
         /// Adds the receipts of the invoice from the terms of its payment method: one per term, due
-        /// the term's days after the invoice date, for its per cent of the total (the last takes
+        /// the term's days after the invoice date, for its share of the total (TantxCent, 1 = all) (the last takes
         /// what rounding leaves). A method without terms gives one receipt for the whole total,
         /// due on the invoice date. They are written on the next Save.
         /// </summary>
@@ -181,7 +181,7 @@ namespace Sys.CoreGestor.BLL.Documents.Venda
                 rebut.CodiRebut = document.NumeroDocument + "/" + (i + 1);
                 rebut.DataGenerat = DateTime.Today;
                 rebut.DataVenciment = terminis.Length > 0 ? data.AddDays(Convert.ToDouble(terminis[i]["Dies"])) : data;
-                rebut.Import = i == num - 1 ? pendent : decimal.Round(document.Import * Convert.ToDecimal(terminis[i]["TantxCent"]) / 100, 2);
+                rebut.Import = i == num - 1 ? pendent : decimal.Round(document.Import * Convert.ToDecimal(terminis[i]["TantxCent"]), 2);
                 pendent -= rebut.Import;
                 rebut.EstatRebut = 0;
                 _ds.Rebuts.AddRebutsRow(rebut);
