@@ -176,6 +176,8 @@ namespace Sys.CoreGestor.DAL.Documents
 
             public bool IsId_ComandaVendaLiniaNull() { return IsNull("Id_ComandaVendaLinia"); }
             public void SetId_ComandaVendaLiniaNull() { SetNull("Id_ComandaVendaLinia"); }
+            public bool IsPosicioNull() { return IsNull("Posicio"); }
+            public void SetPosicioNull() { SetNull("Posicio"); }
             public bool IsDescripcioNull() { return IsNull("Descripcio"); }
             public void SetDescripcioNull() { SetNull("Descripcio"); }
             public bool IsReferenciaArticleNull() { return IsNull("ReferenciaArticle"); }

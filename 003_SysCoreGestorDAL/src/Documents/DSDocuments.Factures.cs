@@ -227,6 +227,8 @@ namespace Sys.CoreGestor.DAL.Documents
             public void SetId_AlbaranVendaLiniaNull() { SetNull("Id_AlbaranVendaLinia"); }
             public bool IsId_PressupostosVendaLiniaNull() { return IsNull("Id_PressupostosVendaLinia"); }
             public void SetId_PressupostosVendaLiniaNull() { SetNull("Id_PressupostosVendaLinia"); }
+            public bool IsPosicioNull() { return IsNull("Posicio"); }
+            public void SetPosicioNull() { SetNull("Posicio"); }
             public bool IsDescripcioNull() { return IsNull("Descripcio"); }
             public void SetDescripcioNull() { SetNull("Descripcio"); }
             public bool IsReferenciaArticleNull() { return IsNull("ReferenciaArticle"); }

@@ -199,6 +199,8 @@ namespace Sys.CoreGestor.DAL.Documents
             public bool Alternativa { get { return Get<bool>("Alternativa"); } set { Set("Alternativa", value); } }
             public bool Aprobad { get { return Get<bool>("Aprobad"); } set { Set("Aprobad", value); } }
 
+            public bool IsPosicioNull() { return IsNull("Posicio"); }
+            public void SetPosicioNull() { SetNull("Posicio"); }
             public bool IsDescripcioNull() { return IsNull("Descripcio"); }
             public void SetDescripcioNull() { SetNull("Descripcio"); }
             public bool IsReferenciaArticleNull() { return IsNull("ReferenciaArticle"); }
