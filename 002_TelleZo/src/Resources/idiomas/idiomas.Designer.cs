@@ -6592,5 +6592,65 @@ namespace TelleZo.Resources.idiomas {
                 return ResourceManager.GetString("web", resourceCulture);
             }
         }
+        
+        public static string añadir {
+            get {
+                return ResourceManager.GetString("añadir", resourceCulture);
+            }
+        }
+        
+        public static string altres_op_excel {
+            get {
+                return ResourceManager.GetString("altres_op_excel", resourceCulture);
+            }
+        }
+        
+        public static string buscador {
+            get {
+                return ResourceManager.GetString("buscador", resourceCulture);
+            }
+        }
+        
+        public static string Editar {
+            get {
+                return ResourceManager.GetString("Editar", resourceCulture);
+            }
+        }
+        
+        public static string exportar_a_excel {
+            get {
+                return ResourceManager.GetString("exportar_a_excel", resourceCulture);
+            }
+        }
+        
+        public static string listado_colores {
+            get {
+                return ResourceManager.GetString("listado_colores", resourceCulture);
+            }
+        }
+        
+        public static string llistat_article {
+            get {
+                return ResourceManager.GetString("llistat_article", resourceCulture);
+            }
+        }
+        
+        public static string opciones {
+            get {
+                return ResourceManager.GetString("opciones", resourceCulture);
+            }
+        }
+        
+        public static string opcions {
+            get {
+                return ResourceManager.GetString("opcions", resourceCulture);
+            }
+        }
+        
+        public static string Salir {
+            get {
+                return ResourceManager.GetString("Salir", resourceCulture);
+            }
+        }
     }
 }
