@@ -16,9 +16,7 @@ namespace TelleZo.Properties {
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.SpecialSettingAttribute(global::System.Configuration.SpecialSetting.ConnectionString)]
-        [global::System.Configuration.DefaultSettingValueAttribute("Data Source=203.0.113.10,2000;Initial Catalog=GestorDb;Persist Security Info=Tru" +
-            "e;User ID=app_user;Password=<password>;TrustServerCertificate=True;encrypt=" +
-            "true;")]
+        [global::System.Configuration.DefaultSettingValueAttribute("Host=localhost;Port=5432;Database=tellezo_admin;Username=tellezo;Password=tellezo")]
         public string PorDefecto2 {
             get {
                 return ((string)(this["PorDefecto2"]));
@@ -28,9 +26,7 @@ namespace TelleZo.Properties {
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.SpecialSettingAttribute(global::System.Configuration.SpecialSetting.ConnectionString)]
-        [global::System.Configuration.DefaultSettingValueAttribute("Data Source=203.0.113.10,2000;Initial Catalog=GestorDb;Persist Security Info=Tru" +
-            "e;User ID=app_user;Password=<password>;TrustServerCertificate=True;encrypt=" +
-            "true;")]
+        [global::System.Configuration.DefaultSettingValueAttribute("Host=localhost;Port=5432;Database=tellezo_admin;Username=tellezo;Password=tellezo")]
         public string BrasalorSoftConnectionString2 {
             get {
                 return ((string)(this["BrasalorSoftConnectionString2"]));
