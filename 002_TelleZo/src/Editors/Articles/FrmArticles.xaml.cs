@@ -1,7 +1,6 @@
 #region
 
 using TelleZo.Desing;
-using Hermes.Structures;
 using System;
 using System.ComponentModel;
 using System.Windows;
