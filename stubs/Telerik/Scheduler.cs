@@ -15,6 +15,48 @@ namespace Telerik.Windows.Controls.Scheduler
         public string Name { get; set; }
         public RangeCollection<object> Resources { get; } = new RangeCollection<object>();
     }
+
+    public class Resource
+    {
+        public Resource() { }
+
+        public Resource(string resourceName, string resourceType)
+        {
+            ResourceName = resourceName;
+            ResourceType = resourceType;
+        }
+
+        public string ResourceName { get; set; }
+        public string ResourceType { get; set; }
+        public string DisplayName { get; set; }
+    }
+
+    public class Category
+    {
+        public Category() { }
+
+        public Category(string categoryName, System.Windows.Media.Brush categoryBrush)
+        {
+            CategoryName = categoryName;
+            CategoryBrush = categoryBrush;
+        }
+
+        public string CategoryName { get; set; }
+        public string DisplayName { get; set; }
+        public System.Windows.Media.Brush CategoryBrush { get; set; }
+    }
+
+    public class Appointment
+    {
+        public object UniqueId { get; set; }
+        public string Subject { get; set; }
+        public string Body { get; set; }
+        public DateTime Start { get; set; }
+        public DateTime End { get; set; }
+        public bool IsAllDayEvent { get; set; }
+        public Category Category { get; set; }
+        public RangeCollection<Resource> Resources { get; } = new RangeCollection<Resource>();
+    }
 }
 
 namespace Telerik.Windows.Controls
@@ -42,11 +84,23 @@ namespace Telerik.Windows.Controls
 
     public enum SchedulerViewMode { Day, Week, Month, Timeline }
 
-    public class AppointmentAddedEventArgs : EventArgs { }
+    public class AppointmentAddedEventArgs : EventArgs
+    {
+        public AppointmentAddedEventArgs(Appointment appointment) { Appointment = appointment; }
+        public Appointment Appointment { get; private set; }
+    }
 
-    public class AppointmentEditedEventArgs : EventArgs { }
+    public class AppointmentEditedEventArgs : EventArgs
+    {
+        public AppointmentEditedEventArgs(Appointment appointment) { Appointment = appointment; }
+        public Appointment Appointment { get; private set; }
+    }
 
-    public class AppointmentDeletedEventArgs : EventArgs { }
+    public class AppointmentDeletedEventArgs : EventArgs
+    {
+        public AppointmentDeletedEventArgs(Appointment appointment) { Appointment = appointment; }
+        public Appointment Appointment { get; private set; }
+    }
 
     public class RadScheduler : Control
     {
