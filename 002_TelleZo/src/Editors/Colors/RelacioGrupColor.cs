@@ -24,7 +24,7 @@ namespace TelleZo.Editors.Colors
     {
         DSEntitats _dsEntitatsProveidors       = null;
         Proveidor _gestorProveidors            = null;
-        GrupColors _gestorGrupColor            = new GrupColors();
+        global::Sys.CoreGestor.BLL.GrupColors.GrupColors _gestorGrupColor            = new global::Sys.CoreGestor.BLL.GrupColors.GrupColors();
         color _gestorColors                    = new color();
         DSEntitats.ProveidorsGrupsColorsRow         _currentGrupProveidor = null;
         bool _formResult                       = false;

@@ -29,6 +29,9 @@ using Sys.CoreGestor.DAL.Clients;
 
 namespace TelleZo.Editors.Documents
 {
+    using Idioma = global::Sys.CoreGestor.BLL.Idiomes.Idioma;
+    using Publicitat = global::Sys.CoreGestor.BLL.Publicitat.Publicitat;
+    using TipusIva = global::Sys.CoreGestor.BLL.TipusIva.TipusIva;
 	public partial class CrearClient: Window, IDisposable
 	{
 		public RadPaneGroup RadPaneGroup;

@@ -18,6 +18,8 @@ using System.Windows.Controls;
 
 namespace TelleZo.Editors.Documents
 {
+    using Idioma = global::Sys.CoreGestor.BLL.Idiomes.Idioma;
+    using TipusIva = global::Sys.CoreGestor.BLL.TipusIva.TipusIva;
     /// <summary>
     /// Lógica de interacción para Documents.xaml
     /// </summary>

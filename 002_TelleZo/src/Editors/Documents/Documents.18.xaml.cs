@@ -14,6 +14,7 @@ using Telerik.Windows.Controls.GridView;
 
 namespace TelleZo.Editors.Documents
 {
+    using TipusIva = global::Sys.CoreGestor.BLL.TipusIva.TipusIva;
     public partial class Documents
     {
         #region Metodes

@@ -13,6 +13,7 @@ using Sys.CoreGestor.DAL.Documents;
 
 namespace TelleZo.Editors.Documents
 {
+    using TipusIva = global::Sys.CoreGestor.BLL.TipusIva.TipusIva;
     public partial class Documents
     {
         /// <summary>

@@ -21,6 +21,9 @@ using Telerik.Windows.Controls;
 
 namespace TelleZo.Editors.Documents
 {
+    using Idioma = global::Sys.CoreGestor.BLL.Idiomes.Idioma;
+    using Publicitat = global::Sys.CoreGestor.BLL.Publicitat.Publicitat;
+    using TipusIva = global::Sys.CoreGestor.BLL.TipusIva.TipusIva;
     /// <summary>
     /// Interaction logic for Documents.xaml
     /// </summary>

@@ -20,6 +20,7 @@ using Sys.CoreGestor.BLL.Security;
 
 namespace TelleZo.Editors.Documents
 {
+    using TipusIva = global::Sys.CoreGestor.BLL.TipusIva.TipusIva;
     /// <summary>
     /// Lógica de interacción para Documents.xaml
     /// </summary>

@@ -32,6 +32,9 @@ using UserControl = System.Windows.Controls.UserControl;
 
 namespace TelleZo.Editors.Documents
 {
+    using Idioma = global::Sys.CoreGestor.BLL.Idiomes.Idioma;
+    using Publicitat = global::Sys.CoreGestor.BLL.Publicitat.Publicitat;
+    using TipusIva = global::Sys.CoreGestor.BLL.TipusIva.TipusIva;
     /// <summary>
     ///     Formulari per a la safata de documents que es poden treballar.
     /// </summary>

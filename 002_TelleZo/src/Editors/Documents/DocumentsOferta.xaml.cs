@@ -15,6 +15,7 @@ using FacturesVendaLiniesDataTable = Sys.CoreGestor.DAL.Documents.DSDocuments.Fa
 using FacturesVendaLiniesContentRow = Sys.CoreGestor.DAL.Documents.DSDocuments.FacturesVendaLiniesContentRow;
 
 namespace TelleZo.Editors.Documents {
+    using TipusIva = global::Sys.CoreGestor.BLL.TipusIva.TipusIva;
 
     /// <summary>
     /// Interaction logic for Documents.xaml

@@ -11,6 +11,7 @@ using PressupostosVendaLiniesContentRow = Sys.CoreGestor.DAL.Documents.DSDocumen
 
 namespace TelleZo.Editors.Documents
 {
+    using TipusIva = global::Sys.CoreGestor.BLL.TipusIva.TipusIva;
     public partial class Documents : Grid
     {
         private void RefreshBaseFactura(bool modificaPreuModificat)

@@ -50,6 +50,9 @@ using Sys.CoreGestor.BLL.Publicitat;
 
 namespace TelleZo.Editors.Entitats
 {
+    using Idioma = global::Sys.CoreGestor.BLL.Idiomes.Idioma;
+    using Publicitat = global::Sys.CoreGestor.BLL.Publicitat.Publicitat;
+    using TipusIva = global::Sys.CoreGestor.BLL.TipusIva.TipusIva;
     public partial class Entitat : Grid
     {
         #region BANC

@@ -16,6 +16,7 @@ using DataRowState = System.Data.DataRowState;
 
 namespace TelleZo.Editors.Familias
 {
+    using TipusIva = global::Sys.CoreGestor.BLL.TipusIva.TipusIva;
     public partial class Familia
     {
         #region Atributos

@@ -28,6 +28,8 @@ using TelleZo.Controls;
 
 namespace TelleZo.Llistats.Entitats
 {
+    using Idioma = global::Sys.CoreGestor.BLL.Idiomes.Idioma;
+    using Publicitat = global::Sys.CoreGestor.BLL.Publicitat.Publicitat;
     public partial class LlistatClients : UserControl
     {
         #region Variables

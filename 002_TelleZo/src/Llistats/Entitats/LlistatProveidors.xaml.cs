@@ -221,7 +221,7 @@ namespace TelleZo.Llistats.Entitats
         {
             // The -1 ids ask the editor for a new supplier; it is shown only when EstaCarregat
             // reports that it loaded.
-            Entitat mant = new Entitat(-1, -1, (short)Entitat.tipusEntitat.Proveidor);
+            Entitat mant = new Entitat(-1, -1, (short)FunctionsMimezo.TipusEntitat.Proveidor);
             //Only if the dialog is loaded it shows
             if (mant.EstaCarregat)
             {
@@ -393,7 +393,7 @@ namespace TelleZo.Llistats.Entitats
             // the UI thread can overwrite.
             entitat.Id = _rowProveidor.Id_Proveidor;
             entitat.Id_Entitat = _rowProveidor.Id_Entitat;
-            entitat.TipusEntitat = (short)Entitat.tipusEntitat.Proveidor;
+            entitat.TipusEntitat = (short)FunctionsMimezo.TipusEntitat.Proveidor;
             entitat.RadPaneGroup = this.RadPaneGroup;
             entitat.BtEliminar.IsEnabled = true;
             this.Dispatcher.BeginInvoke(
