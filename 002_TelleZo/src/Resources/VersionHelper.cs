@@ -35,7 +35,7 @@ namespace TelleZo.Resources
             }
             catch (Exception ex)
             {
-                MessageBox.Show(owner, ex.Message, idiomas.newUpdate, MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(owner, ex.Message, idiomas.idiomas.newUpdate, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
     }

@@ -6,7 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using TelleZo.Controls;
 using Sys.CoreGestor.DAL.Empreses;
-using Sys.CoreGestor.DAL.Security;
+using Sys.CoreGestor.BLL;
 using Sys.CoreControls;
 using System.Windows.Input;
 using Sys.CoreGestor.BLL.Security;
@@ -245,7 +245,7 @@ namespace TelleZo.Editors.Security
         {
             if (IsValidForm())
             {
-                _editingUsuari.passwd = txtpasswd.Text.Trim();
+                _editingUsuari.passwd = _cipher.Cipher(txtpasswd.Text.Trim());
 
                 if (searchingControlIdioma.SelectedItem != null)
                     _editingUsuari.IdiomaAplicacio = searchingControlIdioma.SelectedItem.ToString();
