@@ -29,10 +29,10 @@ namespace TelleZo.Editors.Configuracio
                 // colour hold a parsable value. These are set on the row after the DataContexts
                 // are assigned.
                 if (_gestorEmpresa.FilaEmpresaConf.IsRGBHeaderNull()) _gestorEmpresa.FilaEmpresaConf.RGBHeader = "#eaeaea";
-                // This default comes from Colors.LightGray.ToString(), which is "#FFD3D3D3". It
+                // This default comes from System.Windows.Media.Colors.LightGray.ToString(), which is "#FFD3D3D3". It
                 // keeps the alpha byte, unlike the six-digit "#eaeaea" defaults and the values
                 // written by the colour buttons.
-                if (_gestorEmpresa.FilaEmpresaConf.IsRGBHeaderLineNull()) _gestorEmpresa.FilaEmpresaConf.RGBHeaderLine = Colors.LightGray.ToString();
+                if (_gestorEmpresa.FilaEmpresaConf.IsRGBHeaderLineNull()) _gestorEmpresa.FilaEmpresaConf.RGBHeaderLine = System.Windows.Media.Colors.LightGray.ToString();
                 if (_gestorEmpresa.FilaEmpresaConf.IsRGBFooterLineNull()) _gestorEmpresa.FilaEmpresaConf.RGBFooterLine = "#eaeaea";
                 if (_gestorEmpresa.FilaEmpresaConf.IsRGBFooterNull()) _gestorEmpresa.FilaEmpresaConf.RGBFooter = "#eaeaea";
             }
