@@ -46,7 +46,7 @@ namespace Sys.CoreGestor.BLL.FormesPagaments
         }
 
         /// <summary>
-        /// A method that some client or sales document uses is not deleted: its row is restored and
+        /// A method that some client, supplier or sales document uses is not deleted: its row is restored and
         /// nothing is written. A deleted method takes its instalments with it; the instalments of a
         /// new method are written under the key the database gives it.
         /// </summary>

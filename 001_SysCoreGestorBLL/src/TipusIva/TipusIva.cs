@@ -38,7 +38,7 @@ namespace Sys.CoreGestor.BLL.TipusIva
         }
 
         /// <summary>
-        /// A type that some client or sales document uses, or that a newer type replaces, is not deleted: its row is restored and nothing is written.
+        /// A type that some client, supplier, article, family or sales document uses, or that a newer type replaces, is not deleted: its row is restored and nothing is written.
         /// </summary>
         public Boolean Save(DSTipusIva ds)
         {

@@ -11,10 +11,11 @@ namespace Sys.CoreGestor.DAL.FormesPagaments.DSFormesPagamentsTableAdapters
             return FillWhere(dataTable, "\"Id_FormaPagament\" = @p0", Id_FormaPagament);
         }
 
-        /// <summary>How many clients and sales documents use the payment method.</summary>
+        /// <summary>How many clients, suppliers and sales documents use the payment method.</summary>
         public object getCountsOfChilds(int Id_FormaPagament)
         {
             return Scalar("SELECT (SELECT count(*) FROM \"Clients\" WHERE \"Id_FormaPagament\" = @p0) + " +
+                "(SELECT count(*) FROM \"Proveidors\" WHERE \"Id_FormaPagament\" = @p0) + " +
                 "(SELECT count(*) FROM \"PressupostosVenda\" WHERE \"Id_FormaPagament\" = @p0) + " +
                 "(SELECT count(*) FROM \"AlbaransVenda\" WHERE \"Id_FormaPagament\" = @p0) + " +
                 "(SELECT count(*) FROM \"FacturesVenda\" WHERE \"Id_FormaPagament\" = @p0)", Id_FormaPagament);

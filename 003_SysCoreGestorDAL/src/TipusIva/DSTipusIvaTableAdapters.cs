@@ -23,10 +23,13 @@ namespace Sys.CoreGestor.DAL.TipusIva.DSTipusIvaTableAdapters
             return Scalar("SELECT count(*) FROM \"TipusIva\" WHERE \"Id_TipusIvaPrecedent\" = @p0", Id_TipusIva);
         }
 
-        /// <summary>How many clients and sales documents use the type.</summary>
+        /// <summary>How many clients, suppliers, sales documents, articles and families use the type.</summary>
         public object getCountsOfChilds(int Id_TipusIva)
         {
             return Scalar("SELECT (SELECT count(*) FROM \"Clients\" WHERE \"Id_TipusIva\" = @p0) + " +
+                "(SELECT count(*) FROM \"Proveidors\" WHERE \"Id_TipusIva\" = @p0) + " +
+                "(SELECT count(*) FROM \"Articles\" WHERE \"Id_TipusIva\" = @p0) + " +
+                "(SELECT count(*) FROM \"Families\" WHERE \"Id_TipusIva\" = @p0) + " +
                 "(SELECT count(*) FROM \"PressupostosVenda\" WHERE \"Id_TipusIva\" = @p0) + " +
                 "(SELECT count(*) FROM \"AlbaransVenda\" WHERE \"Id_TipusIva\" = @p0) + " +
                 "(SELECT count(*) FROM \"FacturesVenda\" WHERE \"Id_TipusIva\" = @p0)", Id_TipusIva);
