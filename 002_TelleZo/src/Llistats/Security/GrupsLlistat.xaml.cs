@@ -1,7 +1,9 @@
 using TelleZo.Controls;
 using TelleZo.Editors.Security;
+using TelleZo.Resources;
 using TelleZo.Resources.idiomas;
 using Sys.CoreControls;
+using Sys.CoreGestor;
 using Sys.CoreGestor.BLL.Security;
 using Sys.CoreGestor.DAL.Empreses;
 using System;
