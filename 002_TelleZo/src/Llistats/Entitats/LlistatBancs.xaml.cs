@@ -175,9 +175,15 @@ namespace TelleZo.Llistats.Entitats
 
         private void BtnAfegir_Click(object sender, RoutedEventArgs e)
         {
-            // Ids of -1 open the editor for a new record. The type value 3 is the same one
+            // An id of -1 opens the editor for a new record. The type value 3 is the same one
             // EditBanc uses for banks.
-            TelleZo.Editors.Entitats.Entitat NEntitat = new TelleZo.Editors.Entitats.Entitat(-1, -1, 3);
+            // Entities like the new one are offered first (GridLevenshtein): a chosen one becomes the
+            // new bank, "create new" gives -1 and a new entity; cancelling opens nothing.
+            GridLevenshtein similars = new GridLevenshtein();
+            similars.Owner = Application.Current.MainWindow;
+            similars.ShowDialog();
+            if (!similars.GoodClosed) return;
+            TelleZo.Editors.Entitats.Entitat NEntitat = new TelleZo.Editors.Entitats.Entitat(-1, similars.Id_Entitat, 3);
             if (NEntitat.EstaCarregat)
             {
                 // A record that has not been saved yet cannot be deleted from the editor.

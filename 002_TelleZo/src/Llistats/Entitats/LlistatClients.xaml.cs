@@ -194,7 +194,13 @@ namespace TelleZo.Llistats.Entitats
         {
             // The editor is opened only when its constructor reports it loaded. Delete is disabled
             // in the editor because a new client has nothing to delete yet.
-            Entitat editorEntitat = new Entitat(-1, -1, 0);
+            // Entities like the new one are offered first (GridLevenshtein): a chosen one becomes the
+            // new client, "create new" gives -1 and a new entity; cancelling opens nothing.
+            GridLevenshtein similars = new GridLevenshtein();
+            similars.Owner = Application.Current.MainWindow;
+            similars.ShowDialog();
+            if (!similars.GoodClosed) return;
+            Entitat editorEntitat = new Entitat(-1, similars.Id_Entitat, 0);
             if (editorEntitat.EstaCarregat)
             {
                 editorEntitat.BtEliminar.IsEnabled = false;

@@ -207,9 +207,15 @@ namespace TelleZo.Llistats.Entitats
         /// </summary>
         private void BtnAfegir_Click(object sender, RoutedEventArgs e)
         {
-            // The -1 ids ask for a new entity, and 2 is the same entity type EditComercial sets
+            // The -1 id asks for a new agent, and 2 is the same entity type EditComercial sets
             // for agents.
-            Entitat EntitatComercial = new Entitat(-1, -1, 2);
+            // Entities like the new one are offered first (GridLevenshtein): a chosen one becomes the
+            // new sales rep, "create new" gives -1 and a new entity; cancelling opens nothing.
+            GridLevenshtein similars = new GridLevenshtein();
+            similars.Owner = Application.Current.MainWindow;
+            similars.ShowDialog();
+            if (!similars.GoodClosed) return;
+            Entitat EntitatComercial = new Entitat(-1, similars.Id_Entitat, 2);
 
             if (EntitatComercial.EstaCarregat)
             {

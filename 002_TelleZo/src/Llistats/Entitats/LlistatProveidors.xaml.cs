@@ -219,9 +219,15 @@ namespace TelleZo.Llistats.Entitats
         /// </summary>
         private void BtnAfegir_Click(object sender, RoutedEventArgs e)
         {
-            // The -1 ids ask the editor for a new supplier; it is shown only when EstaCarregat
+            // The -1 id asks the editor for a new supplier; it is shown only when EstaCarregat
             // reports that it loaded.
-            Entitat mant = new Entitat(-1, -1, (short)Entitat.tipusEntitat.Proveidor);
+            // Entities like the new one are offered first (GridLevenshtein): a chosen one becomes the
+            // new supplier, "create new" gives -1 and a new entity; cancelling opens nothing.
+            GridLevenshtein similars = new GridLevenshtein();
+            similars.Owner = Application.Current.MainWindow;
+            similars.ShowDialog();
+            if (!similars.GoodClosed) return;
+            Entitat mant = new Entitat(-1, similars.Id_Entitat, (short)Entitat.tipusEntitat.Proveidor);
             //Only if the dialog is loaded it shows
             if (mant.EstaCarregat)
             {
