@@ -10,7 +10,6 @@ using TelleZo.Properties;
 using Telerik.Windows.Data;
 using TelleZo.Resources.idiomas;
 using TelleZo.Editors.Documents;
-using TelleZo.DAL;
 
 using Sys.CoreGestor.BLL.Clients;
 using Sys.CoreGestor.BLL.Articles;

@@ -1,4 +1,3 @@
-using TelleZo.BLL.Empreses;
 using TelleZo.Resources.idiomas;
 using System;
 using System.Data;
@@ -18,16 +17,12 @@ using Sys.CoreGestor.BLL.Idiomes;
 using Sys.CoreGestor.BLL.TipusIva;
 using Sys.CoreGestor.BLL.TipusComercials;
 using Sys.CoreGestor.BLL.Entitats;
-using Sys.CoreGestor.BLL.Localitats;
-using Sys.CoreGestor.DAL.Comercials;
-using Sys.CoreGestor.DAL.Clients;
 using Microsoft.Win32;
 using System.Runtime;
 using System.ComponentModel.Design;
 using TelleZo.Reports;
 using Telerik.Windows.Controls;
 using Sys.CoreGestor.DAL.FormesPagaments;
-using Sys.CoreGestor.DAL.Proveidors;
 using Sys.CoreGestor.BLL.StoredFiles;
 using Sys.CoreGestor.DAL.StoredFiles;
 using Sys.CoreGestor.DAL.Tarifes;
@@ -42,10 +37,6 @@ using Sys.CoreGestor.BLL.FormesPagaments;
 using Sys.CoreGestor.BLL.Entitats;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
-using Sys.CoreGestor.DAL.GrupsMateixosColors;
-using Sys.CoreGestor.DAL.Reserves;
-using TelleZo.GenericBaseClasses;
-using GestorBusiness.Extensions;
 using Sys.CoreGestor.BLL.Publicitat;
 
 namespace TelleZo.Editors.Entitats

@@ -227,7 +227,7 @@ namespace TelleZo.Llistats.Entitats
             similars.Owner = Application.Current.MainWindow;
             similars.ShowDialog();
             if (!similars.GoodClosed) return;
-            Entitat mant = new Entitat(-1, similars.Id_Entitat, (short)Entitat.tipusEntitat.Proveidor);
+            Entitat mant = new Entitat(-1, similars.Id_Entitat, (short)FunctionsMimezo.TipusEntitat.Proveidor);
             //Only if the dialog is loaded it shows
             if (mant.EstaCarregat)
             {
