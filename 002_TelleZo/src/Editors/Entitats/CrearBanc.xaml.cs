@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Sys.CoreGestor.DAL.Entitats.DSEntitats;
+using static Sys.CoreGestor.DAL.Entitats.DSEntitats;
 using TelleZo.Resources;
 using TelleZo.Resources.idiomas;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Windows;
-using Sys.CoreGestor.DAL.Entitats.DSEntitats;
+using static Sys.CoreGestor.DAL.Entitats.DSEntitats;
 using TelleZo.Resources;
 using TelleZo.Resources.idiomas;
 using System.Windows.Input;
