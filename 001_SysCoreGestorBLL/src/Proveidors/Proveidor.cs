@@ -188,7 +188,7 @@ namespace Sys.CoreGestor.BLL.Proveidors
             fillSelected(false);
         }
 
-        /// <summary>On an exact single match: its entity, colour groups and their colours (the groups' list is read by RefreshLlistaGrupsColors).</summary>
+        /// <summary>On an exact single match: its entity, colour groups (and their list) and their colours.</summary>
         private void fillSelected(bool senseImatge)
         {
             _loaded = false;
@@ -200,6 +200,7 @@ namespace Sys.CoreGestor.BLL.Proveidors
 
             _taProveidorsGrupsColors.FillByProveidor(_dsEntitats.ProveidorsGrupsColors, _filaProveidor.Id_Proveidor);
             _taRelacioGrupColor.FillByProveidor(_dsEntitats.RelacioGrupColorProveidorColor, _filaProveidor.Id_Proveidor);
+            _taLlistaGrupsColors.FillByProveidor(_dsEntitats.LlistaProveidorsGrupsColors, _filaProveidor.Id_Proveidor);
             _loaded = true;
         }
 

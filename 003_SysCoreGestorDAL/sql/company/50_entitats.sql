@@ -1,5 +1,5 @@
 -- Lists of clients, suppliers, sales reps and banks, each with its entity's names and its default
--- (else first) address.
+-- (else first) address; a supplier's colour groups with the group's name.
 CREATE VIEW "ClientsVista" AS
 SELECT c."Id_Client", c."Id_Entitat", c."CodiClient", e."NomFiscal", e."NomComercial", e."DNI",
        d."Poblacio", d."Telefono1", d."Email", c."Bloquejat", c."Id_Llenguatge", c."Id_Tarifa", c."Id_TipusIva"
@@ -28,3 +28,8 @@ CREATE VIEW "BancsVista" AS
 SELECT b."Id_Banc", b."Id_Entitat", b."Codi", e."NomFiscal", e."NomComercial", e."DNI"
 FROM "Bancs" b
 JOIN "Entitat" e ON e."Id_Entitat" = b."Id_Entitat";
+
+CREATE VIEW "LlistaProveidorsGrupsColors" AS
+SELECT p."Id_ProveidorsGrupsColors", p."Id_Proveidor", p."Id_GrupColors", g."Nom"
+FROM "ProveidorsGrupsColors" p
+JOIN "GrupColors" g ON g."Id_GrupColors" = p."Id_GrupColors";

@@ -1,5 +1,6 @@
 using System.Linq;
 using Sys.CoreGestor.BLL.Clients;
+using Sys.CoreGestor.BLL.GrupColors;
 using Sys.CoreGestor.BLL.Proveidors;
 using Sys.CoreGestor.DAL.Entitats;
 using Xunit;
@@ -16,13 +17,19 @@ namespace TelleZo.Tests.Entities
         [Fact]
         public void ANewSupplierKeepsItsColourGroupsAndTheirColours()
         {
+            GrupColors grupColors = new GrupColors();
+            grupColors.CreateNewMainObject();
+            grupColors.FilaGrupColors.Nom = "Lacats proveidor test";
+            Assert.True(grupColors.Save());
+            int idGrup = grupColors.FilaGrupColors.Id_GrupColors;
+
             Proveidor gestor = new Proveidor();
             Assert.True(gestor.CreateNewProveidorAndEntitat());
             gestor.FilaEntitat.NomFiscal = "Perfils Test SA";
             gestor.FilaProveidor.CodiProveidor = "PT-01";
             DSEntitats.ProveidorsGrupsColorsRow grup = gestor.DataSet.ProveidorsGrupsColors.NewProveidorsGrupsColorsRow();
             grup.Id_Proveidor = gestor.FilaProveidor.Id_Proveidor;
-            grup.Id_GrupColors = 901;
+            grup.Id_GrupColors = idGrup;
             gestor.DataSet.ProveidorsGrupsColors.AddProveidorsGrupsColorsRow(grup);
             DSEntitats.RelacioGrupColorProveidorColorRow color = gestor.DataSet.RelacioGrupColorProveidorColor.NewRelacioGrupColorProveidorColorRow();
             color.Id_ProveidorsGrupsColors = grup.Id_ProveidorsGrupsColors;
@@ -34,19 +41,20 @@ namespace TelleZo.Tests.Entities
 
             DSEntitats ds = new Proveidor().getProveidor(id);
             Assert.Equal("Perfils Test SA", ds.Proveidors.Single().EntitatRow.NomFiscal);
-            Assert.Equal(902, ds.ProveidorsGrupsColors.Single(g => g.Id_GrupColors == 901).GetRelacioGrupColorProveidorColorRows().Single().Id_Color);
+            Assert.Equal(902, ds.ProveidorsGrupsColors.Single(g => g.Id_GrupColors == idGrup).GetRelacioGrupColorProveidorColorRows().Single().Id_Color);
 
             Proveidor other = new Proveidor();
-            other.fillGrupColors(901);
+            other.fillGrupColors(idGrup);
             Assert.True(other.Loaded);
             other.fillColor(902);
             Assert.True(other.Loaded);
 
             other.fillProveidorByCodi("PT-01");
             Assert.True(other.Loaded);
+            Assert.Equal("Lacats proveidor test", other.DataSet.LlistaProveidorsGrupsColors.Single().Nom);
             other.FilaProveidor.Delete();
             Assert.True(other.Save());
-            other.fillGrupColors(901);
+            other.fillGrupColors(idGrup);
             Assert.False(other.Loaded);
             other.fillColor(902);
             Assert.False(other.Loaded);
