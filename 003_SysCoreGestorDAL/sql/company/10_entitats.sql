@@ -118,20 +118,3 @@ CREATE TABLE "Bancs" (
     "Id_Entitat" bigint NOT NULL,
     "Codi" text
 );
-
--- How many rows of the named tables hold the id in one of the named columns (the delete checks of
--- entities and projects). Tables or columns not in this database count no rows.
-CREATE FUNCTION "CountsOfChilds"(columnes text[], id bigint, taules text[]) RETURNS bigint AS $$
-DECLARE
-    c record;
-    n bigint;
-    total bigint := 0;
-BEGIN
-    FOR c IN SELECT table_name, column_name FROM information_schema.columns
-             WHERE table_schema = current_schema() AND table_name = ANY (taules) AND column_name = ANY (columnes) LOOP
-        EXECUTE format('SELECT count(*) FROM %I WHERE %I = $1', c.table_name, c.column_name) INTO n USING id;
-        total := total + n;
-    END LOOP;
-    RETURN total;
-END
-$$ LANGUAGE plpgsql STABLE;

@@ -104,7 +104,9 @@ namespace Sys.CoreGestor.DAL.Entitats.DSEntitatsTableAdapters
         /// <summary>How many sales documents use the client.</summary>
         public object getCountsOfChilds(long Id_Client)
         {
-            return Scalar("SELECT \"CountsOfChilds\"(ARRAY['Id_Client'], @p0, ARRAY['PressupostosVenda', 'ComandesVenda', 'AlbaransVenda', 'FacturesVenda'])", Id_Client);
+            return Scalar("SELECT (SELECT count(*) FROM \"PressupostosVenda\" WHERE \"Id_Client\" = @p0) + " +
+                "(SELECT count(*) FROM \"AlbaransVenda\" WHERE \"Id_Client\" = @p0) + " +
+                "(SELECT count(*) FROM \"FacturesVenda\" WHERE \"Id_Client\" = @p0)", Id_Client);
         }
     }
 
@@ -162,11 +164,16 @@ namespace Sys.CoreGestor.DAL.Entitats.DSEntitatsTableAdapters
             return FillWhere(dataTable, "\"Id_Entitat\" IN (SELECT \"Id_Entitat\" FROM \"Entitat\" WHERE \"DNI\" = @p0)", DNI);
         }
 
-        /// <summary>How many purchase documents, document lines and supplier articles use the supplier.</summary>
+        /// <summary>How many purchase documents, sales document lines and supplier articles use the supplier.</summary>
         public object getCountsOfChilds(long Id_Proveidor)
         {
-            return Scalar("SELECT \"CountsOfChilds\"(ARRAY['Id_Proveidor'], @p0, ARRAY['ComandesCompra', 'AlbaransCompra', 'FacturesCompra', " +
-                "'PressupostosVendaLinies', 'ComandesVendaLinies', 'AlbaransVendaLinies', 'FacturesVendaLinies', 'ArticlesProveidors'])", Id_Proveidor);
+            return Scalar("SELECT (SELECT count(*) FROM \"ComandesCompra\" WHERE \"Id_Proveidor\" = @p0) + " +
+                "(SELECT count(*) FROM \"AlbaransCompra\" WHERE \"Id_Proveidor\" = @p0) + " +
+                "(SELECT count(*) FROM \"FacturesCompra\" WHERE \"Id_Proveidor\" = @p0) + " +
+                "(SELECT count(*) FROM \"PressupostosVendaLinies\" WHERE \"Id_Proveidor\" = @p0) + " +
+                "(SELECT count(*) FROM \"AlbaransVendaLinies\" WHERE \"Id_Proveidor\" = @p0) + " +
+                "(SELECT count(*) FROM \"FacturesVendaLinies\" WHERE \"Id_Proveidor\" = @p0) + " +
+                "(SELECT count(*) FROM \"ArticlesProveidors\" WHERE \"Id_Proveidor\" = @p0)", Id_Proveidor);
         }
     }
 
@@ -243,7 +250,10 @@ namespace Sys.CoreGestor.DAL.Entitats.DSEntitatsTableAdapters
         /// <summary>How many clients and sales documents name the sales rep.</summary>
         public object getCountsOfChilds(long Id_Comercial)
         {
-            return Scalar("SELECT \"CountsOfChilds\"(ARRAY['Id_Comercial1', 'Id_Comercial2'], @p0, ARRAY['Clients', 'PressupostosVenda', 'ComandesVenda', 'AlbaransVenda', 'FacturesVenda'])", Id_Comercial);
+            return Scalar("SELECT (SELECT count(*) FROM \"Clients\" WHERE @p0 IN (\"Id_Comercial1\", \"Id_Comercial2\")) + " +
+                "(SELECT count(*) FROM \"PressupostosVenda\" WHERE @p0 IN (\"Id_Comercial1\", \"Id_Comercial2\")) + " +
+                "(SELECT count(*) FROM \"AlbaransVenda\" WHERE @p0 IN (\"Id_Comercial1\", \"Id_Comercial2\")) + " +
+                "(SELECT count(*) FROM \"FacturesVenda\" WHERE @p0 IN (\"Id_Comercial1\", \"Id_Comercial2\"))", Id_Comercial);
         }
     }
 

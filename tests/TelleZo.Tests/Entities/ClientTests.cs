@@ -1,5 +1,6 @@
 using System.Linq;
 using Sys.CoreGestor.BLL.Clients;
+using Sys.CoreGestor.BLL.Documents.Venda;
 using Sys.CoreGestor.BLL.Entitats;
 using Sys.CoreGestor.DAL.Entitats;
 using Xunit;
@@ -61,6 +62,24 @@ namespace TelleZo.Tests.Entities
             other.fillClient(idClient);
             Assert.False(other.Loaded);
             Assert.Equal(0, new Entitat().getEntitat(idEntitat).EntitatDireccio.Count);
+        }
+
+        [Fact]
+        public void AClientIsNotDeletedWhileAQuoteIsItsOwn()
+        {
+            Client gestor = new Client();
+            gestor.CreateNewClientAndEntitat("Client amb pressupost");
+            Assert.True(gestor.Save());
+            using (PressupostVenda pressupost = new PressupostVenda())
+            {
+                pressupost.CreateNewPressupost(5, 1, "P-CLIENT-1");
+                pressupost.FilaPressupost.Id_Client = gestor.FilaClient.Id_Client;
+                Assert.True(pressupost.Save());
+            }
+
+            gestor.FilaClient.Delete();
+            Assert.False(gestor.Save());
+            Assert.NotEqual(System.Data.DataRowState.Deleted, gestor.FilaClient.RowState);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using Sys.CoreGestor.BLL.Documents.Venda;
 using Sys.CoreGestor.BLL.Projectes;
 using Xunit;
 
@@ -12,7 +13,7 @@ namespace TelleZo.Tests.Entities
         }
 
         [Fact]
-        public void CreateChangeAndDeleteAProject()
+        public void CreateChangeAndDeleteAProjectOnceNoQuoteIsInIt()
         {
             Projecte gestor = new Projecte();
             Assert.True(gestor.CreateNewMainObject());
@@ -29,6 +30,17 @@ namespace TelleZo.Tests.Entities
             gestor.fillProjecte(id);
             Assert.Equal(new DateTime(2026, 3, 1), gestor.FilaProjecte.DataFin);
 
+            using (PressupostVenda pressupost = new PressupostVenda())
+            {
+                pressupost.CreateNewPressupost(5, 1, "P-PROJECTE-1");
+                pressupost.FilaPressupost.Id_Projecte = id;
+                Assert.True(pressupost.Save());
+                gestor.FilaProjecte.Delete();
+                Assert.False(gestor.Save());
+
+                pressupost.FilaPressupost.Delete();
+                Assert.True(pressupost.Save());
+            }
             gestor.FilaProjecte.Delete();
             Assert.True(gestor.Save());
             other.fillProjecte(id);

@@ -51,7 +51,7 @@ namespace TelleZo.Tests.Entities
 
             other.fillProveidorByCodi("PT-01");
             Assert.True(other.Loaded);
-            Assert.Equal("Lacats proveidor test", other.DataSet.LlistaProveidorsGrupsColors.Single().Nom);
+            Assert.Equal("Lacats proveidor test", other.DataSet.LlistaProveidorsGrupsColors.Single(g => g.Id_GrupColors == idGrup).Nom);
             other.FilaProveidor.Delete();
             Assert.True(other.Save());
             other.fillGrupColors(idGrup);
