@@ -1,5 +1,6 @@
 using System.Linq;
 using Sys.CoreGestor.BLL.Articles;
+using Sys.CoreGestor.BLL.Tarifes;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Xunit;
 
@@ -171,25 +172,46 @@ namespace TelleZo.Tests.Articles
         }
 
         [Fact]
-        public void PricePerTariffWithoutATable()
+        public void PriceOfAnArticleForASaleTariff()
         {
-            long id = NewArticle("ART-TARIFA", Article.TipoCalculo.Directe);
+            Tarifa cost = new Tarifa();
+            cost.CreateNewMainObject();
+            cost.FilaTarifa.Nom = "Coste articulos";
+            cost.FilaTarifa.Cost = true;
+            Assert.True(cost.Save());
+            Tarifa venda = new Tarifa();
+            venda.CreateNewMainObject();
+            venda.FilaTarifa.Nom = "PVP articulos";
+            venda.FilaTarifa.Id_TarifaPare = cost.FilaTarifa.Id_Tarifa;
+            venda.FilaTarifa.Id_TipoCalculPreu = (int)Tarifa.TipoCalculPreu.IncrementSobreCost;
+            venda.FilaTarifa.IncrementVenta = 50;
+            Assert.True(venda.Save());
+            Sys.CoreGestor.BLL.TipusIva.TipusIva iva = new Sys.CoreGestor.BLL.TipusIva.TipusIva();
+            iva.CreateNewMainObject();
+            iva.FilaTipusIva.Nom = "General";
+            iva.FilaTipusIva.Percentatge = 21;
+            Assert.True(iva.Save());
+
+            long id = NewArticle("ART-PVP", Article.TipoCalculo.Directe);
             Article gestor = new Article();
             gestor.fillArticle(id, true);
-            Assert.True(gestor.AddNewArticleTarifa(id));
+            gestor.FilaArticle.Id_TipusIva = iva.FilaTipusIva.Id_TipusIva;
+            gestor.AddNewArticleTarifa(id);
             DSFamiliesArticles.ArticlesTarifesRow preu = gestor.DataSet.ArticlesTarifes[0];
-            preu.Id_Tarifa = 1;
-            preu.Id_Proveidor = 602;
+            preu.Id_Tarifa = cost.FilaTarifa.Id_Tarifa;
+            preu.Id_Proveidor = 603;
             preu.Id_GrupColors = 4;
-            preu.PrecioCost = 12.5m;
+            preu.PrecioCost = 10;
+            preu.Dto = 10;
             Assert.True(gestor.Save());
 
-            Article lookup = new Article();
-            lookup.fillPreu(id, 1, 602, null, 4, null, null);
-            Assert.True(lookup.Loaded);
-            Assert.Equal(12.5m, lookup.DataSet.ArticlesTarifes.Single().PrecioCost);
-            lookup.fillPreu(id, 1, 602, null, 5, null, null);
-            Assert.Equal(0, lookup.DataSet.ArticlesTarifes.Count);
+            PreuArticle calculat = new CalculPreuArticle().getPreuArticle(id, venda.FilaTarifa.Id_Tarifa, 603, null, null, 4, null, null);
+            Assert.Equal(10m, calculat.PreuCost);
+            Assert.Equal(15m, calculat.PreuVendaBase);
+            Assert.Equal(13.5m, calculat.PreuVenda);
+            Assert.Equal(0.21m, calculat.PercentatgeIva);
+            // No price for another colour group.
+            Assert.Equal(0m, new CalculPreuArticle().getPreuArticle(id, venda.FilaTarifa.Id_Tarifa, 603, null, null, 5, null, null).PreuVenda);
         }
     }
 }
