@@ -6,7 +6,17 @@ namespace Sys.CoreGestor.DAL.Documents.DSDocumentsTableAdapters
     {
         public DocumentsTableAdapter() : base("Documents") { }
 
-        /// <summary>The documents the user has locked for editing.</summary>
+        public int FillByDocument(DSDocuments.DocumentsDataTable dataTable, long Id_Document)
+        {
+            return FillWhere(dataTable, "\"Id_Document\" = @p0", Id_Document);
+        }
+
+        public int FillByNumeroDocument(DSDocuments.DocumentsDataTable dataTable, string NumeroDocument)
+        {
+            return FillWhere(dataTable, "\"NumeroDocument\" = @p0", NumeroDocument);
+        }
+
+        /// <summary>The documents that the user holds locked for editing.</summary>
         public int FillByUsuariBloqueig(DSDocuments.DocumentsDataTable dataTable, long Id_UsuariBloqueig)
         {
             return FillWhere(dataTable, "\"Id_UsuariBloqueig\" = @p0", Id_UsuariBloqueig);
