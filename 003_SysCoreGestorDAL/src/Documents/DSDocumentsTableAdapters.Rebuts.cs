@@ -1,4 +1,3 @@
-using System.Data;
 using Sys.CoreGestor.DAL._base;
 
 namespace Sys.CoreGestor.DAL.Documents.DSDocumentsTableAdapters
@@ -15,14 +14,6 @@ namespace Sys.CoreGestor.DAL.Documents.DSDocumentsTableAdapters
         public int FillByBancEntitat(DSDocuments.RebutsDataTable dataTable, long Id_BancEntitat)
         {
             return FillWhere(dataTable, "\"Id_BancEntitat\" = @p0", Id_BancEntitat);
-        }
-
-        /// <summary>The terms of the payment method (days after the invoice, share of the amount).</summary>
-        public DataTable GetTerminisFormaPagament(int Id_FormaPagament)
-        {
-            DataTable terminis = new DataTable("FormesPagamentsTerminis");
-            FillQuery(terminis, "SELECT \"Dies\", \"TantxCent\" FROM \"FormesPagamentsTerminis\" WHERE \"Id_FormaPagament\" = @p0 ORDER BY \"Dies\"", Id_FormaPagament);
-            return terminis;
         }
     }
 

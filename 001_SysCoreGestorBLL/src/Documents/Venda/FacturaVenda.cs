@@ -1,8 +1,10 @@
 using System;
 using System.Data;
 using System.Linq;
+using Sys.CoreGestor.BLL.FormesPagaments;
 using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.Documents.DSDocumentsTableAdapters;
+using Sys.CoreGestor.DAL.FormesPagaments;
 
 namespace Sys.CoreGestor.BLL.Documents.Venda
 {
@@ -170,7 +172,12 @@ namespace Sys.CoreGestor.BLL.Documents.Venda
         public void AddRebutsToDocument(long Id_Document, int Id_FormaPagament, long Id_Client)
         {
             DSDocuments.DocumentsRow document = _ds.Documents.FindById_Document(Id_Document);
-            DataRow[] terminis = _taRebuts.GetTerminisFormaPagament(Id_FormaPagament).Select();
+            DSFormesPagaments.FormesPagamentsTerminisRow[] terminis;
+            using (FormaPagament formaPagament = new FormaPagament())
+            {
+                formaPagament.fillFormaPagament(Id_FormaPagament);
+                terminis = formaPagament.DataSet.FormesPagamentsTerminis.OrderBy(t => t.Dies).ToArray();
+            }
             int num = Math.Max(terminis.Length, 1);
             decimal pendent = decimal.Round(document.Import, 2);
             DateTime data = document.IsDataDocumentNull() ? DateTime.Today : document.DataDocument;
@@ -180,8 +187,8 @@ namespace Sys.CoreGestor.BLL.Documents.Venda
                 rebut.Id_Document = Id_Document;
                 rebut.CodiRebut = document.NumeroDocument + "/" + (i + 1);
                 rebut.DataGenerat = DateTime.Today;
-                rebut.DataVenciment = terminis.Length > 0 ? data.AddDays(Convert.ToDouble(terminis[i]["Dies"])) : data;
-                rebut.Import = i == num - 1 ? pendent : decimal.Round(document.Import * Convert.ToDecimal(terminis[i]["TantxCent"]), 2);
+                rebut.DataVenciment = terminis.Length > 0 ? data.AddDays(terminis[i].Dies) : data;
+                rebut.Import = i == num - 1 ? pendent : decimal.Round(document.Import * terminis[i].TantxCent, 2);
                 pendent -= rebut.Import;
                 rebut.EstatRebut = 0;
                 _ds.Rebuts.AddRebutsRow(rebut);
