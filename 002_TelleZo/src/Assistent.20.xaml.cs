@@ -582,7 +582,7 @@ namespace TelleZo
             {
                 ((MaterialItem)RadGridTapajunts.SelectedItem).PreuBaseVenda = decimal.Parse(((TextBox)e.EditingElement).Text);
             }
-            else if (e.Cell.Column.Name == "ColDtoLineaA")
+            else if (e.Cell.Column.Name == "ColDtoLinea")
             {
                 ((MaterialItem)RadGridTapajunts.SelectedItem).DtoLinea = double.Parse(((RadMaskedTextBox)e.EditingElement).Value.ToString());
             }
