@@ -9,16 +9,6 @@ using System.Windows.Media;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Data;
-using PointPV = TelleZo.WService.PointPV;
-using ArticleProveidor = TelleZo.WService.ArticleProveidor;
-using TaulaTarifes = TelleZo.WService.TaulaTarifes;
-using GrupColors = TelleZo.WService.GrupColors;
-using ArticleGroupColorsTarifa = TelleZo.WService.ArticleGroupColorsTarifa;
-using ArticleTarifa = TelleZo.WService.ArticleTarifa;
-using Article = TelleZo.WService.Article;
-using PartidaPressupost = TelleZo.WService.PartidaPressupost;
-using GrupColorsBase = TelleZo.WService.GrupColorsBase;
-using ArticleProveidorPVP = TelleZo.WService.ArticleProveidorPVP;
 
 namespace TelleZo.Editors.Articles
 {

@@ -5,17 +5,14 @@ using TelleZo.Controls;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.DAL;
 using Sys.CoreGestor.BLL;
-using Sys.CoreGestor.BLL.TarifasAbstract;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.BLL.Partidas;
 using Sys.CoreGestor.DAL.Partidas;
 using Telerik.Windows.Data;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Controls;
-using TelleZo.Controls.GridControl;
 using Sys.CoreGestor.BLL.Families;
 using TelleZo.Desing;
-using TelleZo.Desing.Points;
 using DataTable = System.Data.DataTable;
 using System.Xml;
 using Sys.CoreGestor.XMLClasses;
@@ -23,7 +20,6 @@ using System.Data;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Threading;
-using TelleZo.Controls.ImageViewerEditor;
 
 namespace TelleZo.Editors.Articles
 {
