@@ -28,7 +28,7 @@ namespace TelleZo.Editors.Documents {
                     _id_Serie = null;
                     _id_Proveidor = null;
                     _id_Color = null;
-                    _gestorArticles.fillArticle(_id_Article);
+                    _gestorArticles.fillArticle(_id_Article, false);
                     _lineaDocument["Id_Article"] = _id_Article;
                     _lineaDocument["ReferenciaArticle"] = _gestorArticles.FilaArticle.Referencia;
                     if (!_gestorArticles.FilaArticle.IsDescripcioPressupostNull()) {

@@ -31,7 +31,7 @@ namespace TelleZo.Editors.Documents
             _id_Proveidor = (Int64)searchingControlProveidor.SelectedItem;
             // The series is read only when its control is enabled and has a value, so a series
             // kept from an earlier choice is left as it was otherwise.
-            if (searchingControlSerie.IsEnabled && !searchingControlSerie.SelectedItem.IsEmptyOrNull())
+            if (searchingControlSerie.IsEnabled && !Functions.IsEmptyOrNull(searchingControlSerie.SelectedItem))
                 _id_Serie = (int)searchingControlSerie.SelectedItem;
             _id_Color = (Int32)searchingControlColor.SelectedItem;
             var proveidor = new DSEntitats();

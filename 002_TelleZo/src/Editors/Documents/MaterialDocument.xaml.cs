@@ -175,7 +175,7 @@ namespace TelleZo.Editors.Documents
 
             // Only article rows not marked Deleted are copied, so the picker never offers a row
             // that is pending deletion in the loaded list.
-            DataRow[] resultados = (from x in ((DSFamiliesArticles)((CoreObject)_gestorArticles).DataSet).Articles.Cast<DSFamiliesArticles.ArticlesRow>() where x.RowState != DataRowState.Deleted select x).ToArray();
+            DataRow[] resultados = (from x in ((DSFamiliesArticles)((Sys.CoreGestor.BLL.CoreObject)_gestorArticles).DataSet).Articles.Cast<DSFamiliesArticles.ArticlesRow>() where x.RowState != DataRowState.Deleted select x).ToArray();
             
             // The filtered set is disposed when this block ends, so the article picker must have
             // taken what it needs in ReBinding before then.
