@@ -431,7 +431,7 @@ namespace TelleZo.Editors.Articles
             // Leaving asks to save only when the dataset has pending changes. The save runs
             // asynchronously, so the document is closed and disposed below without waiting for it
             // to finish.
-            if (((CoreObject)_gestorArticles).DataSet.HasChanges())
+            if (((Sys.CoreGestor.BLL.CoreObject)_gestorArticles).DataSet.HasChanges())
             {
                 _referencia = TxtReferencia.Text;
                 //Missatge per guardar els articles oberts
