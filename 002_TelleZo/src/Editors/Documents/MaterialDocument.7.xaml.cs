@@ -3,15 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Sys.CoreGestor.DAL.Gestors;
-using Sys.CoreGestor.DAL.Gestors.PercentatgeColor;
 using System.Data;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.DAL.Entitats;
-using Sys.CoreGestor.DAL.Gestors.Entitats;
 using TelleZo.Controls;
-using TreeViewItemExtended = Sys.Extensions.TreeViewItemExtended;
-using Sys.CoreGestor.DAL.Entitats.DataSetGestorComandesExt;
 
 namespace TelleZo.Editors.Documents
 {
@@ -36,7 +31,7 @@ namespace TelleZo.Editors.Documents
             _id_Proveidor = (Int64)searchingControlProveidor.SelectedItem;
             // The series is read only when its control is enabled and has a value, so a series
             // kept from an earlier choice is left as it was otherwise.
-            if (searchingControlSerie.IsEnabled && !searchingControlSerie.SelectedItem.IsEmptyOrNull())
+            if (searchingControlSerie.IsEnabled && !Functions.IsEmptyOrNull(searchingControlSerie.SelectedItem))
                 _id_Serie = (int)searchingControlSerie.SelectedItem;
             _id_Color = (Int32)searchingControlColor.SelectedItem;
             var proveidor = new DSEntitats();
