@@ -75,12 +75,12 @@ namespace TelleZo.Tests.Reference
         }
 
         [Fact]
-        public void APaymentMethodOfASupplier()
+        public void APaymentMethodOfAQuote()
         {
             FormaPagament g = new FormaPagament();
             g.CreateNewMainObject();
             Assert.True(g.Save());
-            RefusedWhileInUse("INSERT INTO \"Proveidors\" (\"Id_Entitat\", \"Id_FormaPagament\") VALUES (0, @p0)", g.FilaFormaPagament.Id_FormaPagament, g.FilaFormaPagament, g.Save);
+            RefusedWhileInUse("INSERT INTO \"PressupostosVenda\" (\"Id_FormaPagament\") VALUES (@p0)", g.FilaFormaPagament.Id_FormaPagament, g.FilaFormaPagament, g.Save);
         }
 
         [Fact]
