@@ -41,7 +41,7 @@ namespace TelleZo.Tests.Catalogue
             gestor.CreateNewMainObject("En uso test");
             Assert.True(gestor.Save());
             int id = gestor.FilaColor.Id_Color;
-            CatalogueSql.Execute("INSERT INTO \"RelacioGrupColorProveidorColor\" (\"Id_ProveidorsGrupsColors\", \"Id_Color\") VALUES (1, @p0)", id);
+            CatalogueSql.Execute("INSERT INTO \"RelacioGrupColorProveidorColor\" (\"Id_ProveidorsGrupsColors\", \"Id_Color\") VALUES (-1, @p0)", id);
 
             gestor.FilaColor.Delete();
             Assert.False(gestor.Save());

@@ -42,7 +42,7 @@ namespace TelleZo.Tests.Catalogue
             gestor.FilaGrupColors.Nom = "En uso test";
             Assert.True(gestor.Save());
             int id = gestor.FilaGrupColors.Id_GrupColors;
-            CatalogueSql.Execute("INSERT INTO \"ProveidorsGrupsColors\" (\"Id_Proveidor\", \"Id_GrupColors\") VALUES (1, @p0)", id);
+            CatalogueSql.Execute("INSERT INTO \"ProveidorsGrupsColors\" (\"Id_Proveidor\", \"Id_GrupColors\") VALUES (-1, @p0)", id);
 
             gestor.FilaGrupColors.Delete();
             Assert.False(gestor.Save());

@@ -29,5 +29,27 @@ namespace TelleZo.Tests.Catalogue
             other.fillPartida(id);
             Assert.Equal("Vidrio test", other.FilaPartidas.NomPartida);
         }
+
+        [Fact]
+        public void AChapterIsNotDeletedWhileAnArticleIsInIt()
+        {
+            Partida gestor = new Partida();
+            gestor.CreateNewMainObject();
+            gestor.FilaPartidas.NomPartida = "Partida en uso test";
+            Assert.True(gestor.Save());
+            int id = gestor.FilaPartidas.Id_Partida;
+            CatalogueSql.Execute("INSERT INTO \"Articles\" (\"Id_Partida\") VALUES (@p0)", id);
+
+            gestor.FilaPartidas.Delete();
+            Assert.False(gestor.Save());
+            gestor.fillPartida(id);
+            Assert.True(gestor.Loaded);
+
+            CatalogueSql.Execute("DELETE FROM \"Articles\" WHERE \"Id_Partida\" = @p0", id);
+            gestor.FilaPartidas.Delete();
+            Assert.True(gestor.Save());
+            gestor.fillPartida(id);
+            Assert.False(gestor.Loaded);
+        }
     }
 }

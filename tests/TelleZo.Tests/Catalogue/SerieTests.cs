@@ -27,5 +27,25 @@ namespace TelleZo.Tests.Catalogue
             Assert.True(other.Save());
             Assert.Equal("changed", new Serie().getSerie(id).Series[0].Descripcio);
         }
+
+        [Fact]
+        public void ASeriesIsDeletedOnlyWhenNoSupplierArticleUsesIt()
+        {
+            Serie gestor = new Serie();
+            gestor.CreateNewMainObject("Serie en uso test");
+            Assert.True(gestor.Save());
+            int id = gestor.FilaSerie.Id_Serie;
+            CatalogueSql.Execute("INSERT INTO \"ArticleProveidorSerie\" (\"Id_ArticleProveidor\", \"Id_Serie\") VALUES (-1, @p0)", id);
+
+            gestor.FilaSerie.Delete();
+            Assert.True(gestor.Save());
+            Assert.Equal(1, gestor.getSerie(id).Series.Count);
+
+            CatalogueSql.Execute("DELETE FROM \"ArticleProveidorSerie\" WHERE \"Id_Serie\" = @p0", id);
+            gestor.fillSerie(id);
+            gestor.FilaSerie.Delete();
+            Assert.True(gestor.Save());
+            Assert.Equal(0, gestor.getSerie(id).Series.Count);
+        }
     }
 }
