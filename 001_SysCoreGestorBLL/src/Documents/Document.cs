@@ -48,10 +48,13 @@ namespace Sys.CoreGestor.BLL.Documents
         }
 
         /// <summary>How a user prints each document (UsuarisEmpreses.ImpressioPressupost, …).</summary>
-        public enum ImpressioPressupost { Pdf = 0, Impressora = 1 }
-        public enum ImpressioComanda { Pdf = 0, Impressora = 1 }
-        public enum ImpressioAlbara { Pdf = 0, Impressora = 1 }
-        public enum ImpressioFactura { Pdf = 0, Impressora = 1 }
+        // A user's default print options, as SeleccioReport reads them: quotes and orders add 1 for no
+        // images and 2 for no customer data; delivery notes add 1 for not priced, 2 for no images and
+        // 4 for no customer data; invoices have no options.
+        public enum ImpressioPressupost { Pdf = 0, SenseImatges = 1, SenseDades = 2, SenseImatgesSenseDades = 3 }
+        public enum ImpressioComanda { Pdf = 0, SenseImatges = 1, SenseDades = 2, SenseImatgesSenseDades = 3 }
+        public enum ImpressioAlbara { Pdf = 0, NoValorat = 1, SenseImatges = 2, SenseImatgesNoValorat = 3, SenseDades = 4, SenseDadesNoValorat = 5, SenseDadesSenseImatges = 6, SenseDadesSenseImatgesNoValorat = 7 }
+        public enum ImpressioFactura { Pdf = 0 }
 
         /// <summary>Names of the line tables of a document type, for code that works on any type.</summary>
         public class PropertiesDefinition
