@@ -9,21 +9,15 @@ using System.Windows.Automation.Peers;
 using System.Windows.Automation.Provider;
 using Telerik.Windows.Controls;
 using System.Windows.Forms;
-using Sys.CoreGestor.DAL.Sales.DSSales;
-using Sys.CoreGestor.DAL.Tariffs.DSTariffs;
 using Sys.CoreGestor.BLL.Articles;
-using Sys.CoreGestor.DAL.Invoices;
-using Sys.CoreGestor.DAL.Arranques.DSArranques;
 using System.Data.SqlClient;
 using System.Data;
 using Telerik.Windows;
 using Telerik.Windows.Data;
 using Sys.CoreGestor.DAL.FamiliesArticles;
-using Sys.CoreGestor.DAL.Sales;
 using System.Xml;
 using Sys.CoreGestor.DAL.Colors;
 using CoreGestor.Presentation.BLL.DAL.ImagenesArticles;
-using Sys.CoreGestor.DAL.Stocks;
 
 namespace TelleZo
 {

@@ -7,7 +7,6 @@ using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Series;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.DAL.Entitats;
-using Sys.CoreGestor.DAL.Peticions;
 using Linq=System.Linq;
 
 namespace TelleZo {

@@ -5,7 +5,6 @@ using Sys.CoreGestor.CoreGestorDB;
 using System.Windows.Controls;
 using System.ComponentModel;
 using Sys.CoreGestor.BLL.Articles;
-using Sys.CoreGestor.DAL.Articles;
 using Sys.CoreGestor.BLL.Colors;
 using Sys.CoreGestor.DAL.Colors;
 using TelleZo.Desing;
@@ -13,7 +12,7 @@ using TelleZo.Resources.idiomas;
 using TelleZo.Properties;
 using Telerik.Windows.Controls;
 using Sys.CoreGestor.BLL.Documents.Document;
-using Sys.CoreGestor.DAL.FamiliesArticles.DSArticlesComplex;
+using static Sys.CoreGestor.DAL.FamiliesArticles.DSArticlesComplex;
 
 namespace TelleZo
 {

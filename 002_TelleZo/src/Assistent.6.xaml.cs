@@ -2,7 +2,6 @@ using TelleZo.Controls;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Document;
 using Sys.CoreGestor.DAL.FamiliesArticles;
-using Sys.CoreGestor.DAL.GestioClient;
 using Sys.CoreGestor.NAV;
 using Sys.CoreGestor.NAV.Reports;
 using Sys.CoreGestor.NAV.Settings;

@@ -11,22 +11,15 @@ using Sys.CoreGestor.BLL.Colors;
 using Sys.CoreGestor.BLL.Documents;
 using Sys.CoreGestor.BLL.Series;
 using Sys.CoreGestor.BLL.Articles;
-using Sys.CoreGestor.DAL.ArticlesProveidor;
-using Sys.CoreGestor.DAL.DocumentsCVD;
-using Sys.CoreGestor.DAL.Materials;
 using Sys.CoreGestor.DAL.Series;
 using Sys.CoreGestor.DAL.Colors;
 using TelleZo.Controls;
 using TelleZo.Resources.idiomas;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.DAL.Tarifes;
-using Sys.CoreGestor.DAL.Stock;
-using Sys.CoreGestor.DAL.Generico;
 using System.Windows.Input;
 using Sys.CoreGestor.DAL.Documents;
 using Keyboard = System.Windows.Input.Keyboard;
-using Sys.CoreGestor.DAL.Clientes;
-using Sys.CoreGestor.DAL.DocumentsCVD.DocumentLiniesTableAdapters;
 
 namespace TelleZo
 {

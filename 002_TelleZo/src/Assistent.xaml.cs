@@ -16,7 +16,6 @@ using Sys.CoreGestor.BLL.Families;
 using Sys.CoreGestor.BLL.LlistaPreus;
 using Sys.CoreGestor.BLL.Mapping;
 using Sys.CoreGestor.BLL.TipusIva;
-using Sys.CoreGestor.DAL.Articles;
 using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.Entitats;
 using Telerik.Windows.Controls;

@@ -9,7 +9,6 @@ using System.Linq;
 #region DAL
 
 using Sys.CoreGestor.DAL;
-using Sys.CoreGestor.DAL.Articles.DSArticleTableAdapters;
 using Sys.CoreGestor.DAL.Auditoria.DSAuditoriaTableAdapters;
 using Sys.CoreGestor.DAL.Colors.DSGrupColorsTableAdapters;
 using Sys.CoreGestor.DAL.Entitats.DSEntitatsTableAdapters;

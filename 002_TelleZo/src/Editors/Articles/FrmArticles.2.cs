@@ -19,7 +19,6 @@ using Sys.CoreGestor.BLL.Proveidors;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.StoredFiles;
 
-using Sys.CoreGestor.DAL.Articles;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 
 

@@ -8,11 +8,9 @@ using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.BLL.Proveidors;
-using Sys.CoreGestor.DAL.Proveidors;
 using Sys.CoreGestor.DAL.Colors;
 using Sys.CoreGestor.BLL.Colors;
 using Telerik.Windows.Data;
-using Sys.CoreGestor.DAL.Tallas;
 
 namespace TelleZo.Editors.Articles
 {

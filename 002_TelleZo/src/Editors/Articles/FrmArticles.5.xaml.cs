@@ -11,7 +11,6 @@ using Sys.CoreGestor.XMLClasses;
 using TelleZo.Desing;
 using System.Xml;
 using System.Security.Cryptography;
-using Sys.CoreGestor.DAL.Comandes;
 using Sys.CoreGestor.BLL.Articles;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Controls;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Sys.CoreGestor.BLL.Articles;
-using Sys.CoreGestor.DAL.Articles;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.BLL.Documents.Venda;
 using Sys.CoreGestor.DAL.Documents;

@@ -5,8 +5,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Sys.CoreGestor.BLL.Security;
-using Sys.CoreGestor.DAL.Admin;
-using Sys.CoreGestor.DAL.Tienda;
 
 
 namespace TelleZo.Editors.Configuracio

@@ -23,7 +23,6 @@ using System.Windows.Input;
 using System.ComponentModel;
 using System.Windows.Controls;
 using Sys.CoreControls;
-using Sys.CoreGestor.DAL.Clients;
 
 
 

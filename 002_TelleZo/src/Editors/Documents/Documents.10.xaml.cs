@@ -1,17 +1,12 @@
 using Sys.CoreGestor.BLL.Clients;
-using Sys.CoreGestor.DAL.Clients;
 using System.Data;
 using System.Data.Odbc;
 using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using Sys.CoreGestor.DAL.Tarifes;
-using Sys.CoreGestor.DAL.Impostos;
-using Sys.CoreGestor.DAL.Material;
-using Sys.CoreGestor.DAL.Pagaments;
 using System;
 using System.Linq;
-using Sys.CoreGestor.DAL.CPC;
 using Telerik.Windows.Controls.Docking;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Controls.Scheduler;

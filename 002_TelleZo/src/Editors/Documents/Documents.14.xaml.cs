@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
 
-using Sys.CoreGestor.DAL.Rent;
 using Sys.CoreGestor.BLL.Documents;
 using Sys.CoreGestor.BLL.Clients;
 using Sys.CoreGestor.DAL.Documents;

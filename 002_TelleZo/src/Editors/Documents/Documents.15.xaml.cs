@@ -1,5 +1,4 @@
 using Sys.CoreGestor.DAL.Documents;
-using Sys.CoreGestor.DAL.Treballadors;
 using System;
 using System.Linq;
 using System.Windows;
@@ -7,7 +6,6 @@ using System.Windows.Controls;
 using System.Data.Common;
 using Sys.CoreGestor.DAL.Entitats;
 using System.Data;
-using Sys.CoreGestor.DAL.Articles;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Clients;
 using Sys.CoreGestor.BLL.Comercials;

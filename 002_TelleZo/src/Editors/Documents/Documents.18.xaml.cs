@@ -6,9 +6,6 @@ using System.Windows.Controls;
 using TelleZo.Resources.idiomas;
 using Sys.CoreGestor.BLL.TipusIva;
 using Sys.CoreGestor.DAL.Documents;
-using Sys.CoreGestor.DAL.Root;
-using Sys.CoreGestor.DAL.Terminis;
-using Sys.CoreGestor.DAL.Puntuacio;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 

@@ -16,7 +16,6 @@ using Sys.CoreGestor.BLL.StoredFiles;
 using Sys.CoreGestor.BLL.Tarifes;
 using Sys.CoreGestor.BLL.TipusIva;
 using Sys.CoreGestor.DAL;
-using Sys.CoreGestor.DAL.Buk;
 using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.Tarifes;

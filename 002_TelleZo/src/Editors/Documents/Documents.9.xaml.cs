@@ -13,14 +13,8 @@ using TelleZo.Controls;
 
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Clients;
-using Sys.CoreGestor.DAL.Accessos;
-using Sys.CoreGestor.DAL.Accessos.DSAccessosTableAdapters;
-using Sys.CoreGestor.DAL.Companyies.DSCompanyiesTableAdapters;
-using Sys.CoreGestor.DAL.Configuracio.DSProgramacioTableAdapters;
 using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.Documents.DSDocumentsTableAdapters;
-using Sys.CoreGestor.DAL.Articles.DSArticlesTableAdapters;
-using Sys.CoreGestor.DAL.Clients.DSClientsTableAdapters;
 #endregion
 
 namespace TelleZo.Editors.Documents

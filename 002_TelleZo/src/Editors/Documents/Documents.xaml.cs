@@ -7,7 +7,6 @@ using Sys.CoreGestor.BLL.Common;
 using Sys.CoreGestor.BLL.Identity;
 using Sys.CoreGestor.BLL.Documents;
 using Sys.CoreGestor.DAL.Documents;
-using Sys.CoreGestor.DAL.Common;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using Sys.CoreGestor.BLL.Documents.Venda;
@@ -17,7 +16,6 @@ using Sys.CoreGestor.Common;
 using System.Windows.Media.Effects;
 using TelleZo.Controls;
 using Sys.CoreGestor.BLL.Structure.Dossier;
-using Sys.CoreGestor.DAL.Structure.Contractes;
 using TelleZo.Reports.Documents;
 
 namespace TelleZo.Editors.Documents

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
 using Sys.CoreGestor.DAL.FamiliesArticles;
-using Sys.CoreGestor.DAL.PVPArticles;
 
 
 namespace TelleZo.Editors.Documents

@@ -8,11 +8,8 @@ using TelleZo.Editors.Documents;
 using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.DAL.Series;
-using Sys.CoreGestor.DAL.Templates;
 using Sys.CoreGestor.DAL.Entitats;
-using Sys.CoreGestor.DAL.Capitols;
 using Sys.CoreGestor.DAL.Colors;
-using Sys.CoreGestor.DAL.Hores;
 using Function = TelleZo.Functions;
 
 namespace TelleZo.Editors.Documents

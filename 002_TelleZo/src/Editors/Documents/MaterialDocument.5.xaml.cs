@@ -10,8 +10,6 @@ namespace TelleZo.Editors.Documents
 
     using Sys.CoreGestor.BLL.Articles;
 
-    using Sys.CoreGestor.DAL.CPPacks;
-    using Sys.CoreGestor.DAL.Seriespacks;
 
     using TelleZo.Controls;
     using Sys.CoreGestor.DAL.FamiliesArticles;

@@ -10,8 +10,6 @@ using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.Documents.DSDocumentsTableAdapters;
 using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.FamiliesArticles;
-using Sys.CoreGestor.DAL.Comercials;
-using Sys.CoreGestor.DAL.Documents.DSTPVTableAdapters;
 using TelleZo.Editors.Configuracio;
 using System.Diagnostics.Eventing.Reader;
 using System.Drawing.Imaging;
@@ -20,18 +18,13 @@ using System.Linq.Expressions;
 using Sys.CoreGestor.DAL.Colors;
 using Sys.CoreGestor.DAL.Colors.DSColorsTableAdapters;
 using Sys.CoreGestor.BLL.Security;
-using Sys.CoreGestor.DAL.Comercials.DSComercialsTableAdapters;
 using System.Windows.Forms;
-using Sys.CoreGestor.DAL.Treballadors;
 using TelleZo.Editors.Documents;
-using Sys.CoreGestor.DAL.Estils;
 
 using Functions = TelleZo.Functions;
 using System.Security.Policy;
 using Sys.CoreGestor.DAL.Entitats.DSEntitatsTableAdapters;
 using TelleZo.Controls;
-using Sys.CoreGestor.DAL.Administracio;
-using Sys.CoreGestor.DAL.Administracio.DSDepartamentsTableAdapters;
 
 namespace TelleZo.Editors.Documents
 {

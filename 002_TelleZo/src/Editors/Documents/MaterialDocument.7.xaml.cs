@@ -3,15 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Sys.CoreGestor.DAL.Gestors;
-using Sys.CoreGestor.DAL.Gestors.PercentatgeColor;
 using System.Data;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.DAL.Entitats;
-using Sys.CoreGestor.DAL.Gestors.Entitats;
 using TelleZo.Controls;
 using TreeViewItemExtended = Sys.Extensions.TreeViewItemExtended;
-using Sys.CoreGestor.DAL.Entitats.DataSetGestorComandesExt;
 
 namespace TelleZo.Editors.Documents
 {

@@ -12,7 +12,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Shapes;
 using Sys.CoreGestor.DAL.Tarifes;
 using TelleZo.Controls;
-using Sys.CoreGestor.DAL.MaterialsSistemaSecundario;
 using Ellipse = System.Windows.Shapes.Ellipse;
 using Line = System.Windows.Shapes.Line;
 using Path = System.IO.Path;

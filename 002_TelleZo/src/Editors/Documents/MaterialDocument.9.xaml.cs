@@ -4,7 +4,6 @@ using Microsoft.Win32;
 using System.Windows.Media.Imaging;
 using System.Windows.Controls;
 using TelleZo.Desing;
-using Sys.CoreGestor.DAL.ColorsByArticle;
 using Telerik.Windows.Controls.GridView;
 using System.Windows.Media;
 using System;

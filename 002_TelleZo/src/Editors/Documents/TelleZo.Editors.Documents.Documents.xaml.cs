@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Sys.CoreGestor.BLL.TipusIva;
-using Sys.CoreGestor.DAL.Expedients;
 using FacturesVendaLiniesRow = Sys.CoreGestor.DAL.Documents.DSDocuments.FacturesVendaLiniesRow;
 using PressupostosVendaLiniesRow = Sys.CoreGestor.DAL.Documents.DSDocuments.PressupostosVendaLiniesRow;
 using PressupostosVendaLiniesContentRow = Sys.CoreGestor.DAL.Documents.DSDocuments.PressupostosVendaLiniesContentRow;

@@ -2,11 +2,9 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
-using Sys.CoreGestor.DAL.Direccio;
 using Sys.CoreGestor.DAL.Entitats;
 using DataRow = System.Data.DataRow;
 using DataRowState = System.Data.DataRowState;
-using Sys.CoreGestor.DAL.Aplicacio;
 using Sys.CoreGestor.BLL.Clients;
 
 namespace TelleZo.Editors.Entitats

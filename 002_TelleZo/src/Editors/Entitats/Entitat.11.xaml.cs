@@ -11,7 +11,6 @@ using System.Windows.Threading;
 
 using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.Documents;
-using Sys.CoreGestor.DAL.Utils.Telerik;
 
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;

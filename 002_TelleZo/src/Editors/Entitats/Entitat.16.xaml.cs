@@ -8,11 +8,8 @@ using Sys.CoreGestor.DAL;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using Sys.CoreGestor.DAL.Entitats;
-using Sys.CoreGestor.DAL.Comandes;
 using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.Tarifes;
-using Sys.CoreGestor.DAL.Actuacions;
-using Sys.CoreGestor.DAL.Moviments;
 using Sys.CoreGestor.DAL.Colors;
 
 namespace TelleZo.Editors.Entitats

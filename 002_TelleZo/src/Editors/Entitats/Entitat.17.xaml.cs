@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using Sys.CoreGestor.DAL.Comandas;
 using Sys.CoreGestor.DAL.Entitats;
 
 

@@ -8,16 +8,12 @@ using TelleZo.Editors.StoredFiles;
 using Sys.CoreGestor.BLL.Clients;
 using Sys.CoreGestor.BLL.StoredFiles;
 using Sys.CoreGestor.BLL.Traduccions;
-using Sys.CoreGestor.DAL.Clients;
 using Sys.CoreGestor.DAL.Entitats;
-using Sys.CoreGestor.DAL.Sucursals;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Docking;
 using TelleZo.Resources.idiomas;
 using Microsoft.Win32;
 using System.Windows.Forms;
-using Sys.CoreGestor.DAL.Entitats.delegats;
-using Sys.CoreGestor.DAL.ProveidorsBancs;
 
 namespace TelleZo.Editors.Entitats
 {

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Sys.CoreGestor.BLL.Clients;
 using Sys.CoreGestor.DAL.Entitats;
-using Sys.CoreGestor.DAL.Tables;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using DataRow = System.Data.DataRow;

@@ -8,7 +8,6 @@ using Telerik.Windows.Controls.GridView;
 using Sys.CoreGestor.DAL.Documents;
 using TelleZo.Resources.idiomas;
 using Telerik.Windows.Data;
-using Sys.CoreGestor.DAL.Comptabilitat;
 using Microsoft.Win32;
 
 namespace TelleZo.Editors.Entitats

@@ -12,7 +12,6 @@ using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Data;
 using System.Data;
 using TelleZo.Resources.idiomas;
-using Sys.CoreGestor.DAL.Base;
 using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.BLL.Articles;
 using System.Text.RegularExpressions;
