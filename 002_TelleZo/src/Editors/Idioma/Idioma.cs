@@ -118,7 +118,7 @@ namespace TelleZo.Editors.Idioma
         {
             // The combo lists CultureInfo objects; the row's Codi and Nom are filled from the
             // chosen culture on Acceptar rather than through bindings.
-            CmbIdioma.ItemsSource = Traduccions.getListIdiomes();
+            CmbIdioma.ItemsSource = Sys.CoreGestor.BLL.Traduccions.Traduccions.getListIdiomes();
             CmbIdioma.DisplayMemberPath = "DisplayName";
             CmbIdioma.SelectedValuePath = "IetfLanguageTag";
 
