@@ -7,9 +7,7 @@ using System.Windows.Input;
 using Telerik.Windows.Controls;
 using Sys.CoreGestor.DAL.TipusFormaPagament;
 using TelleZo.Editors.FormesPagament;
-using Sys.CoreGestor.DAL.Comanda;
 using TelleZo.Resources.idiomas;
-using Sys.CoreGestor.DAL.IVA;
 using Sys.CoreControls;
 using TelleZo.Controls;
 
