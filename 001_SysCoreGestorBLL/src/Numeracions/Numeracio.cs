@@ -12,17 +12,21 @@ namespace Sys.CoreGestor.BLL.Numeracions
     /// </summary>
     public class Numeracio : CoreObject, IDisposable
     {
-        /// <summary>What a series numbers; the value is stored in TipusDocument.</summary>
+        /// <summary>
+        /// What a series numbers; the value is stored in TipusDocument. A document's series has the
+        /// value of its Document.TipusDocument (an expense invoice is a purchase invoice, a repair
+        /// form a maintenance part); client and supplier cards have 8 and 9.
+        /// </summary>
         public enum TipusNumeracio : short
         {
             Pressupost = 1,
             Comanda = 2,
             Albara = 3,
             Factura = 4,
-            Fact_Gastos = 5,
-            Formularios_Reparacion = 6,
             Client = 8,
-            Proveidor = 9
+            Proveidor = 9,
+            Fact_Gastos = 15,
+            Formularios_Reparacion = 19
         }
 
         private DSNumeracions _dsNumeracions = new DSNumeracions();
@@ -151,10 +155,10 @@ namespace Sys.CoreGestor.BLL.Numeracions
             lstTipus.Add(new TipusNumeracioItem(TipusNumeracio.Comanda, "Comanda"));
             lstTipus.Add(new TipusNumeracioItem(TipusNumeracio.Albara, "Albarà"));
             lstTipus.Add(new TipusNumeracioItem(TipusNumeracio.Factura, "Factura"));
-            lstTipus.Add(new TipusNumeracioItem(TipusNumeracio.Fact_Gastos, "Factura de despeses"));
-            lstTipus.Add(new TipusNumeracioItem(TipusNumeracio.Formularios_Reparacion, "Ordre de reparació"));
             lstTipus.Add(new TipusNumeracioItem(TipusNumeracio.Client, "Fitxa de client"));
             lstTipus.Add(new TipusNumeracioItem(TipusNumeracio.Proveidor, "Fitxa de proveïdor"));
+            lstTipus.Add(new TipusNumeracioItem(TipusNumeracio.Fact_Gastos, "Factura de despeses"));
+            lstTipus.Add(new TipusNumeracioItem(TipusNumeracio.Formularios_Reparacion, "Ordre de reparació"));
             return lstTipus;
         }
 
