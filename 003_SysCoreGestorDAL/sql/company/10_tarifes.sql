@@ -11,3 +11,7 @@ CREATE TABLE "Tarifes" (
     "IncrementCost" numeric NOT NULL DEFAULT 0,
     "IncrementVenta" numeric NOT NULL DEFAULT 0
 );
+
+-- The cost tariff a sale tariff takes as parent: the tariff editor offers only cost tariffs as parents and
+-- cannot make the first one itself, and the tariff list neither shows nor deletes cost tariffs.
+INSERT INTO "Tarifes" ("Nom", "Cost") VALUES ('Coste', true);
