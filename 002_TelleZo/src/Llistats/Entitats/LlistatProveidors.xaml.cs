@@ -399,7 +399,7 @@ namespace TelleZo.Llistats.Entitats
             // the UI thread can overwrite.
             entitat.Id = _rowProveidor.Id_Proveidor;
             entitat.Id_Entitat = _rowProveidor.Id_Entitat;
-            entitat.TipusEntitat = (short)Entitat.tipusEntitat.Proveidor;
+            entitat.TipusEntitat = (short)FunctionsMimezo.TipusEntitat.Proveidor;
             entitat.RadPaneGroup = this.RadPaneGroup;
             entitat.BtEliminar.IsEnabled = true;
             this.Dispatcher.BeginInvoke(
