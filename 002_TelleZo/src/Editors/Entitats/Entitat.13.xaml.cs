@@ -299,6 +299,30 @@ namespace TelleZo.Editors.Entitats
             this.radDataPagerRebutsPagat.PageSize = pageSizePos;
         }
 
+        /// <summary>
+        /// Removes the selected colour group from the supplier, with the colours given in it; the
+        /// change is written when the supplier is saved.
+        /// </summary>
+        private void BtEliminarGrupColors_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            DSEntitats.LlistaProveidorsGrupsColorsRow rowLlista = RadGridGrupColors.SelectedItem as DSEntitats.LlistaProveidorsGrupsColorsRow;
+            if (rowLlista == null) return;
+
+            DSEntitats ds = (DSEntitats)_gestorProveidors.DataSet;
+            DSEntitats.ProveidorsGrupsColorsRow grup = ds.ProveidorsGrupsColors.FindById_ProveidorsGrupsColors(rowLlista.Id_ProveidorsGrupsColors);
+            if (grup != null)
+            {
+                foreach (DSEntitats.RelacioGrupColorProveidorColorRow color in grup.GetRelacioGrupColorProveidorColorRows().Where(c => c.RowState != DataRowState.Deleted).ToArray())
+                    color.Delete();
+                grup.Delete();
+            }
+            DSEntitats.LlistaProveidorsGrupsColorsRow llista = ds.LlistaProveidorsGrupsColors.Cast<DSEntitats.LlistaProveidorsGrupsColorsRow>()
+                .FirstOrDefault(l => l.RowState != DataRowState.Deleted && l.Id_ProveidorsGrupsColors == rowLlista.Id_ProveidorsGrupsColors);
+            if (llista != null) llista.Delete();
+
+            RefreshProveidorsGrupsColors(false);
+        }
+
         private void TabEntitats_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // Tab 1 shows addresses and tab 2 shows banks. Their data is rebuilt every time the

@@ -1,6 +1,7 @@
 using Sys.CoreGestor.BLL.Colors;
 using Sys.CoreGestor.BLL.Documents.Venda;
 using Sys.CoreGestor.BLL.Entitats;
+using Sys.CoreGestor.Common.Utility;
 using Sys.CoreGestor.DAL.Colors;
 using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.Entitats;

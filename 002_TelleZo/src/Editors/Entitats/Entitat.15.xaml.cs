@@ -453,6 +453,10 @@ namespace TelleZo.Editors.Entitats
         internal System.Windows.Controls.Button BtnExportarFacturesPagades = new System.Windows.Controls.Button();
         internal System.Windows.Controls.TextBlock BtExportarTextFacturesPagades = new System.Windows.Controls.TextBlock();
         internal RadGridView RadGridFacturesPagades = new RadGridView();
+        // A supplier's delivery notes and invoices (RefreshDocumentsProveidor); the supplier editor shows no document tab.
+        internal RadGridView RadGridAlbaransProveidors = new RadGridView();
+        internal RadGridView RadGridFacturesProveidors = new RadGridView();
+        internal RadGridView RadGridFacturesPagadesProveidors = new RadGridView();
         internal GridViewDataColumn FacNumeroDocumentPagada = new GridViewDataColumn();
         internal GridViewDataColumn FacReferenciaPagada = new GridViewDataColumn();
         internal GridViewDateColumn FacDataDocumentPagada = new GridViewDateColumn();

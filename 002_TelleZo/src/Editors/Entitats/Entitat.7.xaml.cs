@@ -7,7 +7,6 @@ using System.Windows.Media.Imaging;
 using TelleZo.Editors.StoredFiles;
 using Sys.CoreGestor.BLL.Clients;
 using Sys.CoreGestor.BLL.StoredFiles;
-using Sys.CoreGestor.BLL.Traduccions;
 using Sys.CoreGestor.DAL.Entitats;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Docking;
