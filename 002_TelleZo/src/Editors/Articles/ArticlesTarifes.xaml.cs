@@ -9,7 +9,6 @@ using System.Linq;
 #region DAL
 
 using Sys.CoreGestor.DAL;
-using Sys.CoreGestor.DAL.Articles.DSArticleTableAdapters;
 using Sys.CoreGestor.DAL.Auditoria.DSAuditoriaTableAdapters;
 using Sys.CoreGestor.DAL.Colors.DSGrupColorsTableAdapters;
 using Sys.CoreGestor.DAL.Entitats.DSEntitatsTableAdapters;
@@ -22,7 +21,6 @@ using Sys.CoreGestor.DAL.Colors;
 using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.Series;
 
-using tables = Sys.CoreGestor.DAL.Articles;
 using tableAuditoria = Sys.CoreGestor.DAL.Auditoria;
 using tableEntitats = Sys.CoreGestor.DAL.Entitats;
 using tableTarifes = Sys.CoreGestor.DAL.Tarifes;

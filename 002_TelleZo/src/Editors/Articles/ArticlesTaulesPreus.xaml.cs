@@ -19,12 +19,10 @@ using Sys.CoreGestor.BLL.Auditoria;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.DAL.Series;
 using Sys.CoreGestor.DAL.Colors;
-using Sys.CoreGestor.DAL.Taller;
 using Sys.CoreGestor.DAL.Tarifes;
 using System.Windows.Forms;
 using TelleZo.Controls;
 using Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticlesTableAdapters;
-using Sys.CoreGestor.DAL.Taller.DSTallerTableAdapters;
 
 namespace TelleZo.Editors.Articles
 {
