@@ -234,6 +234,12 @@ namespace TelleZo.Editors.Articles
                     Application.Current.MainWindow.IsEnabled = true;
                 }), DispatcherPriority.Normal);
             }
+            else if (_arguments == "Loading ArticlesTarifes" || _arguments == "Editing ArticlesTarifes")
+            {
+                // The price-per-tariff editor is modal, so it opens once the busy indicator is gone.
+                busyIndicator.IsBusy = false;
+                EditarArticleTarifa(_arguments == "Loading ArticlesTarifes");
+            }
             else if (_arguments == "Deleting ArticlesTarifes")
             {
                 // After tariff rows are deleted, the columns are set up again and the dependent
