@@ -21,7 +21,6 @@ using Sys.CoreGestor.DAL.Colors;
 using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.Series;
 
-using tables = Sys.CoreGestor.DAL.Articles;
 using tableAuditoria = Sys.CoreGestor.DAL.Auditoria;
 using tableEntitats = Sys.CoreGestor.DAL.Entitats;
 using tableTarifes = Sys.CoreGestor.DAL.Tarifes;
