@@ -17,7 +17,6 @@ using Telerik.Windows.Data;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using System.Xml;
 using Sys.CoreGestor.DAL.Colors;
-using CoreGestor.Presentation.BLL.DAL.ImagenesArticles;
 
 namespace TelleZo
 {

@@ -29,15 +29,11 @@ using TelleZo.AppointmentsHelper;
 
 using Sys.CoreGestor;
 using Sys.CoreGestor.BLL;
-using Sys.CoreGestor.BLL.Help;
 using Sys.CoreGestor.BLL.Security;
 using Sys.CoreGestor.BLL.Documents;
 using Sys.CoreGestor.BLL.Entitats;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Auditoria;
-using Sys.CoreGestor.BLL.Calendario;
-using Sys.CoreGestor.BLL.ReportsContext;
-using Sys.CoreGestor.BLL.Rates;
 using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL;
 using Sys.CoreGestor.DAL._base;
@@ -51,15 +47,8 @@ using TelleZo.Llistats.Articles;
 using TelleZo.Llistats.Entitats;
 using TelleZo.Editors.Entitats;
 using TelleZo.Editors.Documents;
-using TelleZo.Editors.Configuracions;
-using TelleZo.Editors.Magatzem;
 using TelleZo.Editors;
-using Sys.CoreGestor.BLL.Productions;
-using TelleZo.Editors.Productions;
 using TelleZo.Editors.Security;
-using Sys.CoreControls.Controls;
-using Sys.CoreGestor.BLL.Communication;
-using TelleZo.Communication;
 
 
 

@@ -27,7 +27,7 @@ namespace TelleZo.Editors.Security
         bool _modifing = false;
         bool _canRejectChanges = false;
         string _originalPassword = string.Empty;
-        Grup _gestorGruposSeg = new Grup();
+        global::Sys.CoreGestor.BLL.Security.Grup _gestorGruposSeg = new global::Sys.CoreGestor.BLL.Security.Grup();
         CryptoSystem _cipher = new CryptoSystem();
 
         SearchGrid supportSearch;
