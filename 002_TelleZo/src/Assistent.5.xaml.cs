@@ -11,7 +11,7 @@ using TelleZo.Desing;
 using TelleZo.Resources.idiomas;
 using TelleZo.Properties;
 using Telerik.Windows.Controls;
-using Sys.CoreGestor.BLL.Documents.Document;
+using static Sys.CoreGestor.BLL.Documents.Document;
 using static Sys.CoreGestor.DAL.FamiliesArticles.DSArticlesComplex;
 
 namespace TelleZo

@@ -489,20 +489,20 @@ namespace TelleZo.Editors.Documents
                 string _titol = idiomas.Report_Header_VistaImpresion;
                 switch (_tipusDocument)
                 {
-                    case (int)Gestors.GestorDocuments.TipusDocument.Pressupostos:
+                    case (int)Document.TipusDocument.Pressupostos:
                         _keyPane += "_" + _gestorPressupost.FilaDocument.Id_Document;
                         _titol += " " + _gestorPressupost.FilaDocument.NumeroDocument;
                         break;
-                    case (int)Gestors.GestorDocuments.TipusDocument.Albarans:
+                    case (int)Document.TipusDocument.Albarans:
                         _keyPane += "_" + _gestorAlbara.FilaDocument.Id_Document;
                         _titol += " " + _gestorAlbara.FilaDocument.NumeroDocument;
                         break;
-                    case (int)Gestors.GestorDocuments.TipusDocument.Factures:
+                    case (int)Document.TipusDocument.Factures:
                         _keyPane += "_" + _gestorFactura.FilaDocument.Id_Document;
                         _titol += " " + _gestorFactura.FilaDocument.NumeroDocument;
                         break;
                     // Orders take their id and number from _gestorPressupost, the same as quotes.
-                    case (int)Gestors.GestorDocuments.TipusDocument.Comandes:
+                    case (int)Document.TipusDocument.Comandes:
                         _keyPane += "_" + _gestorPressupost.FilaDocument.Id_Document;
                         _titol += " " + _gestorPressupost.FilaDocument.NumeroDocument;
                         break;

@@ -4,23 +4,12 @@ using System.Data.SqlClient;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using TelleZo.Assistents;
 using TelleZo.Controls;
-using TelleZo.DataSets;
-using TelleZo.Editors.Clients;
-using TelleZo.Editors.CuadreCaixa;
-using TelleZo.Editors.Departaments;
-using TelleZo.Editors.Documents.AlbaransVenda;
-using TelleZo.Editors.Documents.FacturesVenda;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using Sys.CoreControls;
+using Sys.CoreGestor.BLL.Documents;
 using Sys.CoreGestor.DAL.Documents;
-using Sys.CoreGestor.Engines.Clients;
-using Sys.CoreGestor.Engines.Documents;
-using Sys.CoreGestor.Engines.Empreses;
-using Sys.CoreGestor.Printer;
-using Sys.CoreControls.Lists;
 using Window = System.Windows.Window;
 
 namespace TelleZo.Editors.Documents
@@ -242,7 +231,7 @@ namespace TelleZo.Editors.Documents
 
                     switch (_tipusDocument)
                     {
-                        case STipusdocumentsVenda.Pressupostos:
+                        case (int)Document.TipusDocument.Pressupostos:
                             aaux = ((DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.Items[actual]).Posicio;
                             aposic = ((DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.Items[anterior]).Posicio;
                             // The change is written to the DataSet row found by its Id, not only
@@ -252,14 +241,14 @@ namespace TelleZo.Editors.Documents
 							
                             RefreshLiniesPressupost();
                             break;
-                        case STipusdocumentsVenda.Albarans:
+                        case (int)Document.TipusDocument.Albarans:
                             aaux = ((DSDocuments.AlbaransVendaLiniesRow)RadGridLinies.Items[actual]).Posicio;
                             aposic = ((DSDocuments.AlbaransVendaLiniesRow)RadGridLinies.Items[anterior]).Posicio;
                             _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(((DSDocuments.AlbaransVendaLiniesRow)RadGridLinies.Items[actual]).Id_AlbaranVendaLinia).Posicio = aposic;
                             _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(((DSDocuments.AlbaransVendaLiniesRow)RadGridLinies.Items[anterior]).Id_AlbaranVendaLinia).Posicio = aaux;
                             RefreshLiniesAlbara();
                             break;
-                        case STipusdocumentsVenda.Factures:
+                        case (int)Document.TipusDocument.Factures:
                             aaux = ((DSDocuments.FacturesVendaLiniesRow)RadGridLinies.Items[actual]).Posicio;
                             aposic = ((DSDocuments.FacturesVendaLiniesRow)RadGridLinies.Items[anterior]).Posicio;
                             _gestorFactura.DataSet.FacturesVendaLinies.FindById_FacturaVendaLinia(((DSDocuments.FacturesVendaLiniesRow)RadGridLinies.Items[actual]).Id_FacturaVendaLinia).Posicio = aposic;
@@ -268,7 +257,7 @@ namespace TelleZo.Editors.Documents
                             break;
                         // Order lines are read and written through the quote line table and
                         // _gestorPressupost. Only the refresh call is specific to orders.
-                        case STipusdocumentsVenda.Comandes:
+                        case (int)Document.TipusDocument.Comandes:
                             aaux = ((DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.Items[actual]).Posicio;
                             aposic = ((DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.Items[anterior]).Posicio;
                             _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(((DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.Items[actual]).Id_PressupostVendaLinia).Posicio = aposic;
@@ -310,21 +299,21 @@ namespace TelleZo.Editors.Documents
 
                     switch (_tipusDocument)
                     {
-                        case STipusdocumentsVenda.Pressupostos:
+                        case (int)Document.TipusDocument.Pressupostos:
                             aaux = ((DSDocuments.PressupostosVendaLiniesRow) RadGridLinies.Items[actual]).Posicio;
                             aposic = ((DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.Items[posterior]).Posicio;
                             _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(((DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.Items[actual]).Id_PressupostVendaLinia).Posicio = aposic;
                             _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(((DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.Items[posterior]).Id_PressupostVendaLinia).Posicio = aaux;
                             RefreshLiniesPressupost();
                             break;
-                        case STipusdocumentsVenda.Albarans:
+                        case (int)Document.TipusDocument.Albarans:
                             aaux = ((DSDocuments.AlbaransVendaLiniesRow)RadGridLinies.Items[actual]).Posicio;
                             aposic = ((DSDocuments.AlbaransVendaLiniesRow)RadGridLinies.Items[posterior]).Posicio;
                             _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(((DSDocuments.AlbaransVendaLiniesRow)RadGridLinies.Items[actual]).Id_AlbaranVendaLinia).Posicio = aposic;
                             _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(((DSDocuments.AlbaransVendaLiniesRow)RadGridLinies.Items[posterior]).Id_AlbaranVendaLinia).Posicio = aaux;
                             RefreshLiniesAlbara();
                             break;
-                        case STipusdocumentsVenda.Factures:
+                        case (int)Document.TipusDocument.Factures:
                             aaux = ((DSDocuments.FacturesVendaLiniesRow) RadGridLinies.Items[actual]).Posicio;
                             aposic = ((DSDocuments.FacturesVendaLiniesRow)RadGridLinies.Items[posterior]).Posicio;
                             _gestorFactura.DataSet.FacturesVendaLinies.FindById_FacturaVendaLinia(((DSDocuments.FacturesVendaLiniesRow)RadGridLinies.Items[actual]).Id_FacturaVendaLinia).Posicio = aposic;
@@ -333,7 +322,7 @@ namespace TelleZo.Editors.Documents
                             break;
                         // As when moving up, order lines go through the quote line table and
                         // _gestorPressupost.
-                        case STipusdocumentsVenda.Comandes:
+                        case (int)Document.TipusDocument.Comandes:
                             aaux = ((DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.Items[actual]).Posicio;
                             aposic = ((DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.Items[posterior]).Posicio;
                             _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(((DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.Items[actual]).Id_PressupostVendaLinia).Posicio = aposic;
