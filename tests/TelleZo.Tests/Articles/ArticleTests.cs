@@ -1,5 +1,6 @@
 using System.Linq;
 using Sys.CoreGestor.BLL.Articles;
+using Sys.CoreGestor.BLL.Auditoria;
 using Sys.CoreGestor.BLL.Tarifes;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Xunit;
@@ -33,7 +34,14 @@ namespace TelleZo.Tests.Articles
             gestor.fillArticle(id, true);
             Assert.True(gestor.Loaded);
             gestor.FilaArticle.Descripcio = "Ventana corredera";
+            gestor.FilaArticle.Imatge = "<Modelo><Hoja /></Modelo>";
             Assert.True(gestor.Save());
+
+            // The drawing (XML) is read by the full loads only.
+            gestor.fillArticleSensePreuInfo(id);
+            Assert.True(gestor.FilaArticle.IsImatgeNull());
+            gestor.fillArticleSensePreuInfoAmbImatge(id);
+            Assert.Equal("<Modelo><Hoja /></Modelo>", gestor.FilaArticle.Imatge);
 
             Article llista = new Article();
             llista.fillLlistatArticles();
@@ -154,10 +162,16 @@ namespace TelleZo.Tests.Articles
             fora.fillPreu(id, 1, 601, null, 3, 2500, 800);
             Assert.False(fora.Loaded);
 
-            // A 10 % increase, then a fixed one of 5, on every cell of the table.
+            // A 10 % increase, then a fixed one of 5, on every cell of the table; the increase goes to the price history.
             gestor.fillArticle(id, true);
             foreach (DSFamiliesArticles.TaulesValorsTarifesRow cell in gestor.DataSet.TaulesValorsTarifes) cell.PreuProveidor *= 1 + 0.10m;
+            DSFamiliesArticles.TaulesRow taula = gestor.DataSet.Taules.Single();
+            Auditoria historial = new Auditoria();
+            historial.CreateNewMainObject("Increment Taula", "Increment 10 %", "TaulesValorsTarifes", "PreuProveidor", id, null, taula.Id_Taula, taula.Id_GrupColors, null, taula.Id_Proveidor, null, taula.Id_Tarifa, "", "0.10", "");
             Assert.True(gestor.Save());
+            Assert.True(historial.Save());
+            historial.FillById(id);
+            Assert.Equal("Increment Taula", historial.DataSet.Auditoria.Single().TipusEvent);
             gestor.fillArticle(id, true);
             foreach (DSFamiliesArticles.TaulesValorsTarifesRow cell in gestor.DataSet.TaulesValorsTarifes) cell.PreuProveidor += 5;
             Assert.True(gestor.Save());

@@ -16,7 +16,11 @@ namespace TelleZo.Editors.Articles
         void _backgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             if (_arguments == "Saving")
+            {
+                // The price increases of this session go to the history (ArticlesHistorial) with the article.
                 _saved = _gestorArticles.Save();
+                if (_saved) _gestorAuditoria.Save();
+            }
             else if (_arguments == "Deleting ArticlesTarifes")
             {
                 foreach (DSFamiliesArticles.ArticlesTarifesRow row in _gestorArticles.DataSet.ArticlesTarifes.Where(t => t.RowState != DataRowState.Deleted && t.Id_ArticleTarifa == _rowArticleTarifa.Id_ArticleTarifa).ToArray())
