@@ -7,5 +7,5 @@ CREATE VIEW "LlistaFamilies" AS
     FROM "Families" f LEFT JOIN "Families" p ON p."Id_Familia" = f."Id_FamiliaPare";
 
 CREATE VIEW "LlistaArticles" AS
-    SELECT a."Id_Article", a."Referencia", a."Descripcio", f."NomFamilia"
-    FROM "Articles" a LEFT JOIN "Families" f ON f."Id_Familia" = a."Id_Familia";
+    SELECT a."Id_Article", a."Referencia", a."Descripcio", a."DescripcioPressupost", f."NomFamilia", a."Id_TipusMaterial", a."Id_TipusCalcul", p."NomPartida"
+    FROM "Articles" a LEFT JOIN "Families" f ON f."Id_Familia" = a."Id_Familia" LEFT JOIN "Partidas" p ON p."Id_Partida" = a."Id_Partida";

@@ -113,7 +113,11 @@ namespace Sys.CoreGestor.DAL.FamiliesArticles
                 Key<long>("Id_Article");
                 Col<string>("Referencia");
                 Col<string>("Descripcio");
+                Col<string>("DescripcioPressupost");
                 Col<string>("NomFamilia");
+                Col<short>("Id_TipusMaterial");
+                Col<int>("Id_TipusCalcul");
+                Col<string>("NomPartida");
             }
 
             public LlistaArticlesRow NewLlistaArticlesRow() { return NewTypedRow(); }
@@ -127,12 +131,20 @@ namespace Sys.CoreGestor.DAL.FamiliesArticles
             public long Id_Article { get { return Get<long>("Id_Article"); } set { Set("Id_Article", value); } }
             public string Referencia { get { return Get<string>("Referencia"); } set { Set("Referencia", value); } }
             public string Descripcio { get { return Get<string>("Descripcio"); } set { Set("Descripcio", value); } }
+            public string DescripcioPressupost { get { return Get<string>("DescripcioPressupost"); } set { Set("DescripcioPressupost", value); } }
             public string NomFamilia { get { return Get<string>("NomFamilia"); } set { Set("NomFamilia", value); } }
+            public short Id_TipusMaterial { get { return Get<short>("Id_TipusMaterial"); } set { Set("Id_TipusMaterial", value); } }
+            public int Id_TipusCalcul { get { return Get<int>("Id_TipusCalcul"); } set { Set("Id_TipusCalcul", value); } }
+            public string NomPartida { get { return Get<string>("NomPartida"); } set { Set("NomPartida", value); } }
 
             public bool IsDescripcioNull() { return IsNull("Descripcio"); }
             public void SetDescripcioNull() { SetNull("Descripcio"); }
+            public bool IsDescripcioPressupostNull() { return IsNull("DescripcioPressupost"); }
+            public void SetDescripcioPressupostNull() { SetNull("DescripcioPressupost"); }
             public bool IsNomFamiliaNull() { return IsNull("NomFamilia"); }
             public void SetNomFamiliaNull() { SetNull("NomFamilia"); }
+            public bool IsNomPartidaNull() { return IsNull("NomPartida"); }
+            public void SetNomPartidaNull() { SetNull("NomPartida"); }
         }
 
         public class ArticlesProveidorsDataTable : TypedTable<ArticlesProveidorsRow>
