@@ -188,20 +188,3 @@ CREATE TABLE "Traduccions" (
     "Camp" text NOT NULL,
     "Traduccio" text
 );
-
--- How many document lines use an article. The document-line tables belong to another file and
--- are counted only where they exist.
-CREATE FUNCTION "ArticleCountsOfChilds"(p_article bigint) RETURNS bigint LANGUAGE plpgsql STABLE AS $$
-DECLARE
-    t text;
-    n bigint;
-    total bigint := 0;
-BEGIN
-    FOREACH t IN ARRAY ARRAY['PressupostosVendaLinies', 'ComandesVendaLinies', 'AlbaransVendaLinies', 'FacturesVendaLinies', 'ArticlesComplexParts'] LOOP
-        IF to_regclass(quote_ident(t)) IS NOT NULL THEN
-            EXECUTE format('SELECT count(*) FROM %I WHERE "Id_Article" = $1', t) INTO n USING p_article;
-            total := total + n;
-        END IF;
-    END LOOP;
-    RETURN total;
-END $$;

@@ -1,3 +1,4 @@
+using System.Linq;
 using Sys.CoreGestor.DAL._base;
 
 namespace Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticlesTableAdapters
@@ -136,10 +137,12 @@ namespace Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticlesTableAdapters
                 "OR \"Id_Article\" IN (SELECT \"Id_Article\" FROM \"Taules\")");
         }
 
-        /// <summary>How many document lines use the article.</summary>
+        /// <summary>How many document lines (and their components) and complex-article parts use the article.</summary>
         public object GetCountsOfChilds(long Id_Article)
         {
-            return Scalar("SELECT \"ArticleCountsOfChilds\"(@p0)", Id_Article);
+            string[] taules = { "PressupostosVendaLinies", "PressupostosVendaLiniesContent", "AlbaransVendaLinies", "AlbaransVendaLiniesContent",
+                "FacturesVendaLinies", "FacturesVendaLiniesContent", "ArticlesComplexParts" };
+            return Scalar("SELECT " + string.Join(" + ", taules.Select(t => "(SELECT count(*) FROM \"" + t + "\" WHERE \"Id_Article\" = @p0)")), Id_Article);
         }
     }
 

@@ -1,7 +1,9 @@
 using System.Linq;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Auditoria;
+using Sys.CoreGestor.BLL.Documents.Venda;
 using Sys.CoreGestor.BLL.Tarifes;
+using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Xunit;
 
@@ -56,16 +58,19 @@ namespace TelleZo.Tests.Articles
         }
 
         [Fact]
-        public void AnArticleInUseIsNotDeleted()
+        public void AnArticleOnAQuoteLineIsNotDeleted()
         {
             long id = NewArticle("ART-USED", Article.TipoCalculo.Directe);
-            ArticleComplex complex = new ArticleComplex();
-            Assert.True(complex.CreateNewMainObject());
-            DSArticlesComplex.ArticlesComplexPartsRow part = complex.DataSet.ArticlesComplexParts.NewArticlesComplexPartsRow();
-            part.Id_ArticleComplex = complex.FilaArticleComplex.Id_ArticleComplex;
-            part.Id_Article = id;
-            complex.DataSet.ArticlesComplexParts.AddArticlesComplexPartsRow(part);
-            Assert.True(complex.Save());
+            using (PressupostVenda pressupost = new PressupostVenda())
+            {
+                Assert.True(pressupost.CreateNewPressupost(5, 1, "P-ART-1"));
+                DSDocuments.PressupostosVendaLiniesRow linia = pressupost.DataSet.PressupostosVendaLinies.NewPressupostosVendaLiniesRow();
+                linia.Id_PressupostVenda = pressupost.FilaPressupost.Id_PressupostVenda;
+                linia.Posicio = 1;
+                linia.Id_Article = id;
+                pressupost.DataSet.PressupostosVendaLinies.AddPressupostosVendaLiniesRow(linia);
+                Assert.True(pressupost.Save());
+            }
 
             Article gestor = new Article();
             gestor.fillArticle(id, true);
@@ -73,6 +78,43 @@ namespace TelleZo.Tests.Articles
             gestor.Save();
             gestor.fillArticle(id, true);
             Assert.True(gestor.Loaded);
+        }
+
+        [Fact]
+        public void AComplexArticleWithItsParts()
+        {
+            long id = NewArticle("ART-PART", Article.TipoCalculo.Directe);
+            ArticleComplex complex = new ArticleComplex();
+            Assert.True(complex.CreateNewMainObject());
+            complex.FilaArticleComplex.ReferenciaArticle = "COMPLEX-1";
+            DSArticlesComplex.ArticlesComplexPartsRow part = complex.DataSet.ArticlesComplexParts.NewArticlesComplexPartsRow();
+            part.Id_ArticleComplex = complex.FilaArticleComplex.Id_ArticleComplex;
+            part.Id_Article = id;
+            part.Quantitat = 2;
+            complex.DataSet.ArticlesComplexParts.AddArticlesComplexPartsRow(part);
+            Assert.True(complex.Save());
+            long idComplex = complex.FilaArticleComplex.Id_ArticleComplex;
+
+            ArticleComplex llista = new ArticleComplex();
+            llista.fillLlistatArticlesComplex();
+            Assert.Contains(llista.DataSet.ArticlesComplex, a => a.Id_ArticleComplex == idComplex && a.ReferenciaArticle == "COMPLEX-1");
+
+            // A part uses the article: it is not deleted until the complex article goes.
+            Article gestor = new Article();
+            gestor.fillArticle(id, true);
+            gestor.FilaArticle.Delete();
+            gestor.Save();
+            gestor.fillArticle(id, true);
+            Assert.True(gestor.Loaded);
+
+            complex.fillArticleComplex(idComplex);
+            Assert.Equal(2, complex.DataSet.ArticlesComplexParts.Single().Quantitat);
+            complex.FilaArticleComplex.Delete();
+            Assert.True(complex.Save());
+            gestor.FilaArticle.Delete();
+            Assert.True(gestor.Save());
+            gestor.fillArticle(id, true);
+            Assert.False(gestor.Loaded);
         }
 
         [Fact]
