@@ -216,7 +216,7 @@ namespace TelleZo.Llistats
         {
             DSFamiliesArticles.LlistaFamiliesRow rowSelected = ((DSFamiliesArticles.LlistaFamiliesRow)RadGridFamilias.SelectedItem);
 
-            TelleZo.Editors.Familias.Familia2 editor = new TelleZo.Editors.Familias.Familia2(-1,-1);
+            TelleZo.Editors.Familias.Familia editor = new TelleZo.Editors.Familias.Familia(-1,-1);
 
             Application.Current.MainWindow.IsEnabled = false;
             editor.Owner = Application.Current.MainWindow;
@@ -236,7 +236,7 @@ namespace TelleZo.Llistats
                 DSFamiliesArticles.LlistaFamiliesRow _row = (DSFamiliesArticles.LlistaFamiliesRow)RadGridFamilias.SelectedItem;
                 if (_row != null)
                 {
-                    TelleZo.Editors.Familias.Familia2 editor = new TelleZo.Editors.Familias.Familia2(_row.Id_Familia,-1);
+                    TelleZo.Editors.Familias.Familia editor = new TelleZo.Editors.Familias.Familia(_row.Id_Familia,-1);
 
                     Application.Current.MainWindow.IsEnabled = false;
                     editor.Owner = Application.Current.MainWindow;
