@@ -1,5 +1,6 @@
 using System.Linq;
 using Sys.CoreGestor.BLL.Articles;
+using Sys.CoreGestor.BLL.Security;
 using Sys.CoreGestor.DAL.Traduccions;
 using Xunit;
 
@@ -43,6 +44,28 @@ namespace TelleZo.Tests.Articles
         {
             Assert.DoesNotContain(null, Sys.CoreGestor.BLL.Traduccions.Traduccions.getListTaules());
             Assert.Equal(5, Sys.CoreGestor.BLL.Traduccions.Traduccions.getListCamps(Sys.CoreGestor.Resources.Idiomas.Traducciones_TextosEmpresa).Count);
+        }
+
+        [Fact]
+        public void TranslateACompanyTextOfTheSessionsCompany()
+        {
+            string message = string.Empty;
+            Assert.True(UserSession.instance().Login("admin", "admin", ref message), message);
+            try
+            {
+                Sys.CoreGestor.BLL.Traduccions.Traduccions gestor = new Sys.CoreGestor.BLL.Traduccions.Traduccions();
+                long idEmpresa = UserSession.instance().CurrentUserGestor.FilaEmpresaConf.Id_Empresa;
+                Assert.True(gestor.CreateNewMainObject(idEmpresa, "en-GB", "Empresa", "TextFactura", "Thank you"));
+                Assert.True(gestor.Save());
+
+                gestor.fillByParameters(idEmpresa, "en-GB", "Empresa", "TextFactura");
+                Assert.Equal(idEmpresa, gestor.FilaEmpresa.Id_Empresa);
+                Assert.Equal("Thank you", gestor.FilaTraduccio.Traduccio);
+            }
+            finally
+            {
+                UserSession.instance().LogOff();
+            }
         }
     }
 }
