@@ -430,7 +430,7 @@ namespace TelleZo.Editors.Articles
             // on the calculation type: tables, or tariffs.
             if (this._gestorArticles.FilaArticle.Id_Article > 0)
             {
-                if(this._idTipusCalcul == (int)EnumTipusCalcul.Taules)
+                if(this._idTipusCalcul == (int)Article.TipoCalculo.Taula)
                 {
                     // Once tables or tariffs exist, the material type and calculation type are
                     // locked, so they cannot drift from the prices already stored.
