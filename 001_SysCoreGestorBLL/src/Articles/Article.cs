@@ -66,11 +66,10 @@ namespace Sys.CoreGestor.BLL.Articles
 
         public Article()
         {
-            // Batched updates (UpdateBatchSize below) require UpdatedRowSource to be None or
-            // OutputParameters on each command. As a result, nothing the database returns is
-            // copied back into a price-cell row after it is written.
+            // Nothing the database returns is copied back into a changed or deleted price-cell
+            // row. The insert still gives the new cell its key (the data layer's adapter sends the
+            // rows one by one), so a cell just saved can be changed and saved again.
             _taTaulesValorsTarifes.Adapter.UpdateCommand.UpdatedRowSource = UpdateRowSource.None;
-            _taTaulesValorsTarifes.Adapter.InsertCommand.UpdatedRowSource = UpdateRowSource.None;
             _taTaulesValorsTarifes.Adapter.DeleteCommand.UpdatedRowSource = UpdateRowSource.None;
             // Zero lets ADO.NET put as many statements in one round trip as the server allows. It
             // applies to the TaulesValorsTarifes update in SaveTaules, where a table of 10 heights
@@ -84,7 +83,6 @@ namespace Sys.CoreGestor.BLL.Articles
             // Same adapter settings as the parameterless constructor; the two must be kept in
             // step.
             _taTaulesValorsTarifes.Adapter.UpdateCommand.UpdatedRowSource = UpdateRowSource.None;
-            _taTaulesValorsTarifes.Adapter.InsertCommand.UpdatedRowSource = UpdateRowSource.None;
             _taTaulesValorsTarifes.Adapter.DeleteCommand.UpdatedRowSource = UpdateRowSource.None;
             _taTaulesValorsTarifes.Adapter.UpdateBatchSize = 0;
         }

@@ -204,8 +204,8 @@ namespace TelleZo.Tests.Articles
             fora.fillPreu(id, 1, 601, null, 3, 2500, 800);
             Assert.False(fora.Loaded);
 
-            // A 10 % increase, then a fixed one of 5, on every cell of the table; the increase goes to the price history.
-            gestor.fillArticle(id, true);
+            // A 10 % increase in the same session (the new cells have their keys), then a fixed one
+            // of 5, on every cell of the table; the increase goes to the price history.
             foreach (DSFamiliesArticles.TaulesValorsTarifesRow cell in gestor.DataSet.TaulesValorsTarifes) cell.PreuProveidor *= 1 + 0.10m;
             DSFamiliesArticles.TaulesRow taula = gestor.DataSet.Taules.Single();
             Auditoria historial = new Auditoria();
