@@ -88,6 +88,12 @@ namespace Sys.CoreGestor.DAL._base
             return (TRow)Rows.Find(key);
         }
 
+        /// <summary>The rows as the given row type, as a generated typed table gives them.</summary>
+        public EnumerableRowCollection<TResult> Cast<TResult>()
+        {
+            return DataTableExtensions.AsEnumerable(this).Cast<TResult>();
+        }
+
         public IEnumerator<TRow> GetEnumerator()
         {
             return Rows.Cast<TRow>().GetEnumerator();

@@ -322,7 +322,7 @@ namespace TelleZo.Editors.Documents
                     // "00041" gives "C00041".
                     if (((DSNumeracions)_gestorNumeracions.DataSet).Numeracions.Where(t => t.RowState != System.Data.DataRowState.Deleted).Count() > 0)
                     {
-                        DSNumeracions.NumeracionsRow[] Rows = ((DSNumeracions)_gestorNumeracions.DataSet).Numeracions.Cast<DSNumeracions.NumeracionsRow>().Where(rownum => rownum.RowState != System.Data.DataRowState.Deleted && rownum.TipusDocument == (int)TipusDocument.FITXA_DE_CLIENT).ToArray<DSNumeracions.NumeracionsRow>();
+                        DSNumeracions.NumeracionsRow[] Rows = ((DSNumeracions)_gestorNumeracions.DataSet).Numeracions.Cast<DSNumeracions.NumeracionsRow>().Where(rownum => rownum.RowState != System.Data.DataRowState.Deleted && rownum.TipusDocument == (int)Numeracio.TipusNumeracio.Client).ToArray<DSNumeracions.NumeracionsRow>();
 					    if (Rows.Length > 0)
 						    _gestorNumeracions.fillNumeracio(Rows[0].Id_Numeracio);
 					    if (_gestorNumeracions.Loaded)

@@ -1,3 +1,4 @@
+using Sys.CoreGestor.BLL.Documents;
 using Sys.CoreGestor.DAL.Documents;
 using System;
 using System.Data;

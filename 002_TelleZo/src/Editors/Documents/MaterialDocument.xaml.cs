@@ -13,6 +13,7 @@ using System.Data.Common;
 
 using Sys.CoreControls;
 using Sys.CoreGestor.XMLClasses;
+using Sys.CoreGestor.BLL;
 using Sys.CoreGestor.BLL.Documents;
 using Sys.CoreGestor.BLL.Security;
 using Sys.CoreGestor.BLL.Articles;
