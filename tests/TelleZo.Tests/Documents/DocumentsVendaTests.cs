@@ -34,8 +34,12 @@ namespace TelleZo.Tests.Documents
                     linia.Id_Article = 4242;
                     gestor.DataSet.PressupostosVendaLinies.AddPressupostosVendaLiniesRow(linia);
                 }
-                gestor.newRowLineaContent(gestor.DataSet, gestor.DataSet.PressupostosVendaLinies[0].Id_PressupostVendaLinia, 42);
-                Assert.True(gestor.Save());
+                // As the wizard does: the business class of the kind adds the content and saves the editor's DataSet.
+                using (Document wizard = Document.getGestor(Document.TipusDocument.Pressupostos))
+                {
+                    wizard.newRowLineaContent(gestor.DataSet, gestor.DataSet.PressupostosVendaLinies[0].Id_PressupostVendaLinia, 42);
+                    Assert.True(wizard.Save(gestor.DataSet));
+                }
                 return gestor.FilaDocument.Id_Document;
             }
         }
