@@ -10,6 +10,7 @@ using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.Documents.DSDocumentsTableAdapters;
 using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.FamiliesArticles;
+using TelleZo.Editors.Configuracio;
 using System.Diagnostics.Eventing.Reader;
 using System.Drawing.Imaging;
 using System.Linq.Expressions;
