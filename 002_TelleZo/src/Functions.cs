@@ -412,7 +412,7 @@ namespace TelleZo
             Application.Current.MainWindow.IsEnabled = true;
             if (AssistentPresu.NumPresupuestoCreado > 0)
             {
-                TelleZo.Editors.Documents.Documents EditDocument = new TelleZo.Editors.Documents.Documents(AssistentPresu.NumPresupuestoCreado, Document.TipusDocument.Pressupost, AssistentPresu.Id_Numeracio, AssistentPresu.NumeroDocument);
+                TelleZo.Editors.Documents.Documents EditDocument = new TelleZo.Editors.Documents.Documents(AssistentPresu.NumPresupuestoCreado, (int)Document.TipusDocument.Pressupost, AssistentPresu.Id_Numeracio, AssistentPresu.NumeroDocument);
                 // Requires MainWindow.Content to be a Principal. Otherwise the "as" cast yields
                 // null and this line throws.
                 EditDocument.RadPaneGroup = (Application.Current.MainWindow.Content as Principal).RadPaneGroup;

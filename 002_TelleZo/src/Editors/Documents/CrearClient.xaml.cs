@@ -10,7 +10,6 @@ using Sys.CoreGestor.BLL.Comercials;
 using Sys.CoreGestor.BLL.Documents;
 using Sys.CoreGestor.BLL.FormesPagaments;
 using Sys.CoreGestor.BLL.Idiomes;
-using Sys.CoreGestor.BLL.LiniesDocuments;
 using Sys.CoreGestor.BLL.Numeracions;
 using Sys.CoreGestor.BLL.Publicitat;
 using Sys.CoreGestor.BLL.Tarifes;

@@ -12,7 +12,6 @@ using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Controls.Scheduler;
 using Sys.CoreGestor.DAL.Projectes;
 using Sys.CoreGestor.DAL.Documents;
-using ReportFactura = TelleZo.Reports.Factura.Factura;
 
 namespace TelleZo.Editors.Documents
 {

@@ -4,23 +4,11 @@ using System.Data.SqlClient;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using TelleZo.Assistents;
 using TelleZo.Controls;
-using TelleZo.DataSets;
-using TelleZo.Editors.Clients;
-using TelleZo.Editors.CuadreCaixa;
-using TelleZo.Editors.Departaments;
-using TelleZo.Editors.Documents.AlbaransVenda;
-using TelleZo.Editors.Documents.FacturesVenda;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using Sys.CoreControls;
 using Sys.CoreGestor.DAL.Documents;
-using Sys.CoreGestor.Engines.Clients;
-using Sys.CoreGestor.Engines.Documents;
-using Sys.CoreGestor.Engines.Empreses;
-using Sys.CoreGestor.Printer;
-using Sys.CoreControls.Lists;
 using Window = System.Windows.Window;
 
 namespace TelleZo.Editors.Documents

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using Sys.CoreControls;
-using Sys.CoreGestor.BLL.Common;
-using Sys.CoreGestor.BLL.Identity;
 using Sys.CoreGestor.BLL.Documents;
 using Sys.CoreGestor.DAL.Documents;
 using Telerik.Windows.Controls;
@@ -15,7 +13,6 @@ using Telerik.Windows.Data;
 using Sys.CoreGestor.Common;
 using System.Windows.Media.Effects;
 using TelleZo.Controls;
-using Sys.CoreGestor.BLL.Structure.Dossier;
 using TelleZo.Reports.Documents;
 
 namespace TelleZo.Editors.Documents
