@@ -1,7 +1,8 @@
--- Colours, and the colours each supplier gives in each colour group.
+-- Colours (one name each: the colour editor tells a refused save by the name), and the colours each
+-- supplier gives in each colour group.
 CREATE TABLE "Colors" (
     "Id_Color" serial PRIMARY KEY,
-    "Nom" text NOT NULL,
+    "Nom" text NOT NULL UNIQUE,
     "Descripcio" text,
     "RGB" text,
     "Textura" text

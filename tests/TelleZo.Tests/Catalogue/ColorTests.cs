@@ -47,5 +47,16 @@ namespace TelleZo.Tests.Catalogue
             Assert.False(gestor.Save());
             Assert.Equal(1, new color().getColor(id).Colors.Count);
         }
+
+        [Fact]
+        public void ASecondColourWithTheSameNameIsRefused()
+        {
+            color gestor = new color();
+            gestor.CreateNewMainObject("Duplicado test");
+            Assert.True(gestor.Save());
+            color other = new color();
+            other.CreateNewMainObject("Duplicado test");
+            Assert.False(other.Save());
+        }
     }
 }
