@@ -590,6 +590,15 @@ namespace TelleZo.Editors.Entitats
         /// </summary>
         private void DissenyClient()
         {
+            // What each searching control binds and browses (the tables the gestors fill in Entitat.5).
+            ConfigurarCerca(searchingControlTarifaClient, "Id_Tarifa", "Tarifes", "Id_Tarifa", "Nom");
+            ConfigurarCerca(searchingControlPagamentClient, "Id_FormaPagament", "FormesPagaments", "Id_FormaPagament", "NomFormaPagament");
+            ConfigurarCerca(searchingControlComercial1Client, "Id_Comercial1", "ComercialsVista", "Id_Comercial", "NomFiscal");
+            ConfigurarCerca(searchingControlComercial2Client, "Id_Comercial2", "ComercialsVista", "Id_Comercial", "NomFiscal");
+            ConfigurarCerca(searchingControlIvaClient, "Id_TipusIva", "TipusIva", "Id_TipusIva", "Nom");
+            ConfigurarCerca(searchingControlPublicitatClient, "Id_Publicitat", "Publicitat", "Id_Publicitat", "Nom");
+            ConfigurarCerca(searchingControlTipusClient, "Id_TipusClient", "TipusClients", "Id_TipusClient", "Nom");
+            ConfigurarCerca(searchingControlIdiomaClient, "Id_Llenguatge", "Idiomes", "Id_Idioma", "Nom");
             // The button's content is the TextBlock field rather than a string, so the caption can
             // be changed through BtCanviarFoto.
             BtFoto.Content = BtCanviarFoto;
@@ -657,6 +666,7 @@ namespace TelleZo.Editors.Entitats
         /// </summary>
         private void DissenyComercial()
         {
+            ConfigurarCerca(searchingControlTipusComercial, "Id_TipusComercial", "TipusComercials", "Id_TipusComercial", "Nom");
             BtFotoComercial.Content = BtCanviarFotoComercial;
             // Back-to-front order: the background rectangle is added first so the labels and
             // fields draw above it.
@@ -692,6 +702,9 @@ namespace TelleZo.Editors.Entitats
         /// </summary>
         private void DissenyProveidor()
         {
+            ConfigurarCerca(searchingControlTarifaProveidor, "Id_Tarifa", "Tarifes", "Id_Tarifa", "Nom");
+            ConfigurarCerca(searchingControlPagamentProveidor, "Id_FormaPagament", "FormesPagaments", "Id_FormaPagament", "NomFormaPagament");
+            ConfigurarCerca(searchingControlIvaProveidor, "Id_TipusIva", "TipusIva", "Id_TipusIva", "Nom");
             BtFotoProveidor.Content = BtCanviarFotoProveidor;
             // Back-to-front order within the shared cell: rectangles first, then labels and
             // fields.
@@ -984,6 +997,14 @@ namespace TelleZo.Editors.Entitats
         /// z-order. An empty list adds nothing. Each element must not already have a parent, or
         /// Children.Add throws and the elements after it are left unadded.
         /// </summary>
+        private static void ConfigurarCerca(SearchingControl cerca, string idBinding, string taula, string id, string descripcio)
+        {
+            cerca.IdBindingName = idBinding;
+            cerca.TableNameOnBrowseDataSet = taula;
+            cerca.IDColumnOnBrowseDataSet = id;
+            cerca.DescriptionColumnOnBrowseDataSet = descripcio;
+        }
+
         private static void AfegirFills(System.Windows.Controls.Panel panell, params UIElement[] fills)
         {
             foreach (UIElement fill in fills)
