@@ -91,6 +91,7 @@ namespace Sys.CoreGestor.BLL.Entitats
             {
                 DSEntitats.EntitatRow row = ds.Entitat.NewEntitatRow();
                 row.NomFiscal = String.Empty;
+                row.DataAlta = DateTime.Now;
                 ds.Entitat.AddEntitatRow(row);
 
                 fgRet = true;

@@ -7,6 +7,7 @@ CREATE TABLE "Entitat" (
     "DNI" text,
     "WWW" text,
     "Observacions" text,
+    "DataAlta" timestamp,
     "Imatge" bytea
 );
 

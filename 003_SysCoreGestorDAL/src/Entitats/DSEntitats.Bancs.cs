@@ -52,6 +52,7 @@ namespace Sys.CoreGestor.DAL.Entitats
                 Col<string>("NomFiscal");
                 Col<string>("NomComercial");
                 Col<string>("DNI");
+                Col<DateTime>("DataAlta");
             }
 
             public DataColumn Id_BancColumn { get { return Columns["Id_Banc"]; } }

@@ -142,13 +142,17 @@ namespace Sys.CoreGestor.DAL.Entitats
                 Col<string>("NomFiscal");
                 Col<string>("NomComercial");
                 Col<string>("DNI");
-                Col<string>("Poblacio");
-                Col<string>("Telefono1");
-                Col<string>("Email");
-                Col<bool>("Bloquejat");
+                Col<string>("Observacions");
+                Col<DateTime>("DataAlta");
+                Col<string>("Domicili");
+                Col<int>("Id_FormaPagament");
+                Col<int>("Id_Publicitat");
                 Col<int>("Id_Llenguatge");
                 Col<int>("Id_Tarifa");
                 Col<int>("Id_TipusIva");
+                Col<decimal>("Retencio");
+                Col<string>("TexteDocuments");
+                Col<bool>("Bloquejat");
             }
 
             public DataColumn Id_ClientColumn { get { return Columns["Id_Client"]; } }

@@ -53,10 +53,8 @@ namespace Sys.CoreGestor.DAL.Entitats
                 Col<string>("NomFiscal");
                 Col<string>("NomComercial");
                 Col<string>("DNI");
-                Col<DateTime>("DataAlta");
-                Col<string>("Poblacio");
-                Col<string>("Telefono1");
-                Col<string>("Email");
+                Col<string>("Observacions");
+                Col<DateTime>("DataAltaEntitat");
             }
 
             public DataColumn Id_ComercialColumn { get { return Columns["Id_Comercial"]; } }

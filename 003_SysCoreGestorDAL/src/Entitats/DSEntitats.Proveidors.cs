@@ -74,7 +74,7 @@ namespace Sys.CoreGestor.DAL.Entitats
             public ProveidorsGrupsColorsRow[] GetProveidorsGrupsColorsRows() { return Children<ProveidorsGrupsColorsRow>("Proveidors_ProveidorsGrupsColors"); }
         }
 
-        /// <summary>Read-only: the suppliers' list (view "ProveidorsVista"); Nom is the trade name, else the fiscal one.</summary>
+        /// <summary>Read-only: the suppliers' list (view "ProveidorsVista"); Nom is the trade name, else the fiscal one; Sitewww is the entity's WWW.</summary>
         public class ProveidorsVistaDataTable : TypedTable<ProveidorsVistaRow>
         {
             public ProveidorsVistaDataTable() : base("ProveidorsVista") { }
@@ -88,9 +88,10 @@ namespace Sys.CoreGestor.DAL.Entitats
                 Col<string>("NomFiscal");
                 Col<string>("NomComercial");
                 Col<string>("DNI");
-                Col<string>("Poblacio");
-                Col<string>("Telefono1");
-                Col<string>("Email");
+                Col<string>("Observacions");
+                Col<string>("Sitewww");
+                Col<DateTime>("DataAltaEntitat");
+                Col<int>("Id_FormaPagament");
             }
 
             public DataColumn Id_ProveidorColumn { get { return Columns["Id_Proveidor"]; } }

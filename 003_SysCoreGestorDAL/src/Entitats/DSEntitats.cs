@@ -26,6 +26,7 @@ namespace Sys.CoreGestor.DAL.Entitats
                 Col<string>("DNI");
                 Col<string>("WWW");
                 Col<string>("Observacions");
+                Col<DateTime>("DataAlta");
                 Col<byte[]>("Imatge");
             }
 
@@ -47,6 +48,7 @@ namespace Sys.CoreGestor.DAL.Entitats
             public string DNI { get { return Get<string>("DNI"); } set { Set("DNI", value); } }
             public string WWW { get { return Get<string>("WWW"); } set { Set("WWW", value); } }
             public string Observacions { get { return Get<string>("Observacions"); } set { Set("Observacions", value); } }
+            public DateTime DataAlta { get { return Get<DateTime>("DataAlta"); } set { Set("DataAlta", value); } }
             public byte[] Imatge { get { return Get<byte[]>("Imatge"); } set { Set("Imatge", value); } }
 
             public bool IsNomComercialNull() { return IsNull("NomComercial"); }

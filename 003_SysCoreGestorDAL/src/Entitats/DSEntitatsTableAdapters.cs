@@ -6,7 +6,7 @@ namespace Sys.CoreGestor.DAL.Entitats.DSEntitatsTableAdapters
     {
         public EntitatTableAdapter() : base("Entitat") { }
 
-        private const string SenseImatge = "SELECT \"Id_Entitat\", \"NomFiscal\", \"NomComercial\", \"DNI\", \"WWW\", \"Observacions\" FROM \"Entitat\"";
+        private const string SenseImatge = "SELECT \"Id_Entitat\", \"NomFiscal\", \"NomComercial\", \"DNI\", \"WWW\", \"Observacions\", \"DataAlta\" FROM \"Entitat\"";
 
         public int FillByEntitat(DSEntitats.EntitatDataTable dataTable, long Id_Entitat)
         {

@@ -24,7 +24,7 @@ namespace TelleZo.Tests.Entities
             gestor.FilaEntitat.Imatge = new byte[] { 1, 2, 3 };
             gestor.FilaClient.CodiClient = "CT-0001";
             gestor.AddNewEntitatDireccio(gestor.FilaEntitat.Id_Entitat);
-            gestor.FilaEntitat.GetEntitatDireccioRows().Single().Poblacio = "Girona";
+            gestor.FilaEntitat.GetEntitatDireccioRows().Single().Domicili = "Carrer Major 1";
             DSEntitats.BancsEntitatsRow compte = gestor.DataSet.BancsEntitats.NewBancsEntitatsRow();
             compte.Id_Entitat = gestor.FilaEntitat.Id_Entitat;
             compte.IBAN = "ES7620770024003102575766";
@@ -44,7 +44,7 @@ namespace TelleZo.Tests.Entities
             Assert.True(other.FilaEntitat.GetEntitatDireccioRows().Single().PerDefecte);
             Assert.Equal("ES7620770024003102575766", other.FilaEntitat.GetBancsEntitatsRows().Single().IBAN);
             other.fillAllClients();
-            Assert.Equal("Girona", other.DataSet.ClientsVista.Single(c => c.Id_Client == idClient)["Poblacio"]);
+            Assert.Equal("Carrer Major 1", other.DataSet.ClientsVista.Single(c => c.Id_Client == idClient)["Domicili"]);
 
             other.fillClientByNIF("B11111111");
             other.FilaClient.Bloquejat = true;
