@@ -581,6 +581,92 @@ namespace TelleZo.Editors.Entitats
             AfegirFills(contingut, barraBotons, TabEntitats);
             busyIndicator.Content = contingut;
             Children.Add(busyIndicator);
+            EnllacarCamps();
+        }
+
+        /// <summary>
+        /// Binds each data field to its column in the row its DataContext gets (the entity, the client,
+        /// supplier, sales rep or bank, or the default address: Entitat.4 and Entitat.5). Read through
+        /// the row's indexer, so an empty column shows empty.
+        /// </summary>
+        private void EnllacarCamps()
+        {
+            Enllacar(TxtDNIClient, System.Windows.Controls.TextBox.TextProperty, "DNI");
+            Enllacar(TxtNomFiscalClient, System.Windows.Controls.TextBox.TextProperty, "NomFiscal");
+            Enllacar(TxtNomComercialClient, System.Windows.Controls.TextBox.TextProperty, "NomComercial");
+            Enllacar(TxtWWWClient, System.Windows.Controls.TextBox.TextProperty, "WWW");
+            Enllacar(TxtObservacionsClient, System.Windows.Controls.TextBox.TextProperty, "Observacions");
+            Enllacar(TxtDNIProveidor, System.Windows.Controls.TextBox.TextProperty, "DNI");
+            Enllacar(TxtNomFiscalProveidor, System.Windows.Controls.TextBox.TextProperty, "NomFiscal");
+            Enllacar(TxtNomComercialProveidor, System.Windows.Controls.TextBox.TextProperty, "NomComercial");
+            Enllacar(TxtWWWProveidor, System.Windows.Controls.TextBox.TextProperty, "WWW");
+            Enllacar(TxtObservacionsProveidor, System.Windows.Controls.TextBox.TextProperty, "Observacions");
+            Enllacar(TxtDNIComercial, System.Windows.Controls.TextBox.TextProperty, "DNI");
+            Enllacar(TxtNom, System.Windows.Controls.TextBox.TextProperty, "NomFiscal");
+            Enllacar(TxtWWWComercial, System.Windows.Controls.TextBox.TextProperty, "WWW");
+            Enllacar(TxtDataAltaComercial, System.Windows.Controls.DatePicker.SelectedDateProperty, "DataAlta");
+            Enllacar(TxtDNIBanc, System.Windows.Controls.TextBox.TextProperty, "DNI");
+            Enllacar(TxtNomBanc, System.Windows.Controls.TextBox.TextProperty, "NomFiscal");
+            Enllacar(TxtNomComercialBanc, System.Windows.Controls.TextBox.TextProperty, "NomComercial");
+            Enllacar(TxtNumClient, System.Windows.Controls.TextBox.TextProperty, "Id_Client", true);
+            Enllacar(TxtCodiClient, System.Windows.Controls.TextBox.TextProperty, "CodiClient");
+            Enllacar(TxtDataClient, System.Windows.Controls.DatePicker.SelectedDateProperty, "DataAlta");
+            Enllacar(TxtDescompte1Client, RadMaskedTextBox.ValueProperty, "DescompteComercial1");
+            Enllacar(TxtDescompte2Client, RadMaskedTextBox.ValueProperty, "DescompteComercial2");
+            Enllacar(TxtDescompte3Client, RadMaskedTextBox.ValueProperty, "DescompteComercial3");
+            Enllacar(TxtDescomptePPClient, RadMaskedTextBox.ValueProperty, "DescomptePP");
+            Enllacar(TxtTexteDocumentsClient, System.Windows.Controls.TextBox.TextProperty, "TexteDocuments");
+            Enllacar(ChkBloquejatClient, System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty, "Bloquejat");
+            Enllacar(TxtDataBloqueigClient, System.Windows.Controls.DatePicker.SelectedDateProperty, "DataBloqueig");
+            Enllacar(TxtMotiuBloqueigClient, System.Windows.Controls.TextBox.TextProperty, "MotiuBloqueig");
+            Enllacar(TxtComptabilitatClient, System.Windows.Controls.TextBox.TextProperty, "Comptabilitat");
+            Enllacar(TxtRetencioClient, System.Windows.Controls.TextBox.TextProperty, "Retencio");
+            Enllacar(TxtAnticipoClient, System.Windows.Controls.TextBox.TextProperty, "Anticipo");
+            Enllacar(TxtRiscClient, System.Windows.Controls.TextBox.TextProperty, "Risc");
+            Enllacar(TxtNumProveidor, System.Windows.Controls.TextBox.TextProperty, "Id_Proveidor", true);
+            Enllacar(TxtDataProveidor, System.Windows.Controls.DatePicker.SelectedDateProperty, "DataAlta");
+            Enllacar(TxtComptabilitatProveidor, System.Windows.Controls.TextBox.TextProperty, "Comptabilitat");
+            Enllacar(TxtDescompte1Proveidor, RadMaskedTextBox.ValueProperty, "Descompte1");
+            Enllacar(TxtDescompte2Proveidor, RadMaskedTextBox.ValueProperty, "Descompte2");
+            Enllacar(TxtDescompte3Proveidor, RadMaskedTextBox.ValueProperty, "Descompte3");
+            Enllacar(TxtDescomptePPProveidor, RadMaskedTextBox.ValueProperty, "DescomptePP");
+            Enllacar(TxtNumeroProveidor, System.Windows.Controls.TextBox.TextProperty, "CodiProveidor");
+            Enllacar(TxtNumeroClient, System.Windows.Controls.TextBox.TextProperty, "NumeroClient");
+            Enllacar(TxtRecarrec, RadMaskedTextBox.ValueProperty, "Recarrec");
+            Enllacar(TxtNumComercial, System.Windows.Controls.TextBox.TextProperty, "Id_Comercial", true);
+            Enllacar(TxtCodiBanc, System.Windows.Controls.TextBox.TextProperty, "Codi");
+            Enllacar(TxtDireccioClient, System.Windows.Controls.TextBox.TextProperty, "Domicili");
+            Enllacar(TxtCPClient, System.Windows.Controls.TextBox.TextProperty, "CP");
+            Enllacar(TxtPoblacioClient, System.Windows.Controls.TextBox.TextProperty, "Poblacio");
+            Enllacar(TxtProvinciaClient, System.Windows.Controls.TextBox.TextProperty, "Provincia");
+            Enllacar(TxtMailClient, System.Windows.Controls.TextBox.TextProperty, "Email");
+            Enllacar(TxtTelefonClient, System.Windows.Controls.TextBox.TextProperty, "Telefono1");
+            Enllacar(TxtMobilClient, System.Windows.Controls.TextBox.TextProperty, "Mobil");
+            Enllacar(TxtFaxClient, System.Windows.Controls.TextBox.TextProperty, "Fax");
+            Enllacar(TxtDireccioProveidor, System.Windows.Controls.TextBox.TextProperty, "Domicili");
+            Enllacar(TxtCPProveidor, System.Windows.Controls.TextBox.TextProperty, "CP");
+            Enllacar(TxtPoblacioProveidor, System.Windows.Controls.TextBox.TextProperty, "Poblacio");
+            Enllacar(TxtProvinciaProveidor, System.Windows.Controls.TextBox.TextProperty, "Provincia");
+            Enllacar(TxtMailProveidor, System.Windows.Controls.TextBox.TextProperty, "Email");
+            Enllacar(TxtTelefonProveidor, System.Windows.Controls.TextBox.TextProperty, "Telefono1");
+            Enllacar(TxtMobilProveidor, System.Windows.Controls.TextBox.TextProperty, "Mobil");
+            Enllacar(TxtFaxProveidor, System.Windows.Controls.TextBox.TextProperty, "Fax");
+            Enllacar(TxtDireccioComercial, System.Windows.Controls.TextBox.TextProperty, "Domicili");
+            Enllacar(TxtCPComercial, System.Windows.Controls.TextBox.TextProperty, "CP");
+            Enllacar(TxtPoblacioComercial, System.Windows.Controls.TextBox.TextProperty, "Poblacio");
+            Enllacar(TxtProvinciaComercial, System.Windows.Controls.TextBox.TextProperty, "Provincia");
+            Enllacar(TxtMailComercial, System.Windows.Controls.TextBox.TextProperty, "Email");
+            Enllacar(TxtTelefonComercial, System.Windows.Controls.TextBox.TextProperty, "Telefono1");
+            Enllacar(TxtMobilComercial, System.Windows.Controls.TextBox.TextProperty, "Mobil");
+            Enllacar(TxtFaxComercial, System.Windows.Controls.TextBox.TextProperty, "Fax");
+        }
+
+        private static void Enllacar(DependencyObject control, DependencyProperty propietat, string columna, bool nomesLectura = false)
+        {
+            System.Windows.Data.BindingOperations.SetBinding(control, propietat, new System.Windows.Data.Binding("[" + columna + "]")
+            {
+                Mode = nomesLectura ? System.Windows.Data.BindingMode.OneWay : System.Windows.Data.BindingMode.TwoWay
+            });
         }
 
         /// <summary>
