@@ -75,27 +75,27 @@ namespace TelleZo.Editors.Entitats
                                     // amount, is marked partially paid.
                                     if (totalPagat == gestorFactura.FilaDocument.Import)
                                     {
-                                        gestorFactura.FilaFactura.EstatFactura = (long)Constant.EnumAccions.EstatFactura.Pagada;
+                                        gestorFactura.FilaFactura.EstatFactura = (int)Constant.EnumAccions.EstatFactura.Pagada;
                                     }
                                     else
                                     {
-                                        gestorFactura.FilaFactura.EstatFactura = (long)Constant.EnumAccions.EstatFactura.ParcialmentPagada;
+                                        gestorFactura.FilaFactura.EstatFactura = (int)Constant.EnumAccions.EstatFactura.ParcialmentPagada;
                                     }
 
                                 }
                                 else if (totalPagat == 0)
                                 {
-                                    gestorFactura.FilaFactura.EstatFactura = (long)Constant.EnumAccions.EstatFactura.Cap;
+                                    gestorFactura.FilaFactura.EstatFactura = (int)Constant.EnumAccions.EstatFactura.Cap;
                                 }
                             }
                             else
                             {
-                                gestorFactura.FilaFactura.EstatFactura = (long)Constant.EnumAccions.EstatFactura.Cap;
+                                gestorFactura.FilaFactura.EstatFactura = (int)Constant.EnumAccions.EstatFactura.Cap;
                             }
                         }
                         else
                         {
-                            gestorFactura.FilaFactura.EstatFactura = (long)Constant.EnumAccions.EstatFactura.Cap;
+                            gestorFactura.FilaFactura.EstatFactura = (int)Constant.EnumAccions.EstatFactura.Cap;
                         }
 
                         // The invoice is saved, and the client's document list refreshed, only
