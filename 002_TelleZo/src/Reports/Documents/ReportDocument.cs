@@ -6,12 +6,12 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Sys.CoreGestor.BLL.Clients;
 using Sys.CoreGestor.BLL.Documents.Venda;
-using Sys.CoreGestor.BLL.Empreses;
-using Sys.CoreGestor.BLL.Security;
 using Sys.CoreGestor.DAL.Documents;
+using Sys.CoreGestor.DAL.Entitats;
 using Telerik.Windows.Controls;
 using TelleZo.Resources.Reports;
 
@@ -20,126 +20,153 @@ namespace TelleZo.Reports.Documents
     /// <summary>
     /// The print preview of a sales document (quote, order, delivery note, invoice) or of an invoice
     /// receipt: a WPF flow document shown in a page viewer, in the way of ReportExample. The
-    /// document is read from the business class the editor already holds.
+    /// document is read from the business class the editor already holds; the letterhead, colours
+    /// and texts come from the company's document configuration (ConfiguracioEmpresa), what is
+    /// shown from the options of SeleccioReport (ReportDades).
     /// </summary>
     public class ReportDocument : Grid, IDisposable
     {
         public RadPaneGroup _radPaneGroup;
 
-        private readonly FlowDocument _document = new FlowDocument();
+        private readonly FlowDocument _document = new FlowDocument { PagePadding = new Thickness(50), FontSize = 12, ColumnWidth = double.PositiveInfinity };
+        private readonly ReportDades.Empresa _empresa;
 
         /// <summary>Labels of one kind of document.</summary>
         private class Etiquetes
         {
             public string Titol, Referencia, Observacions, Ubicacio, Imatge, Descripcio, Mides, Unitats, ImportUnitari, TotalLinia;
-            public string Base, Base2, Descompte, Impostos, Retencio, Total, FirmaClient, NifClient;
+            public string Base, Base2, Descompte, DescompteLinies, Impostos, Retencio, Total, FirmaClient, FirmaEmpresa, NifClient;
+            public string Telefon, Fax, Email;
         }
 
         #region Constructors
 
         /// <summary>
         /// A document of the type (1 quote, 2 order, 3 delivery note, 4 invoice) from its business
-        /// class: with or without the pictures of the lines, the prices and totals (valorats) and
-        /// the company and client data.
+        /// class: with or without the pictures of the lines, the prices and totals (valorats, a choice
+        /// of delivery notes only) and the client's data (ambDades).
         /// </summary>
         public ReportDocument(long Id_Document, int tipusDocument, bool esDocument, bool ambImatges, bool valorats,
             PressupostVenda gestorPressupost, AlbaraVenda gestorAlbara, FacturaVenda gestorFactura, bool ambDades)
         {
             DSDocuments.DocumentsRow document;
             DataRow capcalera;
-            IEnumerable<DataRow> linies;
+            List<DataRow> linies;
             Etiquetes etiquetes;
             switch (tipusDocument)
             {
                 case 3:
                     document = gestorAlbara.FilaDocument;
                     capcalera = gestorAlbara.FilaAlbaran;
-                    linies = gestorAlbara.DataSet.AlbaransVendaLinies.Where(l => l.RowState != DataRowState.Deleted).OrderBy(l => l.IsPosicioNull() ? 0 : l.Posicio).Cast<DataRow>();
+                    linies = ReportDades.Linies(gestorAlbara.DataSet.AlbaransVendaLinies);
                     etiquetes = new Etiquetes
                     {
                         Titol = ReportAlbara.TitolAlbara, Referencia = ReportAlbara.TitolReferencia, Observacions = ReportAlbara.TitolObservacions,
                         Ubicacio = ReportAlbara.MatrixUbicacio, Imatge = ReportAlbara.MatrixImatge, Descripcio = ReportAlbara.MatrixDescripcio,
                         Mides = ReportAlbara.MatrixMedidas, Unitats = ReportAlbara.MatrixUnitats, ImportUnitari = ReportAlbara.MatrixImportUnitari,
                         TotalLinia = ReportAlbara.MatrixTotalLinia, Base = ReportAlbara.PeuBase, Base2 = ReportAlbara.PeuBase2,
-                        Descompte = ReportAlbara.PeuDescompte, Impostos = ReportAlbara.PeuImpostos, Retencio = ReportAlbara.PeuRetencio,
-                        Total = ReportAlbara.PeuTotal, FirmaClient = ReportAlbara.FirmaClient, NifClient = ReportAlbara.NifClient
+                        Descompte = ReportAlbara.PeuDescompte, DescompteLinies = ReportAlbara.PeuDescompteLinies, Impostos = ReportAlbara.PeuImpostos,
+                        Retencio = ReportAlbara.PeuRetencio, Total = ReportAlbara.PeuTotal, FirmaClient = ReportAlbara.FirmaClient,
+                        NifClient = ReportAlbara.NifClient, Telefon = ReportAlbara.TitolTelefon, Fax = ReportAlbara.TitolFax, Email = ReportAlbara.TitolEmail
                     };
                     break;
                 case 4:
                     document = gestorFactura.FilaDocument;
                     capcalera = gestorFactura.FilaFactura;
-                    linies = gestorFactura.DataSet.FacturesVendaLinies.Where(l => l.RowState != DataRowState.Deleted).OrderBy(l => l.IsPosicioNull() ? 0 : l.Posicio).Cast<DataRow>();
+                    linies = ReportDades.Linies(gestorFactura.DataSet.FacturesVendaLinies);
                     etiquetes = new Etiquetes
                     {
                         Titol = ReportFactura.TitolFactura, Referencia = ReportFactura.TitolReferencia, Observacions = ReportFactura.TitolObservacions,
                         Ubicacio = ReportFactura.MatrixUbicacio, Imatge = ReportFactura.MatrixImatge, Descripcio = ReportFactura.MatrixDescripcio,
                         Mides = ReportFactura.MatrixMedidas, Unitats = ReportFactura.MatrixUnitats, ImportUnitari = ReportFactura.MatrixImportUnitari,
                         TotalLinia = ReportFactura.MatrixTotalLinia, Base = ReportFactura.PeuBase, Base2 = ReportFactura.PeuBase2,
-                        Descompte = ReportFactura.PeuDescompte, Impostos = ReportFactura.PeuImpostos, Retencio = ReportFactura.PeuRetencio,
-                        Total = ReportFactura.PeuTotal, FirmaClient = ReportFactura.FirmaClient, NifClient = ReportFactura.NifClient
+                        Descompte = ReportFactura.PeuDescompte, DescompteLinies = ReportFactura.PeuDescompteLinies, Impostos = ReportFactura.PeuImpostos,
+                        Retencio = ReportFactura.PeuRetencio, Total = ReportFactura.PeuTotal, FirmaClient = ReportFactura.FirmaClient,
+                        FirmaEmpresa = ReportFactura.FirmaEmpresa, NifClient = ReportFactura.NifClient,
+                        Telefon = ReportFactura.TitolTelefon, Fax = ReportFactura.TitolFax, Email = ReportFactura.TitolEmail
                     };
                     break;
                 case 2:
                     document = gestorPressupost.FilaDocument;
                     capcalera = gestorPressupost.FilaPressupost;
-                    linies = gestorPressupost.DataSet.PressupostosVendaLinies.Where(l => l.RowState != DataRowState.Deleted).OrderBy(l => l.IsPosicioNull() ? 0 : l.Posicio).Cast<DataRow>();
+                    linies = ReportDades.Linies(gestorPressupost.DataSet.PressupostosVendaLinies);
                     etiquetes = new Etiquetes
                     {
                         Titol = ReportComanda.TitolComanda, Referencia = ReportComanda.TitolReferencia, Observacions = ReportComanda.TitolObservacions,
                         Ubicacio = ReportComanda.MatrixUbicacio, Imatge = ReportComanda.MatrixImatge, Descripcio = ReportComanda.MatrixDescripcio,
                         Mides = ReportComanda.MatrixMedidas, Unitats = ReportComanda.MatrixUnitats, ImportUnitari = ReportComanda.MatrixImportUnitari,
                         TotalLinia = ReportComanda.MatrixTotalLinia, Base = ReportComanda.PeuBase, Base2 = ReportComanda.PeuBase2,
-                        Descompte = ReportComanda.PeuDescompte, Impostos = ReportComanda.PeuImpostos, Retencio = ReportComanda.PeuRetencio,
-                        Total = ReportComanda.PeuTotal, FirmaClient = ReportComanda.FirmaClient, NifClient = ReportComanda.NifClient
+                        Descompte = ReportComanda.PeuDescompte, DescompteLinies = ReportComanda.PeuDescompteLinies, Impostos = ReportComanda.PeuImpostos,
+                        Retencio = ReportComanda.PeuRetencio, Total = ReportComanda.PeuTotal, FirmaClient = ReportComanda.FirmaClient,
+                        FirmaEmpresa = ReportComanda.FirmaEmpresa, NifClient = ReportComanda.NifClient,
+                        Telefon = ReportComanda.TitolTelefon, Fax = ReportComanda.TitolFax, Email = ReportComanda.TitolEmail
                     };
                     break;
                 default:
                     document = gestorPressupost.FilaDocument;
                     capcalera = gestorPressupost.FilaPressupost;
-                    linies = gestorPressupost.DataSet.PressupostosVendaLinies.Where(l => l.RowState != DataRowState.Deleted).OrderBy(l => l.IsPosicioNull() ? 0 : l.Posicio).Cast<DataRow>();
+                    linies = ReportDades.Linies(gestorPressupost.DataSet.PressupostosVendaLinies);
                     etiquetes = new Etiquetes
                     {
                         Titol = ReportPresupuesto.TitolPressupost, Referencia = ReportPresupuesto.TitolReferencia, Observacions = ReportPresupuesto.TitolObservacions,
                         Ubicacio = ReportPresupuesto.MatrixUbicacio, Imatge = ReportPresupuesto.MatrixImatge, Descripcio = ReportPresupuesto.MatrixDescripcio,
                         Mides = ReportPresupuesto.MatrixMedidas, Unitats = ReportPresupuesto.MatrixUnitats, ImportUnitari = ReportPresupuesto.MatrixImportUnitari,
                         TotalLinia = ReportPresupuesto.MatrixTotalLinia, Base = ReportPresupuesto.PeuBase, Base2 = ReportPresupuesto.PeuBase2,
-                        Descompte = ReportPresupuesto.PeuDescompte, Impostos = ReportPresupuesto.PeuImpostos, Retencio = ReportPresupuesto.PeuRetencio,
-                        Total = ReportPresupuesto.PeuTotal, FirmaClient = ReportPresupuesto.FirmaClient, NifClient = ReportPresupuesto.NifClient
+                        Descompte = ReportPresupuesto.PeuDescompte, DescompteLinies = ReportPresupuesto.PeuDescompteLinies, Impostos = ReportPresupuesto.PeuImpostos,
+                        Retencio = ReportPresupuesto.PeuRetencio, Total = ReportPresupuesto.PeuTotal, FirmaClient = ReportPresupuesto.FirmaClient,
+                        FirmaEmpresa = ReportPresupuesto.FirmaEmpresa, NifClient = ReportPresupuesto.NifClient,
+                        Telefon = ReportPresupuesto.TitolTelefon, Fax = ReportPresupuesto.TitolFax, Email = ReportPresupuesto.TitolEmail
                     };
                     break;
             }
 
-            AddHeader(etiquetes.Titol, document.NumeroDocument, document.IsDataDocumentNull() ? (DateTime?)null : document.DataDocument, ambDades);
-            if (ambDades) AddClient(capcalera, etiquetes.NifClient);
-            if (!capcalera.IsNull("Referencia")) AddLine(etiquetes.Referencia + ": " + capcalera["Referencia"]);
-            AddLines(linies, etiquetes, ambImatges, valorats);
-            if (valorats) AddTotals(document, etiquetes);
-            if (tipusDocument == 4 && valorats)
-                foreach (DSDocuments.RebutsRow rebut in gestorFactura.DataSet.Rebuts.Where(r => r.RowState != DataRowState.Deleted))
-                    AddLine(ReportFactura.Venciment + " " + (rebut.IsDataVencimentNull() ? "" : rebut.DataVenciment.ToShortDateString()) + "  " + rebut.Import.ToString("N2"));
-            if (!document.IsTexteDocumentNull()) AddLine(etiquetes.Observacions + ": " + document.TexteDocument);
-            AddLine(etiquetes.FirmaClient);
+            _empresa = ReportDades.DadesEmpresa(tipusDocument);
+            bool ambPreus = ReportDades.AmbPreus(tipusDocument, valorats);
+            AddHeader(etiquetes.Titol, document.NumeroDocument, document.IsDataDocumentNull() ? (DateTime?)null : document.DataDocument,
+                capcalera.IsNull("Referencia") ? null : etiquetes.Referencia + " " + capcalera["Referencia"]);
+            if (ambDades) AddClient(null, capcalera, etiquetes);
+            AddLines(linies, etiquetes, ambImatges, ambPreus);
+            if (ambPreus) AddTotals(document, linies, etiquetes);
+            if (tipusDocument == 4 && ambPreus)
+                foreach (DSDocuments.RebutsRow rebut in gestorFactura.DataSet.Rebuts.Where(r => r.RowState != DataRowState.Deleted).OrderBy(r => r.IsDataVencimentNull() ? DateTime.MinValue : r.DataVenciment))
+                    AddLine(ReportFactura.Venciment + (rebut.IsDataVencimentNull() ? "" : rebut.DataVenciment.ToShortDateString()) + "   " + rebut.Import.ToString("N2"));
+            if (!document.IsTexteDocumentNull() && document.TexteDocument.Length > 0)
+            {
+                AddLine(etiquetes.Observacions, true);
+                AddLine(document.TexteDocument);
+            }
+            AddSignatures(etiquetes.FirmaClient, etiquetes.FirmaEmpresa);
+            AddTextsEmpresa(_empresa == null ? null : _empresa.Text);
             Show();
         }
 
         /// <summary>
-        /// A receipt (or one payment of it) of the invoice: its code, dates and amount, in figures
-        /// and in words.
+        /// A receipt (or one payment of it) of the invoice: its code, the client it is received
+        /// from, its dates and amount, in figures and in words, and the client's account.
         /// </summary>
         public ReportDocument(long Id_Document, long Id_Rebut, bool esDocument, bool ambImatges, FacturaVenda gestorFactura,
             decimal import, DateTime dataExpedicio, DateTime dataVenciment, bool ambDades)
         {
+            _empresa = ReportDades.DadesEmpresa(0);
             DSDocuments.RebutsRow rebut = gestorFactura.DataSet.Rebuts.FindById_Rebut(Id_Rebut);
-            AddHeader(ReportRebut.Rebut, rebut != null && !rebut.IsCodiRebutNull() ? rebut.CodiRebut : gestorFactura.FilaDocument.NumeroDocument, null, ambDades);
+            AddHeader(ReportRebut.Rebut, rebut != null && !rebut.IsCodiRebutNull() ? rebut.CodiRebut : gestorFactura.FilaDocument.NumeroDocument, null,
+                gestorFactura.FilaDocument.NumeroDocument);
+            string iban = null;
             if (ambDades)
-            {
-                AddLine(ReportRebut.Client);
-                AddClient(gestorFactura.FilaFactura, ReportFactura.NifClient);
-            }
-            AddLine(ReportRebut.Expedicio + ": " + dataExpedicio.ToShortDateString());
-            AddLine(ReportRebut.Venciment + ": " + dataVenciment.ToShortDateString());
-            AddLine(ReportRebut.Import + ": " + import.ToString("N2"));
-            AddLine(ReportRebut.Quantitat + ": " + ImportEnLletres(import));
+                iban = AddClient(ReportRebut.Client, gestorFactura.FilaFactura, new Etiquetes
+                {
+                    NifClient = ReportFactura.NifClient, Telefon = ReportFactura.TitolTelefon, Fax = ReportFactura.TitolFax, Email = ReportFactura.TitolEmail
+                });
+
+            Table taula = NewTable(3);
+            TableRowGroup grup = new TableRowGroup();
+            taula.RowGroups.Add(grup);
+            grup.Rows.Add(Row(Brush(_empresa == null ? null : _empresa.RGBHeaderLine, Colors.LightGray), true, ReportRebut.Expedicio, ReportRebut.Venciment, ReportRebut.Import));
+            grup.Rows.Add(Row(null, false, dataExpedicio.ToShortDateString(), dataVenciment.ToShortDateString(), import.ToString("N2")));
+            _document.Blocks.Add(taula);
+            AddLine(ReportRebut.Quantitat + ": " + ReportDades.ImportEnLletres(import));
+            if (iban != null) AddLine(ReportRebut.IBAN + " " + iban);
+            AddTextsEmpresa(null);
             Show();
         }
 
@@ -154,55 +181,95 @@ namespace TelleZo.Reports.Documents
             Children.Add(viewer);
         }
 
-        private void AddLine(string text)
+        private void AddLine(string text, bool negreta = false)
         {
-            _document.Blocks.Add(new Paragraph(new Run(text)));
+            _document.Blocks.Add(negreta ? new Paragraph(new Bold(new Run(text))) : new Paragraph(new Run(text)));
         }
 
-        /// <summary>Title, number and date, and the company of the session when its data are printed.</summary>
-        private void AddHeader(string titol, string numero, DateTime? data, bool ambDades)
+        /// <summary>
+        /// The letterhead on the header colour: the company's logo and name on the left; the title,
+        /// number, date and reference of the document on the right; a rule of the header-line colour below.
+        /// </summary>
+        private void AddHeader(string titol, string numero, DateTime? data, string referencia)
         {
-            Paragraph capcalera = new Paragraph(new Bold(new Run(titol + " " + numero))) { FontSize = 18 };
-            if (data.HasValue) capcalera.Inlines.Add(new Run("   " + data.Value.ToShortDateString()));
-            _document.Blocks.Add(capcalera);
-            if (ambDades && UserSession.instance().CurrentUserGestor != null && UserSession.instance().CurrentUserGestor.Loaded)
+            Table taula = NewTable(2);
+            taula.Background = Brush(_empresa == null ? null : _empresa.RGBHeader, Colors.Transparent);
+            taula.BorderBrush = Brush(_empresa == null ? null : _empresa.RGBHeaderLine, Colors.LightGray);
+            taula.BorderThickness = new Thickness(0, 0, 0, 2);
+            TableRowGroup grup = new TableRowGroup();
+            taula.RowGroups.Add(grup);
+            TableRow fila = new TableRow();
+            grup.Rows.Add(fila);
+
+            TableCell empresa = new TableCell { Padding = new Thickness(4) };
+            if (_empresa != null)
             {
-                using (Empresa empresa = new Empresa())
-                {
-                    empresa.fillEmpresa(UserSession.instance().CurrentUserGestor.FilaUsuari.Id_Empresa);
-                    if (empresa.Loaded) AddLine(empresa.FilaEmpresa.NomEmpresa);
-                }
+                if (_empresa.Logo != null && _empresa.Logo.Length > 0) empresa.Blocks.Add(new BlockUIContainer(Picture(_empresa.Logo, 150)) { TextAlignment = TextAlignment.Left });
+                empresa.Blocks.Add(new Paragraph(new Bold(new Run(_empresa.Nom))));
             }
+            fila.Cells.Add(empresa);
+
+            TableCell dades = new TableCell { Padding = new Thickness(4), TextAlignment = TextAlignment.Right };
+            dades.Blocks.Add(new Paragraph(new Bold(new Run(titol))) { FontSize = 18 });
+            dades.Blocks.Add(new Paragraph(new Run(numero)));
+            if (data.HasValue) dades.Blocks.Add(new Paragraph(new Run(data.Value.ToShortDateString())));
+            if (referencia != null) dades.Blocks.Add(new Paragraph(new Run(referencia)));
+            fila.Cells.Add(dades);
+            _document.Blocks.Add(taula);
         }
 
-        /// <summary>The client of the header: its fiscal name and NIF.</summary>
-        private void AddClient(DataRow capcalera, string etiquetaNif)
+        /// <summary>
+        /// The client of the header: its fiscal name, address, telephone, fax, e-mail and NIF; gives
+        /// the IBAN of its (default) bank account, or null.
+        /// </summary>
+        private string AddClient(string titol, DataRow capcalera, Etiquetes etiquetes)
         {
-            if (capcalera == null || capcalera.IsNull("Id_Client")) return;
+            if (capcalera == null || capcalera.IsNull("Id_Client")) return null;
             using (Client client = new Client())
             {
                 client.fillClientSenseImatge((long)capcalera["Id_Client"]);
-                if (!client.Loaded) return;
-                if (!client.FilaEntitat.IsNull("NomFiscal")) AddLine(client.FilaEntitat.NomFiscal);
-                if (!client.FilaEntitat.IsDNINull()) AddLine(etiquetaNif + " " + client.FilaEntitat.DNI);
+                if (!client.Loaded || client.FilaEntitat == null) return null;
+                Paragraph dades = new Paragraph { BorderBrush = Brushes.LightGray, BorderThickness = new Thickness(1), Padding = new Thickness(6), Margin = new Thickness(0, 12, 0, 12) };
+                if (titol != null) AddText(dades, titol, true);
+                if (!client.FilaEntitat.IsNull("NomFiscal")) AddText(dades, client.FilaEntitat.NomFiscal, true);
+                DSEntitats.EntitatDireccioRow direccio = client.FilaEntitat.GetEntitatDireccioRows()
+                    .OrderByDescending(d => !d.IsNull("PerDefecte") && (bool)d["PerDefecte"]).FirstOrDefault();
+                if (direccio != null)
+                {
+                    AddText(dades, Text(direccio, "Domicili"), false);
+                    AddText(dades, (Text(direccio, "CP") + " " + Text(direccio, "Poblacio")).Trim(), false);
+                    AddText(dades, Text(direccio, "Provincia"), false);
+                    if (!direccio.IsNull("Telefono1")) AddText(dades, etiquetes.Telefon + " " + direccio["Telefono1"], false);
+                    if (!direccio.IsNull("Fax")) AddText(dades, etiquetes.Fax + " " + direccio["Fax"], false);
+                    if (!direccio.IsNull("Email")) AddText(dades, etiquetes.Email + " " + direccio["Email"], false);
+                }
+                if (!client.FilaEntitat.IsNull("DNI")) AddText(dades, etiquetes.NifClient + client.FilaEntitat.DNI, false);
+                _document.Blocks.Add(dades);
+                DSEntitats.BancsEntitatsRow banc = client.FilaEntitat.GetBancsEntitatsRows()
+                    .OrderByDescending(b => !b.IsNull("PerDefecte") && (bool)b["PerDefecte"]).FirstOrDefault();
+                return banc == null || banc.IsNull("IBAN") ? null : banc["IBAN"].ToString();
             }
         }
 
-        /// <summary>One table row per line: place, picture, description, sizes, units and, when valued, prices.</summary>
-        private void AddLines(IEnumerable<DataRow> linies, Etiquetes etiquetes, bool ambImatges, bool valorats)
+        /// <summary>
+        /// One table row per line: place, picture, description, sizes, units and, with prices, the
+        /// unit price, the discount when a line has one, and the amount of the line.
+        /// </summary>
+        private void AddLines(List<DataRow> linies, Etiquetes etiquetes, bool ambImatges, bool ambPreus)
         {
+            bool ambDescomptes = ambPreus && ReportDades.AmbDescomptes(linies);
             List<string> columnes = new List<string> { etiquetes.Ubicacio };
             if (ambImatges) columnes.Add(etiquetes.Imatge);
             columnes.AddRange(new[] { etiquetes.Descripcio, etiquetes.Mides, etiquetes.Unitats });
-            if (valorats) columnes.AddRange(new[] { etiquetes.ImportUnitari, etiquetes.TotalLinia });
+            if (ambPreus) columnes.Add(etiquetes.ImportUnitari);
+            if (ambDescomptes) columnes.Add(TelleZo.Resources.idiomas.idiomas.dto);
+            if (ambPreus) columnes.Add(etiquetes.TotalLinia);
 
-            Table taula = new Table { CellSpacing = 0 };
-            foreach (string columna in columnes) taula.Columns.Add(new TableColumn());
+            Table taula = NewTable(columnes.Count);
+            taula.Columns[columnes.IndexOf(etiquetes.Descripcio)].Width = new GridLength(3, GridUnitType.Star);
             TableRowGroup grup = new TableRowGroup();
             taula.RowGroups.Add(grup);
-            TableRow titols = new TableRow();
-            foreach (string columna in columnes) titols.Cells.Add(new TableCell(new Paragraph(new Bold(new Run(columna)))));
-            grup.Rows.Add(titols);
+            grup.Rows.Add(Row(Brush(_empresa == null ? null : _empresa.RGBHeaderLine, Colors.LightGray), true, columnes.ToArray()));
 
             foreach (DataRow linia in linies)
             {
@@ -212,93 +279,137 @@ namespace TelleZo.Reports.Documents
                 fila.Cells.Add(Cell(linia["Descripcio"]));
                 fila.Cells.Add(Cell(linia.IsNull("Ample") || linia.IsNull("Alt") ? null : string.Format("{0:0.##} x {1:0.##}", linia["Ample"], linia["Alt"])));
                 fila.Cells.Add(Cell(linia.IsNull("Quantitat") ? null : string.Format("{0:0.##}", linia["Quantitat"])));
-                if (valorats)
-                {
-                    fila.Cells.Add(Cell(linia.IsNull("ImportUnitari") ? null : string.Format("{0:N2}", linia["ImportUnitari"])));
-                    fila.Cells.Add(Cell(linia.IsNull("ImportLinia") ? null : string.Format("{0:N2}", linia["ImportLinia"])));
-                }
+                if (ambPreus) fila.Cells.Add(Cell(linia.IsNull("ImportUnitari") ? null : string.Format("{0:N2}", linia["ImportUnitari"]), TextAlignment.Right));
+                if (ambDescomptes) fila.Cells.Add(Cell(ReportDades.Valor(linia, "DescompteLinia") == 0 ? null : string.Format("{0:0.##} %", ReportDades.Valor(linia, "DescompteLinia") * 100), TextAlignment.Right));
+                if (ambPreus) fila.Cells.Add(Cell(linia.IsNull("ImportLinia") ? null : string.Format("{0:N2}", linia["ImportLinia"]), TextAlignment.Right));
                 grup.Rows.Add(fila);
             }
             _document.Blocks.Add(taula);
         }
 
-        private void AddTotals(DSDocuments.DocumentsRow document, Etiquetes etiquetes)
+        /// <summary>
+        /// The foot on the footer colour under a rule of the footer-line colour: the amount, the
+        /// discount of the lines and of the document, the taxable base, VAT, retention and total.
+        /// </summary>
+        private void AddTotals(DSDocuments.DocumentsRow document, List<DataRow> linies, Etiquetes etiquetes)
         {
-            AddLine(etiquetes.Base + ": " + document.ImportBase.ToString("N2"));
-            if (!document.IsImportBaseModificatNull() && document.ImportBaseModificat != document.ImportBase)
-            {
-                AddLine(etiquetes.Descompte + ": " + (document.ImportBase - document.ImportBaseModificat).ToString("N2"));
-                AddLine(etiquetes.Base2 + ": " + document.ImportBaseModificat.ToString("N2"));
-            }
-            AddLine(etiquetes.Impostos + ": " + document.ImportIVA.ToString("N2"));
-            if (document.ImportRetencio != 0) AddLine(etiquetes.Retencio + ": " + document.ImportRetencio.ToString("N2"));
-            _document.Blocks.Add(new Paragraph(new Bold(new Run(etiquetes.Total + ": " + document.Import.ToString("N2")))));
+            decimal importBase = ReportDades.Valor(document, "ImportBase");
+            decimal baseModificada = document.IsImportBaseModificatNull() ? importBase : document.ImportBaseModificat;
+            decimal descompteLinies = ReportDades.DescompteLinies(linies);
+            decimal retencio = ReportDades.Valor(document, "ImportRetencio");
+
+            Table taula = NewTable(2);
+            taula.Columns[0].Width = new GridLength(3, GridUnitType.Star);
+            taula.Background = Brush(_empresa == null ? null : _empresa.RGBFooter, Colors.Transparent);
+            taula.BorderBrush = Brush(_empresa == null ? null : _empresa.RGBFooterLine, Colors.LightGray);
+            taula.BorderThickness = new Thickness(0, 2, 0, 0);
+            taula.Margin = new Thickness(0, 12, 0, 12);
+            TableRowGroup grup = new TableRowGroup();
+            taula.RowGroups.Add(grup);
+            grup.Rows.Add(TotalRow(etiquetes.Base, importBase, false));
+            if (descompteLinies != 0) grup.Rows.Add(TotalRow(etiquetes.DescompteLinies, descompteLinies, false));
+            if (baseModificada != importBase) grup.Rows.Add(TotalRow(etiquetes.Descompte, importBase - baseModificada, false));
+            grup.Rows.Add(TotalRow(etiquetes.Base2, baseModificada, false));
+            grup.Rows.Add(TotalRow(etiquetes.Impostos, ReportDades.Valor(document, "ImportIVA"), false));
+            if (retencio != 0) grup.Rows.Add(TotalRow(etiquetes.Retencio, retencio, false));
+            grup.Rows.Add(TotalRow(etiquetes.Total, ReportDades.Valor(document, "Import"), true));
+            _document.Blocks.Add(taula);
         }
 
-        private static TableCell Cell(object value)
+        /// <summary>Room for the client's and, where the kind has one, the company's signature.</summary>
+        private void AddSignatures(string firmaClient, string firmaEmpresa)
         {
-            return new TableCell(new Paragraph(new Run(value == null || value == DBNull.Value ? string.Empty : value.ToString())));
+            Table taula = NewTable(2);
+            taula.Margin = new Thickness(0, 24, 0, 48);
+            TableRowGroup grup = new TableRowGroup();
+            taula.RowGroups.Add(grup);
+            grup.Rows.Add(Row(null, false, firmaClient, firmaEmpresa));
+            _document.Blocks.Add(taula);
+        }
+
+        /// <summary>The company's text for this kind of document and its data-protection (LOPD) text, in small print.</summary>
+        private void AddTextsEmpresa(string text)
+        {
+            if (!string.IsNullOrEmpty(text)) _document.Blocks.Add(new Paragraph(new Run(text)) { FontSize = 10 });
+            if (_empresa != null && !string.IsNullOrEmpty(_empresa.LOPD)) _document.Blocks.Add(new Paragraph(new Run(_empresa.LOPD)) { FontSize = 8, Foreground = Brushes.Gray });
+        }
+
+        private static Table NewTable(int columnes)
+        {
+            Table taula = new Table { CellSpacing = 0 };
+            for (int i = 0; i < columnes; i++) taula.Columns.Add(new TableColumn());
+            return taula;
+        }
+
+        private static TableRow Row(Brush fons, bool negreta, params string[] textos)
+        {
+            TableRow fila = new TableRow();
+            if (fons != null) fila.Background = fons;
+            foreach (string text in textos)
+            {
+                TableCell cella = Cell(text);
+                if (negreta) cella.FontWeight = FontWeights.Bold;
+                fila.Cells.Add(cella);
+            }
+            return fila;
+        }
+
+        private static TableRow TotalRow(string etiqueta, decimal import, bool negreta)
+        {
+            TableRow fila = Row(null, negreta, etiqueta);
+            fila.Cells[0].TextAlignment = TextAlignment.Right;
+            TableCell valor = Cell(import.ToString("N2"), TextAlignment.Right);
+            if (negreta) valor.FontWeight = FontWeights.Bold;
+            fila.Cells.Add(valor);
+            return fila;
+        }
+
+        private static TableCell Cell(object value, TextAlignment alineacio = TextAlignment.Left)
+        {
+            return new TableCell(new Paragraph(new Run(value == null || value == DBNull.Value ? string.Empty : value.ToString())))
+            {
+                Padding = new Thickness(3), BorderBrush = Brushes.LightGray, BorderThickness = new Thickness(0, 0, 0, 0.5), TextAlignment = alineacio
+            };
         }
 
         private static TableCell ImageCell(byte[] imatge)
         {
             if (imatge == null || imatge.Length == 0) return Cell(null);
+            return new TableCell(new BlockUIContainer(Picture(imatge, 80))) { Padding = new Thickness(3) };
+        }
+
+        private static Image Picture(byte[] imatge, double amplada)
+        {
             BitmapImage bitmap = new BitmapImage();
             bitmap.BeginInit();
             bitmap.CacheOption = BitmapCacheOption.OnLoad;
             bitmap.StreamSource = new MemoryStream(imatge);
             bitmap.EndInit();
-            return new TableCell(new BlockUIContainer(new Image { Source = bitmap, Width = 80 }));
+            return new Image { Source = bitmap, Width = amplada, HorizontalAlignment = HorizontalAlignment.Left };
         }
 
-        #endregion
-
-        #region Import en lletres
-
-        /// <summary>The amount in words: the euros, and "amb" the cents when there are any.</summary>
-        private static string ImportEnLletres(decimal import)
+        private static void AddText(Paragraph paragraf, string text, bool negreta)
         {
-            long euros = (long)Math.Floor(Math.Abs(import));
-            int centims = (int)Math.Round((Math.Abs(import) - euros) * 100);
-            string text = Lletres(euros) + " €";
-            if (centims > 0) text += " " + ReportRebut.Amb + " " + Lletres(centims) + " " + ReportRebut.Centims;
-            return text;
+            if (string.IsNullOrEmpty(text)) return;
+            if (paragraf.Inlines.Count > 0) paragraf.Inlines.Add(new LineBreak());
+            paragraf.Inlines.Add(negreta ? (Inline)new Bold(new Run(text)) : new Run(text));
         }
 
-        private static string Lletres(long numero)
+        private static string Text(DataRow row, string column)
         {
-            if (numero == 0) return ReportRebut.Zero;
-            List<string> parts = new List<string>();
-            long bilions = numero / 1000000000000, milions = numero / 1000000 % 1000000, milers = numero / 1000 % 1000, resta = numero % 1000;
-            if (bilions > 0) parts.Add(bilions == 1 ? "un " + ReportRebut.Bilio : Lletres(bilions) + " " + ReportRebut.Bilions);
-            if (milions > 0) parts.Add(milions == 1 ? "un " + ReportRebut.Milio : Lletres(milions) + " " + ReportRebut.Milions);
-            if (milers > 0) parts.Add(milers == 1 ? ReportRebut.Mil : Centenes((int)milers) + " " + ReportRebut.Mil);
-            if (resta > 0) parts.Add(Centenes((int)resta));
-            return string.Join(" ", parts);
+            return row.IsNull(column) ? string.Empty : row[column].ToString();
         }
 
-        private static string Centenes(int numero)
+        /// <summary>A colour of the company's configuration ("#eaeaea", "#FFD3D3D3", a colour name), or the default.</summary>
+        private static Brush Brush(string rgb, Color perDefecte)
         {
-            string[] centenes = { "", ReportRebut.Cent, ReportRebut.Doscents, ReportRebut.Trescents, ReportRebut.Quatrecents, ReportRebut.Cinccents,
-                ReportRebut.Siscents, ReportRebut.Setcents, ReportRebut.Vuitcents, ReportRebut.Noucents };
-            string text = centenes[numero / 100];
-            int desenes = numero % 100;
-            if (desenes > 0) text = (text.Length > 0 ? text + " " : "") + Desenes(desenes);
-            return text;
-        }
-
-        private static string Desenes(int numero)
-        {
-            string[] unitats = { ReportRebut.Zero, ReportRebut.U, ReportRebut.Dos, ReportRebut.Tres, ReportRebut.Quatre, ReportRebut.Cinc, ReportRebut.Sis,
-                ReportRebut.Set, ReportRebut.Vuit, ReportRebut.Nou, ReportRebut.Deu, ReportRebut.Onze, ReportRebut.Dotze, ReportRebut.Tretze,
-                ReportRebut.Catorze, ReportRebut.Quinze, ReportRebut.Setze, ReportRebut.Diset, ReportRebut.Divuit, ReportRebut.Dinou };
-            string[] vints = { ReportRebut.Vint, ReportRebut.Vintiu, ReportRebut.Vintidos, ReportRebut.Vintitres, ReportRebut.Vintiquatre,
-                ReportRebut.Vinticinc, ReportRebut.Vintisis, ReportRebut.Vintiset, ReportRebut.Vintivuit, ReportRebut.Vintinou };
-            string[] desenes = { "", "", "", ReportRebut.Trenta, ReportRebut.Quaranta, ReportRebut.Cinquanta, ReportRebut.Seixanta,
-                ReportRebut.Setanta, ReportRebut.Vuitanta, ReportRebut.Noranta };
-            if (numero < 20) return unitats[numero];
-            if (numero < 30) return vints[numero - 20];
-            return numero % 10 == 0 ? desenes[numero / 10] : desenes[numero / 10] + "-" + unitats[numero % 10];
+            Color color = perDefecte;
+            if (!string.IsNullOrEmpty(rgb))
+            {
+                try { color = (Color)ColorConverter.ConvertFromString(rgb); }
+                catch (FormatException) { }
+            }
+            return new SolidColorBrush(color);
         }
 
         #endregion
