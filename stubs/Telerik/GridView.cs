@@ -41,6 +41,8 @@ namespace Telerik.Windows.Controls.GridView
             Columns.CollectionChanged += (s, e) => BuildColumns();
             FrameworkElementFactory grid = new FrameworkElementFactory(typeof(DataGrid), "PART_Grid");
             Template = new ControlTemplate(typeof(GridViewDataControl)) { VisualTree = grid };
+            // Column settings changed after the columns were added (IsVisible, Header) show once loaded or rebound.
+            Loaded += (s, e) => BuildColumns();
         }
 
         public GridViewColumnCollection Columns { get; } = new GridViewColumnCollection();
@@ -90,6 +92,7 @@ namespace Telerik.Windows.Controls.GridView
             if (source != null)
                 foreach (object item in source) Items.Add(item);
             if (selected != null && !Items.Contains(selected)) SelectedItem = null;
+            BuildColumns();
         }
 
         public bool CommitEdit()
@@ -138,7 +141,6 @@ namespace Telerik.Windows.Controls.GridView
             base.OnApplyTemplate();
             _grid = GetTemplateChild("PART_Grid") as DataGrid;
             if (_grid == null) return;
-            _grid.AutoGenerateColumns = false;
             _grid.CanUserAddRows = false;
             _grid.SelectionMode = SelectionMode == SelectionMode.Single ? DataGridSelectionMode.Single : DataGridSelectionMode.Extended;
             _grid.SetBinding(DataGrid.IsReadOnlyProperty, new Binding("IsReadOnly") { Source = this });
@@ -154,6 +156,9 @@ namespace Telerik.Windows.Controls.GridView
         private void BuildColumns()
         {
             if (_grid == null) return;
+            // With no columns of its own the grid shows every member of its items, as AutoGenerateColumns asks.
+            _grid.AutoGenerateColumns = AutoGenerateColumns && Columns.Count == 0;
+            if (_grid.AutoGenerateColumns) return;
             _grid.Columns.Clear();
             foreach (GridViewColumn column in Columns.Where(c => c.IsVisible))
             {
