@@ -1,8 +1,11 @@
 using System;
 using System.Linq;
+using Sys.CoreGestor.BLL.Clients;
+using Sys.CoreGestor.BLL.Documents.Rebuts;
 using Sys.CoreGestor.BLL.Documents.Venda;
 using Sys.CoreGestor.BLL.FormesPagaments;
 using Sys.CoreGestor.DAL.Documents;
+using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.FormesPagaments;
 using Xunit;
 
@@ -32,17 +35,33 @@ namespace TelleZo.Tests.Documents
             return gestor.FilaFormaPagament.Id_FormaPagament;
         }
 
+        /// <summary>A saved client with a default bank account; gives the client and the account.</summary>
+        private static long NewClient(out long idBancEntitat)
+        {
+            Client client = new Client();
+            client.CreateNewClientAndEntitat("Client rebuts");
+            DSEntitats.BancsEntitatsRow compte = client.DataSet.BancsEntitats.NewBancsEntitatsRow();
+            compte.Id_Entitat = client.FilaEntitat.Id_Entitat;
+            compte.PerDefecte = true;
+            client.DataSet.BancsEntitats.AddBancsEntitatsRow(compte);
+            Assert.True(client.Save());
+            idBancEntitat = compte.Id_BancEntitat;
+            return client.FilaClient.Id_Client;
+        }
+
         [Fact]
         public void ReceiptsFromThePaymentTermsThenAPaymentThenTheInvoiceDeleted()
         {
             int formaPagament = NewFormaPagament(60, 30);
+            long idBanc;
+            long idClient = NewClient(out idBanc);
             FacturaVenda factura = new FacturaVenda();
             Assert.True(factura.CreateNewFactura(5, 3, "F-REB-1"));
-            factura.FilaFactura.Id_Client = 31;
+            factura.FilaFactura.Id_Client = idClient;
             factura.FilaFactura.Id_FormaPagament = formaPagament;
             factura.FilaDocument.DataDocument = new DateTime(2026, 1, 10);
             factura.FilaDocument.Import = 100.01m;
-            factura.AddRebutsToDocument(factura.FilaDocument.Id_Document, formaPagament, 31);
+            factura.AddRebutsToDocument(factura.FilaDocument.Id_Document, formaPagament, idClient);
             Assert.True(factura.Save());
             long id = factura.FilaDocument.Id_Document;
 
@@ -52,6 +71,10 @@ namespace TelleZo.Tests.Documents
             Assert.Equal(new[] { 50.00m, 50.01m }, rebuts.Select(r => r.Import));
             Assert.Equal(new[] { new DateTime(2026, 2, 9), new DateTime(2026, 3, 11) }, rebuts.Select(r => r.DataVenciment));
             Assert.Equal(new[] { "F-REB-1/1", "F-REB-1/2" }, rebuts.Select(r => r.CodiRebut));
+            // Charged to the client's account, which can then not be dropped (Entitat editor).
+            Rebut perCompte = new Rebut();
+            perCompte.fillRebutsByBancEntitat(idBanc);
+            Assert.Equal(2, perCompte.DataSet.Rebuts.Count);
 
             long primer = rebuts[0].Id_Rebut;
 
@@ -66,19 +89,19 @@ namespace TelleZo.Tests.Documents
             gestor.FilaFactura.EstatFactura = 1;
             Assert.True(gestor.Save());
 
-            FacturaVenda client = new FacturaVenda();
-            client.fillFacturesClient(31);
-            Assert.Equal(1, client.DataSet.LlistaFactures.Single().EstadoFactura);
-            Assert.Equal(new[] { 0m, 50.01m }, client.DataSet.RebutsVista.OrderBy(r => r.DataVenciment).Select(r => r.ImportPendent));
-            Assert.Equal(primer, client.DataSet.RebutsVista.Single(r => r.EstatRebut == 2).Id_Rebut);
+            FacturaVenda perClient = new FacturaVenda();
+            perClient.fillFacturesClient(idClient);
+            Assert.Equal(1, perClient.DataSet.LlistaFactures.Single().EstadoFactura);
+            Assert.Equal(new[] { 0m, 50.01m }, perClient.DataSet.RebutsVista.OrderBy(r => r.DataVenciment).Select(r => r.ImportPendent));
+            Assert.Equal(primer, perClient.DataSet.RebutsVista.Single(r => r.EstatRebut == 2).Id_Rebut);
 
             gestor.fillFacturaByDocument(id);
             Assert.Equal(primer, gestor.DataSet.RebutsPagaments.Single().RebutsRow.Id_Rebut);
             gestor.FilaFactura.Delete();
             Assert.True(gestor.Save());
-            client.fillFacturesClient(31);
-            Assert.Empty(client.DataSet.RebutsVista);
-            Assert.Empty(client.DataSet.LlistaFactures);
+            perClient.fillFacturesClient(idClient);
+            Assert.Empty(perClient.DataSet.RebutsVista);
+            Assert.Empty(perClient.DataSet.LlistaFactures);
         }
 
         [Fact]

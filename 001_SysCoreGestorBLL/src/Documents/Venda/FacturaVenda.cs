@@ -1,9 +1,11 @@
 using System;
 using System.Data;
 using System.Linq;
+using Sys.CoreGestor.BLL.Clients;
 using Sys.CoreGestor.BLL.FormesPagaments;
 using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.Documents.DSDocumentsTableAdapters;
+using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.FormesPagaments;
 
 namespace Sys.CoreGestor.BLL.Documents.Venda
@@ -167,7 +169,8 @@ namespace Sys.CoreGestor.BLL.Documents.Venda
         /// Adds the receipts of the invoice from the terms of its payment method: one per term, due
         /// the term's days after the invoice date, for its share of the total (TantxCent, 1 = all) (the last takes
         /// what rounding leaves). A method without terms gives one receipt for the whole total,
-        /// due on the invoice date. They are written on the next Save.
+        /// due on the invoice date. They are charged to the client's default bank account. They are
+        /// written on the next Save.
         /// </summary>
         public void AddRebutsToDocument(long Id_Document, int Id_FormaPagament, long Id_Client)
         {
@@ -177,6 +180,12 @@ namespace Sys.CoreGestor.BLL.Documents.Venda
             {
                 formaPagament.fillFormaPagament(Id_FormaPagament);
                 terminis = formaPagament.DataSet.FormesPagamentsTerminis.OrderBy(t => t.Dies).ToArray();
+            }
+            DSEntitats.BancsEntitatsRow banc = null;
+            using (Client client = new Client())
+            {
+                client.fillClientSenseImatge(Id_Client);
+                if (client.Loaded) banc = client.FilaEntitat.GetBancsEntitatsRows().FirstOrDefault(b => b.PerDefecte);
             }
             int num = Math.Max(terminis.Length, 1);
             decimal pendent = decimal.Round(document.Import, 2);
@@ -191,6 +200,7 @@ namespace Sys.CoreGestor.BLL.Documents.Venda
                 rebut.Import = i == num - 1 ? pendent : decimal.Round(document.Import * terminis[i].TantxCent, 2);
                 pendent -= rebut.Import;
                 rebut.EstatRebut = 0;
+                if (banc != null) rebut.Id_BancEntitat = banc.Id_BancEntitat;
                 _ds.Rebuts.AddRebutsRow(rebut);
             }
         }
