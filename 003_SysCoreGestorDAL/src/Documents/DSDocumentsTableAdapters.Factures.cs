@@ -11,11 +11,6 @@ namespace Sys.CoreGestor.DAL.Documents.DSDocumentsTableAdapters
             return FillWhere(dataTable, "\"Id_Document\" = @p0", Id_Document);
         }
 
-        /// <summary>The header of the document that holds the line.</summary>
-        public int FillByLinia(DSDocuments.FacturesVendaDataTable dataTable, long Id_FacturaVendaLinia)
-        {
-            return FillWhere(dataTable, "\"Id_FacturaVenda\" IN (SELECT \"Id_FacturaVenda\" FROM \"FacturesVendaLinies\" WHERE \"Id_FacturaVendaLinia\" = @p0)", Id_FacturaVendaLinia);
-        }
         /// <summary>The headers of the documents with a line made from that line.</summary>
         public int FillByLiniaPressupost(DSDocuments.FacturesVendaDataTable dataTable, long Id_PressupostosVendaLinia)
         {

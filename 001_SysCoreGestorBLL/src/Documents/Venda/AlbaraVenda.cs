@@ -256,7 +256,7 @@ namespace Sys.CoreGestor.BLL.Documents.Venda
         }
 
         /// <summary>
-        /// Fills the document rows, lines and contents of the headers already read; one header
+        /// Fills the document rows, lines and contents of the headers already read; the first header
         /// becomes the current delivery note.
         /// </summary>
         private void FillFromHeaders()

@@ -251,14 +251,6 @@ namespace Sys.CoreGestor.BLL.Documents.Venda
             FillFromHeaders();
         }
 
-        /// <summary>The invoice that holds the line.</summary>
-        public void fillDocumentByLinia(long Id_FacturaVendaLinia)
-        {
-            ClearDataSet();
-            _taFactures.FillByLinia(_ds.FacturesVenda, Id_FacturaVendaLinia);
-            FillFromHeaders();
-        }
-
         /// <summary>The invoice with its lines, contents, receipts and payments.</summary>
         public void fillDocument(long Id_Document)
         {
@@ -353,7 +345,7 @@ namespace Sys.CoreGestor.BLL.Documents.Venda
         }
 
         /// <summary>
-        /// Fills the document rows, lines and contents of the headers already read; one header
+        /// Fills the document rows, lines and contents of the headers already read; the first header
         /// becomes the current invoice.
         /// </summary>
         private void FillFromHeaders()
