@@ -49,8 +49,6 @@ namespace Sys.CoreGestor.DAL.Documents
 
             public AlbaransVendaRow NewAlbaransVendaRow() { return NewTypedRow(); }
             public void AddAlbaransVendaRow(AlbaransVendaRow row) { Rows.Add(row); }
-            public void RemoveAlbaransVendaRow(AlbaransVendaRow row) { Rows.Remove(row); }
-            public AlbaransVendaRow FindById_AlbaranVenda(long Id_AlbaranVenda) { return FindTyped(Id_AlbaranVenda); }
         }
 
         public class AlbaransVendaRow : TypedRow
@@ -263,8 +261,6 @@ namespace Sys.CoreGestor.DAL.Documents
 
             public AlbaransVendaLiniesContentRow NewAlbaransVendaLiniesContentRow() { return NewTypedRow(); }
             public void AddAlbaransVendaLiniesContentRow(AlbaransVendaLiniesContentRow row) { Rows.Add(row); }
-            public void RemoveAlbaransVendaLiniesContentRow(AlbaransVendaLiniesContentRow row) { Rows.Remove(row); }
-            public AlbaransVendaLiniesContentRow FindById_AlbaranVendaLiniesContent(long Id_AlbaranVendaLiniesContent) { return FindTyped(Id_AlbaranVendaLiniesContent); }
         }
 
         public class AlbaransVendaLiniesContentRow : TypedRow
@@ -361,9 +357,6 @@ namespace Sys.CoreGestor.DAL.Documents
                 Col<long>("Id_AlbaranVenda");
             }
 
-            public AlbaransVendaVistaRow NewAlbaransVendaVistaRow() { return NewTypedRow(); }
-            public void AddAlbaransVendaVistaRow(AlbaransVendaVistaRow row) { Rows.Add(row); }
-            public void RemoveAlbaransVendaVistaRow(AlbaransVendaVistaRow row) { Rows.Remove(row); }
         }
 
         public class AlbaransVendaVistaRow : TypedRow

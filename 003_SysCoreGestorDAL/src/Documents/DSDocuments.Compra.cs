@@ -35,9 +35,6 @@ namespace Sys.CoreGestor.DAL.Documents
                 Col<decimal>("Import");
             }
 
-            public AlbaransCompraVistaRow NewAlbaransCompraVistaRow() { return NewTypedRow(); }
-            public void AddAlbaransCompraVistaRow(AlbaransCompraVistaRow row) { Rows.Add(row); }
-            public void RemoveAlbaransCompraVistaRow(AlbaransCompraVistaRow row) { Rows.Remove(row); }
         }
 
         public class AlbaransCompraVistaRow : TypedRow
@@ -75,9 +72,6 @@ namespace Sys.CoreGestor.DAL.Documents
                 Col<decimal>("Import");
             }
 
-            public ComandesCompraVistaRow NewComandesCompraVistaRow() { return NewTypedRow(); }
-            public void AddComandesCompraVistaRow(ComandesCompraVistaRow row) { Rows.Add(row); }
-            public void RemoveComandesCompraVistaRow(ComandesCompraVistaRow row) { Rows.Remove(row); }
         }
 
         public class ComandesCompraVistaRow : TypedRow
@@ -115,9 +109,6 @@ namespace Sys.CoreGestor.DAL.Documents
                 Col<decimal>("Import");
             }
 
-            public FacturesCompraVistaRow NewFacturesCompraVistaRow() { return NewTypedRow(); }
-            public void AddFacturesCompraVistaRow(FacturesCompraVistaRow row) { Rows.Add(row); }
-            public void RemoveFacturesCompraVistaRow(FacturesCompraVistaRow row) { Rows.Remove(row); }
         }
 
         public class FacturesCompraVistaRow : TypedRow

@@ -42,7 +42,6 @@ namespace Sys.CoreGestor.DAL.Documents
 
             public DocumentsRow NewDocumentsRow() { return NewTypedRow(); }
             public void AddDocumentsRow(DocumentsRow row) { Rows.Add(row); }
-            public void RemoveDocumentsRow(DocumentsRow row) { Rows.Remove(row); }
             public DocumentsRow FindById_Document(long Id_Document) { return FindTyped(Id_Document); }
         }
 

@@ -65,8 +65,6 @@ namespace Sys.CoreGestor.DAL.Documents
 
             public FacturesVendaRow NewFacturesVendaRow() { return NewTypedRow(); }
             public void AddFacturesVendaRow(FacturesVendaRow row) { Rows.Add(row); }
-            public void RemoveFacturesVendaRow(FacturesVendaRow row) { Rows.Remove(row); }
-            public FacturesVendaRow FindById_FacturaVenda(long Id_FacturaVenda) { return FindTyped(Id_FacturaVenda); }
         }
 
         public class FacturesVendaRow : TypedRow
@@ -315,8 +313,6 @@ namespace Sys.CoreGestor.DAL.Documents
 
             public FacturesVendaLiniesContentRow NewFacturesVendaLiniesContentRow() { return NewTypedRow(); }
             public void AddFacturesVendaLiniesContentRow(FacturesVendaLiniesContentRow row) { Rows.Add(row); }
-            public void RemoveFacturesVendaLiniesContentRow(FacturesVendaLiniesContentRow row) { Rows.Remove(row); }
-            public FacturesVendaLiniesContentRow FindById_FacturaVendaLiniesContent(long Id_FacturaVendaLiniesContent) { return FindTyped(Id_FacturaVendaLiniesContent); }
         }
 
         public class FacturesVendaLiniesContentRow : TypedRow
@@ -415,9 +411,6 @@ namespace Sys.CoreGestor.DAL.Documents
                 Col<long>("Id_FacturaVenda");
             }
 
-            public FacturesVendaVistaRow NewFacturesVendaVistaRow() { return NewTypedRow(); }
-            public void AddFacturesVendaVistaRow(FacturesVendaVistaRow row) { Rows.Add(row); }
-            public void RemoveFacturesVendaVistaRow(FacturesVendaVistaRow row) { Rows.Remove(row); }
         }
 
         public class FacturesVendaVistaRow : TypedRow
@@ -488,9 +481,6 @@ namespace Sys.CoreGestor.DAL.Documents
                 Col<int>("EstadoFactura");
             }
 
-            public LlistaFacturesRow NewLlistaFacturesRow() { return NewTypedRow(); }
-            public void AddLlistaFacturesRow(LlistaFacturesRow row) { Rows.Add(row); }
-            public void RemoveLlistaFacturesRow(LlistaFacturesRow row) { Rows.Remove(row); }
         }
 
         public class LlistaFacturesRow : TypedRow

@@ -59,8 +59,6 @@ namespace Sys.CoreGestor.DAL.Documents
 
             public PressupostosVendaRow NewPressupostosVendaRow() { return NewTypedRow(); }
             public void AddPressupostosVendaRow(PressupostosVendaRow row) { Rows.Add(row); }
-            public void RemovePressupostosVendaRow(PressupostosVendaRow row) { Rows.Remove(row); }
-            public PressupostosVendaRow FindById_PressupostVenda(long Id_PressupostVenda) { return FindTyped(Id_PressupostVenda); }
         }
 
         public class PressupostosVendaRow : TypedRow
@@ -289,8 +287,6 @@ namespace Sys.CoreGestor.DAL.Documents
 
             public PressupostosVendaLiniesContentRow NewPressupostosVendaLiniesContentRow() { return NewTypedRow(); }
             public void AddPressupostosVendaLiniesContentRow(PressupostosVendaLiniesContentRow row) { Rows.Add(row); }
-            public void RemovePressupostosVendaLiniesContentRow(PressupostosVendaLiniesContentRow row) { Rows.Remove(row); }
-            public PressupostosVendaLiniesContentRow FindById_PressupostosVendaLiniesContent(long Id_PressupostosVendaLiniesContent) { return FindTyped(Id_PressupostosVendaLiniesContent); }
         }
 
         public class PressupostosVendaLiniesContentRow : TypedRow
@@ -387,9 +383,6 @@ namespace Sys.CoreGestor.DAL.Documents
                 Col<long>("Id_PressupostVenda");
             }
 
-            public PressupostosVendaVistaRow NewPressupostosVendaVistaRow() { return NewTypedRow(); }
-            public void AddPressupostosVendaVistaRow(PressupostosVendaVistaRow row) { Rows.Add(row); }
-            public void RemovePressupostosVendaVistaRow(PressupostosVendaVistaRow row) { Rows.Remove(row); }
         }
 
         public class PressupostosVendaVistaRow : TypedRow
@@ -471,10 +464,6 @@ namespace Sys.CoreGestor.DAL.Documents
                 Col<decimal>("ImportLinia");
             }
 
-            public ComandesVendaLiniesRow NewComandesVendaLiniesRow() { return NewTypedRow(); }
-            public void AddComandesVendaLiniesRow(ComandesVendaLiniesRow row) { Rows.Add(row); }
-            public void RemoveComandesVendaLiniesRow(ComandesVendaLiniesRow row) { Rows.Remove(row); }
-            public ComandesVendaLiniesRow FindById_ComandaVendaLinia(long Id_ComandaVendaLinia) { return FindTyped(Id_ComandaVendaLinia); }
         }
 
         public class ComandesVendaLiniesRow : TypedRow

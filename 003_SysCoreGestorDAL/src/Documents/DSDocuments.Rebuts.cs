@@ -40,7 +40,6 @@ namespace Sys.CoreGestor.DAL.Documents
 
             public RebutsRow NewRebutsRow() { return NewTypedRow(); }
             public void AddRebutsRow(RebutsRow row) { Rows.Add(row); }
-            public void RemoveRebutsRow(RebutsRow row) { Rows.Remove(row); }
             public RebutsRow FindById_Rebut(long Id_Rebut) { return FindTyped(Id_Rebut); }
         }
 
@@ -90,7 +89,6 @@ namespace Sys.CoreGestor.DAL.Documents
 
             public RebutsPagamentsRow NewRebutsPagamentsRow() { return NewTypedRow(); }
             public void AddRebutsPagamentsRow(RebutsPagamentsRow row) { Rows.Add(row); }
-            public void RemoveRebutsPagamentsRow(RebutsPagamentsRow row) { Rows.Remove(row); }
             public RebutsPagamentsRow FindById_RebutPagament(long Id_RebutPagament) { return FindTyped(Id_RebutPagament); }
         }
 
@@ -129,9 +127,6 @@ namespace Sys.CoreGestor.DAL.Documents
                 Col<long>("Id_BancEntitat");
             }
 
-            public RebutsVistaRow NewRebutsVistaRow() { return NewTypedRow(); }
-            public void AddRebutsVistaRow(RebutsVistaRow row) { Rows.Add(row); }
-            public void RemoveRebutsVistaRow(RebutsVistaRow row) { Rows.Remove(row); }
         }
 
         public class RebutsVistaRow : TypedRow
