@@ -1,6 +1,9 @@
 using System.Linq;
 using Sys.CoreGestor.BLL.Articles;
+using Sys.CoreGestor.BLL.Auditoria;
+using Sys.CoreGestor.BLL.Documents.Venda;
 using Sys.CoreGestor.BLL.Tarifes;
+using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Xunit;
 
@@ -33,7 +36,14 @@ namespace TelleZo.Tests.Articles
             gestor.fillArticle(id, true);
             Assert.True(gestor.Loaded);
             gestor.FilaArticle.Descripcio = "Ventana corredera";
+            gestor.FilaArticle.Imatge = "<Modelo><Hoja /></Modelo>";
             Assert.True(gestor.Save());
+
+            // The drawing (XML) is read by the full loads only.
+            gestor.fillArticleSensePreuInfo(id);
+            Assert.True(gestor.FilaArticle.IsImatgeNull());
+            gestor.fillArticleSensePreuInfoAmbImatge(id);
+            Assert.Equal("<Modelo><Hoja /></Modelo>", gestor.FilaArticle.Imatge);
 
             Article llista = new Article();
             llista.fillLlistatArticles();
@@ -48,16 +58,19 @@ namespace TelleZo.Tests.Articles
         }
 
         [Fact]
-        public void AnArticleInUseIsNotDeleted()
+        public void AnArticleOnAQuoteLineIsNotDeleted()
         {
             long id = NewArticle("ART-USED", Article.TipoCalculo.Directe);
-            ArticleComplex complex = new ArticleComplex();
-            Assert.True(complex.CreateNewMainObject());
-            DSArticlesComplex.ArticlesComplexPartsRow part = complex.DataSet.ArticlesComplexParts.NewArticlesComplexPartsRow();
-            part.Id_ArticleComplex = complex.FilaArticleComplex.Id_ArticleComplex;
-            part.Id_Article = id;
-            complex.DataSet.ArticlesComplexParts.AddArticlesComplexPartsRow(part);
-            Assert.True(complex.Save());
+            using (PressupostVenda pressupost = new PressupostVenda())
+            {
+                Assert.True(pressupost.CreateNewPressupost(5, 1, "P-ART-1"));
+                DSDocuments.PressupostosVendaLiniesRow linia = pressupost.DataSet.PressupostosVendaLinies.NewPressupostosVendaLiniesRow();
+                linia.Id_PressupostVenda = pressupost.FilaPressupost.Id_PressupostVenda;
+                linia.Posicio = 1;
+                linia.Id_Article = id;
+                pressupost.DataSet.PressupostosVendaLinies.AddPressupostosVendaLiniesRow(linia);
+                Assert.True(pressupost.Save());
+            }
 
             Article gestor = new Article();
             gestor.fillArticle(id, true);
@@ -65,6 +78,43 @@ namespace TelleZo.Tests.Articles
             gestor.Save();
             gestor.fillArticle(id, true);
             Assert.True(gestor.Loaded);
+        }
+
+        [Fact]
+        public void AComplexArticleWithItsParts()
+        {
+            long id = NewArticle("ART-PART", Article.TipoCalculo.Directe);
+            ArticleComplex complex = new ArticleComplex();
+            Assert.True(complex.CreateNewMainObject());
+            complex.FilaArticleComplex.ReferenciaArticle = "COMPLEX-1";
+            DSArticlesComplex.ArticlesComplexPartsRow part = complex.DataSet.ArticlesComplexParts.NewArticlesComplexPartsRow();
+            part.Id_ArticleComplex = complex.FilaArticleComplex.Id_ArticleComplex;
+            part.Id_Article = id;
+            part.Quantitat = 2;
+            complex.DataSet.ArticlesComplexParts.AddArticlesComplexPartsRow(part);
+            Assert.True(complex.Save());
+            long idComplex = complex.FilaArticleComplex.Id_ArticleComplex;
+
+            ArticleComplex llista = new ArticleComplex();
+            llista.fillLlistatArticlesComplex();
+            Assert.Contains(llista.DataSet.ArticlesComplex, a => a.Id_ArticleComplex == idComplex && a.ReferenciaArticle == "COMPLEX-1");
+
+            // A part uses the article: it is not deleted until the complex article goes.
+            Article gestor = new Article();
+            gestor.fillArticle(id, true);
+            gestor.FilaArticle.Delete();
+            gestor.Save();
+            gestor.fillArticle(id, true);
+            Assert.True(gestor.Loaded);
+
+            complex.fillArticleComplex(idComplex);
+            Assert.Equal(2, complex.DataSet.ArticlesComplexParts.Single().Quantitat);
+            complex.FilaArticleComplex.Delete();
+            Assert.True(complex.Save());
+            gestor.FilaArticle.Delete();
+            Assert.True(gestor.Save());
+            gestor.fillArticle(id, true);
+            Assert.False(gestor.Loaded);
         }
 
         [Fact]
@@ -154,10 +204,16 @@ namespace TelleZo.Tests.Articles
             fora.fillPreu(id, 1, 601, null, 3, 2500, 800);
             Assert.False(fora.Loaded);
 
-            // A 10 % increase, then a fixed one of 5, on every cell of the table.
-            gestor.fillArticle(id, true);
+            // A 10 % increase in the same session (the new cells have their keys), then a fixed one
+            // of 5, on every cell of the table; the increase goes to the price history.
             foreach (DSFamiliesArticles.TaulesValorsTarifesRow cell in gestor.DataSet.TaulesValorsTarifes) cell.PreuProveidor *= 1 + 0.10m;
+            DSFamiliesArticles.TaulesRow taula = gestor.DataSet.Taules.Single();
+            Auditoria historial = new Auditoria();
+            historial.CreateNewMainObject("Increment Taula", "Increment 10 %", "TaulesValorsTarifes", "PreuProveidor", id, null, taula.Id_Taula, taula.Id_GrupColors, null, taula.Id_Proveidor, null, taula.Id_Tarifa, "", "0.10", "");
             Assert.True(gestor.Save());
+            Assert.True(historial.Save());
+            historial.FillById(id);
+            Assert.Equal("Increment Taula", historial.DataSet.Auditoria.Single().TipusEvent);
             gestor.fillArticle(id, true);
             foreach (DSFamiliesArticles.TaulesValorsTarifesRow cell in gestor.DataSet.TaulesValorsTarifes) cell.PreuProveidor += 5;
             Assert.True(gestor.Save());

@@ -14,6 +14,7 @@ using Sys.CoreGestor.Common;
 using System.Windows.Media.Effects;
 using TelleZo.Controls;
 using TelleZo.Reports.Documents;
+using TipusDocumentATrobar = Sys.CoreGestor.BLL.Documents.Document.TipusDocument;
 
 namespace TelleZo.Editors.Documents
 {
