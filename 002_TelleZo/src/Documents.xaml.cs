@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using Microsoft.VisualBasic;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
-using XMLClasses = Sys.CoreGestor.XMLClasses;
 using Sys.CoreGestor.DAL.Documents;
 using Microsoft.VisualBasic .Devices;
 using System.Xml;
