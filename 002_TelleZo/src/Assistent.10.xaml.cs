@@ -9,21 +9,14 @@ using System.Windows.Automation.Peers;
 using System.Windows.Automation.Provider;
 using Telerik.Windows.Controls;
 using System.Windows.Forms;
-using Sys.CoreGestor.DAL.Sales.DSSales;
-using Sys.CoreGestor.DAL.Tariffs.DSTariffs;
 using Sys.CoreGestor.BLL.Articles;
-using Sys.CoreGestor.DAL.Invoices;
-using Sys.CoreGestor.DAL.Arranques.DSArranques;
 using System.Data.SqlClient;
 using System.Data;
 using Telerik.Windows;
 using Telerik.Windows.Data;
 using Sys.CoreGestor.DAL.FamiliesArticles;
-using Sys.CoreGestor.DAL.Sales;
 using System.Xml;
 using Sys.CoreGestor.DAL.Colors;
-using CoreGestor.Presentation.BLL.DAL.ImagenesArticles;
-using Sys.CoreGestor.DAL.Stocks;
 
 namespace TelleZo
 {
@@ -87,7 +80,7 @@ namespace TelleZo
             DSColors.ColorsRow filaColor = null;
             // When no colour is chosen, filaColor stays null. Every piece then gets Id_Color 0,
             // the white fill and no texture.
-            if (!searchingControlColor.SelectedItem.IsEmptyOrNull())
+            if (!Functions.IsEmptyOrNull(searchingControlColor.SelectedItem))
             {
                 int IdColor = (int)searchingControlColor.SelectedItem;
                 // Deleted rows are skipped before matching. First throws when the chosen Id_Color
@@ -425,7 +418,7 @@ namespace TelleZo
 
                     //TODOCOLOR = TAPAJUNTA,JUNQUILLO,MOSQ     CRISTAL/CLARO=AZULITO  ----> CONFIGURADO
                     DSColors.ColorsRow filaColorExt = null;
-                    if (!this.cmbColorTapajuntaExt.SelectedItem.IsEmptyOrNull())
+                    if (!Functions.IsEmptyOrNull(this.cmbColorTapajuntaExt.SelectedItem))
                     {
                         // The combo's selected item is read as a DataRowView over a Colors row. A
                         // different item type throws on the cast.
@@ -2035,7 +2028,7 @@ namespace TelleZo
                 if (chkT_InferiorExt.IsChecked.Value || chkT_DretExt.IsChecked.Value || chkT_SuperiorExt.IsChecked.Value || chkT_EsquerreExt.IsChecked.Value)
                 {
                     DSColors.ColorsRow filaColorExt = null;
-                    if (!this.cmbColorTapajuntaExt.SelectedItem.IsEmptyOrNull())
+                    if (!Functions.IsEmptyOrNull(this.cmbColorTapajuntaExt.SelectedItem))
                     {
                         filaColorExt = (Sys.CoreGestor.DAL.Colors.DSColors.ColorsRow)((System.Data.DataRowView)this.cmbColorTapajuntaExt.SelectedItem).Row;
                     }

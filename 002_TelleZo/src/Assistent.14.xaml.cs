@@ -6,15 +6,10 @@ using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Colors;
 using Telerik.Windows.Controls;
 using System.Xml;
-using Sys.CoreGestor.DAL.Tarifas;
-using Sys.CoreGestor.DAL.FamiliesArticles.DSArticlesComplex;
+using static Sys.CoreGestor.DAL.FamiliesArticles.DSArticlesComplex;
 using Sys.CoreGestor.DAL.FamiliesArticles.DSArticlesComplexTableAdapters;
-using Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticles;
+using static Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticles;
 using Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticlesTableAdapters;
-using Sys.CoreGestor.DAL.ComponentsSeries.DSDescompuestoSeries;
-using Sys.CoreGestor.DAL.FamiliesArticles.DSSeries;
-using Sys.CoreGestor.DAL.Dimensions;
-using Sys.CoreGestor.DAL.Suppliers;
 
 namespace TelleZo
 {

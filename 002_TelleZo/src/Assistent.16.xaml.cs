@@ -7,7 +7,6 @@ using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Series;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.DAL.Entitats;
-using Sys.CoreGestor.DAL.Peticions;
 using Linq=System.Linq;
 
 namespace TelleZo {
@@ -140,7 +139,7 @@ namespace TelleZo {
                             if (drSerieT.Length == 0)
                             {
                                 //si no agafa el que trobi pel proveidor (qualsevol)
-                                drSerieT = ((DSFamiliesArticles)gestorArticles.DataSet).Taules.AsEnumerable().Where(at => at.RowState != DataRowState.Deleted && at.Id_Proveidor == item.Id_Proveidor).ToArray();
+                                drSerieT = ((DSFamiliesArticles)gestorArticles.DataSet).Taules.Where(at => at.RowState != DataRowState.Deleted && at.Id_Proveidor == item.Id_Proveidor).ToArray();
                                 if (drSerieT.Length != 0)
                                 {
                                     if (drSerieT.Length != 0 && !drSerieT.First().IsId_SerieNull())
@@ -150,7 +149,7 @@ namespace TelleZo {
                                 }
                                 else
                                 {
-                                    drSerieT = ((DSFamiliesArticles)gestorArticles.DataSet).Taules.AsEnumerable().Where(at => at.RowState != DataRowState.Deleted).ToArray();
+                                    drSerieT = ((DSFamiliesArticles)gestorArticles.DataSet).Taules.Where(at => at.RowState != DataRowState.Deleted).ToArray();
                                     if (drSerieT.Length != 0 && !drSerieT.First().IsId_SerieNull())
                                         IdSerie = drSerieT.First().Id_Serie;
                                     else
@@ -205,7 +204,7 @@ namespace TelleZo {
                             // then any row.
                             if (drSerieT.Length == 0)
                             {
-                                drSerieT = ((DSFamiliesArticles)gestorArticles.DataSet).ArticlesTarifes.AsEnumerable().Where(at => at.RowState != DataRowState.Deleted && at.Id_Proveidor == item.Id_Proveidor &&
+                                drSerieT = ((DSFamiliesArticles)gestorArticles.DataSet).ArticlesTarifes.Where(at => at.RowState != DataRowState.Deleted && at.Id_Proveidor == item.Id_Proveidor &&
                                     at.Id_Proveidor == item.Id_Proveidor).ToArray();
                                 if (drSerieT.Length != 0)
                                     if (!drSerieT.First().IsId_SerieNull())
@@ -214,7 +213,7 @@ namespace TelleZo {
                                         IdSerie = null;
                                 else
                                 {
-                                    drSerieT = ((DSFamiliesArticles)gestorArticles.DataSet).ArticlesTarifes.AsEnumerable().Where(at => at.RowState != DataRowState.Deleted).ToArray();
+                                    drSerieT = ((DSFamiliesArticles)gestorArticles.DataSet).ArticlesTarifes.Where(at => at.RowState != DataRowState.Deleted).ToArray();
                                     if (drSerieT.Length != 0)
                                     {
                                         if (!drSerieT.First().IsId_SerieNull())
@@ -242,11 +241,11 @@ namespace TelleZo {
                     gestorArticles.fillPreus(item.Id_Article);
                     if (item.TipoCalculo == Article.TipoCalculo.Porte)
                     {
-                        DSFamiliesArticles.TaulesRow[] drs = ((DSFamiliesArticles)gestorArticles.DataSet).Taules.AsEnumerable().Where(at => at.RowState != DataRowState.Deleted && !at.IsId_SerieNull() && at.Id_Serie == IdSerie && at.Id_Proveidor == item.Id_Proveidor).ToArray();
+                        DSFamiliesArticles.TaulesRow[] drs = ((DSFamiliesArticles)gestorArticles.DataSet).Taules.Where(at => at.RowState != DataRowState.Deleted && !at.IsId_SerieNull() && at.Id_Serie == IdSerie && at.Id_Proveidor == item.Id_Proveidor).ToArray();
                         if (drs.Length == 0)
                         {
                             //si no agafa el que trobi pel proveidor (qualsevol)
-                            drs = ((DSFamiliesArticles)gestorArticles.DataSet).Taules.AsEnumerable().Where(at => at.RowState != DataRowState.Deleted && at.Id_Proveidor == item.Id_Proveidor).ToArray();
+                            drs = ((DSFamiliesArticles)gestorArticles.DataSet).Taules.Where(at => at.RowState != DataRowState.Deleted && at.Id_Proveidor == item.Id_Proveidor).ToArray();
 
                             if (drs.Length != 0 && !drs.First().IsId_SerieNull())
                                 IdSerie = drs.First().Id_Serie;
@@ -256,10 +255,10 @@ namespace TelleZo {
                     }
                     else
                     {
-                        DSFamiliesArticles.ArticlesTarifesRow[] drs = ((DSFamiliesArticles)gestorArticles.DataSet).ArticlesTarifes.AsEnumerable().Where(at => at.RowState != DataRowState.Deleted && !at.IsId_SerieNull() && at.Id_Serie == IdSerie && at.Id_Proveidor == item.Id_Proveidor).ToArray();
+                        DSFamiliesArticles.ArticlesTarifesRow[] drs = ((DSFamiliesArticles)gestorArticles.DataSet).ArticlesTarifes.Where(at => at.RowState != DataRowState.Deleted && !at.IsId_SerieNull() && at.Id_Serie == IdSerie && at.Id_Proveidor == item.Id_Proveidor).ToArray();
                         if (drs.Length == 0)
                         {
-                            drs = ((DSFamiliesArticles)gestorArticles.DataSet).ArticlesTarifes.AsEnumerable().Where(at => at.RowState != DataRowState.Deleted && at.Id_Proveidor == item.Id_Proveidor).ToArray();
+                            drs = ((DSFamiliesArticles)gestorArticles.DataSet).ArticlesTarifes.Where(at => at.RowState != DataRowState.Deleted && at.Id_Proveidor == item.Id_Proveidor).ToArray();
 
                             if (drs.Length != 0 && !drs.First().IsId_SerieNull())
                                 IdSerie = drs.First().Id_Serie;

@@ -10,7 +10,6 @@ using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Series;
 using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.FamiliesArticles;
-using Sys.CoreGestor.DAL.OfertesTarifes;
 using Sys.CoreGestor.DAL.Series;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;

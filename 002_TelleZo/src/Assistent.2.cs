@@ -6,15 +6,10 @@ using TelleZo.Desing;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Series;
 using Sys.CoreGestor.DAL.Colors;
-using Sys.CoreGestor.DAL.Configuracio;
 using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.Entitats;
-using Sys.CoreGestor.DAL.Families;
 using Sys.CoreGestor.DAL.FamiliesArticles;
-using Sys.CoreGestor.DAL.FecdasDocument;
 using Sys.CoreGestor.DAL.Series;
-using Sys.CoreGestor.DAL.Stock;
-using Sys.CoreGestor.DAL.TraspassosAlmacens;
 using Sys.CoreGestor.XMLClasses;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
@@ -24,7 +19,6 @@ using Telerik.Windows.Data;
 using System.Drawing.Imaging;
 using System.Windows.Interop;
 using System.Xml;
-using Sys.CoreGestor.DAL.Models;
 using System.Windows.Threading;
 using System.Security.Cryptography.X509Certificates;
 
@@ -59,7 +53,7 @@ namespace TelleZo
                     searchingControlColor.SelectedItem = null;
                 }
 
-                if (!searchingControlSerie.SelectedItem.IsEmptyOrNull())
+                if (!Functions.IsEmptyOrNull(searchingControlSerie.SelectedItem))
                 {
                     // The prompt appears only on a real change from an earlier series (_idSeriaAnt
                     // > 0) and only when materials exist; the first pick and a reselect of the
@@ -382,7 +376,7 @@ namespace TelleZo
             //--------------------------------------------
             else
             {
-                if (!searchingControlSerie.SelectedItem.IsEmptyOrNull())
+                if (!Functions.IsEmptyOrNull(searchingControlSerie.SelectedItem))
                 {
                     // For a complex article the materials and model are always rebuilt on a real
                     // series change. They are rebuilt without a prompt when there are no

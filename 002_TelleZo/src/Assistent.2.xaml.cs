@@ -1,6 +1,5 @@
 using System.Data;
 using System.Windows.Controls;
-using Sys.CoreGestor.DAL.Articles;
 using Telerik.Windows.Controls;
 using System.ComponentModel;
 

@@ -1,4 +1,3 @@
-using CoreGestor.DAL.DataSources.conexionbd;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using System.Windows;

@@ -9,7 +9,6 @@ using Telerik.Windows.Data;
 using Sys.CoreGestor.DAL;
 using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.FamiliesArticles;
-using Sys.CoreGestor.DAL.Proveidors;
 using Sys.CoreGestor.BLL.Colors;
 using Sys.CoreGestor.BLL.Series;
 
@@ -36,7 +35,7 @@ namespace TelleZo
 			{
 				IdSerie = item.Id_Serie;
 			}
-			else if (!searchingControlSerie.SelectedItem.IsEmptyOrNull())
+			else if (!Functions.IsEmptyOrNull(searchingControlSerie.SelectedItem))
 			{
 				IdSerie = (int)searchingControlSerie.SelectedItem;
 			}

@@ -5,10 +5,8 @@ using TelleZo.Controls;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Colors;
 using Sys.CoreGestor.DAL.Colors;
-using Sys.CoreGestor.DAL.CoreVerticals;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.DAL.FamiliesArticles.DSArticlesComplexTableAdapters;
-using DAL = Sys.CoreGestor.DAL.CoreVerticals.DSMuntatges;
 
 namespace TelleZo
 {

@@ -5,11 +5,8 @@ using System.Windows.Controls;
 
 using Telerik.Windows.Controls;
 
-using Sys.CoreGestor.DAL.Gestor;
 using System.Windows.Interop;
 
-using Sys.CoreGestor.DAL.MetallCadiraUnitats;
-using Sys.CoreGestor.DAL.FamiliesFerratges;
 using Sys.CoreGestor.DAL;
 using Telerik.Windows.Data;
 
@@ -17,7 +14,6 @@ using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 
-using Sys.CoreGestor.DAL.Pressupostos;
 using Sys.CoreGestor.BLL.Series;
 using Sys.CoreGestor.BLL.Colors;
 

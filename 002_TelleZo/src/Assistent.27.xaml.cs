@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Telerik.Windows.Controls;
-using TelleZo.DAL;
 
 
 namespace TelleZo
@@ -68,8 +67,8 @@ namespace TelleZo
             {
                 // Both stay null until found. The series lookup runs only when a supplier was
                 // found, and the colour lookup only when a series was found.
-                var id_proveidor = System.Nullable<long>();
-                var id_serie = System.Nullable<int>();
+                var id_proveidor = new System.Nullable<long>();
+                var id_serie = new System.Nullable<int>();
 
                 // Simple articles need a rate to be priced. Complex articles skip the rate check
                 // and get priced without one.
@@ -236,8 +235,8 @@ namespace TelleZo
         {
             if (!Functions.IsEmptyOrNull(searchingControlVaris2.SelectedItem))
             {
-                var id_proveidor = System.Nullable<long>();
-                var id_serie = System.Nullable<int>();
+                var id_proveidor = new System.Nullable<long>();
+                var id_serie = new System.Nullable<int>();
 
                 if (!_IsArticleComplex)
                 {

@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using System.Xml.Linq;
 
 using Telerik.Windows.Controls;
+using Sys.CoreGestor.BLL.Articles;
 
 
 
@@ -305,30 +306,30 @@ namespace TelleZo
                     // totals are still recomputed.
                     switch (sender.TipusMaterial)
                     {
-                        case MaterialItem.TipusMaterial.Tapajunt:
+                        case Article.TipusMaterial.Tapajunts:
                             FillTapajuntPreu(sender, false, intId_Tarifa);
                             break;
-                        case MaterialItem.TipusMaterial.Vidre:
-                        case MaterialItem.TipusMaterial.Encuniat:
+                        case Article.TipusMaterial.Vidre:
+                        case Article.TipusMaterial.VidreSAI:
                             FillVidrePreu(sender, false, intId_Tarifa);
                             break;
-                        case MaterialItem.TipusMaterial.Persiana:
-                        case MaterialItem.TipusMaterial.Kit:
+                        case Article.TipusMaterial.Persiana:
+                        case Article.TipusMaterial.PersianaElectricaRadioControlada:
                             FillPersianaPreu(sender, false, intId_Tarifa);
                             break;
-                        case MaterialItem.TipusMaterial.Mosquitera:
+                        case Article.TipusMaterial.Mosquitera:
                             FillMosquiteraPreu(sender, false, intId_Tarifa);
                             break;
-                        case MaterialItem.TipusMaterial.Acabat:
+                        case Article.TipusMaterial.Acabat:
                             FillAcabatsPreu(sender, false, intId_Tarifa);
                             break;
-                        case MaterialItem.TipusMaterial.Muntatge:
+                        case Article.TipusMaterial.Muntatge:
                             FillMuntatgePreu(sender, false, intId_Tarifa);
                             break;
-                        case MaterialItem.TipusMaterial.Transport:
+                        case Article.TipusMaterial.Transport:
                             FillTransportPreu(sender, false, intId_Tarifa);
                             break;
-                        case MaterialItem.TipusMaterial.Varis:
+                        case Article.TipusMaterial.Varis:
                             FillVarisPreu(sender, false, intId_Tarifa);
                             break;
                     }

@@ -1,19 +1,17 @@
 using System;
 using System.Windows;
 using System.Windows.Media;
-using Sys.CoreGestor.CoreGestorDB;
 using System.Windows.Controls;
 using System.ComponentModel;
 using Sys.CoreGestor.BLL.Articles;
-using Sys.CoreGestor.DAL.Articles;
 using Sys.CoreGestor.BLL.Colors;
 using Sys.CoreGestor.DAL.Colors;
 using TelleZo.Desing;
 using TelleZo.Resources.idiomas;
 using TelleZo.Properties;
 using Telerik.Windows.Controls;
-using Sys.CoreGestor.BLL.Documents.Document;
-using Sys.CoreGestor.DAL.FamiliesArticles.DSArticlesComplex;
+using static Sys.CoreGestor.BLL.Documents.Document;
+using static Sys.CoreGestor.DAL.FamiliesArticles.DSArticlesComplex;
 
 namespace TelleZo
 {

@@ -1,27 +1,17 @@
 using TelleZo.Controls;
 using Sys.CoreGestor.BLL.Articles;
-using Sys.CoreGestor.BLL.Document;
 using Sys.CoreGestor.DAL.FamiliesArticles;
-using Sys.CoreGestor.DAL.GestioClient;
-using Sys.CoreGestor.NAV;
-using Sys.CoreGestor.NAV.Reports;
-using Sys.CoreGestor.NAV.Settings;
 using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
-using Sys.CoreGestor.BLL.Settings;
-using Sys.CoreGestor.BLL.Administracio.Procesos;
 using System.Data.SqlClient;
-using Sys.CoreGestor.BLL.Administracio.ADModul;
-using ExtendedPagerDemo;
 using System.Windows.Controls.Primitives;
 using System.Runtime.CompilerServices;
 using Telerik.Windows.Data;
-using Sys.CoreGestor.BLL.Venues;
-using Sys.CoreGestor.BLL.GestioClient;
+using Classificacions = Sys.CoreGestor.BLL.Articles.Article;
 
 
 namespace TelleZo
@@ -59,21 +49,21 @@ namespace TelleZo
             if (proveidor != null && serie != null)
             {
                 if (_auxPersiana2.DataSet.Articles.Rows.Count == 0)
-                    _auxPersiana2.fillArticlesByTipusMaterialNoProveidorNoSerie(Classificacions.TipusMaterial.Persiana, proveidor.Value, serie.Value);
+                    _auxPersiana2.fillArticlesByTipusMaterialNoProveidorNoSerie((int)Classificacions.TipusMaterial.Persiana, proveidor.Value, serie.Value);
                 
             }
 
             if (proveidor != null && serie == null)
             {
                 if (_auxPersiana2.DataSet.Articles.Rows.Count == 0)
-                    _auxPersiana2.fillArticlesByTipusMaterialNoProveidor(Classificacions.TipusMaterial.Persiana, proveidor.Value);
+                    _auxPersiana2.fillArticlesByTipusMaterialNoProveidor((int)Classificacions.TipusMaterial.Persiana, proveidor.Value);
                 
             }
 
             if (proveidor == null && serie == null)
             {
                 if (_auxPersiana2.DataSet.Articles.Rows.Count == 0)
-                    _auxPersiana2.fillArticlesByTipusMaterial(Classificacions.TipusMaterial.Persiana);
+                    _auxPersiana2.fillArticlesByTipusMaterial((int)Classificacions.TipusMaterial.Persiana);
                 
             }
 
@@ -100,7 +90,7 @@ namespace TelleZo
             // This loads only once for the lifetime of _auxMosquiteres. After that, later calls
             // reuse the cached rows.
             if (_auxMosquiteres.DataSet.Articles.Rows.Count == 0)
-                _auxMosquiteres.fillArticlesByTipusMaterial(Classificacions.TipusMaterial.Mosquitera);
+                _auxMosquiteres.fillArticlesByTipusMaterial((int)Classificacions.TipusMaterial.Mosquitera);
 
 
             // Only articles with at least one tariff row pass this join, and an article appears

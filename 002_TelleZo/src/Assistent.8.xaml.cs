@@ -1,7 +1,5 @@
-using Sys.CoreGestor.Entities.DAL;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.DAL;
-using Sys.CoreGestor.DAL.Preus;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticlesTableAdapters;
 using TelleZo.Controls;

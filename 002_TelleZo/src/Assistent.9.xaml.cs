@@ -13,7 +13,6 @@ using Telerik.Windows.Controls;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.DAL.Colors;
 
-using Core = Sys.CoreGestor.DAL.Core;
 using Sys.CoreGestor.DAL.Documents;
 
 using Sys.CoreGestor.BLL.Articles;

@@ -11,22 +11,15 @@ using Sys.CoreGestor.BLL.Colors;
 using Sys.CoreGestor.BLL.Documents;
 using Sys.CoreGestor.BLL.Series;
 using Sys.CoreGestor.BLL.Articles;
-using Sys.CoreGestor.DAL.ArticlesProveidor;
-using Sys.CoreGestor.DAL.DocumentsCVD;
-using Sys.CoreGestor.DAL.Materials;
 using Sys.CoreGestor.DAL.Series;
 using Sys.CoreGestor.DAL.Colors;
 using TelleZo.Controls;
 using TelleZo.Resources.idiomas;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.DAL.Tarifes;
-using Sys.CoreGestor.DAL.Stock;
-using Sys.CoreGestor.DAL.Generico;
 using System.Windows.Input;
 using Sys.CoreGestor.DAL.Documents;
 using Keyboard = System.Windows.Input.Keyboard;
-using Sys.CoreGestor.DAL.Clientes;
-using Sys.CoreGestor.DAL.DocumentsCVD.DocumentLiniesTableAdapters;
 
 namespace TelleZo
 {
@@ -177,7 +170,7 @@ namespace TelleZo
         {
             switch (sender.TipoCalculo)
             {
-                case MaterialItem.TipoCalculoMaterial.unidad:
+                case Article.TipoCalculo.Directe:
                     // The handler is detached while the item's own fields are written, so these
                     // assignments do not call Line_ValueChanged again; it is reattached
                     // afterwards.
@@ -192,7 +185,7 @@ namespace TelleZo
                     sender.ValueChanged += Line_ValueChanged; 
                     break;
 
-                case MaterialItem.TipoCalculoMaterial.m2:
+                case Article.TipoCalculo.Superficie:
                     sender.ValueChanged -= Line_ValueChanged;
                     sender.PreuBaseVenda = sender.PreuVenda;
                     sender.PreuVendaIvaInclos = sender.PreuBaseVenda * (1 - ((decimal)sender.DtoLinea)) * (1 + sender.IvaPercent);
@@ -200,7 +193,7 @@ namespace TelleZo
                     sender.ValueChanged += Line_ValueChanged; 
                     break;
 
-                case MaterialItem.TipoCalculoMaterial.ml:
+                case Article.TipoCalculo.Metros:
                     sender.ValueChanged -= Line_ValueChanged;
                     sender.PreuBaseVenda = sender.PreuVenda;
                     sender.PreuVendaIvaInclos = sender.PreuBaseVenda * (1 - ((decimal)sender.DtoLinea)) * (1 + sender.IvaPercent);
@@ -208,7 +201,7 @@ namespace TelleZo
                     sender.ValueChanged += Line_ValueChanged; 
                     break;
 
-                case MaterialItem.TipoCalculoMaterial.nulo:
+                case Article.TipoCalculo.Taula:
                     decimal datoQuantitat = sender.Alt>0? ((decimal)sender.Alt): (decimal)sender.Ample;
                     sender.ValueChanged -= Line_ValueChanged;
                     // For this kind of item neither PreuBaseVenda nor the tax-inclusive price is
@@ -289,49 +282,49 @@ namespace TelleZo
                 // The type of the first model item decides which category the sum of all model
                 // items is counted under. Model, for example, is filled only for the material
                 // type.
-                switch (_modelsItems[0].IntTipusMaterial)
+                switch (_modelsItems[0].TipusMaterial)
                 {
-                    case MaterialItem.TipusMaterial.material:
+                    case Article.TipusMaterial.Model:
                         model = _modelsItems.Sum(m => m.ImportLinea);
                         totalbase += model; break;
-                    case MaterialItem.TipusMaterial.tub:
+                    case Article.TipusMaterial.Tapajunts:
                         tapajuntas = _modelsItems.Sum(m => m.ImportLinea);
                         // The ...vendes value keeps the model's share, so the extras for the same
                         // category can be added to it below.
                         tapajuntasvendes = tapajuntas;
                         totalbase += tapajuntas;
                         break;
-                    case MaterialItem.TipusMaterial.foramenta:
-                    case MaterialItem.TipusMaterial.neteja:
+                    case Article.TipusMaterial.Vidre:
+                    case Article.TipusMaterial.VidreSAI:
                         cristal = _modelsItems.Sum(m => m.ImportLinea);
                         cristalvendes = cristal;
                         totalbase += cristal; break;
-                    case MaterialItem.TipusMaterial.esmeril:
+                    case Article.TipusMaterial.Mosquitera:
                         mosquiteravendes = _modelsItems.Sum(m => m.ImportLinea);
                         mosquitera = mosquiteravendes; totalbase += mosquiteravendes;
                         break;
-                    case MaterialItem.TipusMaterial.sistema:
-                    case MaterialItem.TipusMaterial.cola:
+                    case Article.TipusMaterial.Persiana:
+                    case Article.TipusMaterial.PersianaElectricaRadioControlada:
                         persiana = _modelsItems.Sum(m => m.ImportLinea);
                         persianavendes = persiana;
                         totalbase += persiana;
                         break;
-                    case MaterialItem.TipusMaterial.fixacio:
+                    case Article.TipusMaterial.Acabats:
                         acabatvendes = _modelsItems.Sum(m => m.ImportLinea);
                         acabat = acabatvendes;
                         totalbase += acabatvendes;
                         break;
-                    case MaterialItem.TipusMaterial.silicona:
+                    case Article.TipusMaterial.Muntatge:
                         montatgevendes = _modelsItems.Sum(m => m.ImportLinea);
                         montatge = montatgevendes;
                         totalbase += montatgevendes;
                         break;
-                    case MaterialItem.TipusMaterial.transport:
+                    case Article.TipusMaterial.Transport:
                         porteVendes = _modelsItems.Sum(m => m.ImportLinea);
                         porte = porteVendes;
                         totalbase += porteVendes;
                         break;
-                    case MaterialItem.TipusMaterial.varis:
+                    case Article.TipusMaterial.Varis:
                         variavendes = _modelsItems.Sum(m => m.ImportLinea);
                         vari = variavendes;
                         totalbase += variavendes;
@@ -492,7 +485,7 @@ namespace TelleZo
                 {
                     // An item whose description already appears in the text is skipped, except for
                     // the foramenta type, which is always appended.
-                    if (!LbDescripcioFinestra.Text.Contains(itm.Description) || itm.IntTipusMaterial == MaterialItem.TipusMaterial.foramenta)
+                    if (!LbDescripcioFinestra.Text.Contains(itm.Description) || itm.TipusMaterial == Article.TipusMaterial.Vidre)
                     {
                         // Extras are added only when a colour is selected and the item has a
                         // colour. With EsborrarDescripcio on, they must also have a positive

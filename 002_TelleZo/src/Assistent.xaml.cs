@@ -9,29 +9,22 @@ using TelleZo.Desing;
 using Sys.CoreGestor;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Clients;
-using Sys.CoreGestor.BLL.Common;
 using Sys.CoreGestor.BLL.Documents;
 using Sys.CoreGestor.BLL.Entitats;
 using Sys.CoreGestor.BLL.Families;
-using Sys.CoreGestor.BLL.LlistaPreus;
-using Sys.CoreGestor.BLL.Mapping;
 using Sys.CoreGestor.BLL.TipusIva;
-using Sys.CoreGestor.DAL.Articles;
 using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.Entitats;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using Microsoft.Win32;
-using Sys.CoreGestor.BLL.Users;
-using Sys.CoreGestor.BLL.Companys;
 using System.Xml;
-using Sys.CoreGestor.BLL.TraduccioActual;
 using Sys.CoreGestor.XMLClasses;
 using System.Windows.Resources;
-using Sys.CoreGestor.BLL.ArticlesComplex;
 
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using TipusIvaBLL = Sys.CoreGestor.BLL.TipusIva.TipusIva;
+using TipusMaterial = Sys.CoreGestor.BLL.Articles.Article.TipusMaterial;
 
 
 namespace TelleZo

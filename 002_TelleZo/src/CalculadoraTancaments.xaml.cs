@@ -7,13 +7,9 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using Sys.CoreGestor.DAL.FamiliesArticles;
-using Sys.CoreGestor.DAL.MaterialsPerfil;
-using Sys.CoreGestor.DAL.Articles;
-using Sys.CoreGestor.DAL.Materials;
 using Sys.CoreGestor.BLL.Clients;
 using Telerik.Windows.Controls;
 using Sys.CoreGestor.DAL.Tarifes;
-using Sys.CoreGestor.DAL.Configuracions;
 
 namespace TelleZo
 {
