@@ -64,7 +64,8 @@ namespace TelleZo
                 linea["Descripcio"] = item.Description;
                 linea["Ample"] = item.Ample;
                 linea["Alt"] = item.Alt;
-                linea["TipusCalcul"] = (short)item.TipoCalculo;
+                linea["Id_TipusCalcul"] = (short)item.TipoCalculo;
+                linea["Id_TipusMaterial"] = item.IntTipusMaterial;
                 linea["Quantitat"] = item.Quantitat;
                 linea["IvaPercentatge"] = item.IvaPercent;
                 linea["ImportIva"] = item.ImporteLineaIva;
@@ -264,9 +265,9 @@ namespace TelleZo
                 if (!lineaDocContext.IsNull("Id_TipusCalcul"))
                     item.TipoCalculo = (Sys.CoreGestor.BLL.Articles.Article.TipoCalculo)lineaDocContext["Id_TipusCalcul"];
                 if (!lineaDocContext.IsNull("Id_TipusMaterial"))
-                    item.IntTipusMaterial =(short)lineaDocContext["Id_TipusMaterial"];
+                    item.IntTipusMaterial = Convert.ToInt16(lineaDocContext["Id_TipusMaterial"]);
                 if (!lineaDocContext.IsNull("Id_TipusMaterial"))
-                    item.TipusMaterial = (Sys.CoreGestor.BLL.Articles.Article.TipusMaterial)(short)lineaDocContext["Id_TipusMaterial"];
+                    item.TipusMaterial = (Sys.CoreGestor.BLL.Articles.Article.TipusMaterial)Convert.ToInt16(lineaDocContext["Id_TipusMaterial"]);
                 if (!lineaDocContext.IsNull("Ample"))
                     item.Ample = Double.Parse(lineaDocContext["Ample"].ToString());
                 if (!lineaDocContext.IsNull("Alt"))

@@ -1,0 +1,118 @@
+using System.Linq;
+using System.Xml;
+using Sys.CoreGestor.BLL.Articles;
+using Sys.CoreGestor.BLL.Documents.Venda;
+using Sys.CoreGestor.BLL.Tarifes;
+using Sys.CoreGestor.DAL.Documents;
+using Sys.CoreGestor.DAL.FamiliesArticles;
+using Xunit;
+
+namespace TelleZo.Tests.Wizard
+{
+    /// <summary>
+    /// The business calls the quote wizard (TelleZo.Assistent, a WPF window) makes: the price of a
+    /// line for its sizes, the quote it saves, the drawing it leaves in an article.
+    /// </summary>
+    public class WizardTests
+    {
+        const string Drawing = "<Modelo><Name>V2</Name><TipoModelo>Ventana</TipoModelo><TipoApertura>Practicable</TipoApertura><NumeroHojas>2</NumeroHojas>"
+            + "<Dimensiones><X>1000</X><Y>1200</Y><Z>0</Z></Dimensiones><RegisterPoligons /></Modelo>";
+
+        public WizardTests()
+        {
+            TestDatabase.Ensure();
+        }
+
+        static long NewArticle(string referencia, Article.TipusMaterial tipus, Article.TipoCalculo calcul)
+        {
+            Article gestor = new Article();
+            Assert.True(gestor.CreateNewMainObject(referencia));
+            gestor.FilaArticle.Id_TipusMaterial = (short)tipus;
+            gestor.FilaArticle.Id_TipusCalcul = (int)calcul;
+            Assert.True(gestor.Save());
+            return gestor.FilaArticle.Id_Article;
+        }
+
+        /// <summary>A glass priced per m² costs its surface: 1200 x 1000 mm at 50 is 60 (CalculPreuLineaDocument, FillVidrePreu).</summary>
+        [Fact]
+        public void AGlassLineIsPricedByTheSizesOfTheWindow()
+        {
+            Tarifa cost = new Tarifa();
+            cost.CreateNewMainObject();
+            cost.FilaTarifa.Nom = "Coste asistente";
+            cost.FilaTarifa.Cost = true;
+            Assert.True(cost.Save());
+            long id = NewArticle("VIDRE-M2", Article.TipusMaterial.Vidre, Article.TipoCalculo.Superficie);
+            Article gestor = new Article();
+            gestor.fillArticle(id, true);
+            gestor.AddNewArticleTarifa(id);
+            DSFamiliesArticles.ArticlesTarifesRow preu = gestor.DataSet.ArticlesTarifes[0];
+            preu.Id_Tarifa = cost.FilaTarifa.Id_Tarifa;
+            preu.Id_Proveidor = 604;
+            preu.Id_GrupColors = 6;
+            preu.PrecioCost = 50;
+            Assert.True(gestor.Save());
+
+            PreuArticle calculat = new CalculPreuArticle().getPreuArticle(id, cost.FilaTarifa.Id_Tarifa, 604, 11, null, 6, 1200m, 1000m);
+            Assert.Equal(60m, calculat.PreuCost);
+            Assert.Equal(60m, calculat.PreuVenda);
+        }
+
+        /// <summary>
+        /// The quote is made when the wizard opens (LoadDocumentModel), gets its numbering, client,
+        /// drawing and material lines when "create quote" is pressed (GeneratePressupostVenda) and is
+        /// read back by its Id_Document (NumPresupuestoCreado), as the document editor opens it.
+        /// </summary>
+        [Fact]
+        public void TheWizardSavesAQuoteWithItsLineAndMaterials()
+        {
+            PressupostVenda gestor = (PressupostVenda)Sys.CoreGestor.BLL.Documents.Document.getGestor(Sys.CoreGestor.BLL.Documents.Document.TipusDocument.Pressupost_Venda);
+            Assert.True(gestor.CreateNewPressupost(5, 0, string.Empty));
+            DSDocuments ds = gestor.DataSet;
+            DSDocuments.PressupostosVendaLiniesRow linia = ds.PressupostosVendaLinies.NewPressupostosVendaLiniesRow();
+            linia.Id_PressupostVenda = gestor.FilaPressupost.Id_PressupostVenda;
+            ds.PressupostosVendaLinies.AddPressupostosVendaLiniesRow(linia);
+
+            ds.Documents[0].Id_Numeracio = 1;
+            ds.Documents[0].NumeroDocument = "P-ASIST-1";
+            gestor.FilaPressupost["Id_Client"] = 11L;
+            gestor.FilaPressupost["Id_FormaPagament"] = 1;
+            linia["Posicio"] = 1;
+            linia["Quantitat"] = 2m;
+            linia["Imatge"] = Drawing;
+            linia["Wizard"] = true;
+            System.Data.DataRow content = gestor.newRowLineaContent(ds, linia.Id_PressupostVendaLinia, 4243);
+            content["Id_TipusMaterial"] = (short)Article.TipusMaterial.Vidre;
+            content["Id_TipusCalcul"] = (short)Article.TipoCalculo.Superficie;
+            Assert.True(gestor.Save(ds));
+            long idDocument = ds.Documents[0].Id_Document;
+            Assert.True(idDocument > 0);
+
+            PressupostVenda editor = new PressupostVenda();
+            editor.fillPressupostByDocument(idDocument);
+            Assert.Equal("P-ASIST-1", editor.FilaDocument.NumeroDocument);
+            DSDocuments.PressupostosVendaLiniesRow llegida = editor.DataSet.PressupostosVendaLinies.Single();
+            Assert.True(llegida.Wizard);
+            Assert.Equal(Drawing, llegida.Imatge);
+            Assert.Equal((int)Article.TipusMaterial.Vidre, editor.DataSet.PressupostosVendaLiniesContent.Single(c => c.Id_PressupostVendaLinia == llegida.Id_PressupostVendaLinia)["Id_TipusMaterial"]);
+        }
+
+        /// <summary>The drawing designed for an article is its Imatge, read back whole by the wizard (LoadModelArticle).</summary>
+        [Fact]
+        public void TheDrawingOfAnArticleIsKeptAsXml()
+        {
+            long id = NewArticle("VENTANA-DIBUIX", Article.TipusMaterial.Model, Article.TipoCalculo.Taula);
+            Article gestor = new Article();
+            gestor.fillArticle(id, true);
+            gestor.FilaArticle.Imatge = Drawing;
+            Assert.True(gestor.Save());
+
+            Article wizard = new Article();
+            wizard.fillArticleSensePreuInfoAmbImatge(id, false);
+            XmlDocument xml = new XmlDocument();
+            xml.LoadXml(wizard.FilaArticle.Imatge);
+            Assert.Equal("Modelo", xml.DocumentElement.Name);
+            Assert.Equal("2", xml.DocumentElement["NumeroHojas"].InnerText);
+        }
+    }
+}
