@@ -80,7 +80,7 @@ namespace TelleZo
             DSColors.ColorsRow filaColor = null;
             // When no colour is chosen, filaColor stays null. Every piece then gets Id_Color 0,
             // the white fill and no texture.
-            if (!searchingControlColor.SelectedItem.IsEmptyOrNull())
+            if (!Functions.IsEmptyOrNull(searchingControlColor.SelectedItem))
             {
                 int IdColor = (int)searchingControlColor.SelectedItem;
                 // Deleted rows are skipped before matching. First throws when the chosen Id_Color
@@ -418,7 +418,7 @@ namespace TelleZo
 
                     //TODOCOLOR = TAPAJUNTA,JUNQUILLO,MOSQ     CRISTAL/CLARO=AZULITO  ----> CONFIGURADO
                     DSColors.ColorsRow filaColorExt = null;
-                    if (!this.cmbColorTapajuntaExt.SelectedItem.IsEmptyOrNull())
+                    if (!Functions.IsEmptyOrNull(this.cmbColorTapajuntaExt.SelectedItem))
                     {
                         // The combo's selected item is read as a DataRowView over a Colors row. A
                         // different item type throws on the cast.
@@ -2028,7 +2028,7 @@ namespace TelleZo
                 if (chkT_InferiorExt.IsChecked.Value || chkT_DretExt.IsChecked.Value || chkT_SuperiorExt.IsChecked.Value || chkT_EsquerreExt.IsChecked.Value)
                 {
                     DSColors.ColorsRow filaColorExt = null;
-                    if (!this.cmbColorTapajuntaExt.SelectedItem.IsEmptyOrNull())
+                    if (!Functions.IsEmptyOrNull(this.cmbColorTapajuntaExt.SelectedItem))
                     {
                         filaColorExt = (Sys.CoreGestor.DAL.Colors.DSColors.ColorsRow)((System.Data.DataRowView)this.cmbColorTapajuntaExt.SelectedItem).Row;
                     }

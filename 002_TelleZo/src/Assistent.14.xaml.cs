@@ -10,7 +10,6 @@ using static Sys.CoreGestor.DAL.FamiliesArticles.DSArticlesComplex;
 using Sys.CoreGestor.DAL.FamiliesArticles.DSArticlesComplexTableAdapters;
 using static Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticles;
 using Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticlesTableAdapters;
-using Sys.CoreGestor.DAL.FamiliesArticles.DSSeries;
 
 namespace TelleZo
 {

@@ -12,7 +12,6 @@ using System.Data;
 using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticlesTableAdapters;
 using Sys.CoreGestor.DAL.Entitats.DSEntitatsTableAdapters;
-using IRP = CoreControls.SearchingControl.InternalRecordProviders;
 using Sys.CoreGestor.BLL.Series;
 using Sys.CoreGestor.DAL.Series;
 using Sys.CoreGestor.DAL.Series.DSSeriesTableAdapters;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Media;
-using Sys.CoreGestor.CoreGestorDB;
 using System.Windows.Controls;
 using System.ComponentModel;
 using Sys.CoreGestor.BLL.Articles;

@@ -1,4 +1,3 @@
-using Sys.CoreGestor.Entities.DAL;
 using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.DAL;
 using Sys.CoreGestor.DAL.FamiliesArticles;
