@@ -53,7 +53,7 @@ namespace TelleZo
                     searchingControlColor.SelectedItem = null;
                 }
 
-                if (!searchingControlSerie.SelectedItem.IsEmptyOrNull())
+                if (!Functions.IsEmptyOrNull(searchingControlSerie.SelectedItem))
                 {
                     // The prompt appears only on a real change from an earlier series (_idSeriaAnt
                     // > 0) and only when materials exist; the first pick and a reselect of the
@@ -376,7 +376,7 @@ namespace TelleZo
             //--------------------------------------------
             else
             {
-                if (!searchingControlSerie.SelectedItem.IsEmptyOrNull())
+                if (!Functions.IsEmptyOrNull(searchingControlSerie.SelectedItem))
                 {
                     // For a complex article the materials and model are always rebuilt on a real
                     // series change. They are rebuilt without a prompt when there are no

@@ -35,7 +35,7 @@ namespace TelleZo
 			{
 				IdSerie = item.Id_Serie;
 			}
-			else if (!searchingControlSerie.SelectedItem.IsEmptyOrNull())
+			else if (!Functions.IsEmptyOrNull(searchingControlSerie.SelectedItem))
 			{
 				IdSerie = (int)searchingControlSerie.SelectedItem;
 			}

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using Microsoft.VisualBasic;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
-using XMLClasses = Sys.CoreGestor.XMLClasses;
 using Sys.CoreGestor.DAL.Documents;
 using Microsoft.VisualBasic .Devices;
 using System.Xml;
@@ -14,7 +13,6 @@ using System.Linq.Expressions;
 using Sys.CoreGestor.BLL.Articles;
 using TelleZo.Desing;
 using idiomas = TelleZo.Resources.idiomas;
-using XMLClasses = Sys.CoreGestor.XMLClasses;
 
 namespace TelleZo .Editors .Documents 
 {
