@@ -87,7 +87,7 @@ namespace TelleZo.Editors.Documents
 
             if (!creat)
             {
-                MessageBox.Show(idiomas.mb_generardocumento_1, idiomas.mb_generar, MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(idiomas.mb_documents_15, idiomas.mb_generar, MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
             }
             FormResult = true;
