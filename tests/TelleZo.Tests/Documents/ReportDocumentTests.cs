@@ -1,7 +1,10 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using Sys.CoreControls;
 using Sys.CoreGestor.BLL.Documents.Venda;
+using Sys.CoreGestor.BLL.Empreses;
+using Sys.CoreGestor.BLL.Security;
 using TelleZo.Reports.Documents;
 using Xunit;
 
@@ -45,6 +48,35 @@ namespace TelleZo.Tests.Documents
             Assert.True(ReportDades.AmbPreus(3, true));
             Assert.True(ReportDades.AmbPreus(1, false));
             Assert.True(ReportDades.AmbPreus(4, false));
+        }
+
+        [Fact]
+        public void ThePrintCarriesTheDocumentConfigurationOfTheSessionsCompany()
+        {
+            string message = string.Empty;
+            Assert.True(UserSession.instance().Login("admin", "admin", ref message), message);
+            try
+            {
+                // As ConfiguracioEmpresa saves it.
+                using (Empresa empresa = new Empresa(CoreSettings.instance().AdministrationWriteConnectionString))
+                {
+                    empresa.fillEmpresa(UserSession.instance().CurrentUserGestor.FilaUsuari.Id_Empresa);
+                    empresa.FilaEmpresaConf["Albaran"] = "Mercancía recibida conforme.";
+                    empresa.FilaEmpresaConf.LOPD = "Sus datos están protegidos.";
+                    empresa.FilaEmpresaConf.RGBFooter = "#eaeaea";
+                    Assert.True(empresa.Save());
+                }
+
+                ReportDades.Empresa albara = ReportDades.DadesEmpresa(3);
+                Assert.Equal("Mercancía recibida conforme.", albara.Text);
+                Assert.Equal("Sus datos están protegidos.", albara.LOPD);
+                Assert.Equal("#eaeaea", albara.RGBFooter);
+                Assert.Null(ReportDades.DadesEmpresa(4).Text);
+            }
+            finally
+            {
+                UserSession.instance().LogOff();
+            }
         }
 
         [Fact]
