@@ -150,7 +150,7 @@ namespace TelleZo.Reports.Documents
             _empresa = ReportDades.DadesEmpresa(0);
             DSDocuments.RebutsRow rebut = gestorFactura.DataSet.Rebuts.FindById_Rebut(Id_Rebut);
             AddHeader(ReportRebut.Rebut, rebut != null && !rebut.IsCodiRebutNull() ? rebut.CodiRebut : gestorFactura.FilaDocument.NumeroDocument, null,
-                gestorFactura.FilaDocument.NumeroDocument);
+                ReportFactura.TitolFactura + "  " + gestorFactura.FilaDocument.NumeroDocument);
             string iban = null;
             if (ambDades)
                 iban = AddClient(ReportRebut.Client, gestorFactura.FilaFactura, new Etiquetes
