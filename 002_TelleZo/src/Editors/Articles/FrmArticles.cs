@@ -234,6 +234,12 @@ namespace TelleZo.Editors.Articles
                     Application.Current.MainWindow.IsEnabled = true;
                 }), DispatcherPriority.Normal);
             }
+            else if (_arguments == "Loading ArticlesTarifes" || _arguments == "Editing ArticlesTarifes")
+            {
+                // The price-per-tariff editor is modal, so it opens once the busy indicator is gone.
+                busyIndicator.IsBusy = false;
+                EditarArticleTarifa(_arguments == "Loading ArticlesTarifes");
+            }
             else if (_arguments == "Deleting ArticlesTarifes")
             {
                 // After tariff rows are deleted, the columns are set up again and the dependent
@@ -424,7 +430,7 @@ namespace TelleZo.Editors.Articles
             // on the calculation type: tables, or tariffs.
             if (this._gestorArticles.FilaArticle.Id_Article > 0)
             {
-                if(this._idTipusCalcul == (int)EnumTipusCalcul.Taules)
+                if(this._idTipusCalcul == (int)Article.TipoCalculo.Taula)
                 {
                     // Once tables or tariffs exist, the material type and calculation type are
                     // locked, so they cannot drift from the prices already stored.

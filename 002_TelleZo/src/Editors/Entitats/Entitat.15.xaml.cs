@@ -453,6 +453,10 @@ namespace TelleZo.Editors.Entitats
         internal System.Windows.Controls.Button BtnExportarFacturesPagades = new System.Windows.Controls.Button();
         internal System.Windows.Controls.TextBlock BtExportarTextFacturesPagades = new System.Windows.Controls.TextBlock();
         internal RadGridView RadGridFacturesPagades = new RadGridView();
+        // A supplier's delivery notes and invoices (RefreshDocumentsProveidor); the supplier editor shows no document tab.
+        internal RadGridView RadGridAlbaransProveidors = new RadGridView();
+        internal RadGridView RadGridFacturesProveidors = new RadGridView();
+        internal RadGridView RadGridFacturesPagadesProveidors = new RadGridView();
         internal GridViewDataColumn FacNumeroDocumentPagada = new GridViewDataColumn();
         internal GridViewDataColumn FacReferenciaPagada = new GridViewDataColumn();
         internal GridViewDateColumn FacDataDocumentPagada = new GridViewDateColumn();
@@ -577,6 +581,92 @@ namespace TelleZo.Editors.Entitats
             AfegirFills(contingut, barraBotons, TabEntitats);
             busyIndicator.Content = contingut;
             Children.Add(busyIndicator);
+            EnllacarCamps();
+        }
+
+        /// <summary>
+        /// Binds each data field to its column in the row its DataContext gets (the entity, the client,
+        /// supplier, sales rep or bank, or the default address: Entitat.4 and Entitat.5). Read through
+        /// the row's indexer, so an empty column shows empty.
+        /// </summary>
+        private void EnllacarCamps()
+        {
+            Enllacar(TxtDNIClient, System.Windows.Controls.TextBox.TextProperty, "DNI");
+            Enllacar(TxtNomFiscalClient, System.Windows.Controls.TextBox.TextProperty, "NomFiscal");
+            Enllacar(TxtNomComercialClient, System.Windows.Controls.TextBox.TextProperty, "NomComercial");
+            Enllacar(TxtWWWClient, System.Windows.Controls.TextBox.TextProperty, "WWW");
+            Enllacar(TxtObservacionsClient, System.Windows.Controls.TextBox.TextProperty, "Observacions");
+            Enllacar(TxtDNIProveidor, System.Windows.Controls.TextBox.TextProperty, "DNI");
+            Enllacar(TxtNomFiscalProveidor, System.Windows.Controls.TextBox.TextProperty, "NomFiscal");
+            Enllacar(TxtNomComercialProveidor, System.Windows.Controls.TextBox.TextProperty, "NomComercial");
+            Enllacar(TxtWWWProveidor, System.Windows.Controls.TextBox.TextProperty, "WWW");
+            Enllacar(TxtObservacionsProveidor, System.Windows.Controls.TextBox.TextProperty, "Observacions");
+            Enllacar(TxtDNIComercial, System.Windows.Controls.TextBox.TextProperty, "DNI");
+            Enllacar(TxtNom, System.Windows.Controls.TextBox.TextProperty, "NomFiscal");
+            Enllacar(TxtWWWComercial, System.Windows.Controls.TextBox.TextProperty, "WWW");
+            Enllacar(TxtDataAltaComercial, System.Windows.Controls.DatePicker.SelectedDateProperty, "DataAlta");
+            Enllacar(TxtDNIBanc, System.Windows.Controls.TextBox.TextProperty, "DNI");
+            Enllacar(TxtNomBanc, System.Windows.Controls.TextBox.TextProperty, "NomFiscal");
+            Enllacar(TxtNomComercialBanc, System.Windows.Controls.TextBox.TextProperty, "NomComercial");
+            Enllacar(TxtNumClient, System.Windows.Controls.TextBox.TextProperty, "Id_Client", true);
+            Enllacar(TxtCodiClient, System.Windows.Controls.TextBox.TextProperty, "CodiClient");
+            Enllacar(TxtDataClient, System.Windows.Controls.DatePicker.SelectedDateProperty, "DataAlta");
+            Enllacar(TxtDescompte1Client, RadMaskedTextBox.ValueProperty, "DescompteComercial1");
+            Enllacar(TxtDescompte2Client, RadMaskedTextBox.ValueProperty, "DescompteComercial2");
+            Enllacar(TxtDescompte3Client, RadMaskedTextBox.ValueProperty, "DescompteComercial3");
+            Enllacar(TxtDescomptePPClient, RadMaskedTextBox.ValueProperty, "DescomptePP");
+            Enllacar(TxtTexteDocumentsClient, System.Windows.Controls.TextBox.TextProperty, "TexteDocuments");
+            Enllacar(ChkBloquejatClient, System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty, "Bloquejat");
+            Enllacar(TxtDataBloqueigClient, System.Windows.Controls.DatePicker.SelectedDateProperty, "DataBloqueig");
+            Enllacar(TxtMotiuBloqueigClient, System.Windows.Controls.TextBox.TextProperty, "MotiuBloqueig");
+            Enllacar(TxtComptabilitatClient, System.Windows.Controls.TextBox.TextProperty, "Comptabilitat");
+            Enllacar(TxtRetencioClient, System.Windows.Controls.TextBox.TextProperty, "Retencio");
+            Enllacar(TxtAnticipoClient, System.Windows.Controls.TextBox.TextProperty, "Anticipo");
+            Enllacar(TxtRiscClient, System.Windows.Controls.TextBox.TextProperty, "Risc");
+            Enllacar(TxtNumProveidor, System.Windows.Controls.TextBox.TextProperty, "Id_Proveidor", true);
+            Enllacar(TxtDataProveidor, System.Windows.Controls.DatePicker.SelectedDateProperty, "DataAlta");
+            Enllacar(TxtComptabilitatProveidor, System.Windows.Controls.TextBox.TextProperty, "Comptabilitat");
+            Enllacar(TxtDescompte1Proveidor, RadMaskedTextBox.ValueProperty, "Descompte1");
+            Enllacar(TxtDescompte2Proveidor, RadMaskedTextBox.ValueProperty, "Descompte2");
+            Enllacar(TxtDescompte3Proveidor, RadMaskedTextBox.ValueProperty, "Descompte3");
+            Enllacar(TxtDescomptePPProveidor, RadMaskedTextBox.ValueProperty, "DescomptePP");
+            Enllacar(TxtNumeroProveidor, System.Windows.Controls.TextBox.TextProperty, "CodiProveidor");
+            Enllacar(TxtNumeroClient, System.Windows.Controls.TextBox.TextProperty, "NumeroClient");
+            Enllacar(TxtRecarrec, RadMaskedTextBox.ValueProperty, "Recarrec");
+            Enllacar(TxtNumComercial, System.Windows.Controls.TextBox.TextProperty, "Id_Comercial", true);
+            Enllacar(TxtCodiBanc, System.Windows.Controls.TextBox.TextProperty, "Codi");
+            Enllacar(TxtDireccioClient, System.Windows.Controls.TextBox.TextProperty, "Domicili");
+            Enllacar(TxtCPClient, System.Windows.Controls.TextBox.TextProperty, "CP");
+            Enllacar(TxtPoblacioClient, System.Windows.Controls.TextBox.TextProperty, "Poblacio");
+            Enllacar(TxtProvinciaClient, System.Windows.Controls.TextBox.TextProperty, "Provincia");
+            Enllacar(TxtMailClient, System.Windows.Controls.TextBox.TextProperty, "Email");
+            Enllacar(TxtTelefonClient, System.Windows.Controls.TextBox.TextProperty, "Telefono1");
+            Enllacar(TxtMobilClient, System.Windows.Controls.TextBox.TextProperty, "Mobil");
+            Enllacar(TxtFaxClient, System.Windows.Controls.TextBox.TextProperty, "Fax");
+            Enllacar(TxtDireccioProveidor, System.Windows.Controls.TextBox.TextProperty, "Domicili");
+            Enllacar(TxtCPProveidor, System.Windows.Controls.TextBox.TextProperty, "CP");
+            Enllacar(TxtPoblacioProveidor, System.Windows.Controls.TextBox.TextProperty, "Poblacio");
+            Enllacar(TxtProvinciaProveidor, System.Windows.Controls.TextBox.TextProperty, "Provincia");
+            Enllacar(TxtMailProveidor, System.Windows.Controls.TextBox.TextProperty, "Email");
+            Enllacar(TxtTelefonProveidor, System.Windows.Controls.TextBox.TextProperty, "Telefono1");
+            Enllacar(TxtMobilProveidor, System.Windows.Controls.TextBox.TextProperty, "Mobil");
+            Enllacar(TxtFaxProveidor, System.Windows.Controls.TextBox.TextProperty, "Fax");
+            Enllacar(TxtDireccioComercial, System.Windows.Controls.TextBox.TextProperty, "Domicili");
+            Enllacar(TxtCPComercial, System.Windows.Controls.TextBox.TextProperty, "CP");
+            Enllacar(TxtPoblacioComercial, System.Windows.Controls.TextBox.TextProperty, "Poblacio");
+            Enllacar(TxtProvinciaComercial, System.Windows.Controls.TextBox.TextProperty, "Provincia");
+            Enllacar(TxtMailComercial, System.Windows.Controls.TextBox.TextProperty, "Email");
+            Enllacar(TxtTelefonComercial, System.Windows.Controls.TextBox.TextProperty, "Telefono1");
+            Enllacar(TxtMobilComercial, System.Windows.Controls.TextBox.TextProperty, "Mobil");
+            Enllacar(TxtFaxComercial, System.Windows.Controls.TextBox.TextProperty, "Fax");
+        }
+
+        private static void Enllacar(DependencyObject control, DependencyProperty propietat, string columna, bool nomesLectura = false)
+        {
+            System.Windows.Data.BindingOperations.SetBinding(control, propietat, new System.Windows.Data.Binding("[" + columna + "]")
+            {
+                Mode = nomesLectura ? System.Windows.Data.BindingMode.OneWay : System.Windows.Data.BindingMode.TwoWay
+            });
         }
 
         /// <summary>
@@ -586,6 +676,15 @@ namespace TelleZo.Editors.Entitats
         /// </summary>
         private void DissenyClient()
         {
+            // What each searching control binds and browses (the tables the gestors fill in Entitat.5).
+            ConfigurarCerca(searchingControlTarifaClient, "Id_Tarifa", "Tarifes", "Id_Tarifa", "Nom");
+            ConfigurarCerca(searchingControlPagamentClient, "Id_FormaPagament", "FormesPagaments", "Id_FormaPagament", "NomFormaPagament");
+            ConfigurarCerca(searchingControlComercial1Client, "Id_Comercial1", "ComercialsVista", "Id_Comercial", "NomFiscal");
+            ConfigurarCerca(searchingControlComercial2Client, "Id_Comercial2", "ComercialsVista", "Id_Comercial", "NomFiscal");
+            ConfigurarCerca(searchingControlIvaClient, "Id_TipusIva", "TipusIva", "Id_TipusIva", "Nom");
+            ConfigurarCerca(searchingControlPublicitatClient, "Id_Publicitat", "Publicitat", "Id_Publicitat", "Nom");
+            ConfigurarCerca(searchingControlTipusClient, "Id_TipusClient", "TipusClients", "Id_TipusClient", "Nom");
+            ConfigurarCerca(searchingControlIdiomaClient, "Id_Llenguatge", "Idiomes", "Id_Idioma", "Nom");
             // The button's content is the TextBlock field rather than a string, so the caption can
             // be changed through BtCanviarFoto.
             BtFoto.Content = BtCanviarFoto;
@@ -653,6 +752,7 @@ namespace TelleZo.Editors.Entitats
         /// </summary>
         private void DissenyComercial()
         {
+            ConfigurarCerca(searchingControlTipusComercial, "Id_TipusComercial", "TipusComercials", "Id_TipusComercial", "Nom");
             BtFotoComercial.Content = BtCanviarFotoComercial;
             // Back-to-front order: the background rectangle is added first so the labels and
             // fields draw above it.
@@ -688,6 +788,9 @@ namespace TelleZo.Editors.Entitats
         /// </summary>
         private void DissenyProveidor()
         {
+            ConfigurarCerca(searchingControlTarifaProveidor, "Id_Tarifa", "Tarifes", "Id_Tarifa", "Nom");
+            ConfigurarCerca(searchingControlPagamentProveidor, "Id_FormaPagament", "FormesPagaments", "Id_FormaPagament", "NomFormaPagament");
+            ConfigurarCerca(searchingControlIvaProveidor, "Id_TipusIva", "TipusIva", "Id_TipusIva", "Nom");
             BtFotoProveidor.Content = BtCanviarFotoProveidor;
             // Back-to-front order within the shared cell: rectangles first, then labels and
             // fields.
@@ -980,6 +1083,14 @@ namespace TelleZo.Editors.Entitats
         /// z-order. An empty list adds nothing. Each element must not already have a parent, or
         /// Children.Add throws and the elements after it are left unadded.
         /// </summary>
+        private static void ConfigurarCerca(SearchingControl cerca, string idBinding, string taula, string id, string descripcio)
+        {
+            cerca.IdBindingName = idBinding;
+            cerca.TableNameOnBrowseDataSet = taula;
+            cerca.IDColumnOnBrowseDataSet = id;
+            cerca.DescriptionColumnOnBrowseDataSet = descripcio;
+        }
+
         private static void AfegirFills(System.Windows.Controls.Panel panell, params UIElement[] fills)
         {
             foreach (UIElement fill in fills)
