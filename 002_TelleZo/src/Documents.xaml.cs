@@ -9,6 +9,7 @@ using Telerik.Windows.Controls.GridView;
 using Sys.CoreGestor.DAL.Documents;
 using Microsoft.VisualBasic .Devices;
 using System.Xml;
+using XMLClasses = Sys.CoreGestor.XMLClasses;
 using System.Linq.Expressions;
 using Sys.CoreGestor.BLL.Articles;
 using TelleZo.Desing;

@@ -59,6 +59,8 @@ namespace Sys.CoreGestor.BLL.Documents
         /// <summary>Names of the line tables of a document type, for code that works on any type.</summary>
         public class PropertiesDefinition
         {
+            public string HeaderName { get; set; }
+            public string LiniesName { get; set; }
             public string LiniesContentName { get; set; }
             public string IdLiniesTableName { get; set; }
         }
@@ -173,11 +175,11 @@ namespace Sys.CoreGestor.BLL.Documents
             {
                 case TipusDocument.Pressupost_Venda:
                 case TipusDocument.Comanda_Venda:
-                    return new PropertiesDefinition { LiniesContentName = "PressupostosVendaLiniesContent", IdLiniesTableName = "Id_PressupostVendaLinia" };
+                    return new PropertiesDefinition { HeaderName = "PressupostosVenda", LiniesName = "PressupostosVendaLinies", LiniesContentName = "PressupostosVendaLiniesContent", IdLiniesTableName = "Id_PressupostVendaLinia" };
                 case TipusDocument.Albara_Venda:
-                    return new PropertiesDefinition { LiniesContentName = "AlbaransVendaLiniesContent", IdLiniesTableName = "Id_AlbaranVendaLinia" };
+                    return new PropertiesDefinition { HeaderName = "AlbaransVenda", LiniesName = "AlbaransVendaLinies", LiniesContentName = "AlbaransVendaLiniesContent", IdLiniesTableName = "Id_AlbaranVendaLinia" };
                 case TipusDocument.Factura_Venda:
-                    return new PropertiesDefinition { LiniesContentName = "FacturesVendaLiniesContent", IdLiniesTableName = "Id_FacturaVendaLinia" };
+                    return new PropertiesDefinition { HeaderName = "FacturesVenda", LiniesName = "FacturesVendaLinies", LiniesContentName = "FacturesVendaLiniesContent", IdLiniesTableName = "Id_FacturaVendaLinia" };
                 default:
                     return null;
             }
