@@ -14,7 +14,6 @@ using System.Linq.Expressions;
 using Sys.CoreGestor.BLL.Articles;
 using TelleZo.Desing;
 using idiomas = TelleZo.Resources.idiomas;
-using XMLClasses = Sys.CoreGestor.XMLClasses;
 
 namespace TelleZo .Editors .Documents 
 {
