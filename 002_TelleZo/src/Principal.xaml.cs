@@ -128,6 +128,13 @@ namespace TelleZo
                 Application.Current.MainWindow.IsEnabled = false;
                 a.ShowDialog();
                 Application.Current.MainWindow.IsEnabled = true;
+                // The created quote opens in the document editor, as from the ribbon.
+                if (a.NumPresupuestoCreado > 0)
+                {
+                    TelleZo.Editors.Documents.Documents EditDocument = new TelleZo.Editors.Documents.Documents(a.NumPresupuestoCreado, (int)Document.TipusDocument.Pressupost, a.Id_Numeracio, a.NumeroDocument);
+                    EditDocument.RadPaneGroup = this.RadPaneGroup;
+                    EditDocument.EditarDocument();
+                }
 
                 BusyIndicator.IsBusy = false;
                 a.Dispose();
