@@ -114,6 +114,7 @@ namespace TelleZo
                         else if (_CurrentTipoDocument.Equals(Document.TipusDocument.AlbaraSortida) ||
                                 _CurrentTipoDocument.Equals(Document.TipusDocument.TiquetTPV) ||
                                 _CurrentTipoDocument.Equals(Document.TipusDocument.FacturaVenda) ||
+                                _CurrentTipoDocument.Equals(Document.TipusDocument.Pressupost) || _CurrentTipoDocument.Equals(Document.TipusDocument.AlbaraVenda) ||
                                 _CurrentTipoDocument.Equals(Document.TipusDocument.PartManteniment))
                         {
                             _lineaDocument["Quantitat"] = Decimal.Parse(TxtQuantitat.Value.ToString());
@@ -386,6 +387,7 @@ namespace TelleZo
                 else if (_CurrentTipoDocument.Equals(Document.TipusDocument.AlbaraSortida) ||
                         _CurrentTipoDocument.Equals(Document.TipusDocument.TiquetTPV) ||
                         _CurrentTipoDocument.Equals(Document.TipusDocument.FacturaVenda) ||
+                        _CurrentTipoDocument.Equals(Document.TipusDocument.Pressupost) || _CurrentTipoDocument.Equals(Document.TipusDocument.AlbaraVenda) ||
                         _CurrentTipoDocument.Equals(Document.TipusDocument.PartManteniment))
                 {
                     // The unit amount is the total of the model plus every extra, and the line
