@@ -14,6 +14,7 @@ using Sys.CoreGestor.BLL.Families;
 using Sys.CoreGestor.BLL.Security;
 using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.FamiliesArticles;
+using Sys.CoreGestor.DAL.Series;
 using Sys.CoreGestor.XMLClasses;
 using TelleZo.Controls;
 using TelleZo.Desing;
@@ -280,20 +281,89 @@ namespace TelleZo
         }
 
         /// <summary>
-        /// A new model supplier: the series and colours offered are those of the supplier, so they
-        /// are chosen again.
+        /// A new model supplier: the series offered are the article's series with that supplier;
+        /// the colours follow the series (searchingControlSerie_ValueChanged).
         /// </summary>
         private void searchingControlProveidor_ValueChanged(SearchingControl sender, EventArgs e)
         {
-            if (searchingControlProveidor.SelectedItem == null)
+            if (Functions.IsEmptyOrNull(searchingControlProveidor.SelectedItem))
                 return;
             long id_proveidor = (long)searchingControlProveidor.SelectedItem;
-            if (_lineaDocument != null && !_IsArticleComplex)
+            _idProveidorAnt = id_proveidor;
+            if (_IsArticleComplex)
+            {
+                if (_rowArticleComplex != null)
+                    _rowArticleComplex.Id_Proveidor = id_proveidor;
+            }
+            else if (_lineaDocument != null)
                 _lineaDocument["Id_Proveidor"] = id_proveidor;
-            else if (_rowArticleComplex != null)
-                _rowArticleComplex.Id_Proveidor = id_proveidor;
-            searchingControlSerie.IsEnabled = true;
-            searchingControlColor.IsEnabled = true;
+
+            if (!gestorSeries.Loaded)
+                gestorSeries.fillAllSeries();
+            DSSeries.SeriesRow[] series = (from serie in gestorSeries.DataSet.Series
+                                           join aps in gestorArticles.DataSet.ArticleProveidorSerie on serie.Id_Serie equals aps.Id_Serie
+                                           join ap in gestorArticles.DataSet.ArticlesProveidors on aps.Id_ArticleProveidor equals ap.Id_ArticleProveidor
+                                           where serie.RowState != DataRowState.Deleted && aps.RowState != DataRowState.Deleted && ap.RowState != DataRowState.Deleted &&
+                                                 ap.Id_Proveidor == id_proveidor
+                                           select serie).ToArray();
+            using (DSSeries ds = new DSSeries())
+            {
+                if (series.Length > 0)
+                    ds.Merge(series);
+                searchingControlSerie.BrowseDataSet = ds;
+                searchingControlSerie.RowBinding = _IsArticleComplex ? (DataRow)_rowArticleComplex : _lineaDocument;
+                searchingControlSerie.ReBinding();
+                searchingControlSerie.IsEnabled = series.Length > 0;
+            }
+        }
+
+        #endregion
+
+        #region Glass
+
+        private void searchingControlCristals_ValueChanged(SearchingControl sender, EventArgs e)
+        {
+            AfegirVidre(searchingControlCristals);
+        }
+
+        private void searchingControlCristals2_ValueChanged(SearchingControl sender, EventArgs e)
+        {
+            AfegirVidre(searchingControlCristals2);
+        }
+
+        /// <summary>
+        /// The glass chosen in the glass tab becomes a line of the glass grid: its supplier, series
+        /// and colour are found as for the other materials and it is priced for the window's size
+        /// (FillVidrePreu); the model is repainted with glass (RadGridVidreItems_CollectionChanged).
+        /// </summary>
+        private void AfegirVidre(SearchingControl control)
+        {
+            if (Functions.IsEmptyOrNull(control.SelectedItem))
+                return;
+            int? Id_Tarifa = _Id_Tarifa;
+            if (Id_Tarifa == null && gestorTarifasDefecte.Loaded)
+                Id_Tarifa = gestorTarifasDefecte.FilaTarifa.Id_Tarifa;
+            MaterialItem vidre = new MaterialItem();
+            using (Article gestorArticulos = new Article())
+            {
+                gestorArticulos.fillArticleSenseDetall((long)control.SelectedItem);
+                if (_IsArticleComplex)
+                    MappingArticleComplexToMaterialItem(_rowArticleComplex, gestorArticulos.FilaArticle, ref vidre);
+                else if (!MappingArticleToMaterialItem(gestorArticulos.FilaArticle, ref vidre))
+                    return;
+            }
+            vidre.Quantitat = 1;
+            if (BuscarProveidor(vidre) != null && BuscarSerie(vidre) != null)
+                BuscarColor(vidre);
+            if (!_IsArticle && (_IsArticleComplex || Id_Tarifa != null))
+                FillVidrePreu(vidre, _IsArticleComplex, Id_Tarifa);
+            _addingVidre = true;
+            _cristalesItems.Add(vidre);
+            RadGridVidre.ItemsSource = _cristalesItems;
+            RadGridVidre.Rebind();
+            RecalculateMaterials();
+            ActualizarDescripcionDetallada();
+            control.txtNoms.Text = string.Empty;
         }
 
         #endregion
