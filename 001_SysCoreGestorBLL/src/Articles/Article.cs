@@ -30,7 +30,7 @@ namespace Sys.CoreGestor.BLL.Articles
         public enum TipusMaterial { Model = 1, Acabats, Muntatge, Registre, Vidre, Tapajunts, Mosquitera, Varis
             , Transport, Marco, Hoja, Junquillo, Poste, Barrotillo, Lama, Monobloc, Panel, Mat
             , Bastidor, Cristal, Vidres, Material, MaterialVidre, Mosquiteres, Muntatges, Nothing, Persianes, Roda
-            , VidreSAI, PersianaElectricaRadioControlada, Acabat = Acabats, Persiana = Persianes
+            , VidreSAI, PersianaElectricaRadioControlada, Acabat = Acabats, Persiana = Registre
         };
         /// <summary>
         /// Built on first use by getListTipusCalculs, or rebuilt by
