@@ -97,6 +97,33 @@ namespace TelleZo.Tests.Wizard
             Assert.Equal((int)Article.TipusMaterial.Vidre, editor.DataSet.PressupostosVendaLiniesContent.Single(c => c.Id_PressupostVendaLinia == llegida.Id_PressupostVendaLinia)["Id_TipusMaterial"]);
         }
 
+        /// <summary>
+        /// Accepting the wizard on a line of a quote open in the document editor (BtnContinuar)
+        /// replaces the line's material lines by the wizard's; the editor then saves the quote.
+        /// </summary>
+        [Fact]
+        public void AcceptingTheWizardOnALineReplacesItsMaterials()
+        {
+            long idDocument = TelleZo.Tests.Documents.DocumentsVendaTests.NewQuote("P-ASIST-2");
+            PressupostVenda editor = new PressupostVenda();
+            editor.fillPressupostByDocument(idDocument);
+            var definicio = Sys.CoreGestor.BLL.Documents.Document.getPropertiesDefinition(Sys.CoreGestor.BLL.Documents.Document.TipusDocument.Pressupost);
+            System.Data.DataRow linia = editor.DataSet.Tables[definicio.LiniesName].Rows.Find(editor.DataSet.PressupostosVendaLinies[0].Id_PressupostVendaLinia);
+            long idLinia = (long)linia[definicio.IdLiniesTableName];
+
+            linia["Wizard"] = true;
+            foreach (System.Data.DataRow row in editor.DataSet.Tables[definicio.LiniesContentName].Select(definicio.IdLiniesTableName + " = " + idLinia))
+                row.Delete();
+            editor.newRowLineaContent(editor.DataSet, idLinia, 4244)["Id_TipusMaterial"] = (short)Article.TipusMaterial.Tapajunts;
+            Assert.True(editor.Save(editor.DataSet));
+
+            PressupostVenda llegit = new PressupostVenda();
+            llegit.fillPressupostByDocument(idDocument);
+            DSDocuments.PressupostosVendaLiniesContentRow content = llegit.DataSet.PressupostosVendaLiniesContent.Single(c => c.Id_PressupostVendaLinia == idLinia);
+            Assert.Equal(4244, content.Id_Article);
+            Assert.True(llegit.DataSet.PressupostosVendaLinies.Single(l => l.Id_PressupostVendaLinia == idLinia).Wizard);
+        }
+
         /// <summary>The drawing designed for an article is its Imatge, read back whole by the wizard (LoadModelArticle).</summary>
         [Fact]
         public void TheDrawingOfAnArticleIsKeptAsXml()
