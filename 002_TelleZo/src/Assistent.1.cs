@@ -11,8 +11,11 @@ using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Documents;
 using Sys.CoreGestor.BLL.Documents.Venda;
 using Sys.CoreGestor.BLL.Families;
+using Sys.CoreGestor.BLL.Proveidors;
 using Sys.CoreGestor.BLL.Security;
+using Sys.CoreGestor.BLL.Series;
 using Sys.CoreGestor.DAL.Documents;
+using Sys.CoreGestor.DAL.Entitats;
 using Sys.CoreGestor.DAL.FamiliesArticles;
 using Sys.CoreGestor.DAL.Series;
 using Sys.CoreGestor.XMLClasses;
@@ -213,9 +216,12 @@ namespace TelleZo
             item.NomProveidor = "";
             if (id_proveidor != null)
             {
-                gestorProveidors.fillProveidorSenseImatge(id_proveidor.Value);
-                if (gestorProveidors.Loaded)
-                    item.NomProveidor = gestorProveidors.FilaEntitat.NomFiscal;
+                using (Proveidor gestorProveidor = new Proveidor())
+                {
+                    gestorProveidor.fillProveidorSenseImatge(id_proveidor.Value);
+                    if (gestorProveidor.Loaded)
+                        item.NomProveidor = gestorProveidor.FilaEntitat.NomFiscal;
+                }
             }
             return id_proveidor;
         }
@@ -251,32 +257,45 @@ namespace TelleZo
             item.NomSerie = "";
             if (id_serie != null)
             {
-                gestorAuxSeries.fillSerie(id_serie.Value);
-                if (gestorAuxSeries.Loaded)
-                    item.NomSerie = gestorAuxSeries.FilaSerie.Nom;
+                using (Serie gestorSerie = new Serie())
+                {
+                    gestorSerie.fillSerie(id_serie.Value);
+                    if (gestorSerie.Loaded)
+                        item.NomSerie = gestorSerie.FilaSerie.Nom;
+                }
             }
             return id_serie;
         }
 
         /// <summary>
-        /// Asks for a supplier (searchingControlProveidorItem) and gives it to the selected lines of
-        /// the grid, as SeleccionarColorMaterial does with the colour.
+        /// Asks for another supplier of the current line's article (searchingControlProveidorItem),
+        /// as SeleccionarSerieMaterial does with the series; the new supplier reprices the line.
         /// </summary>
         private void SeleccionarProveidorMaterial(ref RadGridView rad)
         {
-            if (rad.SelectedItems.Count == 0)
+            MaterialItem itemMaterial = (MaterialItem)rad.CurrentItem;
+            if (itemMaterial == null)
                 return;
-            searchingControlProveidorItem.BrowseDataSet = gestorProveidors.DataSet;
-            searchingControlProveidorItem.ReBinding();
-            if (searchingControlProveidorItem.ShowForSelect() && searchingControlProveidorItem.SelectedItem != null)
+            gestorProveidors.fillAllProveidors();
+            using (var article = new Article())
             {
-                long id_proveidor = (long)searchingControlProveidorItem.SelectedItem;
-                foreach (MaterialItem item in rad.SelectedItems)
+                article.fillArticle(itemMaterial.Id_Article, false);
+                DSEntitats.ProveidorsVistaRow[] proveidors = (from proveidor in gestorProveidors.DataSet.ProveidorsVista
+                                                              join ap in ((DSFamiliesArticles)article.DataSet).ArticlesProveidors on proveidor.Id_Proveidor equals ap.Id_Proveidor
+                                                              where proveidor.RowState != DataRowState.Deleted && ap.RowState != DataRowState.Deleted
+                                                              select proveidor).ToArray();
+                DSEntitats dsProveidors = new DSEntitats();
+                if (proveidors.Length > 0)
+                    dsProveidors.Merge(proveidors);
+                searchingControlProveidorItem.BrowseDataSet = dsProveidors;
+                searchingControlProveidorItem.SelectedItem = itemMaterial.Id_Proveidor;
+                searchingControlProveidorItem.ReBinding();
+                if (searchingControlProveidorItem.ShowForSelect() && searchingControlProveidorItem.SelectedItem != null)
                 {
-                    item.NomProveidor = searchingControlProveidorItem.txtNoms.Text;
-                    item.Id_Proveidor = id_proveidor;
+                    itemMaterial.NomProveidor = searchingControlProveidorItem.SelectedDescripcion;
+                    itemMaterial.Id_Proveidor = (long)searchingControlProveidorItem.SelectedItem;
+                    rad.Rebind();
                 }
-                rad.Rebind();
             }
         }
 
