@@ -122,10 +122,7 @@ namespace Telerik.Windows.Controls
 
     public class RadButton : Button { }
 
-    /// <summary>Whether a RadDropDownButton opens its drop-down when clicked (DropDown) or acts as a plain button (Button).</summary>
-    public enum RadDropDownButtonType { DropDown, Button }
-
-    /// <summary>A button that opens its DropDownContent in a popup below it (while ButtonType is DropDown).</summary>
+    /// <summary>A button that opens its DropDownContent in a popup below it.</summary>
     public class RadDropDownButton : RadButton
     {
         private readonly Popup _popup;
@@ -133,10 +130,8 @@ namespace Telerik.Windows.Controls
         public RadDropDownButton()
         {
             _popup = new Popup { PlacementTarget = this, Placement = PlacementMode.Bottom, StaysOpen = false };
-            Click += (s, e) => { if (ButtonType == RadDropDownButtonType.DropDown) IsOpen = !IsOpen; };
+            Click += (s, e) => IsOpen = !IsOpen;
         }
-
-        public RadDropDownButtonType ButtonType { get; set; }
 
         public object DropDownContent
         {
