@@ -378,7 +378,7 @@ namespace TelleZo.Editors.Documents {
             TxtDataDocument = new RadDateTimePicker();
             TxtDataDocument.SelectionChanged += TxtDataDocument_SelectionChanged;
             LbProjecte = new Label();
-            searchingControlProjectes = new SearchingControl();
+            searchingControlProjectes = CreateSearch("Id_Projecte", "Projectes", "Id_Projecte", "Nom");
             WrapPanel capcalera = new WrapPanel();
             capcalera.Children.Add(CreateRow(LbNumeroDocument, LbNumDocument));
             capcalera.Children.Add(CreateRow(LbVersioDocument, LbNumVersioDocument));
@@ -398,7 +398,7 @@ namespace TelleZo.Editors.Documents {
             // Client
             TabClient = new RadTabItem();
             LbClient = new TextBlock();
-            searchingControlClients = new SearchingControl();
+            searchingControlClients = CreateSearch("Id_Client", "ClientsVista", "Id_Client", "NomFiscal");
             BtAfegirClient = CreateButton(out BtAfegirClientText);
             BtAfegirClient.Click += BtAfegirClient_Click;
             BtModificarClient = CreateButton(out BtModificarClientText);
@@ -418,13 +418,13 @@ namespace TelleZo.Editors.Documents {
             LbMail = new TextBlock();
             TxtMail = new TextBox();
             LbTarifa = new TextBlock();
-            searchingControlTarifa = new SearchingControl();
+            searchingControlTarifa = CreateSearch("Id_Tarifa", "Tarifes", "Id_Tarifa", "Nom");
             LbPagament = new TextBlock();
-            searchingControlPagament = new SearchingControl();
+            searchingControlPagament = CreateSearch("Id_FormaPagament", "FormesPagaments", "Id_FormaPagament", "NomFormaPagament");
             BtRebuts = CreateButton(out BtRebutsText);
             BtRebuts.Click += BtRebuts_Click;
             LbIva = new TextBlock();
-            searchingControlIva = new SearchingControl();
+            searchingControlIva = CreateSearch("Id_TipusIva", "TipusIva", "Id_TipusIva", "Nom");
             LbRetencio = new TextBlock();
             TxtRetencio = new RadMaskedTextBox();
             TxtRetencio.KeyUp += TxtRetencio_KeyUp;
@@ -440,16 +440,16 @@ namespace TelleZo.Editors.Documents {
             // General pressupost
             TabGeneralPressupost = new RadTabItem();
             LbIdioma = new Label();
-            searchingControlIdioma = new SearchingControl();
+            searchingControlIdioma = CreateSearch("Id_Idioma", "Idiomes", "Id_Idioma", "Nom");
             LbPublicitat = new Label();
-            searchingControlPublicitat = new SearchingControl();
+            searchingControlPublicitat = CreateSearch("Id_Publicitat", "Publicitat", "Id_Publicitat", "Nom");
             LbReferencia = new Label();
             TxtReferencia = new TextBox();
             TxtReferencia.KeyUp += Txt_Text_KeyDown;
             LbComercial1 = new Label();
-            searchingControlComercial1 = new SearchingControl();
+            searchingControlComercial1 = CreateSearch("Id_Comercial1", "ComercialsVista", "Id_Comercial", "NomFiscal");
             LbComercial2 = new Label();
-            searchingControlComercial2 = new SearchingControl();
+            searchingControlComercial2 = CreateSearch("Id_Comercial2", "ComercialsVista", "Id_Comercial", "NomFiscal");
             LbCerrado = new Label();
             ChkCerrado = new CheckBox();
             ChkCerrado.Click += ChkCerrado_Click;
@@ -466,16 +466,16 @@ namespace TelleZo.Editors.Documents {
             // General comanda
             TabGeneralComanda = new RadTabItem();
             LbIdiomaComanda = new Label();
-            searchingControlIdiomaComanda = new SearchingControl();
+            searchingControlIdiomaComanda = CreateSearch("Id_Idioma", "Idiomes", "Id_Idioma", "Nom");
             LbPublicitatComanda = new Label();
-            searchingControlPublicitatComanda = new SearchingControl();
+            searchingControlPublicitatComanda = CreateSearch("Id_Publicitat", "Publicitat", "Id_Publicitat", "Nom");
             LbReferenciaComanda = new Label();
             TxtReferenciaComanda = new TextBox();
             TxtReferenciaComanda.KeyUp += Txt_Text_KeyDown;
             LbComercial1Comanda = new Label();
-            searchingControlComercial1Comanda = new SearchingControl();
+            searchingControlComercial1Comanda = CreateSearch("Id_Comercial1", "ComercialsVista", "Id_Comercial", "NomFiscal");
             LbComercial2Comanda = new Label();
-            searchingControlComercial2Comanda = new SearchingControl();
+            searchingControlComercial2Comanda = CreateSearch("Id_Comercial2", "ComercialsVista", "Id_Comercial", "NomFiscal");
             LbCerradoComanda = new Label();
             ChkCerradoComanda = new CheckBox();
             ChkCerradoComanda.Click += ChkCerradoComanda_Click;
@@ -491,16 +491,16 @@ namespace TelleZo.Editors.Documents {
             // General albarà
             TabGeneralAlbara = new RadTabItem();
             LbIdiomaAlbara = new Label();
-            searchingControlIdiomaAlbara = new SearchingControl();
+            searchingControlIdiomaAlbara = CreateSearch("Id_Idioma", "Idiomes", "Id_Idioma", "Nom");
             LbPublicitatAlbara = new Label();
-            searchingControlPublicitatAlbara = new SearchingControl();
+            searchingControlPublicitatAlbara = CreateSearch("Id_Publicitat", "Publicitat", "Id_Publicitat", "Nom");
             LbReferenciaAlbara = new Label();
             TxtReferenciaAlbara = new TextBox();
             TxtReferenciaAlbara.KeyUp += Txt_Text_KeyDown;
             LbComercial1Albara = new Label();
-            searchingControlComercial1Albara = new SearchingControl();
+            searchingControlComercial1Albara = CreateSearch("Id_Comercial1", "ComercialsVista", "Id_Comercial", "NomFiscal");
             LbComercial2Albara = new Label();
-            searchingControlComercial2Albara = new SearchingControl();
+            searchingControlComercial2Albara = CreateSearch("Id_Comercial2", "ComercialsVista", "Id_Comercial", "NomFiscal");
             LbUrgentAlbara = new Label();
             ChkUrgentAlbara = new CheckBox();
             TabGeneralAlbara.Content = CreatePanel(
@@ -513,16 +513,16 @@ namespace TelleZo.Editors.Documents {
             // General factura
             TabGeneralFactura = new RadTabItem();
             LbIdiomaFactura = new Label();
-            searchingControlIdiomaFactura = new SearchingControl();
+            searchingControlIdiomaFactura = CreateSearch("Id_Idioma", "Idiomes", "Id_Idioma", "Nom");
             LbPublicitatFactura = new Label();
-            searchingControlPublicitatFactura = new SearchingControl();
+            searchingControlPublicitatFactura = CreateSearch("Id_Publicitat", "Publicitat", "Id_Publicitat", "Nom");
             LbReferenciaFactura = new Label();
             TxtReferenciaFactura = new TextBox();
             TxtReferenciaFactura.KeyUp += Txt_Text_KeyDown;
             LbComercial1Factura = new Label();
-            searchingControlComercial1Factura = new SearchingControl();
+            searchingControlComercial1Factura = CreateSearch("Id_Comercial1", "ComercialsVista", "Id_Comercial", "NomFiscal");
             LbComercial2Factura = new Label();
-            searchingControlComercial2Factura = new SearchingControl();
+            searchingControlComercial2Factura = CreateSearch("Id_Comercial2", "ComercialsVista", "Id_Comercial", "NomFiscal");
             TabGeneralFactura.Content = CreatePanel(
                 CreateRow(LbIdiomaFactura, searchingControlIdiomaFactura, LbPublicitatFactura, searchingControlPublicitatFactura),
                 CreateRow(LbReferenciaFactura, TxtReferenciaFactura),
@@ -792,6 +792,14 @@ namespace TelleZo.Editors.Documents {
         private static Button CreateButton(out TextBlock text) {
             text = new TextBlock();
             return new Button { Content = text, Margin = new Thickness(2) };
+        }
+
+        /// <summary>
+        /// A searching control told which column of its bound row it writes and which table,
+        /// id and description of its browse set it looks in (the sets Documents.2 to .5 give it).
+        /// </summary>
+        private static SearchingControl CreateSearch(string idBinding, string table, string id, string description) {
+            return new SearchingControl { IdBindingName = idBinding, TableNameOnBrowseDataSet = table, IDColumnOnBrowseDataSet = id, DescriptionColumnOnBrowseDataSet = description };
         }
 
         /// <summary>
