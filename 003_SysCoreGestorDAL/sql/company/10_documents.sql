@@ -1,5 +1,5 @@
 -- Documents: the header common to every document (quote/order, delivery note, invoice), with its numbering,
--- totals and the user who holds it locked for editing (Id_UsuariBloqueig, -1 or null: nobody).
+-- project, totals and the user who holds it locked for editing (Id_UsuariBloqueig, -1 or null: nobody).
 
 CREATE TABLE "Documents" (
     "Id_Document" bigserial PRIMARY KEY,
@@ -10,6 +10,7 @@ CREATE TABLE "Documents" (
     "DataDocument" timestamp,
     "Id_Idioma" integer,
     "Id_Publicitat" integer,
+    "Id_Projecte" integer,
     "Id_UsuariBloqueig" bigint,
     "Import" numeric(18,4),
     "ImportBase" numeric(18,4),

@@ -3,7 +3,7 @@
 CREATE VIEW "PressupostosVendaVista" AS
 SELECT d."Id_Document", d."TipusDocument", d."Id_Numeracio", d."NumeroDocument", d."DataDocument",
        p."Id_PressupostVenda", p."Id_Client", p."Id_Tarifa", p."Id_TipusIva", p."Id_FormaPagament",
-       p."Id_Comercial1", p."Id_Comercial2", p."Id_Projecte", d."Import", d."ImportBase", d."ImportBaseModificat",
+       p."Id_Comercial1", p."Id_Comercial2", d."Id_Projecte", d."Import", d."ImportBase", d."ImportBaseModificat",
        d."ImportIVA" AS "ImportIva", d."ImportRetencio", p."Referencia", d."Id_UsuariBloqueig",
        p."DataAcceptacio", p."DataCancelacio", p."DataEntrega", p."Tancat", p."Urgent"
 FROM "PressupostosVenda" p JOIN "Documents" d ON d."Id_Document" = p."Id_Document";
@@ -11,7 +11,7 @@ FROM "PressupostosVenda" p JOIN "Documents" d ON d."Id_Document" = p."Id_Documen
 CREATE VIEW "AlbaransVendaVista" AS
 SELECT d."Id_Document", d."TipusDocument", d."Id_Numeracio", d."NumeroDocument", d."DataDocument",
        a."Id_AlbaranVenda", a."Id_Client", a."Id_Tarifa", a."Id_TipusIva", a."Id_FormaPagament",
-       a."Id_Comercial1", a."Id_Comercial2", a."Id_Projecte", d."Import", d."ImportBase", d."ImportBaseModificat",
+       a."Id_Comercial1", a."Id_Comercial2", d."Id_Projecte", d."Import", d."ImportBase", d."ImportBaseModificat",
        d."ImportIVA" AS "ImportIva", d."ImportRetencio", a."Referencia", d."Id_UsuariBloqueig",
        a."DataEntrega", a."Urgent"
 FROM "AlbaransVenda" a JOIN "Documents" d ON d."Id_Document" = a."Id_Document";
@@ -19,7 +19,7 @@ FROM "AlbaransVenda" a JOIN "Documents" d ON d."Id_Document" = a."Id_Document";
 CREATE VIEW "FacturesVendaVista" AS
 SELECT d."Id_Document", d."TipusDocument", d."Id_Numeracio", d."NumeroDocument", d."DataDocument",
        f."Id_FacturaVenda", f."Id_Client", f."Id_Tarifa", f."Id_TipusIva", f."Id_FormaPagament",
-       f."Id_Comercial1", f."Id_Comercial2", f."Id_Projecte", d."Import", d."ImportBase", d."ImportBaseModificat",
+       f."Id_Comercial1", f."Id_Comercial2", d."Id_Projecte", d."Import", d."ImportBase", d."ImportBaseModificat",
        d."ImportIVA" AS "ImportIva", d."ImportRetencio", f."Referencia", d."Id_UsuariBloqueig",
        f."EstatFactura"
 FROM "FacturesVenda" f JOIN "Documents" d ON d."Id_Document" = f."Id_Document";

@@ -25,6 +25,7 @@ namespace Sys.CoreGestor.DAL.Documents
                 Col<DateTime>("DataDocument");
                 Col<int>("Id_Idioma");
                 Col<int>("Id_Publicitat");
+                Col<int>("Id_Projecte");
                 Col<long>("Id_UsuariBloqueig");
                 Col<decimal>("Import");
                 Col<decimal>("ImportBase");
@@ -57,6 +58,7 @@ namespace Sys.CoreGestor.DAL.Documents
             public DateTime DataDocument { get { return Get<DateTime>("DataDocument"); } set { Set("DataDocument", value); } }
             public int Id_Idioma { get { return Get<int>("Id_Idioma"); } set { Set("Id_Idioma", value); } }
             public int Id_Publicitat { get { return Get<int>("Id_Publicitat"); } set { Set("Id_Publicitat", value); } }
+            public int Id_Projecte { get { return Get<int>("Id_Projecte"); } set { Set("Id_Projecte", value); } }
             public long Id_UsuariBloqueig { get { return Get<long>("Id_UsuariBloqueig"); } set { Set("Id_UsuariBloqueig", value); } }
             public decimal Import { get { return Get<decimal>("Import"); } set { Set("Import", value); } }
             public decimal ImportBase { get { return Get<decimal>("ImportBase"); } set { Set("ImportBase", value); } }
@@ -82,6 +84,8 @@ namespace Sys.CoreGestor.DAL.Documents
             public bool IsId_IdiomaNull() { return IsNull("Id_Idioma"); }
             public void SetId_IdiomaNull() { SetNull("Id_Idioma"); }
             public bool IsId_PublicitatNull() { return IsNull("Id_Publicitat"); }
+            public bool IsId_ProjecteNull() { return IsNull("Id_Projecte"); }
+            public void SetId_ProjecteNull() { SetNull("Id_Projecte"); }
             public void SetId_PublicitatNull() { SetNull("Id_Publicitat"); }
             public bool IsId_UsuariBloqueigNull() { return IsNull("Id_UsuariBloqueig"); }
             public void SetId_UsuariBloqueigNull() { SetNull("Id_UsuariBloqueig"); }

@@ -45,7 +45,6 @@ namespace Sys.CoreGestor.DAL.Documents
                 Col<int>("Id_TipusIva");
                 Col<long>("Id_Comercial1");
                 Col<long>("Id_Comercial2");
-                Col<long>("Id_Projecte");
                 Col<string>("Referencia");
                 Col<bool>("Urgent");
                 Col<bool>("Tancat");
@@ -79,7 +78,6 @@ namespace Sys.CoreGestor.DAL.Documents
             public int Id_TipusIva { get { return Get<int>("Id_TipusIva"); } set { Set("Id_TipusIva", value); } }
             public long Id_Comercial1 { get { return Get<long>("Id_Comercial1"); } set { Set("Id_Comercial1", value); } }
             public long Id_Comercial2 { get { return Get<long>("Id_Comercial2"); } set { Set("Id_Comercial2", value); } }
-            public long Id_Projecte { get { return Get<long>("Id_Projecte"); } set { Set("Id_Projecte", value); } }
             public string Referencia { get { return Get<string>("Referencia"); } set { Set("Referencia", value); } }
             public bool Urgent { get { return Get<bool>("Urgent"); } set { Set("Urgent", value); } }
             public bool Tancat { get { return Get<bool>("Tancat"); } set { Set("Tancat", value); } }
@@ -108,8 +106,6 @@ namespace Sys.CoreGestor.DAL.Documents
             public void SetId_Comercial1Null() { SetNull("Id_Comercial1"); }
             public bool IsId_Comercial2Null() { return IsNull("Id_Comercial2"); }
             public void SetId_Comercial2Null() { SetNull("Id_Comercial2"); }
-            public bool IsId_ProjecteNull() { return IsNull("Id_Projecte"); }
-            public void SetId_ProjecteNull() { SetNull("Id_Projecte"); }
             public bool IsReferenciaNull() { return IsNull("Referencia"); }
             public void SetReferenciaNull() { SetNull("Referencia"); }
             public bool IsUrgentNull() { return IsNull("Urgent"); }

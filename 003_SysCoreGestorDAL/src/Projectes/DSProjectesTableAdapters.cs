@@ -19,9 +19,7 @@ namespace Sys.CoreGestor.DAL.Projectes.DSProjectesTableAdapters
         /// <summary>How many sales documents belong to the project.</summary>
         public object getCountsOfChilds(int Id_Projecte)
         {
-            return Scalar("SELECT (SELECT count(*) FROM \"PressupostosVenda\" WHERE \"Id_Projecte\" = @p0) + " +
-                "(SELECT count(*) FROM \"AlbaransVenda\" WHERE \"Id_Projecte\" = @p0) + " +
-                "(SELECT count(*) FROM \"FacturesVenda\" WHERE \"Id_Projecte\" = @p0)", Id_Projecte);
+            return Scalar("SELECT count(*) FROM \"Documents\" WHERE \"Id_Projecte\" = @p0", Id_Projecte);
         }
     }
 }

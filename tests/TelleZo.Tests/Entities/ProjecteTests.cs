@@ -33,7 +33,7 @@ namespace TelleZo.Tests.Entities
             using (PressupostVenda pressupost = new PressupostVenda())
             {
                 pressupost.CreateNewPressupost(5, 1, "P-PROJECTE-1");
-                pressupost.FilaPressupost.Id_Projecte = id;
+                pressupost.FilaDocument.Id_Projecte = id;
                 Assert.True(pressupost.Save());
                 gestor.FilaProjecte.Delete();
                 Assert.False(gestor.Save());
