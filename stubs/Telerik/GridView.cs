@@ -88,7 +88,7 @@ namespace Telerik.Windows.Controls.GridView
             if (DataLoading != null) DataLoading(this, new GridViewDataLoadingEventArgs());
             object selected = SelectedItem;
             Items.Clear();
-            IEnumerable source = AsEnumerable(ItemsSource);
+            IEnumerable source = RowsOf(ItemsSource);
             if (source != null)
                 foreach (object item in source) Items.Add(item);
             if (selected != null && !Items.Contains(selected)) SelectedItem = null;
@@ -98,6 +98,15 @@ namespace Telerik.Windows.Controls.GridView
         public bool CommitEdit()
         {
             return _grid == null || _grid.CommitEdit(DataGridEditingUnit.Row, true);
+        }
+
+        /// <summary>The items shown: a typed table (itself an IEnumerable of its rows) gives its live typed rows, as
+        /// Telerik enumerates it and the screens cast them; any other source gives its list.</summary>
+        private static IEnumerable RowsOf(object source)
+        {
+            DataTable table = source as DataTable;
+            if (table is IEnumerable) return table.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted && r.RowState != DataRowState.Detached);
+            return AsEnumerable(source);
         }
 
         private static IEnumerable AsEnumerable(object source)

@@ -37,6 +37,9 @@ namespace Telerik.Windows.Controls
 
         protected virtual string DefaultUniqueName() { return Name; }
 
+        /// <summary>The UniqueName as set (null when it is derived).</summary>
+        internal string GivenUniqueName { get { return _uniqueName; } }
+
         public object Header { get; set; }
         public bool IsVisible { get; set; }
         public bool IsReadOnly { get; set; }
@@ -69,7 +72,14 @@ namespace Telerik.Windows.Controls
 
     public class GridViewBoundColumnBase : GridViewColumn
     {
-        public Binding DataMemberBinding { get; set; }
+        private Binding _dataMemberBinding;
+
+        /// <summary>Without a binding of its own the column binds the member its UniqueName names, as Telerik does.</summary>
+        public Binding DataMemberBinding
+        {
+            get { return _dataMemberBinding ?? (string.IsNullOrEmpty(GivenUniqueName) ? null : new Binding(GivenUniqueName)); }
+            set { _dataMemberBinding = value; }
+        }
         public string DataFormatString { get; set; }
 
         protected override string DefaultUniqueName()
@@ -88,6 +98,8 @@ namespace Telerik.Windows.Controls
             foreach (string part in DataMemberBinding.Path.Path.Split('.'))
             {
                 if (value == null || value == DBNull.Value) return null;
+                System.Data.DataRow row = value as System.Data.DataRow;
+                if (row != null && row.Table.Columns.Contains(part)) { value = row[part]; continue; }
                 PropertyDescriptor pd = TypeDescriptor.GetProperties(value).Find(part, true);
                 if (pd == null) return null;
                 value = pd.GetValue(value);

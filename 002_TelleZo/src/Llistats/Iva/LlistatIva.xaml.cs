@@ -310,8 +310,8 @@ namespace TelleZo.Llistats.Iva
             // Id_TipusIvaPrecedit
             GridViewComboBoxColumn columnaId_TipusIvaPrecedit = new GridViewComboBoxColumn();
             columnaId_TipusIvaPrecedit.Header = idiomas.impuesto_precedido;
-            columnaId_TipusIvaPrecedit.UniqueName = "Id_TipusIvaPrecedit";
-            columnaId_TipusIvaPrecedit.SetBinding(System.Windows.Controls.Primitives.Selector.SelectedValueProperty, new System.Windows.Data.Binding("[Id_TipusIvaPrecedit]"));
+            columnaId_TipusIvaPrecedit.UniqueName = "Id_TipusIvaPrecedent";
+            columnaId_TipusIvaPrecedit.SetBinding(System.Windows.Controls.Primitives.Selector.SelectedValueProperty, new System.Windows.Data.Binding("[Id_TipusIvaPrecedent]"));
             // This is a separate instance loaded once when the screen is built. The combo's list
             // of names does not refresh after later adds or deletes.
             TipusIva p = new TipusIva();

@@ -230,8 +230,8 @@ namespace TelleZo.Llistats.TipusClients
 
             GridViewDataColumn colIdTipusClients = new GridViewDataColumn();
             colIdTipusClients.Header = TelleZo.Resources.idiomas.idiomas.id_tipusclients;
-            colIdTipusClients.UniqueName = "Id_TipusClients";
-            colIdTipusClients.SetBinding(TextBox.TextProperty, new System.Windows.Data.Binding("[Id_TipusClients]"));
+            colIdTipusClients.UniqueName = "Id_TipusClient";
+            colIdTipusClients.SetBinding(TextBox.TextProperty, new System.Windows.Data.Binding("[Id_TipusClient]"));
             colIdTipusClients.IsReadOnly = true;
             colIdTipusClients.Width = new GridViewLength(100, GridViewLengthUnitType.Star);
             colIdTipusClients.IsVisible = false;
