@@ -181,10 +181,19 @@ namespace Telerik.Windows.Controls.GridView
                     shown = new DataGridTextColumn { Binding = bound != null ? WithFormat(bound) : null };
                 shown.Header = column.Header;
                 shown.IsReadOnly = column.IsReadOnly;
-                shown.CellStyle = column.CellStyle;
+                shown.CellStyle = ForCells(column.CellStyle);
                 shown.Width = ToDataGridLength(column.Width);
                 _grid.Columns.Add(shown);
             }
+        }
+
+        /// <summary>A cell style written for GridViewCell is given to the shown DataGridCell (a style only applies to its TargetType).</summary>
+        private static Style ForCells(Style style)
+        {
+            if (style == null || style.TargetType == null || style.TargetType.IsAssignableFrom(typeof(DataGridCell))) return style;
+            Style cells = new Style(typeof(DataGridCell));
+            foreach (Setter setter in style.Setters.OfType<Setter>()) cells.Setters.Add(new Setter(setter.Property, setter.Value));
+            return cells;
         }
 
         private static BindingBase WithFormat(GridViewBoundColumnBase column)

@@ -81,13 +81,13 @@ namespace TelleZo.Llistats.Tarifes
                 // numDocs = 3, and the delete is refused.
                 int numDocs = 0;
                 numDocs += gestorPressostos.DataSet.PressupostosVendaVista.Cast<DSDocuments.PressupostosVendaVistaRow>()
-                .Where(rowPre => rowPre.RowState != DataRowState.Deleted && rowPre.Id_Tarifa == _rowTarifes.Id_Tarifa).Count();
+                .Where(rowPre => rowPre.RowState != DataRowState.Deleted && !rowPre.IsId_TarifaNull() && rowPre.Id_Tarifa == _rowTarifes.Id_Tarifa).Count();
 
                 numDocs += gestorAlbarans.DataSet.AlbaransVendaVista.Cast<DSDocuments.AlbaransVendaVistaRow>()
-               .Where(rowAlb => rowAlb.RowState != DataRowState.Deleted && rowAlb.Id_Tarifa == _rowTarifes.Id_Tarifa).Count();
+               .Where(rowAlb => rowAlb.RowState != DataRowState.Deleted && !rowAlb.IsId_TarifaNull() && rowAlb.Id_Tarifa == _rowTarifes.Id_Tarifa).Count();
 
                 numDocs += gestorFactures.DataSet.FacturesVendaVista.Cast<DSDocuments.FacturesVendaVistaRow>()
-               .Where(rowFac => rowFac.RowState != DataRowState.Deleted && rowFac.Id_Tarifa == _rowTarifes.Id_Tarifa).Count();
+               .Where(rowFac => rowFac.RowState != DataRowState.Deleted && !rowFac.IsId_TarifaNull() && rowFac.Id_Tarifa == _rowTarifes.Id_Tarifa).Count();
 
                 numDocs += gestorTarifes.DataSet.Tarifes.Cast<DSTarifes.TarifesRow>()
                .Where(rowTar => rowTar.RowState != DataRowState.Deleted && !rowTar.IsId_TarifaPareNull() && rowTar.Id_TarifaPare == _rowTarifes.Id_Tarifa).Count();
