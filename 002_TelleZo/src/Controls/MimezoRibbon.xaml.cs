@@ -832,6 +832,7 @@ namespace TelleZo.Controls
                 TabAplicacion.IsEnabled = true;
                 btnChangePassw.IsEnabled = true;
                 btnConfiguracioEmpresa.IsEnabled = true;
+                btnIdiomaAplicacio.IsEnabled = true;
                 GrupBancs.Visibility = Visibility.Visible;
                 ConfEmpresa.Visibility = Visibility.Visible;
             }
