@@ -413,9 +413,8 @@ namespace TelleZo
             if (AssistentPresu.NumPresupuestoCreado > 0)
             {
                 TelleZo.Editors.Documents.Documents EditDocument = new TelleZo.Editors.Documents.Documents(AssistentPresu.NumPresupuestoCreado, (int)Document.TipusDocument.Pressupost, AssistentPresu.Id_Numeracio, AssistentPresu.NumeroDocument);
-                // Requires MainWindow.Content to be a Principal. Otherwise the "as" cast yields
-                // null and this line throws.
-                EditDocument.RadPaneGroup = (Application.Current.MainWindow.Content as Principal).RadPaneGroup;
+                // The main window is the Principal window, whose pane group shows the documents.
+                EditDocument.RadPaneGroup = (Application.Current.MainWindow as Principal).RadPaneGroup;
                 EditDocument.EditarDocument();
             }
             AssistentPresu = null;
