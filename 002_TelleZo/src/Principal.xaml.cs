@@ -728,8 +728,9 @@ namespace TelleZo
         /// </summary>
         private void OnTimedEvent(Object source, ElapsedEventArgs e)
         {
-            // Once the update notice is shown, later ticks skip the version check.
-            if (!this.MimezoRibbonPrincipal.lbUpdate.IsVisible)
+            // Once the update notice is shown, later ticks skip the version check. The label is read on
+            // the UI thread, which owns it.
+            if (!(bool)this.Dispatcher.Invoke(new Func<bool>(() => this.MimezoRibbonPrincipal.lbUpdate.IsVisible)))
             {
                 //new version of mimezo
                 if (VersionHelper.CheckForNewVersion())
