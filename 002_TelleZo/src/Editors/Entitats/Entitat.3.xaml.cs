@@ -179,9 +179,9 @@ namespace TelleZo.Editors.Entitats
                         PressupostVenda gestorPressupostos = new PressupostVenda();
                         gestorPressupostos.fillPressupostosClient(_gestorClients.FilaClient.Id_Client);
 
-                        int NRegistres = ((DSDocuments)gestorAlbarans.DataSet).AlbaransVenda.Cast<DSDocuments.AlbaransVendaVistaRow>().Where(rowAlb => rowAlb.RowState != DataRowState.Deleted && rowAlb.Id_Client == _gestorClients.FilaClient.Id_Client).Count();
+                        int NRegistres = ((DSDocuments)gestorAlbarans.DataSet).AlbaransVendaVista.Cast<DSDocuments.AlbaransVendaVistaRow>().Where(rowAlb => rowAlb.RowState != DataRowState.Deleted && rowAlb.Id_Client == _gestorClients.FilaClient.Id_Client).Count();
                         NRegistres += ((DSDocuments)gestorPressupostos.DataSet).PressupostosVendaVista.Cast<DSDocuments.PressupostosVendaVistaRow>().Where(rowPre => rowPre.RowState != DataRowState.Deleted && rowPre.Id_Client == _gestorClients.FilaClient.Id_Client).Count();
-                        NRegistres += ((DSDocuments)gestorFactures.DataSet).FacturesVenda.Cast<DSDocuments.FacturesVendaVistaRow>().Where(rowFac => rowFac.RowState != DataRowState.Deleted && rowFac.Id_Client == _gestorClients.FilaClient.Id_Client).Count();
+                        NRegistres += ((DSDocuments)gestorFactures.DataSet).FacturesVendaVista.Cast<DSDocuments.FacturesVendaVistaRow>().Where(rowFac => rowFac.RowState != DataRowState.Deleted && rowFac.Id_Client == _gestorClients.FilaClient.Id_Client).Count();
 
                         // The row is removed only through Delete followed by Save. If the save
                         // fails, the warning reports that the entity is still in use elsewhere.

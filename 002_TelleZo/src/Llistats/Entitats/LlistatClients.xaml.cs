@@ -110,9 +110,9 @@ namespace TelleZo.Llistats.Entitats
                         // Rows marked Deleted are excluded so that documents pending deletion in
                         // these data sets do not count as uses. Example: 2 delivery notes + 0
                         // quotes + 1 invoice gives 3, so the delete is refused.
-                        Int32 numDocuments = gestorAlbarans.DataSet.AlbaransVenda.Cast<DSDocuments.AlbaransVendaVistaRow>().Where(rowAlb => rowAlb.RowState != DataRowState.Deleted && rowAlb.Id_Client == _rowClient.Id_Client).Count();
+                        Int32 numDocuments = gestorAlbarans.DataSet.AlbaransVendaVista.Cast<DSDocuments.AlbaransVendaVistaRow>().Where(rowAlb => rowAlb.RowState != DataRowState.Deleted && rowAlb.Id_Client == _rowClient.Id_Client).Count();
                         numDocuments += gestorPressupostos.DataSet.PressupostosVendaVista.Cast<DSDocuments.PressupostosVendaVistaRow>().Where(rowPre => rowPre.RowState != DataRowState.Deleted && rowPre.Id_Client == _rowClient.Id_Client).Count();
-                        numDocuments += gestorFactures.DataSet.FacturesVenda.Cast<DSDocuments.FacturesVendaVistaRow>().Where(rowFac => rowFac.RowState != DataRowState.Deleted && rowFac.Id_Client == _rowClient.Id_Client).Count();
+                        numDocuments += gestorFactures.DataSet.FacturesVendaVista.Cast<DSDocuments.FacturesVendaVistaRow>().Where(rowFac => rowFac.RowState != DataRowState.Deleted && rowFac.Id_Client == _rowClient.Id_Client).Count();
 
                         if (numDocuments == 0)
                         {
