@@ -143,9 +143,9 @@ namespace TelleZo.Editors.Documents {
 
             foreach (AlbaransVendaLiniesRow rowLines in (AlbaransVendaLiniesDataTable)RadGridLinies.ItemsSource)
             {
-                if (_gestorFactura.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(rowLines.Id_AlbaranVendaLinia) != null)
+                if (_gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(rowLines.Id_AlbaranVendaLinia) != null)
                 {
-                    _gestorFactura.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(rowLines.Id_AlbaranVendaLinia).Posicio = pos;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(rowLines.Id_AlbaranVendaLinia).Posicio = pos;
                     pos++;
                 }
             }
