@@ -127,7 +127,7 @@ namespace TelleZo.Editors.Documents
                 searchingControlProjectes.Owner = Application.Current.MainWindow;
                 // Project, language and advertising selections are written to the document row.
                 // Clients, payment method, price list, VAT and sales agents go to the invoice row.
-                searchingControlProjectes.RowBinding = _gestorFactura.FilaDocument;
+                searchingControlProjectes.RowBinding = _gestorFactura.FilaFactura;
                 searchingControlProjectes.BrowseDataSet = gestorPro.DataSet;
                 searchingControlProjectes.ReBinding();
             }
