@@ -784,6 +784,46 @@ namespace TelleZo.Editors.Documents {
             linies.Children.Add(RadGridLinies);
 
             ConfigurarCerques();
+            EnllacarCamps();
+        }
+
+        /// <summary>
+        /// Binds each data field to its column in the row its DataContext gets from the type's
+        /// InicialitzarDataContext* method (the document row, or the quote, delivery note or
+        /// invoice header). Read through the row's indexer, so an empty column shows empty.
+        /// </summary>
+        private void EnllacarCamps() {
+            Enllacar(LbNumDocument, ContentControl.ContentProperty, "NumeroDocument", true);
+            Enllacar(LbNumVersioDocument, ContentControl.ContentProperty, "VersioDocument", true);
+            Enllacar(TxtDataDocument, RadDateTimePicker.SelectedValueProperty, "DataDocument");
+            Enllacar(TxtText, TextBox.TextProperty, "TexteDocument");
+            Enllacar(TxtDescompte1, RadMaskedTextBox.ValueProperty, "Descompte1");
+            Enllacar(TxtDescompte2, RadMaskedTextBox.ValueProperty, "Descompte2");
+            Enllacar(TxtDescompte3, RadMaskedTextBox.ValueProperty, "Descompte3");
+            Enllacar(TxtDescompteA, RadMaskedTextBox.ValueProperty, "DescompteA");
+            Enllacar(TxtRetencio, RadMaskedTextBox.ValueProperty, "Retencio");
+            foreach (TextBox referencia in new[] { TxtReferencia, TxtReferenciaComanda, TxtReferenciaAlbara, TxtReferenciaFactura })
+                Enllacar(referencia, TextBox.TextProperty, "Referencia");
+            foreach (CheckBox urgent in new[] { ChkUrgent, ChkUrgentComanda, ChkUrgentAlbara })
+                Enllacar(urgent, System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty, "Urgent");
+            Enllacar(DataEnviat, RadDateTimePicker.SelectedValueProperty, "DataEnviament");
+            Enllacar(DataAcceptat, RadDateTimePicker.SelectedValueProperty, "DataAcceptacio");
+            Enllacar(DataAcceptatComanda, RadDateTimePicker.SelectedValueProperty, "DataAcceptacio");
+            Enllacar(DataConfirmat, RadDateTimePicker.SelectedValueProperty, "DataConfirmacio");
+            Enllacar(DataCompra, RadDateTimePicker.SelectedValueProperty, "DataCompres");
+            foreach (RadDateTimePicker entrega in new[] { DataEntrega, DataEntregaComanda, DataEntregaAlbara })
+                Enllacar(entrega, RadDateTimePicker.SelectedValueProperty, "DataEntrega");
+            Enllacar(DataCancelat, RadDateTimePicker.SelectedValueProperty, "DataCancelacio");
+            Enllacar(DataCancelatComanda, RadDateTimePicker.SelectedValueProperty, "DataCancelacio");
+            Enllacar(DataFacturat, RadDateTimePicker.SelectedValueProperty, "DataFacturat");
+            Enllacar(DataComptabilitzat, RadDateTimePicker.SelectedValueProperty, "DataComptabilizat");
+            Enllacar(CmbEstatFactura, System.Windows.Controls.Primitives.Selector.SelectedValueProperty, "EstatFactura");
+        }
+
+        private static void Enllacar(DependencyObject control, DependencyProperty propietat, string columna, bool nomesLectura = false) {
+            System.Windows.Data.BindingOperations.SetBinding(control, propietat, new System.Windows.Data.Binding("[" + columna + "]") {
+                Mode = nomesLectura ? System.Windows.Data.BindingMode.OneWay : System.Windows.Data.BindingMode.TwoWay
+            });
         }
 
         /// <summary>
