@@ -774,6 +774,17 @@ namespace TelleZo.Editors.Documents {
             RadGridLinies.Columns.Add(ColPreuUt);
             RadGridLinies.Columns.Add(ColDtoLinea);
             RadGridLinies.Columns.Add(ColImport);
+            // Each column shows its line column; DocumentTancat and the invoice find the discount
+            // and image columns by name (UniqueName), the cell-edit handler by Name.
+            Columna(ColImagen, "Imagen", "ImagenSource", TelleZo.Resources.idiomas.idiomas.imagen);
+            Columna(ColUbicacio, "Ubicacio", "Ubicacio", TelleZo.Resources.idiomas.idiomas.ubicacion);
+            Columna(ColDescripcio, "Descripcio", "Descripcio", TelleZo.Resources.idiomas.idiomas.descripcion);
+            Columna(ColLargo, "Largo", "Ample", TelleZo.Resources.idiomas.idiomas.largo);
+            Columna(ColAlto, "Alto", "Alt", TelleZo.Resources.idiomas.idiomas.alto);
+            Columna(ColCantidad, "Cantidad", "Quantitat", TelleZo.Resources.idiomas.idiomas.cantidad);
+            Columna(ColPreuUt, "PreuUt", "ImportUnitari", TelleZo.Resources.idiomas.idiomas.precio_ut);
+            Columna(ColDtoLinea, "DtoLinea", "DescompteLinia", TelleZo.Resources.idiomas.idiomas.dto);
+            Columna(ColImport, "Import", "ImportLinia", TelleZo.Resources.idiomas.idiomas.importe);
             RadGridLinies.SelectionChanged += RadGridLinies_SelectionChanged;
             RadGridLinies.CellEditEnded += RadGridLinies_CellEditEnded;
             RadGridLinies.RowEditEnded += RadGridLinies_RowEditEnded;
@@ -818,6 +829,13 @@ namespace TelleZo.Editors.Documents {
             Enllacar(DataFacturat, RadDateTimePicker.SelectedValueProperty, "DataFacturat");
             Enllacar(DataComptabilitzat, RadDateTimePicker.SelectedValueProperty, "DataComptabilizat");
             Enllacar(CmbEstatFactura, System.Windows.Controls.Primitives.Selector.SelectedValueProperty, "EstatFactura");
+        }
+
+        private static void Columna(GridViewDataColumn columna, string nom, string camp, string capcalera) {
+            columna.Name = "Col" + nom;
+            columna.UniqueName = nom;
+            columna.Header = capcalera;
+            columna.DataMemberBinding = new System.Windows.Data.Binding("[" + camp + "]");
         }
 
         private static void Enllacar(DependencyObject control, DependencyProperty propietat, string columna, bool nomesLectura = false) {
