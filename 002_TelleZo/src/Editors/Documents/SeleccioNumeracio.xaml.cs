@@ -247,6 +247,8 @@ namespace TelleZo.Editors.Documents
             if (gestorNumeracioAux.Loaded)
             {
                 txtNumero.IsEnabled = true;
+                // The row is read anew by each fill, so the box is bound to the one just read.
+                txtNumero.DataContext = gestorNumeracioAux.FilaNumeracio;
                 Id_Numeracio = gestorNumeracioAux.FilaNumeracio.Id_Numeracio;
 
                 //Documento a usar en el Document
