@@ -840,7 +840,10 @@ namespace TelleZo.Editors.Documents {
 
         private static void Enllacar(DependencyObject control, DependencyProperty propietat, string columna, bool nomesLectura = false) {
             System.Windows.Data.BindingOperations.SetBinding(control, propietat, new System.Windows.Data.Binding("[" + columna + "]") {
-                Mode = nomesLectura ? System.Windows.Data.BindingMode.OneWay : System.Windows.Data.BindingMode.TwoWay
+                Mode = nomesLectura ? System.Windows.Data.BindingMode.OneWay : System.Windows.Data.BindingMode.TwoWay,
+                // An empty column reaches the control as null, not DBNull: the totals read the
+                // boxes' Value with Convert.ToDecimal once it is not null.
+                TargetNullValue = null
             });
         }
 
