@@ -182,9 +182,9 @@ namespace TelleZo.Editors.Documents
 				
 				// The starting price and quantity are kept so later changes can be compared
 				// against them. Parsing goes through ToString, so a null Value throws here. The
-				// quantity must be a whole number or int.Parse fails.
+				// quantity is stored as a decimal (1.0000) and kept as its whole part.
 				originalPrice = double.Parse(TxtPreu.Value.ToString());
-				originalQuantity = int.Parse(TxtQuantitat.Value.ToString());
+				originalQuantity = (int)decimal.Parse(TxtQuantitat.Value.ToString());
 			}
 			else
 			{

@@ -113,7 +113,7 @@ namespace TelleZo.Editors.Documents
 
                 // _changedPrice compares against the price and quantity captured when the line was
                 // loaded, so the caller can tell whether totals need recalculating.
-                _changedPrice = originalPrice != double.Parse(TxtPreu.Value.ToString()) || originalQuantity != int.Parse(TxtQuantitat.Value.ToString());
+                _changedPrice = originalPrice != double.Parse(TxtPreu.Value.ToString()) || originalQuantity != (int)decimal.Parse(TxtQuantitat.Value.ToString());
 
                 // The caller reads _goodClosed to tell Accept from any other way of closing.
                 _goodClosed = true;
@@ -404,7 +404,7 @@ namespace TelleZo.Editors.Documents
             {
                 _lineaDocument["ImportLinia"] = decimal.Parse(TxtPreu.Value.ToString()) * decimal.Parse(TxtQuantitat.Value.ToString());
 
-                _changedPrice = originalPrice != double.Parse(TxtPreu.Value.ToString()) || originalQuantity != int.Parse(TxtQuantitat.Value.ToString());
+                _changedPrice = originalPrice != double.Parse(TxtPreu.Value.ToString()) || originalQuantity != (int)decimal.Parse(TxtQuantitat.Value.ToString());
 
                 if (!esborrarDescripcio())
                 {
