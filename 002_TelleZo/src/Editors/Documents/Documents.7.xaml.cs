@@ -319,6 +319,8 @@ namespace TelleZo.Editors.Documents
                         _saved = _gestorPressupost.Save();
                         if (_saved == true)
                         {
+                            // A quote accepted before it was ever saved gets its key here.
+                            Id_Document = _gestorPressupost.FilaPressupost.Id_Document;
                             BtAfegir.IsEnabled = false;
                             BtEliminar.IsEnabled = true;
                             BtImprimir.IsEnabled = true;
