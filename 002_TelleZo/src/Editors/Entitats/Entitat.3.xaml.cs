@@ -54,8 +54,9 @@ namespace TelleZo.Editors.Entitats
                         {
                             // A negative _id marks a record that was new before this save. Only
                             // then is the shared counter advanced, so saving an existing record
-                            // never uses up a number.
-                            if (_id < 0)
+                            // never uses up a number. With no client numbering series (the code
+                            // was set to "1"), there is no counter to advance.
+                            if (_id < 0 && _gestorNumeracions.FilaNumeracio != null)
                             {
                                 // The counter keeps its width. For Numeracio "000099", the
                                 // trailing digits parse to 99 and the counter becomes 100. Zeros
@@ -105,7 +106,7 @@ namespace TelleZo.Editors.Entitats
                             // Same width-preserving counter step as for clients: "000099" becomes
                             // "000100". It has the same precondition that Numeracio ends in a
                             // digit.
-                            if (_id < 0)
+                            if (_id < 0 && _gestorNumeracions.FilaNumeracio != null)
                             {
                                 long Contador = 1;
                                 System.Text.RegularExpressions.Regex re = new System.Text.RegularExpressions.Regex("([0-9]{0," + _gestorNumeracions.FilaNumeracio.Numeracio.Length + "})$");
