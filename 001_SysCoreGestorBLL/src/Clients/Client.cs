@@ -346,10 +346,13 @@ namespace Sys.CoreGestor.BLL.Clients
                 DSEntitats.ClientsRow row = ds.Clients.NewClientsRow();
 
                 row.Id_Entitat = Id_Entitat;
-                // Only DataAlta and CodiClient are set, so discounts and payment days keep the
-                // column defaults, unlike in CreateNewClientAndEntitat.
+                // Payment days start at 0 as in CreateNewClientAndEntitat (the editor reads them);
+                // discounts keep the column defaults.
                 row.DataAlta = DateTime.Now;
                 row.CodiClient = String.Empty;
+                row.DiaPago1 = 0;
+                row.DiaPago2 = 0;
+                row.DiaPago3 = 0;
 
                 ds.Clients.AddClientsRow(row);
 

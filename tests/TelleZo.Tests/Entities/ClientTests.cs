@@ -83,6 +83,20 @@ namespace TelleZo.Tests.Entities
         }
 
         [Fact]
+        public void AClientMadeFromAnExistingEntityStartsWithPaymentDaysTheEditorCanRead()
+        {
+            Entitat entitat = new Entitat();
+            entitat.CreateNewMainObject();
+            entitat.FilaEntitat.NomFiscal = "Entitat sense client";
+            Assert.True(entitat.Save());
+
+            Client gestor = new Client();
+            Assert.True(gestor.CreateFromEntitat(entitat.FilaEntitat.Id_Entitat));
+            Assert.Equal(0, gestor.FilaClient.DiaPago1 + gestor.FilaClient.DiaPago2 + gestor.FilaClient.DiaPago3);
+            Assert.True(gestor.Save());
+        }
+
+        [Fact]
         public void SimilarEntitiesAreFoundByAMisspelledName()
         {
             Entitat gestor = new Entitat();
