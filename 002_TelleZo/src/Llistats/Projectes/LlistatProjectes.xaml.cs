@@ -106,12 +106,15 @@ namespace TelleZo.Llistats.Projectes
                     }
                     else
                     {
-                        // This warning is also shown from the worker thread. It appears when Save
-                        // returns false, and the grid is then not refreshed (see
+                        // The warning is a window, so it is shown on the UI thread. It appears when
+                        // Save returns false, and the grid is then not refreshed (see
                         // RunWorkerCompleted).
-                        Notificacio notificacio = new Notificacio(Notificacio.TipusMissatge.Advertencia, idiomas.mb_llistatprojectes_2, idiomas.mb_eliminacion_registro, Application.Current.MainWindow, "");
-                        notificacio.ShowDialog();
-                        notificacio.Dispose();
+                        this.Dispatcher.BeginInvoke(new Action(() =>
+                        {
+                            Notificacio notificacio = new Notificacio(Notificacio.TipusMissatge.Advertencia, idiomas.mb_llistatprojectes_2, idiomas.mb_eliminacion_registro, Application.Current.MainWindow, "");
+                            notificacio.ShowDialog();
+                            notificacio.Dispose();
+                        }), System.Windows.Threading.DispatcherPriority.Normal);
                     }
                 }
             }
@@ -162,6 +165,8 @@ namespace TelleZo.Llistats.Projectes
                     // Delete is disabled in the editor opened from this list. Deleting goes
                     // through this screen's own Delete button.
                     this._projecte.BtEliminar.IsEnabled = false;
+                    // NouProjecte adds its pane to the editor's own RadPaneGroup.
+                    this._projecte.RadPaneGroup = RadPaneGroup;
 
                     this._projecte.NouProjecte(this._projecte);
                 }
