@@ -281,8 +281,9 @@ namespace TelleZo.Editors.Entitats
             TxtNom.GetBindingExpression(TextBox.TextProperty).UpdateSource();
             IsValid = !TxtNom.GetBindingExpression(TextBox.TextProperty).HasError;
 
-            // The sales agent type must be a real selection; -1 stands for no type chosen.
-            IsValid = IsValid && (int)searchingControlTipusComercial.SelectedItem != -1;
+            // The sales agent type must be a real selection; null (a new agent) or -1 stands for no
+            // type chosen.
+            IsValid = IsValid && searchingControlTipusComercial.SelectedItem != null && (int)searchingControlTipusComercial.SelectedItem != -1;
 
             return IsValid;
         }
@@ -380,7 +381,7 @@ namespace TelleZo.Editors.Entitats
                     {
                         // Only the missing agent type gets a specific message. A failure on the
                         // name field alone shows no message here.
-                        if ((int)searchingControlTipusComercial.SelectedItem == -1) MessageBox.Show(idiomas.mb_entitat_31, idiomas.mb_revise_los_datos_del_formulario, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                        if (searchingControlTipusComercial.SelectedItem == null || (int)searchingControlTipusComercial.SelectedItem == -1) MessageBox.Show(idiomas.mb_entitat_31, idiomas.mb_revise_los_datos_del_formulario, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                     }
                     break;
                 case (int)FunctionsMimezo.TipusEntitat.Banc:
