@@ -53,6 +53,7 @@ namespace TelleZo
                 // a fraction, so a cost of 100 at 0.21 stores 100 * 1.21 = 121.
                 linea["PreuCostIvaInclos"] = item.PreuCost * (1 + item.IvaPercent);
                 linea["Descompte"] = item.DtoLinea;
+                linea["Id_TipusMaterial"] = item.IntTipusMaterial;
 
             }
             else if (this._CurrentTipoDocument.Equals(Sys.CoreGestor.BLL.Documents.Document.TipusDocument.Albara)
@@ -221,19 +222,19 @@ namespace TelleZo
                 if (!lineaDocContext.IsNull("Descripcio"))
                     item.Description = (string)lineaDocContext["Descripcio"];
                 if (!lineaDocContext.IsNull("Ample"))
-                    item.Ample = (double)lineaDocContext["Ample"];
+                    item.Ample = Double.Parse(lineaDocContext["Ample"].ToString());
                 if (!lineaDocContext.IsNull("Alt"))
-                    item.Alt = (double)lineaDocContext["Alt"];
+                    item.Alt = Double.Parse(lineaDocContext["Alt"].ToString());
                 if (!lineaDocContext.IsNull("Id_TipusCalcul"))
                     item.TipoCalculo = Sys.CoreGestor.BLL.Articles.Article.getCastTipoCalculo((int)lineaDocContext["Id_TipusCalcul"]) ;
                 if (!lineaDocContext.IsNull("Id_TipusCalcul"))
                     item.IntTipoCalculo = (int)lineaDocContext["Id_TipusCalcul"];
                 if (!lineaDocContext.IsNull("Id_TipusMaterial"))
-                    item.TipusMaterial = Sys.CoreGestor.BLL.Articles.Article.getCastTipusMaterial((short)lineaDocContext["Id_TipusMaterial"]);
+                    item.TipusMaterial = Sys.CoreGestor.BLL.Articles.Article.getCastTipusMaterial(Convert.ToInt16(lineaDocContext["Id_TipusMaterial"]));
                 if (!lineaDocContext.IsNull("Id_TipusMaterial"))
-                    item.IntTipusMaterial = (short)lineaDocContext["Id_TipusMaterial"];
+                    item.IntTipusMaterial = Convert.ToInt16(lineaDocContext["Id_TipusMaterial"]);
                 if (!lineaDocContext.IsNull("Quantitat"))
-                    item.Quantitat = (double)lineaDocContext["Quantitat"];
+                    item.Quantitat = Double.Parse(lineaDocContext["Quantitat"].ToString());
                 if (!lineaDocContext.IsNull("IvaPercentatge"))
                     item.IvaPercent = (decimal)lineaDocContext["IvaPercentatge"];
                 if (!lineaDocContext.IsNull("ImportIva"))

@@ -231,6 +231,7 @@ CREATE TABLE "FacturesVendaLiniesContent" (
     "Descripcio" text,
     "Descompte" numeric(18,4),
     "PreuCost" numeric(18,4),
+    "PreuCostIvaInclos" numeric(18,4),
     "Id_TipusCalcul" integer,
     "Id_TipusMaterial" integer
 );

@@ -303,6 +303,7 @@ namespace Sys.CoreGestor.DAL.Documents
                 Col<string>("Descripcio");
                 Col<decimal>("Descompte");
                 Col<decimal>("PreuCost");
+                Col<decimal>("PreuCostIvaInclos");
                 Col<int>("Id_TipusCalcul");
                 Col<int>("Id_TipusMaterial");
             }

@@ -124,6 +124,29 @@ namespace TelleZo.Tests.Wizard
             Assert.True(llegit.DataSet.PressupostosVendaLinies.Single(l => l.Id_PressupostVendaLinia == idLinia).Wizard);
         }
 
+        /// <summary>
+        /// Accepting the wizard on a line of an invoice writes its material lines with the cost VAT
+        /// included (MappingMaterialItemToLineaContent), which the invoice keeps.
+        /// </summary>
+        [Fact]
+        public void AnInvoiceLineKeepsTheCostWithVatOfItsMaterials()
+        {
+            FacturaVenda gestor = new FacturaVenda();
+            Assert.True(gestor.CreateNewFactura(5, 1, "F-ASIST-1"));
+            DSDocuments ds = gestor.DataSet;
+            DSDocuments.FacturesVendaLiniesRow linia = ds.FacturesVendaLinies.NewFacturesVendaLiniesRow();
+            linia.Id_FacturaVenda = gestor.FilaFactura.Id_FacturaVenda;
+            ds.FacturesVendaLinies.AddFacturesVendaLiniesRow(linia);
+            System.Data.DataRow content = gestor.newRowLineaContent(ds, linia.Id_FacturaVendaLinia, 4243);
+            content["PreuCostIvaInclos"] = 121m;
+            content["Id_TipusMaterial"] = (short)Article.TipusMaterial.Vidre;
+            Assert.True(gestor.Save(ds));
+
+            FacturaVenda llegit = new FacturaVenda();
+            llegit.fillFacturaByDocument(ds.Documents[0].Id_Document);
+            Assert.Equal(121m, llegit.DataSet.FacturesVendaLiniesContent.Single()["PreuCostIvaInclos"]);
+        }
+
         /// <summary>The drawing designed for an article is its Imatge, read back whole by the wizard (LoadModelArticle).</summary>
         [Fact]
         public void TheDrawingOfAnArticleIsKeptAsXml()
