@@ -129,7 +129,8 @@ namespace TelleZo
         /// <summary>
         /// Finds the header and the line of the document in _dsDocument. A new quote gets its
         /// document, header and one line here; its numbering and client are given when it is
-        /// created (GeneratePressupostVenda).
+        /// created (GeneratePressupostVenda). A line being edited shows its supplier, series,
+        /// colour, quantity, place and description (LoadProperties).
         /// </summary>
         private void LoadDocumentModel()
         {
@@ -151,6 +152,7 @@ namespace TelleZo
                 _lineaDocument = _dsDocument.Tables[_mapProperties.LiniesName].Rows.Find(_Id_DocumentLinea);
             }
             BindDocument();
+            LoadProperties();
             LoadModelDocument();
             LoadDocumentModelContent();
         }
