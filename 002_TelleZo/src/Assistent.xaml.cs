@@ -699,9 +699,10 @@ namespace TelleZo
             _lineaDocument["Posicio"] = 1;
             _lineaDocument["Ubicacio"] =  TxtUbicacio.Text;
             _lineaDocument["Quantitat"] = decimal.Parse(TxtQuantitat.Value.ToString());
-            // The current drawing is stored as XML, which LoadModelDocument parses back when the
+            // The current drawing, when there is one, is stored as XML, which LoadModelDocument parses back when the
             // line is edited.
-            _lineaDocument["Imatge"] = XmlModel.OuterXml;
+            if (XmlModel != null)
+                _lineaDocument["Imatge"] = XmlModel.OuterXml;
             _lineaDocument["Wizard"] = true;
             // The line row is committed before the content rows are removed and rebuilt.
             _lineaDocument.EndEdit();
