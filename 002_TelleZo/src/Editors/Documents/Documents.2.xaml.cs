@@ -66,9 +66,9 @@ namespace TelleZo.Editors.Documents
             {
                 gp.fillAllProjectes();
                 searchingControlProjectes.Owner = Application.Current.MainWindow;
-                // Language and advertising bind to the document row. The project, reference,
+                // Projects, language and advertising bind to the document row. The reference,
                 // client, payment, rate, VAT and sales rep fields bind to the quote row.
-                searchingControlProjectes.RowBinding = _gestorPressupost.FilaPressupost;
+                searchingControlProjectes.RowBinding = _gestorPressupost.FilaDocument;
                 searchingControlProjectes.BrowseDataSet = gp.DataSet;
                 searchingControlProjectes.ReBinding();
             }

@@ -848,33 +848,21 @@ namespace TelleZo.Editors.Documents {
         }
 
         /// <summary>
-        /// What each searching control binds and browses, and the handler its choice calls: the
-        /// header row's (or, for language and advertising, the document row's) id column, and the
-        /// table, id and name of the list the type's Inicialitzar* method gives it.
+        /// The handler each searching control's choice calls: the client fills the document from
+        /// the client, the tariff reprices the lines, payment and VAT refresh the totals, the rest
+        /// only mark the document modified.
         /// </summary>
         private void ConfigurarCerques() {
-            ConfigurarCerca(searchingControlProjectes, "Id_Projecte", "Projectes", "Id_Projecte", "Nom", searchingControl_ValueChanged);
-            ConfigurarCerca(searchingControlClients, "Id_Client", "ClientsVista", "Id_Client", "NomFiscal", searchingControlClients_ValueChanged);
-            searchingControlClients.AlternateDescriptionColumnOnBrowseDataSet = "NomComercial";
-            ConfigurarCerca(searchingControlTarifa, "Id_Tarifa", "Tarifes", "Id_Tarifa", "Nom", searchingControlTarifa_ValueChanged);
-            ConfigurarCerca(searchingControlPagament, "Id_FormaPagament", "FormesPagaments", "Id_FormaPagament", "NomFormaPagament", searchingControlPagament_ValueChanged);
-            ConfigurarCerca(searchingControlIva, "Id_TipusIva", "TipusIva", "Id_TipusIva", "Nom", searchingControlIva_ValueChanged);
-            foreach (SearchingControl cerca in new[] { searchingControlIdioma, searchingControlIdiomaComanda, searchingControlIdiomaAlbara, searchingControlIdiomaFactura })
-                ConfigurarCerca(cerca, "Id_Idioma", "Idiomes", "Id_Idioma", "Nom", searchingControl_ValueChanged);
-            foreach (SearchingControl cerca in new[] { searchingControlPublicitat, searchingControlPublicitatComanda, searchingControlPublicitatAlbara, searchingControlPublicitatFactura })
-                ConfigurarCerca(cerca, "Id_Publicitat", "Publicitat", "Id_Publicitat", "Nom", searchingControl_ValueChanged);
-            foreach (SearchingControl cerca in new[] { searchingControlComercial1, searchingControlComercial1Comanda, searchingControlComercial1Albara, searchingControlComercial1Factura })
-                ConfigurarCerca(cerca, "Id_Comercial1", "ComercialsVista", "Id_Comercial", "NomFiscal", searchingControl_ValueChanged);
-            foreach (SearchingControl cerca in new[] { searchingControlComercial2, searchingControlComercial2Comanda, searchingControlComercial2Albara, searchingControlComercial2Factura })
-                ConfigurarCerca(cerca, "Id_Comercial2", "ComercialsVista", "Id_Comercial", "NomFiscal", searchingControl_ValueChanged);
-        }
-
-        private static void ConfigurarCerca(SearchingControl cerca, string idBinding, string taula, string id, string descripcio, SearchingControl.ValueChangedEventHandler canvi) {
-            cerca.IdBindingName = idBinding;
-            cerca.TableNameOnBrowseDataSet = taula;
-            cerca.IDColumnOnBrowseDataSet = id;
-            cerca.DescriptionColumnOnBrowseDataSet = descripcio;
-            cerca.ValueChanged += canvi;
+            searchingControlClients.ValueChanged += searchingControlClients_ValueChanged;
+            searchingControlTarifa.ValueChanged += searchingControlTarifa_ValueChanged;
+            searchingControlPagament.ValueChanged += searchingControlPagament_ValueChanged;
+            searchingControlIva.ValueChanged += searchingControlIva_ValueChanged;
+            foreach (SearchingControl cerca in new[] { searchingControlProjectes,
+                searchingControlIdioma, searchingControlIdiomaComanda, searchingControlIdiomaAlbara, searchingControlIdiomaFactura,
+                searchingControlPublicitat, searchingControlPublicitatComanda, searchingControlPublicitatAlbara, searchingControlPublicitatFactura,
+                searchingControlComercial1, searchingControlComercial1Comanda, searchingControlComercial1Albara, searchingControlComercial1Factura,
+                searchingControlComercial2, searchingControlComercial2Comanda, searchingControlComercial2Albara, searchingControlComercial2Factura })
+                cerca.ValueChanged += searchingControl_ValueChanged;
         }
 
         /// <summary>

@@ -61,7 +61,7 @@ namespace TelleZo.Editors.Documents
                 gestorProjectes.fillAllProjectes();
 
                 searchingControlProjectes.Owner = Application.Current.MainWindow;
-                searchingControlProjectes.RowBinding = _gestorPressupost.FilaPressupost;
+                searchingControlProjectes.RowBinding = _gestorPressupost.FilaDocument;
                 searchingControlProjectes.BrowseDataSet = gestorProjectes.DataSet;
                 searchingControlProjectes.ReBinding();
             }

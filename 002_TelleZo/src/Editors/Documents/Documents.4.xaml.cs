@@ -44,7 +44,7 @@ namespace TelleZo.Editors.Documents {
                 // Each search control is owned by the main window, bound to the current document
                 // row, and then given its lookup data. ReBinding runs after both are set.
                 this.searchingControlProjectes.Owner = Application.Current.MainWindow;
-                this.searchingControlProjectes.RowBinding = _gestorAlbara.FilaAlbaran;
+                this.searchingControlProjectes.RowBinding = _gestorAlbara.FilaDocument;
                 this.searchingControlProjectes.BrowseDataSet = comanda.DataSet;
                 this.searchingControlProjectes.ReBinding();
             }

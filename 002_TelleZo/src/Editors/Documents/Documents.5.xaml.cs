@@ -125,9 +125,9 @@ namespace TelleZo.Editors.Documents
                 // The main window is set as Owner so the search popup belongs to the application
                 // window.
                 searchingControlProjectes.Owner = Application.Current.MainWindow;
-                // Language and advertising selections are written to the document row. Project,
-                // clients, payment method, price list, VAT and sales agents go to the invoice row.
-                searchingControlProjectes.RowBinding = _gestorFactura.FilaFactura;
+                // Project, language and advertising selections are written to the document row.
+                // Clients, payment method, price list, VAT and sales agents go to the invoice row.
+                searchingControlProjectes.RowBinding = _gestorFactura.FilaDocument;
                 searchingControlProjectes.BrowseDataSet = gestorPro.DataSet;
                 searchingControlProjectes.ReBinding();
             }
