@@ -868,6 +868,9 @@ namespace TelleZo.Editors.Entitats
             AfegirColumnes(RadGridDireccions,
                 Id_EntitatDireccio, ColId_Entitat, PerDefecte, Domicili, CP, Poblacio, Provincia,
                 Email, Telefono1, Telefono2, Mobil, Fax);
+            // Each column shows the address column of its own name (ColId_Entitat: Id_Entitat).
+            EnllacarColumnes(new GridViewBoundColumnBase[] { Id_EntitatDireccio, ColId_Entitat, PerDefecte, Domicili, CP, Poblacio, Provincia, Email, Telefono1, Telefono2, Mobil, Fax },
+                "Id_EntitatDireccio", "Id_Entitat", "PerDefecte", "Domicili", "CP", "Poblacio", "Provincia", "Email", "Telefono1", "Telefono2", "Mobil", "Fax");
             // Buttons go in first and the grid and pager last, so within the shared cell the grid
             // and pager draw on top.
             AfegirFills(GridDirecciones, BtnAfegirAdreca, BtnModificarAdreca, BtnEliminarAdreca, RadGridDireccions, radDataPager1);
@@ -895,6 +898,10 @@ namespace TelleZo.Editors.Entitats
                 Id_BancEntitat, Id_Banc, BancPerDefecte, BancNomFiscal, BancNomComercial, BancCodi,
                 Oficina, DC, NumeroCompte, IBAN, BancDomicili, BancPoblacio, BancCP, BancProvincia,
                 BancTelefon, BancFax);
+            EnllacarColumnes(new GridViewBoundColumnBase[] { Id_BancEntitat, Id_Banc, BancPerDefecte, BancNomFiscal, BancNomComercial, BancCodi,
+                Oficina, DC, NumeroCompte, IBAN, BancDomicili, BancPoblacio, BancCP, BancProvincia, BancTelefon, BancFax },
+                "Id_BancEntitat", "Id_Banc", "PerDefecte", "BancNomFiscal", "BancNomComercial", "BancCodi",
+                "Oficina", "DC", "NumeroCompte", "IBAN", "Domicili", "Poblacio", "CP", "Provincia", "Telefon", "Fax");
             AfegirFills(GridDadesBancaries, BtnAfegirBanc, BtnModificarBanc, BtnEliminarBanc, RadGridBancs, radDataPager2);
             DadesBancs.Content = GridDadesBancaries;
 
@@ -915,6 +922,7 @@ namespace TelleZo.Editors.Entitats
             BtnEditarGrupColors.Content = BtEditarText;
             BtEliminarGrupColors.Content = BtEliminarGrupColorsText;
             AfegirColumnes(RadGridGrupColors, Id_ProveidorsGrupsColors, Id_GrupColors, ColNom);
+            EnllacarColumnes(new GridViewBoundColumnBase[] { Id_ProveidorsGrupsColors, Id_GrupColors, ColNom }, "Id_ProveidorsGrupsColors", "Id_GrupColors", "Nom");
             AfegirFills(GridGrupsColors,
                 BtAfegirGrupColors, BtnEditarGrupColors, BtEliminarGrupColors, CmbColors, BtnDeleteFilter,
                 RadGridGrupColors, radDataPagerGrupColors);
@@ -1106,6 +1114,19 @@ namespace TelleZo.Editors.Entitats
         {
             foreach (Telerik.Windows.Controls.GridViewColumn columna in columnes)
                 graella.Columns.Add(columna);
+        }
+
+        /// <summary>
+        /// Gives each grid column the row column it shows (read-only) and names it after it, as
+        /// the grid's searches and footers find columns by that name.
+        /// </summary>
+        private static void EnllacarColumnes(GridViewBoundColumnBase[] columnes, params string[] noms)
+        {
+            for (int i = 0; i < columnes.Length; i++)
+            {
+                columnes[i].DataMemberBinding = new System.Windows.Data.Binding("[" + noms[i] + "]") { Mode = System.Windows.Data.BindingMode.OneWay };
+                columnes[i].UniqueName = noms[i];
+            }
         }
 
         #endregion
