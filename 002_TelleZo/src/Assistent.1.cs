@@ -303,7 +303,8 @@ namespace TelleZo
 
         /// <summary>
         /// A new model supplier: the series offered are the article's series with that supplier;
-        /// the colours follow the series (searchingControlSerie_ValueChanged).
+        /// the colours follow the series (searchingControlSerie_ValueChanged), also for the
+        /// series the line already has.
         /// </summary>
         private void searchingControlProveidor_ValueChanged(SearchingControl sender, EventArgs e)
         {
@@ -336,6 +337,11 @@ namespace TelleZo
                 searchingControlSerie.ReBinding();
                 searchingControlSerie.IsEnabled = series.Length > 0;
             }
+            // ReBinding raises no ValueChanged: the colours of the line's series, when the supplier
+            // offers it, are loaded as if it had been picked.
+            if (!_IsArticleComplex && _lineaDocument != null && !Functions.IsEmptyOrNull(searchingControlSerie.SelectedItem)
+                && series.Any(serie => serie.Id_Serie == (int)searchingControlSerie.SelectedItem))
+                searchingControlSerie_ValueChanged(searchingControlSerie, null);
         }
 
         #endregion
