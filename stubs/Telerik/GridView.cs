@@ -88,7 +88,7 @@ namespace Telerik.Windows.Controls.GridView
             if (DataLoading != null) DataLoading(this, new GridViewDataLoadingEventArgs());
             object selected = SelectedItem;
             Items.Clear();
-            IEnumerable source = AsEnumerable(ItemsSource);
+            IEnumerable source = RowsOf(ItemsSource);
             if (source != null)
                 foreach (object item in source) Items.Add(item);
             if (selected != null && !Items.Contains(selected)) SelectedItem = null;
@@ -98,6 +98,15 @@ namespace Telerik.Windows.Controls.GridView
         public bool CommitEdit()
         {
             return _grid == null || _grid.CommitEdit(DataGridEditingUnit.Row, true);
+        }
+
+        /// <summary>The items shown: a typed table (itself an IEnumerable of its rows) gives its live typed rows, as
+        /// Telerik enumerates it and the screens cast them; any other source gives its list.</summary>
+        private static IEnumerable RowsOf(object source)
+        {
+            DataTable table = source as DataTable;
+            if (table is IEnumerable) return table.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted && r.RowState != DataRowState.Detached);
+            return AsEnumerable(source);
         }
 
         private static IEnumerable AsEnumerable(object source)
@@ -172,10 +181,19 @@ namespace Telerik.Windows.Controls.GridView
                     shown = new DataGridTextColumn { Binding = bound != null ? WithFormat(bound) : null };
                 shown.Header = column.Header;
                 shown.IsReadOnly = column.IsReadOnly;
-                shown.CellStyle = column.CellStyle;
+                shown.CellStyle = ForCells(column.CellStyle);
                 shown.Width = ToDataGridLength(column.Width);
                 _grid.Columns.Add(shown);
             }
+        }
+
+        /// <summary>A cell style written for GridViewCell is given to the shown DataGridCell (a style only applies to its TargetType).</summary>
+        private static Style ForCells(Style style)
+        {
+            if (style == null || style.TargetType == null || style.TargetType.IsAssignableFrom(typeof(DataGridCell))) return style;
+            Style cells = new Style(typeof(DataGridCell));
+            foreach (Setter setter in style.Setters.OfType<Setter>()) cells.Setters.Add(new Setter(setter.Property, setter.Value));
+            return cells;
         }
 
         private static BindingBase WithFormat(GridViewBoundColumnBase column)

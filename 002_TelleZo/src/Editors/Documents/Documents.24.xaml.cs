@@ -774,6 +774,17 @@ namespace TelleZo.Editors.Documents {
             RadGridLinies.Columns.Add(ColPreuUt);
             RadGridLinies.Columns.Add(ColDtoLinea);
             RadGridLinies.Columns.Add(ColImport);
+            // Each column shows its line column; DocumentTancat and the invoice find the discount
+            // and image columns by name (UniqueName), the cell-edit handler by Name.
+            Columna(ColImagen, "Imagen", "ImagenSource", TelleZo.Resources.idiomas.idiomas.imagen);
+            Columna(ColUbicacio, "Ubicacio", "Ubicacio", TelleZo.Resources.idiomas.idiomas.ubicacion);
+            Columna(ColDescripcio, "Descripcio", "Descripcio", TelleZo.Resources.idiomas.idiomas.descripcion);
+            Columna(ColLargo, "Largo", "Ample", TelleZo.Resources.idiomas.idiomas.largo);
+            Columna(ColAlto, "Alto", "Alt", TelleZo.Resources.idiomas.idiomas.alto);
+            Columna(ColCantidad, "Cantidad", "Quantitat", TelleZo.Resources.idiomas.idiomas.cantidad);
+            Columna(ColPreuUt, "PreuUt", "ImportUnitari", TelleZo.Resources.idiomas.idiomas.precio_ut);
+            Columna(ColDtoLinea, "DtoLinea", "DescompteLinia", TelleZo.Resources.idiomas.idiomas.dto);
+            Columna(ColImport, "Import", "ImportLinia", TelleZo.Resources.idiomas.idiomas.importe);
             RadGridLinies.SelectionChanged += RadGridLinies_SelectionChanged;
             RadGridLinies.CellEditEnded += RadGridLinies_CellEditEnded;
             RadGridLinies.RowEditEnded += RadGridLinies_RowEditEnded;
@@ -782,6 +793,88 @@ namespace TelleZo.Editors.Documents {
             linies.Children.Add(totals);
             linies.Children.Add(detall);
             linies.Children.Add(RadGridLinies);
+
+            ConfigurarCerques();
+            EnllacarCamps();
+        }
+
+        /// <summary>
+        /// Binds each data field to its column in the row its DataContext gets from the type's
+        /// InicialitzarDataContext* method (the document row, or the quote, delivery note or
+        /// invoice header). Read through the row's indexer, so an empty column shows empty.
+        /// </summary>
+        private void EnllacarCamps() {
+            Enllacar(LbNumDocument, ContentControl.ContentProperty, "NumeroDocument", true);
+            Enllacar(LbNumVersioDocument, ContentControl.ContentProperty, "VersioDocument", true);
+            Enllacar(TxtDataDocument, RadDateTimePicker.SelectedValueProperty, "DataDocument");
+            Enllacar(TxtText, TextBox.TextProperty, "TexteDocument");
+            Enllacar(TxtDescompte1, RadMaskedTextBox.ValueProperty, "Descompte1");
+            Enllacar(TxtDescompte2, RadMaskedTextBox.ValueProperty, "Descompte2");
+            Enllacar(TxtDescompte3, RadMaskedTextBox.ValueProperty, "Descompte3");
+            Enllacar(TxtDescompteA, RadMaskedTextBox.ValueProperty, "DescompteA");
+            Enllacar(TxtRetencio, RadMaskedTextBox.ValueProperty, "Retencio");
+            foreach (TextBox referencia in new[] { TxtReferencia, TxtReferenciaComanda, TxtReferenciaAlbara, TxtReferenciaFactura })
+                Enllacar(referencia, TextBox.TextProperty, "Referencia");
+            foreach (CheckBox urgent in new[] { ChkUrgent, ChkUrgentComanda, ChkUrgentAlbara })
+                Enllacar(urgent, System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty, "Urgent");
+            Enllacar(DataEnviat, RadDateTimePicker.SelectedValueProperty, "DataEnviament");
+            Enllacar(DataAcceptat, RadDateTimePicker.SelectedValueProperty, "DataAcceptacio");
+            Enllacar(DataAcceptatComanda, RadDateTimePicker.SelectedValueProperty, "DataAcceptacio");
+            Enllacar(DataConfirmat, RadDateTimePicker.SelectedValueProperty, "DataConfirmacio");
+            Enllacar(DataCompra, RadDateTimePicker.SelectedValueProperty, "DataCompres");
+            foreach (RadDateTimePicker entrega in new[] { DataEntrega, DataEntregaComanda, DataEntregaAlbara })
+                Enllacar(entrega, RadDateTimePicker.SelectedValueProperty, "DataEntrega");
+            Enllacar(DataCancelat, RadDateTimePicker.SelectedValueProperty, "DataCancelacio");
+            Enllacar(DataCancelatComanda, RadDateTimePicker.SelectedValueProperty, "DataCancelacio");
+            Enllacar(DataFacturat, RadDateTimePicker.SelectedValueProperty, "DataFacturat");
+            Enllacar(DataComptabilitzat, RadDateTimePicker.SelectedValueProperty, "DataComptabilizat");
+            Enllacar(CmbEstatFactura, System.Windows.Controls.Primitives.Selector.SelectedValueProperty, "EstatFactura");
+        }
+
+        private static void Columna(GridViewDataColumn columna, string nom, string camp, string capcalera) {
+            columna.Name = "Col" + nom;
+            columna.UniqueName = nom;
+            columna.Header = capcalera;
+            columna.DataMemberBinding = new System.Windows.Data.Binding("[" + camp + "]");
+        }
+
+        private static void Enllacar(DependencyObject control, DependencyProperty propietat, string columna, bool nomesLectura = false) {
+            System.Windows.Data.BindingOperations.SetBinding(control, propietat, new System.Windows.Data.Binding("[" + columna + "]") {
+                Mode = nomesLectura ? System.Windows.Data.BindingMode.OneWay : System.Windows.Data.BindingMode.TwoWay,
+                // An empty column reaches the control as null, not DBNull: the totals read the
+                // boxes' Value with Convert.ToDecimal once it is not null.
+                TargetNullValue = null
+            });
+        }
+
+        /// <summary>
+        /// What each searching control binds and browses, and the handler its choice calls: the
+        /// header row's (or, for language and advertising, the document row's) id column, and the
+        /// table, id and name of the list the type's Inicialitzar* method gives it.
+        /// </summary>
+        private void ConfigurarCerques() {
+            ConfigurarCerca(searchingControlProjectes, "Id_Projecte", "Projectes", "Id_Projecte", "Nom", searchingControl_ValueChanged);
+            ConfigurarCerca(searchingControlClients, "Id_Client", "ClientsVista", "Id_Client", "NomFiscal", searchingControlClients_ValueChanged);
+            searchingControlClients.AlternateDescriptionColumnOnBrowseDataSet = "NomComercial";
+            ConfigurarCerca(searchingControlTarifa, "Id_Tarifa", "Tarifes", "Id_Tarifa", "Nom", searchingControlTarifa_ValueChanged);
+            ConfigurarCerca(searchingControlPagament, "Id_FormaPagament", "FormesPagaments", "Id_FormaPagament", "NomFormaPagament", searchingControlPagament_ValueChanged);
+            ConfigurarCerca(searchingControlIva, "Id_TipusIva", "TipusIva", "Id_TipusIva", "Nom", searchingControlIva_ValueChanged);
+            foreach (SearchingControl cerca in new[] { searchingControlIdioma, searchingControlIdiomaComanda, searchingControlIdiomaAlbara, searchingControlIdiomaFactura })
+                ConfigurarCerca(cerca, "Id_Idioma", "Idiomes", "Id_Idioma", "Nom", searchingControl_ValueChanged);
+            foreach (SearchingControl cerca in new[] { searchingControlPublicitat, searchingControlPublicitatComanda, searchingControlPublicitatAlbara, searchingControlPublicitatFactura })
+                ConfigurarCerca(cerca, "Id_Publicitat", "Publicitat", "Id_Publicitat", "Nom", searchingControl_ValueChanged);
+            foreach (SearchingControl cerca in new[] { searchingControlComercial1, searchingControlComercial1Comanda, searchingControlComercial1Albara, searchingControlComercial1Factura })
+                ConfigurarCerca(cerca, "Id_Comercial1", "ComercialsVista", "Id_Comercial", "NomFiscal", searchingControl_ValueChanged);
+            foreach (SearchingControl cerca in new[] { searchingControlComercial2, searchingControlComercial2Comanda, searchingControlComercial2Albara, searchingControlComercial2Factura })
+                ConfigurarCerca(cerca, "Id_Comercial2", "ComercialsVista", "Id_Comercial", "NomFiscal", searchingControl_ValueChanged);
+        }
+
+        private static void ConfigurarCerca(SearchingControl cerca, string idBinding, string taula, string id, string descripcio, SearchingControl.ValueChangedEventHandler canvi) {
+            cerca.IdBindingName = idBinding;
+            cerca.TableNameOnBrowseDataSet = taula;
+            cerca.IDColumnOnBrowseDataSet = id;
+            cerca.DescriptionColumnOnBrowseDataSet = descripcio;
+            cerca.ValueChanged += canvi;
         }
 
         /// <summary>
