@@ -950,6 +950,11 @@ namespace TelleZo.Editors.Entitats
                 PresNumeroDocument, PresReferencia, PresDataDocument, PresProjecte, PresImportBase,
                 PresImportIva, PresRetencio, PresImport, PresId_Tarifa, PresId_FormaPagament,
                 PresTancat, PresUrgent);
+            // The document grids show the sales documents' list views (PressupostosVendaVista,
+            // AlbaransVendaVista, LlistaFactures, RebutsVista) by their column names.
+            EnllacarColumnes(new GridViewBoundColumnBase[] { PresNumeroDocument, PresReferencia, PresDataDocument, PresProjecte, PresImportBase,
+                PresImportIva, PresRetencio, PresImport, PresId_Tarifa, PresId_FormaPagament, PresTancat, PresUrgent },
+                "NumeroDocument", "Referencia", "DataDocument", "Id_Projecte", "ImportBaseModificat", "ImportIva", "ImportRetencio", "Import", "Id_Tarifa", "Id_FormaPagament", "Tancat", "Urgent");
             AfegirFills(GridPressupostos, BtnEditarPressupost, BtnExportarPressupost, RadGridPresupuestos, radDataPagerPresupuestos);
             TabPressupostos.Content = GridPressupostos;
 
@@ -971,6 +976,9 @@ namespace TelleZo.Editors.Entitats
                 PedNumeroDocument, PedReferencia, PedDataDocument, PedProjecte, PedImportBase,
                 PedImportIva, PedRetencio, PedImport, PedId_Tarifa, PedId_FormaPagament,
                 PedTancat, PedUrgent);
+            EnllacarColumnes(new GridViewBoundColumnBase[] { PedNumeroDocument, PedReferencia, PedDataDocument, PedProjecte, PedImportBase,
+                PedImportIva, PedRetencio, PedImport, PedId_Tarifa, PedId_FormaPagament, PedTancat, PedUrgent },
+                "NumeroDocument", "Referencia", "DataDocument", "Id_Projecte", "ImportBaseModificat", "ImportIva", "ImportRetencio", "Import", "Id_Tarifa", "Id_FormaPagament", "Tancat", "Urgent");
             AfegirFills(GridComandes, BtnEditarComanda, BtnExportarComanda, RadGridPedidos, radDataPagerPedidos);
             TabComandes.Content = GridComandes;
 
@@ -990,6 +998,9 @@ namespace TelleZo.Editors.Entitats
                 AlbNumeroDocument, AlbReferencia, AlbDataDocument, AlbProjecte, AlbImportBase,
                 AlbImportIva, AlbRetencio, AlbImport, AlbId_Tarifa, AlbId_FormaPagament,
                 AlbTancat, AlbUrgent);
+            EnllacarColumnes(new GridViewBoundColumnBase[] { AlbNumeroDocument, AlbReferencia, AlbDataDocument, AlbProjecte, AlbImportBase,
+                AlbImportIva, AlbRetencio, AlbImport, AlbId_Tarifa, AlbId_FormaPagament, AlbUrgent },
+                "NumeroDocument", "Referencia", "DataDocument", "Id_Projecte", "ImportBaseModificat", "ImportIva", "ImportRetencio", "Import", "Id_Tarifa", "Id_FormaPagament", "Urgent");
             AfegirFills(GridAlbarans, BtnEditarAlbara, BtnExportarAlbara, RadGridAlbarans, radDataPagerAlbarans);
             TabAlbarans.Content = GridAlbarans;
 
@@ -1010,6 +1021,7 @@ namespace TelleZo.Editors.Entitats
             AfegirColumnes(RadGridFactures,
                 FacNumeroDocument, FacReferencia, FacDataDocument, FacProjecte, FacImportBase,
                 FacImportIva, FacRetencio, FacImport, FacId_Tarifa, FacId_FormaPagament, FacEstatFactura);
+            EnllacarColumnes(new GridViewBoundColumnBase[] { FacNumeroDocument, FacEstatFactura }, "NumeroDocument", "EstadoFactura");
             AfegirFills(GridFactures, BtnEditarFactura, BtnExportarFacturesPendents, RadGridFactures, radDataPagerFactures);
             TabFactures.Content = GridFactures;
 
@@ -1029,6 +1041,7 @@ namespace TelleZo.Editors.Entitats
                 FacNumeroDocumentPagada, FacReferenciaPagada, FacDataDocumentPagada, FacProjectePagada,
                 FacImportBasePagada, FacImportIvaPagada, FacRetencioPagada, FacImportPagada,
                 FacId_TarifaPagada, FacId_FormaPagamentPagada, FacEstatFacturaPagada);
+            EnllacarColumnes(new GridViewBoundColumnBase[] { FacNumeroDocumentPagada, FacEstatFacturaPagada }, "NumeroDocument", "EstadoFactura");
             AfegirFills(GridFacturesPagades, BtnEditarFacturaPagada, BtnExportarFacturesPagades, RadGridFacturesPagades, radDataPagerFacturesPagades);
             TabFacturesPagades.Content = GridFacturesPagades;
 
@@ -1051,6 +1064,9 @@ namespace TelleZo.Editors.Entitats
             AfegirColumnes(RadGridRebutsPendents,
                 Id_RebutPendent, Id_DocumentPendent, CodiRebutPendent, DataGeneratPendent,
                 DataVencimentPendent, EstatRebutPendent, DataPagatPendent, ImportPendent, ImportPendentPendent);
+            EnllacarColumnes(new GridViewBoundColumnBase[] { Id_RebutPendent, Id_DocumentPendent, CodiRebutPendent, DataGeneratPendent,
+                DataVencimentPendent, EstatRebutPendent, DataPagatPendent, ImportPendent, ImportPendentPendent },
+                "Id_Rebut", "Id_Document", "CodiRebut", "DataGenerat", "DataVenciment", "EstatRebut", "DataPagat", "Import", "ImportPendent");
             AfegirFills(GridRebutsPendents, BtnEditarRebutPendent, BtnExportarRebutPendent, RadGridRebutsPendents, radDataPagerRebutsPendents);
             TabRebutsPendents.Content = GridRebutsPendents;
 
@@ -1069,6 +1085,9 @@ namespace TelleZo.Editors.Entitats
             AfegirColumnes(RadGridRebutsPagats,
                 Id_RebutPagat, Id_DocumentPagat, CodiRebutPagat, DataGeneratPagat,
                 DataVencimentPagat, EstatRebutPagat, DataPagatPagat, ImportPagat);
+            EnllacarColumnes(new GridViewBoundColumnBase[] { Id_RebutPagat, Id_DocumentPagat, CodiRebutPagat, DataGeneratPagat,
+                DataVencimentPagat, EstatRebutPagat, DataPagatPagat, ImportPagat },
+                "Id_Rebut", "Id_Document", "CodiRebut", "DataGenerat", "DataVenciment", "EstatRebut", "DataPagat", "Import");
             AfegirFills(GridRebutsPagats, BtnEditarRebutPagat, BtnExportarRebutPagat, RadGridRebutsPagats, radDataPagerRebutsPagat);
             TabRebutsPagats.Content = GridRebutsPagats;
 
