@@ -6613,7 +6613,7 @@ namespace TelleZo.Resources.idiomas {
         
         public static string Editar {
             get {
-                return ResourceManager.GetString("Editar", resourceCulture);
+                return ResourceManager.GetString("editar", resourceCulture);
             }
         }
         
@@ -6649,7 +6649,7 @@ namespace TelleZo.Resources.idiomas {
         
         public static string Salir {
             get {
-                return ResourceManager.GetString("Salir", resourceCulture);
+                return ResourceManager.GetString("salir", resourceCulture);
             }
         }
     }
