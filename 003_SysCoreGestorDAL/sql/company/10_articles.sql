@@ -49,7 +49,8 @@ CREATE TABLE "Articles" (
     "DataCreacio" timestamp,
     "Imatge" text,
     "Alt" numeric,
-    "Ample" numeric
+    "Ample" numeric,
+    "Profunditat" numeric
 );
 
 CREATE TABLE "ArticlesProveidors" (

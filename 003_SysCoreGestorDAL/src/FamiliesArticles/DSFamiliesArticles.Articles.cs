@@ -65,6 +65,7 @@ namespace Sys.CoreGestor.DAL.FamiliesArticles
                 Col<string>("Imatge");
                 Col<decimal>("Alt");
                 Col<decimal>("Ample");
+                Col<decimal>("Profunditat");
             }
 
             public ArticlesRow NewArticlesRow() { return NewTypedRow(); }
@@ -93,6 +94,7 @@ namespace Sys.CoreGestor.DAL.FamiliesArticles
             public string Imatge { get { return Get<string>("Imatge"); } set { Set("Imatge", value); } }
             public decimal Alt { get { return Get<decimal>("Alt"); } set { Set("Alt", value); } }
             public decimal Ample { get { return Get<decimal>("Ample"); } set { Set("Ample", value); } }
+            public decimal Profunditat { get { return Get<decimal>("Profunditat"); } set { Set("Profunditat", value); } }
 
             public bool IsDescripcioPressupostNull() { return IsNull("DescripcioPressupost"); }
             public void SetDescripcioPressupostNull() { SetNull("DescripcioPressupost"); }

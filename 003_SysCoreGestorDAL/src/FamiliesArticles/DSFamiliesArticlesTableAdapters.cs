@@ -56,7 +56,7 @@ namespace Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticlesTableAdapters
     public class ArticlesTableAdapter : TableAdapterBase<DSFamiliesArticles.ArticlesDataTable>
     {
         private const string SenseImatge = "\"Id_Article\", \"Id_Familia\", \"Referencia\", \"Descripcio\", \"DescripcioPressupost\", \"Id_TipusMaterial\", " +
-            "\"Id_TipusCalcul\", \"Id_Partida\", \"Kg\", \"RecarrecEnergetic\", \"GruixVidre\", \"NumFulles\", \"Id_TipusIva\", \"Id_UsuariEmpresa\", \"DataCreacio\", \"Alt\", \"Ample\"";
+            "\"Id_TipusCalcul\", \"Id_Partida\", \"Kg\", \"RecarrecEnergetic\", \"GruixVidre\", \"NumFulles\", \"Id_TipusIva\", \"Id_UsuariEmpresa\", \"DataCreacio\", \"Alt\", \"Ample\", \"Profunditat\"";
         private const string DelProveidor = "SELECT ap.\"Id_Article\" FROM \"ArticlesProveidors\" ap WHERE ap.\"Id_Proveidor\" = @p1";
         private const string DelProveidorSerie = "SELECT ap.\"Id_Article\" FROM \"ArticlesProveidors\" ap JOIN \"ArticleProveidorSerie\" s " +
             "ON s.\"Id_ArticleProveidor\" = ap.\"Id_ArticleProveidor\" WHERE ap.\"Id_Proveidor\" = @p1 AND s.\"Id_Serie\" = @p2";
