@@ -36,6 +36,7 @@ namespace TelleZo.Tests.Articles
             gestor.fillArticle(id, true);
             Assert.True(gestor.Loaded);
             gestor.FilaArticle.Descripcio = "Ventana corredera";
+            gestor.FilaArticle.Profunditat = 60m;
             gestor.FilaArticle.Imatge = "<Modelo><Hoja /></Modelo>";
             Assert.True(gestor.Save());
 
@@ -51,6 +52,7 @@ namespace TelleZo.Tests.Articles
 
             gestor.fillArticle(id, true);
             Assert.Equal("Ventana corredera", gestor.FilaArticle.Descripcio);
+            Assert.Equal(60m, gestor.FilaArticle.Profunditat);
             gestor.FilaArticle.Delete();
             Assert.True(gestor.Save());
             gestor.fillArticle(id, true);
