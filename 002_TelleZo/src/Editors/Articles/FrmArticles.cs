@@ -259,6 +259,21 @@ namespace TelleZo.Editors.Articles
                 RadGridTablaPrecios.ItemsSource = null;
                 RadGridTablaPrecios.Columns.Clear();
             }
+            else if (_arguments == "LoadingDocuments")
+            {
+                // The article's stored documents, as the other editors open them; the count is read again after.
+                busyIndicator.IsBusy = false;
+                TelleZo.Editors.StoredFiles.StoredFiles frm = new TelleZo.Editors.StoredFiles.StoredFiles(_gestorArticles.FilaArticle.Id_Article, Sys.CoreGestor.BLL.StoredFiles.StoredFile.eTipoObjeto.tobject_Article);
+                Application.Current.MainWindow.IsEnabled = false;
+                frm.Owner = Application.Current.MainWindow;
+                frm.ShowDialog();
+                Application.Current.MainWindow.IsEnabled = true;
+                using (Sys.CoreGestor.BLL.StoredFiles.StoredFile fitxers = new Sys.CoreGestor.BLL.StoredFiles.StoredFile())
+                {
+                    fitxers.fillStoredFiles(_gestorArticles.FilaArticle.Id_Article, Sys.CoreGestor.BLL.StoredFiles.StoredFile.eTipoObjeto.tobject_Article);
+                    BtNumDocument.Text = fitxers.Count > 0 ? "(" + fitxers.Count.ToString() + ")" : "";
+                }
+            }
             // Every background task turns the busy indicator off here, whether or not its branch
             // did anything.
             busyIndicator.IsBusy = false;
