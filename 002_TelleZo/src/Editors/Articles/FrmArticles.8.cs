@@ -45,6 +45,15 @@ namespace TelleZo.Editors.Articles
             {
                 row = _gestorArticles.DataSet.ArticlesTarifes.NewArticlesTarifesRow();
                 row.Id_Article = _gestorArticles.FilaArticle.Id_Article;
+                // The editor requires a tariff and has no selector for it: like a new price table, the price
+                // is given at the first cost tariff; with none, nothing is opened.
+                using (Sys.CoreGestor.BLL.Tarifes.Tarifa gestorTarifas = new Sys.CoreGestor.BLL.Tarifes.Tarifa())
+                {
+                    gestorTarifas.fillAllTarifes();
+                    Sys.CoreGestor.DAL.Tarifes.DSTarifes.TarifesRow tarifaCost = gestorTarifas.DataSet.Tarifes.FirstOrDefault(t => t.RowState != DataRowState.Deleted && t.Cost);
+                    if (tarifaCost == null) return;
+                    row.Id_Tarifa = tarifaCost.Id_Tarifa;
+                }
             }
             else
             {
