@@ -250,16 +250,16 @@ namespace TelleZo.Editors.Articles
                 return _isValid;
             }
 
-            // Cost price and discount must be valid decimals; the true argument is passed for both
-            // fields.
-            _isValid = _isValid && MimezoValidatorDecimalValidator.IsValid(_editingRow.PrecioCost, true);
+            // Cost price and discount must be valid decimals or empty (a new row leaves them
+            // empty, so they are read through the indexer).
+            _isValid = _isValid && MimezoValidatorDecimalValidator.IsValid(_editingRow["PrecioCost"], true);
             if (!_isValid)
             {
                 MessageBox.Show(idiomas.mb_ArticlesTarifes_4, idiomas.mb_error, MessageBoxButton.OK, MessageBoxImage.Error);
                 return _isValid;
             }
 
-            _isValid = _isValid && MimezoValidatorDecimalValidator.IsValid(_editingRow.Dto, true);
+            _isValid = _isValid && MimezoValidatorDecimalValidator.IsValid(_editingRow["Dto"], true);
             if (!_isValid)
                 MessageBox.Show(idiomas.mb_ArticlesTarifes_5, idiomas.mb_error, MessageBoxButton.OK, MessageBoxImage.Error);
 
