@@ -146,7 +146,7 @@ namespace TelleZo.Editors.Security
         /// </summary>
         private bool MimezoValidatorNotNull_PostValidation(MimezoValidatorNotNull sender, EventArgs e)
         {
-            return _gestorPermisos.IsUnicoCodiAccess(_editingRow.CodiAccess, _editingRow.Id_Permiso);
+            return _gestorPermisos.IsUnicoCodiAccess(txtCodiAccess.Text.Trim(), _editingRow.Id_Permiso);
         }
         #endregion
         private void Window_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
