@@ -51,9 +51,9 @@ namespace TelleZo
                 detalles = detalles + (Strings.Chr(13) + Strings.Chr(10) + Strings.Chr(13) + Strings.Chr(10) + "Error: " + e.Exception.Message);
                 detalles = detalles + (Strings.Chr(13) + Strings.Chr(10) + Strings.Chr(13) + Strings.Chr(10) + "Mimezo Versió: " + Assembly.GetExecutingAssembly().GetName().Version.ToString());
                 detalles = detalles + (Strings.Chr(13) + Strings.Chr(10) + Strings.Chr(13) + Strings.Chr(10) + "Windows Versió: " + Environment.OSVersion);
-                // Errors raised before login have no current user, so company and user are added
-                // only when one exists.
-                if (UserSession.instance().CurrentUserGestor != null)
+                // Errors raised before login (or after a failed one) have no loaded company, so
+                // company and user are added only while a session is open.
+                if (UserSession.instance().CurrentUserGestor != null && UserSession.instance().Logined)
                 {
                     detalles = detalles + (Strings.Chr(13) + Strings.Chr(10) + Strings.Chr(13) + Strings.Chr(10) + "Empresa: " + UserSession.instance().CurrentUserGestor.FilaEmpresa.NomEmpresa);
                     detalles = detalles + (Strings.Chr(13) + Strings.Chr(10) + "Usuari: " + UserSession.instance().CurrentUserGestor.FilaUsuari.NomUsuari);

@@ -70,6 +70,8 @@ namespace TelleZo.Editors.Documents
         {
             InitializeComponent();                        
             this.gestorFactures = GestorFactures;
+            // Callers that open the receipts outside a document tab leave RadPaneGroup unset: print into the main window's tabs.
+            this.RadPaneGroup = (Application.Current.MainWindow as Principal).RadPaneGroup;
 
             // The receipt columns are built before any data is bound. The invoice total read next
             // is the figure every receipt status is compared against.
@@ -307,12 +309,13 @@ namespace TelleZo.Editors.Documents
                 // first, with && short-circuiting, keeps Id_Rebut from being read on them.
                 numPagaments = gestorFactures.DataSet.RebutsPagaments.Cast<RebutsPagamentsRow>().Where(rowPagament => rowPagament.RowState != DataRowState.Deleted && rowPagament.Id_Rebut == rowRebut.Id_Rebut).Count();
 
-                // With no payments, the sum is not recomputed and _importRebuts keeps its previous
-                // value.
+                // With no payments, _importRebuts is 0 (not the previously selected receipt's
+                // sum).
                 if (numPagaments != 0)
                 {
                     _importRebuts = gestorFactures.DataSet.RebutsPagaments.Cast<RebutsPagamentsRow>().Where(rowPagament => rowPagament.RowState != DataRowState.Deleted && rowPagament.Id_Rebut == rowRebut.Id_Rebut).Sum(pagament => pagament.Import);
                 }
+                else _importRebuts = 0;
 
                 ComprovarBotons();
             }

@@ -81,7 +81,7 @@ namespace TelleZo.Editors.StoredFiles
                         FileStream fs;
                         fs = new FileStream(_dlg.FileName, FileMode.Open, FileAccess.Read);
                         // Limit is 2 MB: 2 × 1024 × 1024 = 2,097,152 bytes. A larger file is
-                        // closed and rejected without creating a saved row.
+                        // closed and rejected, and its new row is dropped.
                         if (fs.Length <= 2097152) //2Mb = 2.097.152Bytes
                         {
                             byte[] _file = new byte[fs.Length];
@@ -96,17 +96,19 @@ namespace TelleZo.Editors.StoredFiles
                             if (_gestor.Save())
                                 _gestor.fillStoredFiles(_idObjetoAlmacenamiento, _idTipoObjeto);
                             else
-                                System.Windows.MessageBox.Show(TelleZo.Resources.idiomas.idiomas.mb_storedfiles_1, TelleZo.Resources.idiomas.idiomas.mb_atencion, MessageBoxButton.OK, MessageBoxImage.Hand);
+                                Dispatcher.Invoke(new Action(() => System.Windows.MessageBox.Show(this, TelleZo.Resources.idiomas.idiomas.mb_storedfiles_1, TelleZo.Resources.idiomas.idiomas.mb_atencion, MessageBoxButton.OK, MessageBoxImage.Hand)));
                         }
                         else
                         {
                             fs.Close();
-                            System.Windows.MessageBox.Show(TelleZo.Resources.idiomas.idiomas.mb_storedfiles_2, TelleZo.Resources.idiomas.idiomas.mb_atencion, MessageBoxButton.OK, MessageBoxImage.Hand);
+                            _gestor.FilaStoredFile.Delete();
+                            Dispatcher.Invoke(new Action(() => System.Windows.MessageBox.Show(this, TelleZo.Resources.idiomas.idiomas.mb_storedfiles_2, TelleZo.Resources.idiomas.idiomas.mb_atencion, MessageBoxButton.OK, MessageBoxImage.Hand)));
                         }
                     }
                     catch
                     {
-                        System.Windows.MessageBox.Show(TelleZo.Resources.idiomas.idiomas.mb_storedfiles_3, TelleZo.Resources.idiomas.idiomas.mb_atencion, MessageBoxButton.OK, MessageBoxImage.Hand);
+                        _gestor.FilaStoredFile.Delete();
+                        Dispatcher.Invoke(new Action(() => System.Windows.MessageBox.Show(this, TelleZo.Resources.idiomas.idiomas.mb_storedfiles_3, TelleZo.Resources.idiomas.idiomas.mb_atencion, MessageBoxButton.OK, MessageBoxImage.Hand)));
                     }
                 }
             }
@@ -120,7 +122,7 @@ namespace TelleZo.Editors.StoredFiles
                     _gestor.fillStoredFiles(_idObjetoAlmacenamiento, _idTipoObjeto);
                 }
                 else
-                    System.Windows.MessageBox.Show(TelleZo.Resources.idiomas.idiomas.mb_storedfiles_4);
+                    Dispatcher.Invoke(new Action(() => System.Windows.MessageBox.Show(this, TelleZo.Resources.idiomas.idiomas.mb_storedfiles_4)));
             }
         }
         private void _backgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
