@@ -183,9 +183,10 @@ namespace TelleZo.Editors.Security
            {
                if (IsValidForm())
                {
-                   // The connection string is rebuilt from the text boxes on every save. An
+                   // The connection string is rebuilt from the text boxes on every save, except for
+                   // a central company loaded with its boxes locked (they show the administration database). An
                    // invalid combination is stored as an empty string.
-                   _editorEmpresaConfRow.CadenaConexion= getConectionsStringFromParts(constructSetConnectionString());
+                   if (txtSrvInstancia.IsEnabled) _editorEmpresaConfRow.CadenaConexion= getConectionsStringFromParts(constructSetConnectionString());
                    if (_gestorEmpreses.Save())
                    {
                        _formResult = true;
@@ -287,7 +288,7 @@ namespace TelleZo.Editors.Security
                        // The user is removed in two places. The first is the company database
                        // reached through the connection string from the text boxes. A row is
                        // deleted there only if it is found.
-                       _editorEmpresaConfRow.CadenaConexion = getConectionsStringFromParts(constructSetConnectionString());
+                       if (txtSrvInstancia.IsEnabled) _editorEmpresaConfRow.CadenaConexion = getConectionsStringFromParts(constructSetConnectionString());
                        using (Sys.CoreGestor.BLL.Empreses.Empresa gestorEmpreses = new Sys.CoreGestor.BLL.Empreses.Empresa(_editorEmpresaConfRow.CadenaConexion))
                        {
                             // This second manager is separate from _gestorEmpreses, so its load
@@ -298,7 +299,8 @@ namespace TelleZo.Editors.Security
                                ((DSEmpreses)gestorEmpreses.DataSet).UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa).Delete();
                            gestorEmpreses.Save();
                        }
-                       ((DSEmpreses)_gestorUsuaris.DataSet).UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa).Delete();
+                       // A user of a new company (grid bound to the company's own rows) is not among the loaded users.
+                       if (((DSEmpreses)_gestorUsuaris.DataSet).UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa) != null) ((DSEmpreses)_gestorUsuaris.DataSet).UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa).Delete(); else usu.Delete();
                        // If this save fails, the user is told that the deletion was cancelled.
                        bool saveResultMsg = _gestorUsuaris.Save();
                        if (!saveResultMsg) MessageBox.Show(TelleZo.Resources.idiomas.idiomas.mb_empresa_3 + usu.NomUsuari + TelleZo.Resources.idiomas.idiomas.mb_empresa_4 + (char)13 + (char)10 + TelleZo.Resources.idiomas.idiomas.mb_se_ha_cancelado_la_eliminacion, TelleZo.Resources.idiomas.idiomas.mb_error_al_eliminar, MessageBoxButton.OK, MessageBoxImage.Error);
