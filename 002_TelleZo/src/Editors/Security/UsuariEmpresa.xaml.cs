@@ -128,8 +128,9 @@ namespace TelleZo.Editors.Security
         /// </summary>
         private void RebindSearch()
         {
-            int[] ids = (from DSEmpreses.UsuarisEmpresesGrupsRow ug in _editingUsuari.GetUsuarisEmpresesGrupsRows()
-                        where ug.RowState != DataRowState.Deleted
+            // The edited user may be a copy without its group rows: they are looked up in the edited data set.
+            int[] ids = (from DSEmpreses.UsuarisEmpresesGrupsRow ug in _editingDataSet.UsuarisEmpresesGrups
+                        where ug.RowState != DataRowState.Deleted && ug.Id_UsuariEmpresa == _editingUsuari.Id_UsuariEmpresa
                         select ug.Id_Grup).ToArray();
 
             DSEmpreses _dsUpdate = new DSEmpreses();
@@ -234,7 +235,8 @@ namespace TelleZo.Editors.Security
                 {
                     DSEmpreses.UsuarisEmpresesGrupsRow row = (DSEmpreses.UsuarisEmpresesGrupsRow)RadGridGrups.SelectedItem;
 
-                    row.Delete();
+                    // The grid shows copies (RefreshGrups): the row is deleted in the edited data set.
+                    _editingDataSet.UsuarisEmpresesGrups.Rows.Find(row["Id_UsuariEmpresaGrup"]).Delete();
 
                     RefreshGrups();
                 }
@@ -270,7 +272,7 @@ namespace TelleZo.Editors.Security
             if (_modifing && _canRejectChanges)
             {
                 //Rebutjem canvis en la taula
-                foreach (DSEmpreses.UsuarisEmpresesGrupsRow ug in _editingUsuari.GetUsuarisEmpresesGrupsRows())
+                foreach (DataRow ug in _editingDataSet.UsuarisEmpresesGrups.Select("Id_UsuariEmpresa = " + _editingUsuari.Id_UsuariEmpresa, null, DataViewRowState.Added | DataViewRowState.Deleted))
                 {
                     ug.RejectChanges();
                 }
