@@ -114,6 +114,8 @@ namespace TelleZo.Editors.Security
             {
                 if (Usuari.ChangePasswordUsuari(CoreSettings.instance().AdministrationWriteConnectionString, _editingRow.Id_UsuariEmpresa, txtpasswd.Password))
                 {
+                    // The session's own row too, or a later save of it (language, print options) writes the old password back.
+                    _editingRow.passwd = _cipher.Cipher(txtpasswd.Password);
                     MessageBox.Show(TelleZo.Resources.idiomas.idiomas.mb_usuariperfil_1, TelleZo.Resources.idiomas.idiomas.mb_cambio_realizado, MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     this.Close();
                 }
