@@ -127,9 +127,9 @@ namespace TelleZo.Editors.StoredFiles
         }
         private void _backgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Loading and uploading always rebind the grid. A delete rebinds only if its Save
-            // succeeded.
-            if (((_arguments == "Loading") || (_arguments == "Uploading")) || ((_arguments == "Deleting") && (_saved)))
+            // Every job binds the grid again: the upload and the delete ran with it unbound, and the
+            // table is read again after them.
+            if ((_arguments == "Loading") || (_arguments == "Uploading") || (_arguments == "Deleting"))
             {
                 //Ompliment del Grid
                 RadGridFiles.ItemsSource = _gestor.DataSet.StoredFiles;
@@ -150,6 +150,7 @@ namespace TelleZo.Editors.StoredFiles
                     busyIndicator.BusyContent = TelleZo.Resources.idiomas.idiomas.subiendo_fichero;
 
                     busyIndicator.IsBusy = true;
+                    RadGridFiles.ItemsSource = null; // the worker changes the table: it is bound again when it ends
                     _backgroundWorker.RunWorkerAsync();
                 }
             }
@@ -196,6 +197,7 @@ namespace TelleZo.Editors.StoredFiles
                             busyIndicator.BusyContent = TelleZo.Resources.idiomas.idiomas.eliminando_fichero;
 
                             busyIndicator.IsBusy = true;
+                            RadGridFiles.ItemsSource = null; // the worker changes the table: it is bound again when it ends
                             _backgroundWorker.RunWorkerAsync();
                         }
                     }
