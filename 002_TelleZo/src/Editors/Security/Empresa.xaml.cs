@@ -128,10 +128,11 @@ namespace TelleZo.Editors.Security
         {
             if (_gestorUsuaris.Loaded)
             {
-                // The grid is fed copies of the user rows: rows marked Deleted are filtered out
-                // and the rest are merged into a fresh DSEmpreses. Changes made through the grid
+                // The grid is fed copies of the company data set's user rows (fillEmpresa loads the
+                // same users, and new and edited ones live there): rows marked Deleted are filtered
+                // out and the rest are merged into a fresh DSEmpreses. Changes made through the grid
                 // therefore never reach the manager's data set directly.
-                DSEmpreses.UsuarisEmpresesRow[] rows = ((DSEmpreses)_gestorUsuaris.DataSet).UsuarisEmpreses.Cast<DSEmpreses.UsuarisEmpresesRow>().Where(user => user.RowState != System.Data.DataRowState.Deleted).ToArray();
+                DSEmpreses.UsuarisEmpresesRow[] rows = _dsEmpreses.UsuarisEmpreses.Cast<DSEmpreses.UsuarisEmpresesRow>().Where(user => user.RowState != System.Data.DataRowState.Deleted).ToArray();
                 using (DSEmpreses DsUsers = new DSEmpreses())
                 {
                     // Merge copies the filtered rows, so a deleted row never shows up in the grid
@@ -299,8 +300,11 @@ namespace TelleZo.Editors.Security
                                ((DSEmpreses)gestorEmpreses.DataSet).UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa).Delete();
                            gestorEmpreses.Save();
                        }
-                       // A user of a new company (grid bound to the company's own rows) is not among the loaded users.
-                       if (((DSEmpreses)_gestorUsuaris.DataSet).UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa) != null) ((DSEmpreses)_gestorUsuaris.DataSet).UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa).Delete(); else usu.Delete();
+                       // A user not saved yet is not among the loaded users: it is only dropped from the
+                       // company data set. A saved one is deleted there too, as already done (no second delete on Save).
+                       DSEmpreses.UsuarisEmpresesRow filaUsuari = _dsEmpreses.UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa);
+                       if (((DSEmpreses)_gestorUsuaris.DataSet).UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa) != null) { ((DSEmpreses)_gestorUsuaris.DataSet).UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa).Delete(); filaUsuari.Delete(); filaUsuari.AcceptChanges(); }
+                       else filaUsuari.Delete();
                        // If this save fails, the user is told that the deletion was cancelled.
                        bool saveResultMsg = _gestorUsuaris.Save();
                        if (!saveResultMsg) MessageBox.Show(TelleZo.Resources.idiomas.idiomas.mb_empresa_3 + usu.NomUsuari + TelleZo.Resources.idiomas.idiomas.mb_empresa_4 + (char)13 + (char)10 + TelleZo.Resources.idiomas.idiomas.mb_se_ha_cancelado_la_eliminacion, TelleZo.Resources.idiomas.idiomas.mb_error_al_eliminar, MessageBoxButton.OK, MessageBoxImage.Error);
