@@ -105,6 +105,8 @@ namespace TelleZo.Editors.Security
                         }
                     }
                 }
+                // An existing link: the searching control wrote the new entity into the bound row; it is saved here.
+                else _gestorInternUsuari.Save();
             } 
         }
 
