@@ -71,7 +71,7 @@ namespace TelleZo.Editors.Documents
             InitializeComponent();                        
             this.gestorFactures = GestorFactures;
             // Callers that open the receipts outside a document tab leave RadPaneGroup unset: print into the main window's tabs.
-            this.RadPaneGroup = (Application.Current.MainWindow as Principal).RadPaneGroup;
+            this.RadPaneGroup = (Application.Current.MainWindow as Principal)?.RadPaneGroup;
 
             // The receipt columns are built before any data is bound. The invoice total read next
             // is the figure every receipt status is compared against.
