@@ -43,7 +43,7 @@ namespace TelleZo.Editors.Documents
                             contLinies += gestorAlbara.DataSet.AlbaransVendaLinies.Cast<DSDocuments.AlbaransVendaLiniesRow>().Where(rowLin => rowLin.RowState != DataRowState.Deleted && !rowLin.IsId_ComandaVendaLiniaNull() && rowLin.Id_ComandaVendaLinia == rowLinPres.Id_PressupostVendaLinia).Count();
                             
                             gestorFactura.fillDocumentByLiniaPressupost(rowLinPres.Id_PressupostVendaLinia);
-                            contLinies += gestorFactura.DataSet.FacturesVendaLinies.Cast<DSDocuments.FacturesVendaLiniesRow>().Where(rowLin => rowLin.RowState != DataRowState.Deleted && !rowLin.IsId_AlbaranVendaLiniaNull() && rowLin.Id_AlbaranVendaLinia == rowLinPres.Id_PressupostVendaLinia).Count();
+                            contLinies += gestorFactura.DataSet.FacturesVendaLinies.Cast<DSDocuments.FacturesVendaLiniesRow>().Where(rowLin => rowLin.RowState != DataRowState.Deleted && !rowLin.IsId_PressupostosVendaLiniaNull() && rowLin.Id_PressupostosVendaLinia == rowLinPres.Id_PressupostVendaLinia).Count();
                         }
                         // The row is deleted and then saved. If Save fails, the row stays marked
                         // Deleted in memory and the tabs stay open, so the user sees the error
@@ -89,7 +89,7 @@ namespace TelleZo.Editors.Documents
                             gestorAlbara.fillDocumentByLiniaPressupost(rowLinPres.Id_PressupostVendaLinia);
                             contLinies += gestorAlbara.DataSet.AlbaransVendaLinies.Cast<DSDocuments.AlbaransVendaLiniesRow>().Where(rowLin => rowLin.RowState != DataRowState.Deleted && !rowLin.IsId_ComandaVendaLiniaNull() && rowLin.Id_ComandaVendaLinia == rowLinPres.Id_PressupostVendaLinia).Count();
                             gestorFactura.fillDocumentByLiniaPressupost(rowLinPres.Id_PressupostVendaLinia);
-                            contLinies += gestorFactura.DataSet.FacturesVendaLinies.Cast<DSDocuments.FacturesVendaLiniesRow>().Where(rowLin => rowLin.RowState != DataRowState.Deleted && !rowLin.IsId_AlbaranVendaLiniaNull() && rowLin.Id_AlbaranVendaLinia == rowLinPres.Id_PressupostVendaLinia).Count();
+                            contLinies += gestorFactura.DataSet.FacturesVendaLinies.Cast<DSDocuments.FacturesVendaLiniesRow>().Where(rowLin => rowLin.RowState != DataRowState.Deleted && !rowLin.IsId_PressupostosVendaLiniaNull() && rowLin.Id_PressupostosVendaLinia == rowLinPres.Id_PressupostVendaLinia).Count();
                         }
                         if (contLinies == 0)
                         {

@@ -658,7 +658,7 @@ namespace TelleZo.Editors.Projectes
                 _gestorProjectes.FilaProjecte.Delete();
                 eliminado = _gestorProjectes.Save();
                 if (eliminado)
-                    Functions.TancarDocument(RadPaneGroup, "Projecte" + _idProjecte, "Documentos");
+                    Functions.TancarDocument(RadPaneGroup, "Projecte" + _idProjecte, "Projectes");
                 else
                     System.Windows.MessageBox.Show(TelleZo.Resources.idiomas.idiomas.mb_projectes_6 + _gestorProjectes.FilaProjecte.Nom + TelleZo.Resources.idiomas.idiomas.mb_projectes_7,
                         TelleZo.Resources.idiomas.idiomas.mb_eliminacion_cancelada, MessageBoxButton.OK, MessageBoxImage.Exclamation);
