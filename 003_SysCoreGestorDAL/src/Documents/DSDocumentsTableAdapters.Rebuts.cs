@@ -25,6 +25,12 @@ namespace Sys.CoreGestor.DAL.Documents.DSDocumentsTableAdapters
         {
             return FillWhere(dataTable, "\"Id_Rebut\" IN (SELECT \"Id_Rebut\" FROM \"Rebuts\" WHERE \"Id_Document\" = @p0)", Id_Document);
         }
+
+        /// <summary>The payments of the receipts of the project's documents.</summary>
+        public int FillByProjecte(DSDocuments.RebutsPagamentsDataTable dataTable, long Id_Projecte)
+        {
+            return FillWhere(dataTable, "\"Id_Rebut\" IN (SELECT r.\"Id_Rebut\" FROM \"Rebuts\" r JOIN \"Documents\" d ON d.\"Id_Document\" = r.\"Id_Document\" WHERE d.\"Id_Projecte\" = @p0)", Id_Projecte);
+        }
     }
 
     public class RebutsVistaTableAdapter : TableAdapterBase<DSDocuments.RebutsVistaDataTable>
@@ -34,6 +40,12 @@ namespace Sys.CoreGestor.DAL.Documents.DSDocumentsTableAdapters
         public int FillByClient(DSDocuments.RebutsVistaDataTable dataTable, long Id_Client)
         {
             return FillWhere(dataTable, "\"Id_Client\" = @p0", Id_Client);
+        }
+
+        /// <summary>The receipts of the project's documents.</summary>
+        public int FillByProjecte(DSDocuments.RebutsVistaDataTable dataTable, long Id_Projecte)
+        {
+            return FillWhere(dataTable, "\"Id_Document\" IN (SELECT \"Id_Document\" FROM \"Documents\" WHERE \"Id_Projecte\" = @p0)", Id_Projecte);
         }
     }
 }

@@ -116,5 +116,29 @@ namespace TelleZo.Tests.Documents
             Assert.Equal(80m, rebut.Import);
             Assert.Equal(factura.FilaDocument.DataDocument, rebut.DataVenciment);
         }
-    }
+
+        [Fact]
+        public void TheProjectsReceiptsTabGetsTheReceiptsAndPaymentsOfItsInvoices()
+        {
+            int formaPagament = NewFormaPagament();
+            FacturaVenda factura = new FacturaVenda();
+            Assert.True(factura.CreateNewFactura(5, 3, "F-REB-3"));
+            factura.FilaDocument.Id_Projecte = 9031;
+            factura.FilaDocument.Import = 40m;
+            factura.AddRebutsToDocument(factura.FilaDocument.Id_Document, formaPagament, 32);
+            Assert.True(factura.Save());
+            DSDocuments.RebutsPagamentsRow pagament = factura.DataSet.RebutsPagaments.NewRebutsPagamentsRow();
+            pagament.Id_Rebut = factura.DataSet.Rebuts.Single().Id_Rebut;
+            pagament.DataPagament = DateTime.Today;
+            pagament.Import = 40m;
+            factura.DataSet.RebutsPagaments.AddRebutsPagamentsRow(pagament);
+            Assert.True(factura.Save());
+
+            FacturaVenda perProjecte = new FacturaVenda();
+            perProjecte.FillFacturesByProjecte(9031);
+            Assert.Equal("F-REB-3", perProjecte.DataSet.FacturesVendaVista.Single().NumeroDocument);
+            Assert.Equal(0m, perProjecte.DataSet.RebutsVista.Single().ImportPendent);
+            Assert.Equal(40m, perProjecte.DataSet.RebutsPagaments.Single().Import);
+        }
+}
 }

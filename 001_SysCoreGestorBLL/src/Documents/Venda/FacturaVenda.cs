@@ -313,6 +313,8 @@ namespace Sys.CoreGestor.BLL.Documents.Venda
         public void FillFacturesByProjecte(long Id_Projecte)
         {
             _taVista.FillByProjecte(_ds.FacturesVendaVista, Id_Projecte);
+            _taRebutsVista.FillByProjecte(_ds.RebutsVista, Id_Projecte);
+            _taPagaments.FillByProjecte(_ds.RebutsPagaments, Id_Projecte);
             _loaded = _ds.FacturesVendaVista.Count > 0;
         }
 
