@@ -227,13 +227,13 @@ namespace TelleZo.Editors.Documents
                                 .ToArray();
                             }
                             // The selectable colours join on the colour group only, then filter by
-                            // supplier, Id_Serie from the row, and the current article. This cast
-                            // expects Id_Serie in the row to be a long.
+                            // supplier, Id_Serie from the row (an int, or DBNull when no series is
+                            // chosen, which matches nothing), and the current article.
                             colorsrow = _gestorColores.DataSet.Colors.Cast<DSColors.ColorsRow>()
                                 .Join(dSEntitats.RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>(), col => col.Id_Color, rgcp => rgcp.Id_Color, (col, rgcp) => new { col, rgcp })
                                 .Join(dSEntitats.ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>(), a => a.rgcp.Id_ProveidorsGrupsColors, pgc => pgc.Id_ProveidorsGrupsColors, (a, pgc) => new { a, pgc })
                                 .Join(art.DataSet.Taules.Cast<DSFamiliesArticles.TaulesRow>(), a => a.pgc.Id_GrupColors, t => t.Id_GrupColors, (a, t) => new { a, t })
-                                .Where(a => a.a.a.col.RowState != DataRowState.Deleted && a.t.Id_Proveidor == _id_Proveidor.Value && !a.t.IsId_SerieNull() && a.t.Id_Serie == (long)_lineaDocument["Id_Serie"] && a.t.Id_Article == _gestorArticles.FilaArticle.Id_Article).Select(a => a.a.a.col).ToArray();
+                                .Where(a => a.a.a.col.RowState != DataRowState.Deleted && a.t.Id_Proveidor == _id_Proveidor.Value && !a.t.IsId_SerieNull() && a.t.Id_Serie.Equals(_lineaDocument["Id_Serie"]) && a.t.Id_Article == _gestorArticles.FilaArticle.Id_Article).Select(a => a.a.a.col).ToArray();
                         }
                         else
                         {
