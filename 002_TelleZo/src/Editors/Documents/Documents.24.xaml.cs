@@ -286,7 +286,7 @@ namespace TelleZo.Editors.Documents {
         internal GridViewDataColumn ColAlto;
         internal GridViewDataColumn ColCantidad;
         internal GridViewDataColumn ColPreuUt;
-        internal GridViewDataColumn ColDtoLinea;
+        internal GridViewMaskedTextBoxColumn ColDtoLinea;
         internal GridViewDataColumn ColImport;
 
         /// <summary>
@@ -763,7 +763,9 @@ namespace TelleZo.Editors.Documents {
             ColAlto = new GridViewDataColumn();
             ColCantidad = new GridViewDataColumn();
             ColPreuUt = new GridViewDataColumn();
-            ColDtoLinea = new GridViewDataColumn();
+            // The discount is edited in a masked box (a fraction, as the wizard's line grid):
+            // the cell-edit handler reads its editing element as a RadMaskedTextBox.
+            ColDtoLinea = new GridViewMaskedTextBoxColumn { MaskType = MaskType.Numeric, Mask = "#1.4" };
             ColImport = new GridViewDataColumn();
             RadGridLinies.Columns.Add(ColImagen);
             RadGridLinies.Columns.Add(ColUbicacio);
@@ -831,7 +833,7 @@ namespace TelleZo.Editors.Documents {
             Enllacar(CmbEstatFactura, System.Windows.Controls.Primitives.Selector.SelectedValueProperty, "EstatFactura");
         }
 
-        private static void Columna(GridViewDataColumn columna, string nom, string camp, string capcalera) {
+        private static void Columna(GridViewBoundColumnBase columna, string nom, string camp, string capcalera) {
             columna.Name = "Col" + nom;
             columna.UniqueName = nom;
             columna.Header = capcalera;
