@@ -787,6 +787,9 @@ namespace TelleZo.Editors.Documents {
             Columna(ColPreuUt, "PreuUt", "ImportUnitari", TelleZo.Resources.idiomas.idiomas.precio_ut);
             Columna(ColDtoLinea, "DtoLinea", "DescompteLinia", TelleZo.Resources.idiomas.idiomas.dto);
             Columna(ColImport, "Import", "ImportLinia", TelleZo.Resources.idiomas.idiomas.importe);
+            // Only the discount is edited in the grid (DocumentTancat toggles it alone): the grid shows
+            // copies of the lines, and only the discount edit is carried back to the document's rows.
+            foreach (Telerik.Windows.Controls.GridViewColumn columna in RadGridLinies.Columns) columna.IsReadOnly = columna != ColDtoLinea;
             RadGridLinies.SelectionChanged += RadGridLinies_SelectionChanged;
             RadGridLinies.CellEditEnded += RadGridLinies_CellEditEnded;
             RadGridLinies.RowEditEnded += RadGridLinies_RowEditEnded;
