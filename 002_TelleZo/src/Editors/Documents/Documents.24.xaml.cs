@@ -744,7 +744,8 @@ namespace TelleZo.Editors.Documents {
             // Detall de la línia
             LbDescripcion = new TextBlock();
             TxtDescripcion = new TextBox { TextWrapping = TextWrapping.Wrap };
-            Imatge = new Canvas();
+            // The line's drawing is scaled to the canvas's Width and Height (NaN when unset).
+            Imatge = new Canvas { Width = 200, Height = 200, ClipToBounds = true };
             LbPrecioUt = new TextBlock();
             LbCantidad = new TextBlock();
             LbTotal = new TextBlock();
