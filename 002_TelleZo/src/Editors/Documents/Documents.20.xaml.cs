@@ -65,7 +65,7 @@ namespace TelleZo.Editors.Documents
                     TxtDescompteA.IsEnabled = !ChkCerrado.IsChecked == true;
                     // "!= false" makes the line discount column read-only when the box is checked
                     // or indeterminate. It is editable only when the box is explicitly false.
-                    RadGridLinies.Columns["DtoLinea"].IsReadOnly = ChkCerradoComanda.IsChecked != false;
+                    RadGridLinies.Columns["DtoLinea"].IsReadOnly = ChkCerrado.IsChecked != false;
                     break;
                 case 2:         //Comanda Venda
                     BtAfegirMaterial.IsEnabled = !ChkCerradoComanda.IsChecked == true;

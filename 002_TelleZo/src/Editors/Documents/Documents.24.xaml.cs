@@ -823,6 +823,9 @@ namespace TelleZo.Editors.Documents {
                 Enllacar(referencia, TextBox.TextProperty, "Referencia");
             foreach (CheckBox urgent in new[] { ChkUrgent, ChkUrgentComanda, ChkUrgentAlbara })
                 Enllacar(urgent, System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty, "Urgent");
+            // The closed boxes show the row's Tancat (the order's box gets it only here; DocumentTancat reads it).
+            foreach (CheckBox tancat in new[] { ChkCerrado, ChkCerradoComanda })
+                Enllacar(tancat, System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty, "Tancat");
             Enllacar(DataEnviat, RadDateTimePicker.SelectedValueProperty, "DataEnviament");
             Enllacar(DataAcceptat, RadDateTimePicker.SelectedValueProperty, "DataAcceptacio");
             Enllacar(DataAcceptatComanda, RadDateTimePicker.SelectedValueProperty, "DataAcceptacio");
