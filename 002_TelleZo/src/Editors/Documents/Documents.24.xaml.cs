@@ -286,7 +286,7 @@ namespace TelleZo.Editors.Documents {
         internal GridViewDataColumn ColAlto;
         internal GridViewDataColumn ColCantidad;
         internal GridViewDataColumn ColPreuUt;
-        internal GridViewDataColumn ColDtoLinea;
+        internal GridViewMaskedTextBoxColumn ColDtoLinea;
         internal GridViewDataColumn ColImport;
 
         /// <summary>
@@ -744,7 +744,8 @@ namespace TelleZo.Editors.Documents {
             // Detall de la línia
             LbDescripcion = new TextBlock();
             TxtDescripcion = new TextBox { TextWrapping = TextWrapping.Wrap };
-            Imatge = new Canvas();
+            // The line's drawing is scaled to the canvas's Width and Height (NaN when unset).
+            Imatge = new Canvas { Width = 200, Height = 200, ClipToBounds = true };
             LbPrecioUt = new TextBlock();
             LbCantidad = new TextBlock();
             LbTotal = new TextBlock();
@@ -763,7 +764,9 @@ namespace TelleZo.Editors.Documents {
             ColAlto = new GridViewDataColumn();
             ColCantidad = new GridViewDataColumn();
             ColPreuUt = new GridViewDataColumn();
-            ColDtoLinea = new GridViewDataColumn();
+            // The discount is edited in a masked box (a fraction, as the wizard's line grid):
+            // the cell-edit handler reads its editing element as a RadMaskedTextBox.
+            ColDtoLinea = new GridViewMaskedTextBoxColumn { MaskType = MaskType.Numeric, Mask = "#1.4" };
             ColImport = new GridViewDataColumn();
             RadGridLinies.Columns.Add(ColImagen);
             RadGridLinies.Columns.Add(ColUbicacio);
@@ -785,6 +788,9 @@ namespace TelleZo.Editors.Documents {
             Columna(ColPreuUt, "PreuUt", "ImportUnitari", TelleZo.Resources.idiomas.idiomas.precio_ut);
             Columna(ColDtoLinea, "DtoLinea", "DescompteLinia", TelleZo.Resources.idiomas.idiomas.dto);
             Columna(ColImport, "Import", "ImportLinia", TelleZo.Resources.idiomas.idiomas.importe);
+            // Only the discount is edited in the grid (DocumentTancat toggles it alone): the grid shows
+            // copies of the lines, and only the discount edit is carried back to the document's rows.
+            foreach (Telerik.Windows.Controls.GridViewColumn columna in RadGridLinies.Columns) columna.IsReadOnly = columna != ColDtoLinea;
             RadGridLinies.SelectionChanged += RadGridLinies_SelectionChanged;
             RadGridLinies.CellEditEnded += RadGridLinies_CellEditEnded;
             RadGridLinies.RowEditEnded += RadGridLinies_RowEditEnded;
@@ -817,6 +823,9 @@ namespace TelleZo.Editors.Documents {
                 Enllacar(referencia, TextBox.TextProperty, "Referencia");
             foreach (CheckBox urgent in new[] { ChkUrgent, ChkUrgentComanda, ChkUrgentAlbara })
                 Enllacar(urgent, System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty, "Urgent");
+            // The closed boxes show the row's Tancat (the order's box gets it only here; DocumentTancat reads it).
+            foreach (CheckBox tancat in new[] { ChkCerrado, ChkCerradoComanda })
+                Enllacar(tancat, System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty, "Tancat");
             Enllacar(DataEnviat, RadDateTimePicker.SelectedValueProperty, "DataEnviament");
             Enllacar(DataAcceptat, RadDateTimePicker.SelectedValueProperty, "DataAcceptacio");
             Enllacar(DataAcceptatComanda, RadDateTimePicker.SelectedValueProperty, "DataAcceptacio");
@@ -831,7 +840,7 @@ namespace TelleZo.Editors.Documents {
             Enllacar(CmbEstatFactura, System.Windows.Controls.Primitives.Selector.SelectedValueProperty, "EstatFactura");
         }
 
-        private static void Columna(GridViewDataColumn columna, string nom, string camp, string capcalera) {
+        private static void Columna(GridViewBoundColumnBase columna, string nom, string camp, string capcalera) {
             columna.Name = "Col" + nom;
             columna.UniqueName = nom;
             columna.Header = capcalera;
