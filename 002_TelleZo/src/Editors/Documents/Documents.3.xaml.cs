@@ -374,7 +374,7 @@ namespace TelleZo.Editors.Documents
                     //comprobación útil cuando una pantalla que no está abierta al abrirse
                     //porque estaría bloqueada si dejásemos guardar, la habríamos cerrado antes
                     //y la otra la dejaría grabar.
-                    if(_gestorAlbara.FilaDocument.Id_UsuariBloqueig == -1)
+                    if(_gestorAlbara.FilaDocument.IsId_UsuariBloqueigNull() || _gestorAlbara.FilaDocument.Id_UsuariBloqueig == -1)
                     {
                         //Se asigna la información del usuario para informar del bloqueo.
                         _gestorAlbara.FilaDocument.Id_UsuariBloqueig = UserSession.instance().CurrentUserGestor.FilaUsuari.Id_UsuariEmpresa;
