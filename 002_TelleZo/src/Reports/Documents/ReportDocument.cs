@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Resources;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
@@ -39,6 +41,26 @@ namespace TelleZo.Reports.Documents
             public string Telefon, Fax, Email;
         }
 
+        /// <summary>
+        /// The labels of a kind of document from its resource class (ReportPresupuesto, ReportComanda,
+        /// ReportAlbara, ReportFactura), which name them alike but for the title.
+        /// </summary>
+        private static Etiquetes EtiquetesDe(ResourceManager recursos, CultureInfo cultura, string titol)
+        {
+            Func<string, string> text = clau => recursos.GetString(clau, cultura);
+            return new Etiquetes
+            {
+                Titol = text(titol), Referencia = text("TitolReferencia"), Observacions = text("TitolObservacions"),
+                Ubicacio = text("MatrixUbicacio"), Imatge = text("MatrixImatge"), Descripcio = text("MatrixDescripcio"),
+                Mides = text("MatrixMedidas"), Unitats = text("MatrixUnitats"), ImportUnitari = text("MatrixImportUnitari"),
+                TotalLinia = text("MatrixTotalLinia"), Base = text("PeuBase"), Base2 = text("PeuBase2"),
+                Descompte = text("PeuDescompte"), DescompteLinies = text("PeuDescompteLinies"), Impostos = text("PeuImpostos"),
+                Retencio = text("PeuRetencio"), Total = text("PeuTotal"), FirmaClient = text("FirmaClient"),
+                FirmaEmpresa = text("FirmaEmpresa"), NifClient = text("NifClient"),
+                Telefon = text("TitolTelefon"), Fax = text("TitolFax"), Email = text("TitolEmail")
+            };
+        }
+
         #region Constructors
 
         /// <summary>
@@ -59,64 +81,25 @@ namespace TelleZo.Reports.Documents
                     document = gestorAlbara.FilaDocument;
                     capcalera = gestorAlbara.FilaAlbaran;
                     linies = ReportDades.Linies(gestorAlbara.DataSet.AlbaransVendaLinies);
-                    etiquetes = new Etiquetes
-                    {
-                        Titol = ReportAlbara.TitolAlbara, Referencia = ReportAlbara.TitolReferencia, Observacions = ReportAlbara.TitolObservacions,
-                        Ubicacio = ReportAlbara.MatrixUbicacio, Imatge = ReportAlbara.MatrixImatge, Descripcio = ReportAlbara.MatrixDescripcio,
-                        Mides = ReportAlbara.MatrixMedidas, Unitats = ReportAlbara.MatrixUnitats, ImportUnitari = ReportAlbara.MatrixImportUnitari,
-                        TotalLinia = ReportAlbara.MatrixTotalLinia, Base = ReportAlbara.PeuBase, Base2 = ReportAlbara.PeuBase2,
-                        Descompte = ReportAlbara.PeuDescompte, DescompteLinies = ReportAlbara.PeuDescompteLinies, Impostos = ReportAlbara.PeuImpostos,
-                        Retencio = ReportAlbara.PeuRetencio, Total = ReportAlbara.PeuTotal, FirmaClient = ReportAlbara.FirmaClient,
-                        NifClient = ReportAlbara.NifClient, Telefon = ReportAlbara.TitolTelefon, Fax = ReportAlbara.TitolFax, Email = ReportAlbara.TitolEmail
-                    };
+                    etiquetes = EtiquetesDe(ReportAlbara.ResourceManager, ReportAlbara.Culture, "TitolAlbara");
                     break;
                 case 4:
                     document = gestorFactura.FilaDocument;
                     capcalera = gestorFactura.FilaFactura;
                     linies = ReportDades.Linies(gestorFactura.DataSet.FacturesVendaLinies);
-                    etiquetes = new Etiquetes
-                    {
-                        Titol = ReportFactura.TitolFactura, Referencia = ReportFactura.TitolReferencia, Observacions = ReportFactura.TitolObservacions,
-                        Ubicacio = ReportFactura.MatrixUbicacio, Imatge = ReportFactura.MatrixImatge, Descripcio = ReportFactura.MatrixDescripcio,
-                        Mides = ReportFactura.MatrixMedidas, Unitats = ReportFactura.MatrixUnitats, ImportUnitari = ReportFactura.MatrixImportUnitari,
-                        TotalLinia = ReportFactura.MatrixTotalLinia, Base = ReportFactura.PeuBase, Base2 = ReportFactura.PeuBase2,
-                        Descompte = ReportFactura.PeuDescompte, DescompteLinies = ReportFactura.PeuDescompteLinies, Impostos = ReportFactura.PeuImpostos,
-                        Retencio = ReportFactura.PeuRetencio, Total = ReportFactura.PeuTotal, FirmaClient = ReportFactura.FirmaClient,
-                        FirmaEmpresa = ReportFactura.FirmaEmpresa, NifClient = ReportFactura.NifClient,
-                        Telefon = ReportFactura.TitolTelefon, Fax = ReportFactura.TitolFax, Email = ReportFactura.TitolEmail
-                    };
+                    etiquetes = EtiquetesDe(ReportFactura.ResourceManager, ReportFactura.Culture, "TitolFactura");
                     break;
                 case 2:
                     document = gestorPressupost.FilaDocument;
                     capcalera = gestorPressupost.FilaPressupost;
                     linies = ReportDades.Linies(gestorPressupost.DataSet.PressupostosVendaLinies);
-                    etiquetes = new Etiquetes
-                    {
-                        Titol = ReportComanda.TitolComanda, Referencia = ReportComanda.TitolReferencia, Observacions = ReportComanda.TitolObservacions,
-                        Ubicacio = ReportComanda.MatrixUbicacio, Imatge = ReportComanda.MatrixImatge, Descripcio = ReportComanda.MatrixDescripcio,
-                        Mides = ReportComanda.MatrixMedidas, Unitats = ReportComanda.MatrixUnitats, ImportUnitari = ReportComanda.MatrixImportUnitari,
-                        TotalLinia = ReportComanda.MatrixTotalLinia, Base = ReportComanda.PeuBase, Base2 = ReportComanda.PeuBase2,
-                        Descompte = ReportComanda.PeuDescompte, DescompteLinies = ReportComanda.PeuDescompteLinies, Impostos = ReportComanda.PeuImpostos,
-                        Retencio = ReportComanda.PeuRetencio, Total = ReportComanda.PeuTotal, FirmaClient = ReportComanda.FirmaClient,
-                        FirmaEmpresa = ReportComanda.FirmaEmpresa, NifClient = ReportComanda.NifClient,
-                        Telefon = ReportComanda.TitolTelefon, Fax = ReportComanda.TitolFax, Email = ReportComanda.TitolEmail
-                    };
+                    etiquetes = EtiquetesDe(ReportComanda.ResourceManager, ReportComanda.Culture, "TitolComanda");
                     break;
                 default:
                     document = gestorPressupost.FilaDocument;
                     capcalera = gestorPressupost.FilaPressupost;
                     linies = ReportDades.Linies(gestorPressupost.DataSet.PressupostosVendaLinies);
-                    etiquetes = new Etiquetes
-                    {
-                        Titol = ReportPresupuesto.TitolPressupost, Referencia = ReportPresupuesto.TitolReferencia, Observacions = ReportPresupuesto.TitolObservacions,
-                        Ubicacio = ReportPresupuesto.MatrixUbicacio, Imatge = ReportPresupuesto.MatrixImatge, Descripcio = ReportPresupuesto.MatrixDescripcio,
-                        Mides = ReportPresupuesto.MatrixMedidas, Unitats = ReportPresupuesto.MatrixUnitats, ImportUnitari = ReportPresupuesto.MatrixImportUnitari,
-                        TotalLinia = ReportPresupuesto.MatrixTotalLinia, Base = ReportPresupuesto.PeuBase, Base2 = ReportPresupuesto.PeuBase2,
-                        Descompte = ReportPresupuesto.PeuDescompte, DescompteLinies = ReportPresupuesto.PeuDescompteLinies, Impostos = ReportPresupuesto.PeuImpostos,
-                        Retencio = ReportPresupuesto.PeuRetencio, Total = ReportPresupuesto.PeuTotal, FirmaClient = ReportPresupuesto.FirmaClient,
-                        FirmaEmpresa = ReportPresupuesto.FirmaEmpresa, NifClient = ReportPresupuesto.NifClient,
-                        Telefon = ReportPresupuesto.TitolTelefon, Fax = ReportPresupuesto.TitolFax, Email = ReportPresupuesto.TitolEmail
-                    };
+                    etiquetes = EtiquetesDe(ReportPresupuesto.ResourceManager, ReportPresupuesto.Culture, "TitolPressupost");
                     break;
             }
 
