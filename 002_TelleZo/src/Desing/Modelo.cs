@@ -62,12 +62,13 @@ namespace TelleZo.Desing
         Absoluta
     }
 
+    /// <summary>Three coordinates: the shape both of a point and of a size of the drawing.</summary>
     [Serializable]
-    public class Point_3D
+    public abstract class Coordenades_3D
     {
-        public Point_3D() { }
+        protected Coordenades_3D() { }
 
-        public Point_3D(double x, double y, double z)
+        protected Coordenades_3D(double x, double y, double z)
         {
             X = x;
             Y = y;
@@ -85,25 +86,19 @@ namespace TelleZo.Desing
     }
 
     [Serializable]
-    public class Size_3D
+    public class Point_3D : Coordenades_3D
+    {
+        public Point_3D() { }
+
+        public Point_3D(double x, double y, double z) : base(x, y, z) { }
+    }
+
+    [Serializable]
+    public class Size_3D : Coordenades_3D
     {
         public Size_3D() { }
 
-        public Size_3D(double x, double y, double z)
-        {
-            X = x;
-            Y = y;
-            Z = z;
-        }
-
-        [XmlElement]
-        public double X { get; set; }
-
-        [XmlElement]
-        public double Y { get; set; }
-
-        [XmlElement]
-        public double Z { get; set; }
+        public Size_3D(double x, double y, double z) : base(x, y, z) { }
     }
 
     /// <summary>The polygons of one kind in a model.</summary>
