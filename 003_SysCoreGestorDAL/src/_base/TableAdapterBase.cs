@@ -220,11 +220,10 @@ namespace Sys.CoreGestor.DAL._base
             if (key.Length > 0)
             {
                 string where = string.Join(" AND ", key.Select((c, i) => Quote(c.ColumnName) + " = @k" + i));
-                DataColumn[] changed = written.Where(c => !key.Contains(c) || !c.AutoIncrement).ToArray();
                 NpgsqlCommand update = new NpgsqlCommand(
-                    "UPDATE " + From + " SET " + string.Join(", ", changed.Select((c, i) => Quote(c.ColumnName) + " = @c" + i)) +
+                    "UPDATE " + From + " SET " + string.Join(", ", written.Select((c, i) => Quote(c.ColumnName) + " = @c" + i)) +
                     " WHERE " + where + " RETURNING " + all, Connection);
-                for (int i = 0; i < changed.Length; i++) update.Parameters.Add(ColumnParameter("c" + i, changed[i], DataRowVersion.Current));
+                for (int i = 0; i < written.Length; i++) update.Parameters.Add(ColumnParameter("c" + i, written[i], DataRowVersion.Current));
                 for (int i = 0; i < key.Length; i++) update.Parameters.Add(ColumnParameter("k" + i, key[i], DataRowVersion.Original));
                 update.UpdatedRowSource = UpdateRowSource.FirstReturnedRecord;
                 adapter.UpdateCommand = update;
