@@ -23,7 +23,7 @@ load() {
   local db="$1" dir="$2" file
   for file in "$here/$dir"/*.sql; do
     [ -e "$file" ] || continue
-    "${psql[@]}" -d "$db" -c "SET ROLE tellezo" -f "$file" >/dev/null
+    "${psql[@]}" -d "$db" -c "SET ROLE tellezo" -f - <"$file" >/dev/null
   done
 }
 load tellezo_admin admin

@@ -40,7 +40,7 @@ namespace TelleZo.Tests
             CoreSettings.instance().ConnectionString = Company;
         }
 
-        private static string Root()
+        internal static string Root()
         {
             DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (dir != null && !File.Exists(Path.Combine(dir.FullName, "TelleZo.sln"))) dir = dir.Parent;
