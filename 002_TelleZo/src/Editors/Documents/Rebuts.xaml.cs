@@ -45,7 +45,8 @@ namespace TelleZo.Editors.Documents
         private RebutsRow rowRebut = null;
 
         private decimal _importRebuts;
-        private decimal _importFactura;
+        // The selected receipt's own Import: its payments (_importRebuts) are compared with and capped at it.
+        private decimal _importRebut;
 
         private int numPagaments;
 
@@ -73,10 +74,8 @@ namespace TelleZo.Editors.Documents
             // Callers that open the receipts outside a document tab leave RadPaneGroup unset: print into the main window's tabs.
             this.RadPaneGroup = (Application.Current.MainWindow as Principal)?.RadPaneGroup;
 
-            // The receipt columns are built before any data is bound. The invoice total read next
-            // is the figure every receipt status is compared against.
+            // The receipt columns are built before any data is bound.
             InicialitzarRebuts();            
-            _importFactura = this.gestorFactures.FilaDocument.Import;
 
             _backgroundWorker.DoWork += new DoWorkEventHandler(_backgroundWorker_DoWork);
             _backgroundWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(_backgroundWorker_RunWorkerCompleted);
@@ -305,6 +304,7 @@ namespace TelleZo.Editors.Documents
 
             if (rowRebut != null)
             {
+                _importRebut = rowRebut.Import;
                 // Rows in the Deleted state throw if their fields are read. Testing RowState
                 // first, with && short-circuiting, keeps Id_Rebut from being read on them.
                 numPagaments = gestorFactures.DataSet.RebutsPagaments.Cast<RebutsPagamentsRow>().Where(rowPagament => rowPagament.RowState != DataRowState.Deleted && rowPagament.Id_Rebut == rowRebut.Id_Rebut).Count();
@@ -332,6 +332,7 @@ namespace TelleZo.Editors.Documents
 
             if (rowRebutPagaments != null)
             {
+                _importRebut = rowRebutPagaments.RebutsRow.Import;
                 numPagaments = gestorFactures.DataSet.RebutsPagaments.Cast<RebutsPagamentsRow>().Where(rowPagament => rowPagament.RowState != DataRowState.Deleted && rowPagament.Id_Rebut == rowRebutPagaments.Id_Rebut).Count();
 
                 if (numPagaments != 0)
@@ -356,7 +357,7 @@ namespace TelleZo.Editors.Documents
                 // GoodClosed, so a cancelled dialog leaves the table unchanged.
                 rowpagament = gestorFactures.DataSet.RebutsPagaments.NewRebutsPagamentsRow();
                 
-                RebutsImport rebutsImport = new RebutsImport(rowpagament, _importFactura, _importRebuts, false);
+                RebutsImport rebutsImport = new RebutsImport(rowpagament, _importRebut, _importRebuts, false);
                 
                 rebutsImport.Owner = this;
                 // Disables this window while the modal payment dialog is open. It is enabled again
@@ -380,13 +381,13 @@ namespace TelleZo.Editors.Documents
 
                     gestorFactures.DataSet.RebutsPagaments.AddRebutsPagamentsRow(rowpagament);
 
-                    // The receipt status is set by comparing the payment sum with the invoice
-                    // total, not with the receipt's own Import. The comparison is exact decimal
-                    // equality. Example: invoice 100, payments 40 + 60 = 100 gives 2 with
-                    // DataPagat today; 40 alone gives 1; no payments gives 0; 120 also gives 1.
+                    // The receipt status is set by comparing the payment sum with the receipt's own
+                    // Import. The comparison is exact decimal equality. Example: receipt 100,
+                    // payments 40 + 60 = 100 gives 2 with DataPagat today; 40 alone gives 1; no
+                    // payments gives 0; 120 also gives 1.
                     _importRebuts = gestorFactures.DataSet.RebutsPagaments.Cast<RebutsPagamentsRow>().Where(rowPagament => rowPagament.RowState != DataRowState.Deleted && rowPagament.Id_Rebut == rowRebut.Id_Rebut).Sum(pagament => pagament.Import);
                     
-                    if (_importRebuts == _importFactura)
+                    if (_importRebuts == _importRebut)
                     {
                         (gestorFactures.DataSet.Rebuts.FindById_Rebut(rowRebut.Id_Rebut)).EstatRebut = 2;
                         (gestorFactures.DataSet.Rebuts.FindById_Rebut(rowRebut.Id_Rebut)).DataPagat = DateTime.Today;
@@ -400,9 +401,9 @@ namespace TelleZo.Editors.Documents
                         (gestorFactures.DataSet.Rebuts.FindById_Rebut(rowRebut.Id_Rebut)).EstatRebut = 1;
                     }
 
-                    // Adding stays possible until the payments add up exactly to the invoice
-                    // total.
-                    BtAddPagament.IsEnabled = _importRebuts != _importFactura;
+                    // Adding stays possible until the payments add up exactly to the receipt's
+                    // Import.
+                    BtAddPagament.IsEnabled = _importRebuts != _importRebut;
                 }                                
                 
                 this.IsEnabled = true;
@@ -430,7 +431,7 @@ namespace TelleZo.Editors.Documents
         {
             if (rowRebutPagaments != null)
             {                
-                RebutsImport rebutsImport = new RebutsImport(rowRebutPagaments, _importFactura, _importRebuts, true);
+                RebutsImport rebutsImport = new RebutsImport(rowRebutPagaments, _importRebut, _importRebuts, true);
                 
                 rebutsImport.Owner = this;
                 this.IsEnabled = false;
@@ -443,7 +444,7 @@ namespace TelleZo.Editors.Documents
                     // receipt, in table order. Any other outcome clears DataPagat.
                     _importRebuts = gestorFactures.DataSet.RebutsPagaments.Cast<RebutsPagamentsRow>().Where(rowPagament => rowPagament.RowState != DataRowState.Deleted && rowPagament.Id_Rebut == rowRebutPagaments.Id_Rebut).Sum(pagament => pagament.Import);
 
-                    if (_importRebuts == _importFactura)
+                    if (_importRebuts == _importRebut)
                     {
                         (gestorFactures.DataSet.Rebuts.FindById_Rebut(rowRebutPagaments.Id_Rebut)).EstatRebut = 2;
                         (gestorFactures.DataSet.Rebuts.FindById_Rebut(rowRebutPagaments.Id_Rebut)).DataPagat = gestorFactures.DataSet.RebutsPagaments.Cast<RebutsPagamentsRow>().Where(rowPagament => rowPagament.RowState != DataRowState.Deleted && rowPagament.Id_Rebut == rowRebutPagaments.Id_Rebut).Last().DataPagament;
@@ -490,7 +491,7 @@ namespace TelleZo.Editors.Documents
 
 				_importRebuts = gestorFactures.DataSet.RebutsPagaments.Cast<RebutsPagamentsRow>().Where(rowPagament => rowPagament.RowState != DataRowState.Deleted && rowPagament.Id_Rebut == idrebut).Sum(pagament => pagament.Import);
 
-                if (_importRebuts == _importFactura)
+                if (_importRebuts == _importRebut)
                 {
                     (gestorFactures.DataSet.Rebuts.FindById_Rebut(idrebut)).EstatRebut = 2;
                     (gestorFactures.DataSet.Rebuts.FindById_Rebut(idrebut)).DataPagat = DateTime.Today;
@@ -612,7 +613,7 @@ namespace TelleZo.Editors.Documents
         /// </summary>
         private void ComprovarBotons()
         {
-            BtAddPagament.IsEnabled = _importRebuts != _importFactura;
+            BtAddPagament.IsEnabled = _importRebuts != _importRebut;
             BtEditPagament.IsEnabled = rowRebutPagaments != null;
             BtDeletePagament.IsEnabled = rowRebutPagaments != null;
             BtImprimirRebut.IsEnabled = rowRebut != null;

@@ -85,7 +85,7 @@ namespace TelleZo.Editors.Documents
         #region Private Members
 
         private DSDocuments.RebutsPagamentsRow _rowPagament = null;
-        private decimal _importFactura = 0;
+        private decimal _importRebut = 0;
         private decimal _importRebuts = 0;
         private Boolean _editing = false;
 
@@ -110,7 +110,7 @@ namespace TelleZo.Editors.Documents
         #region Internal Methods
         public RebutsImport(
             DSDocuments.RebutsPagamentsRow rowPagament,
-            decimal ImportFactura,
+            decimal ImportRebut,
             decimal ImportRebuts,
             Boolean editing)
         {
@@ -119,7 +119,7 @@ namespace TelleZo.Editors.Documents
             // reads them.
             this.InitializeComponent();
 
-            _importFactura = ImportFactura;
+            _importRebut = ImportRebut;
             _importRebuts = ImportRebuts;
             _rowPagament = rowPagament;
             // The edit opens before any date is set, so the writes the selection handlers make
@@ -130,9 +130,9 @@ namespace TelleZo.Editors.Documents
 
             if (!editing)
             {
-                // A new receipt defaults to the open balance, e.g. invoice 100 with 60 already
-                // received gives 40.
-                TxtPreu.Value = _importFactura - _importRebuts;
+                // A new payment defaults to the receipt's open balance, e.g. receipt 100 with 60
+                // already received gives 40.
+                TxtPreu.Value = _importRebut - _importRebuts;
                 TxtData.SelectedDate = DateTime.Today;
             }
             else
@@ -163,7 +163,7 @@ namespace TelleZo.Editors.Documents
             {
                 // Only new receipts are capped; an edited receipt may exceed the open balance.
                 // With 40 open, typing 55 becomes 40.
-                if (Convert.ToDecimal(TxtPreu.Value) > _importFactura - _importRebuts) TxtPreu.Value = _importFactura - _importRebuts;
+                if (Convert.ToDecimal(TxtPreu.Value) > _importRebut - _importRebuts) TxtPreu.Value = _importRebut - _importRebuts;
             }
             TxtPreu.ValueChanged += TxtPreu_ValueChanged;
         }
