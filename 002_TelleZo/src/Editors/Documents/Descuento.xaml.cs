@@ -31,9 +31,12 @@ namespace TelleZo.Editors.Documents
             get { return _goodClosed; }
         }
 
+        /// <summary>
+        /// The percent typed, as the fraction every discount is held in: 10 gives 0.10.
+        /// </summary>
         public decimal Dto
         {
-            get { return _descompte; }
+            get { return _descompte / 100; }
         }
         #endregion
 
