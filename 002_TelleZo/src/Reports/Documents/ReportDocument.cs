@@ -271,8 +271,9 @@ namespace TelleZo.Reports.Documents
         }
 
         /// <summary>
-        /// The foot on the footer colour under a rule of the footer-line colour: the amount, the
-        /// discount of the lines and of the document, the taxable base, VAT, retention and total.
+        /// The foot on the footer colour under a rule of the footer-line colour: the amount before
+        /// any discount, the discount of the lines and of the document, the taxable base, VAT,
+        /// retention and total.
         /// </summary>
         private void AddTotals(DSDocuments.DocumentsRow document, List<DataRow> linies, Etiquetes etiquetes)
         {
@@ -289,7 +290,7 @@ namespace TelleZo.Reports.Documents
             taula.Margin = new Thickness(0, 12, 0, 12);
             TableRowGroup grup = new TableRowGroup();
             taula.RowGroups.Add(grup);
-            grup.Rows.Add(TotalRow(etiquetes.Base, importBase, false));
+            grup.Rows.Add(TotalRow(etiquetes.Base, importBase + descompteLinies, false));
             if (descompteLinies != 0) grup.Rows.Add(TotalRow(etiquetes.DescompteLinies, descompteLinies, false));
             if (baseModificada != importBase) grup.Rows.Add(TotalRow(etiquetes.Descompte, importBase - baseModificada, false));
             grup.Rows.Add(TotalRow(etiquetes.Base2, baseModificada, false));
