@@ -127,12 +127,15 @@ namespace Sys.CoreGestor.BLL.Articles
             _loaded = _dsArticlesComplex.ArticlesComplex.Count > 0;
         }
 
-        /// <summary>Every complex article without drawings or parts, for the list.</summary>
+        /// <summary>
+        /// Every complex article without drawings or parts, for the list. No article is Loaded, so
+        /// the list's edit fills the chosen one with fillArticleComplex.
+        /// </summary>
         public void fillLlistatArticlesComplex()
         {
             ClearDataSet();
             _taArticlesComplex.FillLlistat(_dsArticlesComplex.ArticlesComplex);
-            _loaded = _dsArticlesComplex.ArticlesComplex.Count > 0;
+            _loaded = false;
         }
 
         public void Dispose()

@@ -120,6 +120,30 @@ namespace TelleZo.Tests.Articles
         }
 
         [Fact]
+        public void AComplexArticleOpenedFromTheListComesWithItsDrawingAndItsPartsOnce()
+        {
+            long id = NewArticle("ART-PART-LL", Article.TipoCalculo.Directe);
+            ArticleComplex complex = new ArticleComplex();
+            Assert.True(complex.CreateNewMainObject());
+            complex.FilaArticleComplex.ReferenciaArticle = "COMPLEX-LL";
+            complex.FilaArticleComplex.Imatge = "<Modelo><Hoja /></Modelo>";
+            DSArticlesComplex.ArticlesComplexPartsRow part = complex.DataSet.ArticlesComplexParts.NewArticlesComplexPartsRow();
+            part.Id_ArticleComplex = complex.FilaArticleComplex.Id_ArticleComplex;
+            part.Id_Article = id;
+            part.Quantitat = 3;
+            complex.DataSet.ArticlesComplexParts.AddArticlesComplexPartsRow(part);
+            Assert.True(complex.Save());
+            long idComplex = complex.FilaArticleComplex.Id_ArticleComplex;
+
+            // As LlistatArticlesComplex: the list's fill, then its edit (LoadArticleComplex).
+            ArticleComplex llista = new ArticleComplex();
+            llista.fillLlistatArticlesComplex();
+            if (!llista.Loaded) llista.fillArticleComplex(idComplex);
+            Assert.Equal("<Modelo><Hoja /></Modelo>", llista.DataSet.ArticlesComplex.Single(a => a.Id_ArticleComplex == idComplex).Imatge);
+            Assert.Equal(3, llista.DataSet.ArticlesComplexParts.Single(p => p.Id_ArticleComplex == idComplex).Quantitat);
+        }
+
+        [Fact]
         public void SuppliersAndSeriesOfAnArticle()
         {
             long id = NewArticle("ART-PROV", Article.TipoCalculo.Directe);
