@@ -128,8 +128,9 @@ namespace TelleZo
 
         /// <summary>
         /// Finds the header and the line of the document in _dsDocument. A new quote gets its
-        /// document, header and one line here; its numbering and client are given when it is
-        /// created (GeneratePressupostVenda). A line being edited shows its supplier, series,
+        /// document, header and one line here, with no VAT, model price or discount yet (0, as
+        /// FillModelPreu reads them); its numbering and client are given when it is created
+        /// (GeneratePressupostVenda). A line being edited shows its supplier, series,
         /// colour, quantity, place and description (LoadProperties).
         /// </summary>
         private void LoadDocumentModel()
@@ -142,6 +143,9 @@ namespace TelleZo
                 _headerDocument = gestorPressupost.FilaPressupost;
                 DSDocuments.PressupostosVendaLiniesRow linia = _dsDocument.PressupostosVendaLinies.NewPressupostosVendaLiniesRow();
                 linia.Id_PressupostVenda = gestorPressupost.FilaPressupost.Id_PressupostVenda;
+                linia.IvaPercentatge = 0;
+                linia.ImportModel = 0;
+                linia.Descompte = 0;
                 _dsDocument.PressupostosVendaLinies.AddPressupostosVendaLiniesRow(linia);
                 _lineaDocument = linia;
                 _Id_DocumentLinea = linia.Id_PressupostVendaLinia;
@@ -342,6 +346,22 @@ namespace TelleZo
             if (!_IsArticleComplex && _lineaDocument != null && !Functions.IsEmptyOrNull(searchingControlSerie.SelectedItem)
                 && series.Any(serie => serie.Id_Serie == (int)searchingControlSerie.SelectedItem))
                 searchingControlSerie_ValueChanged(searchingControlSerie, null);
+        }
+
+        /// <summary>
+        /// A colour picked for the model: its group among the supplier's colour groups (the first,
+        /// as LoadProperties finds it for the line's colour) is the one the window is priced with
+        /// (CalculPreuLineaDocument), and with a colour the wizard can be accepted.
+        /// </summary>
+        private void searchingControlColor_ValueChanged(SearchingControl sender, EventArgs e)
+        {
+            if (Functions.IsEmptyOrNull(searchingControlColor.SelectedItem))
+                return;
+            int id_color = (int)searchingControlColor.SelectedItem;
+            DSEntitats.RelacioGrupColorProveidorColorRow[] rows = gestorProveidors.getProveidor(_idProveidorAnt).RelacioGrupColorProveidorColor
+                .Where(rgcp => rgcp.RowState != DataRowState.Deleted && rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == _idProveidorAnt && rgcp.Id_Color == id_color).ToArray();
+            _idGrupColors = rows.Length > 0 ? rows[0].ProveidorsGrupsColorsRow.Id_GrupColors : (int?)null;
+            BtnContinuar.IsEnabled = true;
         }
 
         #endregion
