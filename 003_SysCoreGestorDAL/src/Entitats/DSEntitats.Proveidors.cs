@@ -74,14 +74,14 @@ namespace Sys.CoreGestor.DAL.Entitats
             public ProveidorsGrupsColorsRow[] GetProveidorsGrupsColorsRows() { return Children<ProveidorsGrupsColorsRow>("Proveidors_ProveidorsGrupsColors"); }
         }
 
-        /// <summary>Read-only: the suppliers' list (view "ProveidorsVista"); Nom is the trade name, else the fiscal one; Sitewww is the entity's WWW.</summary>
+        /// <summary>Read-only: the suppliers' list (view "ProveidorsVista"), one row a supplier (rows merged in, as the wizard's supplier list, keep one per supplier); Nom is the trade name, else the fiscal one; Sitewww is the entity's WWW.</summary>
         public class ProveidorsVistaDataTable : TypedTable<ProveidorsVistaRow>
         {
             public ProveidorsVistaDataTable() : base("ProveidorsVista") { }
 
             protected override void Build()
             {
-                Col<long>("Id_Proveidor");
+                Key<long>("Id_Proveidor");
                 Col<long>("Id_Entitat");
                 Col<string>("CodiProveidor");
                 Col<string>("Nom");
