@@ -73,7 +73,7 @@ namespace Sys.CoreGestor.BLL.Articles
                     using (Sys.CoreGestor.BLL.TipusIva.TipusIva gestorIva = new Sys.CoreGestor.BLL.TipusIva.TipusIva())
                     {
                         gestorIva.fillTipusIva(article.FilaArticle.Id_TipusIva);
-                        if (gestorIva.Loaded && !gestorIva.FilaTipusIva.IsNull("Percentatge")) preu.PercentatgeIva = gestorIva.FilaTipusIva.Percentatge / 100;
+                        if (gestorIva.Loaded && !gestorIva.FilaTipusIva.IsNull("Percentatge")) preu.PercentatgeIva = gestorIva.FilaTipusIva.Percentatge;
                     }
                 }
             }

@@ -247,7 +247,7 @@ namespace TelleZo.Tests.Articles
             Sys.CoreGestor.BLL.TipusIva.TipusIva iva = new Sys.CoreGestor.BLL.TipusIva.TipusIva();
             iva.CreateNewMainObject();
             iva.FilaTipusIva.Nom = "General";
-            iva.FilaTipusIva.Percentatge = 21;
+            iva.FilaTipusIva.Percentatge = 0.21m;
             Assert.True(iva.Save());
 
             long id = NewArticle("ART-PVP", Article.TipoCalculo.Directe);
