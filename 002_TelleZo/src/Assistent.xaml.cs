@@ -584,9 +584,10 @@ namespace TelleZo
 
                 try
                 {
-                    // IVA is taken from totalbase as it stands here, after the discounts.
-                    // Percentatge is used as a fraction, so 0.21 on 85.5 gives 17.955.
-                    _dsDocument.Documents[0].ImportIVA = totalbase * (gestorIva.FilaTipusIva.Percentatge);
+                    // IVA is taken from totalbase as it stands here, after the discounts, times
+                    // the quantity (the base ImportBaseModificat holds). Percentatge is used as a
+                    // fraction, so 0.21 on 85.5 × 2 gives 35.91.
+                    _dsDocument.Documents[0].ImportIVA = totalbase * Convert.ToDecimal(TxtQuantitat.Value) * (gestorIva.FilaTipusIva.Percentatge);
                 }
                 catch
                 {
@@ -608,9 +609,9 @@ namespace TelleZo
 
             try
             {
-                // Withholding also uses the discounted totalbase, and Retencio is a fraction like
-                // the discounts. A null Retencio lands in the catch and gives zero.
-                _dsDocument.Documents[0].ImportRetencio = totalbase * gestorC.FilaClient.Retencio;
+                // Withholding also uses the discounted base times the quantity, and Retencio is a
+                // fraction like the discounts. A null Retencio lands in the catch and gives zero.
+                _dsDocument.Documents[0].ImportRetencio = _dsDocument.Documents[0].ImportBaseModificat * gestorC.FilaClient.Retencio;
             }
             catch
             {

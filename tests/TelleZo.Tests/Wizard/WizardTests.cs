@@ -59,6 +59,67 @@ namespace TelleZo.Tests.Wizard
         }
 
         /// <summary>
+        /// A window model priced per m² in two colour groups with the VAT as the program holds it (a
+        /// fraction): the chosen colour's group and the sizes price it (CalculPreuLineaDocument), and
+        /// the quote of two saves the header totals as "create quote" writes them
+        /// (GeneratePressupostVenda): base, VAT and withholding of the quantity, total of them.
+        /// </summary>
+        [Fact]
+        public void AWindowPricedByColourGroupAndSizesIsSavedWithTheVatOfItsQuantity()
+        {
+            Tarifa cost = new Tarifa();
+            cost.CreateNewMainObject();
+            cost.FilaTarifa.Nom = "Coste ventanas";
+            cost.FilaTarifa.Cost = true;
+            Assert.True(cost.Save());
+            Sys.CoreGestor.BLL.TipusIva.TipusIva iva = new Sys.CoreGestor.BLL.TipusIva.TipusIva();
+            iva.CreateNewMainObject();
+            iva.FilaTipusIva.Nom = "General ventanas";
+            iva.FilaTipusIva.Percentatge = 0.21m;
+            Assert.True(iva.Save());
+            long id = NewArticle("VENTANA-M2", Article.TipusMaterial.Model, Article.TipoCalculo.Superficie);
+            Article gestor = new Article();
+            gestor.fillArticle(id, true);
+            gestor.FilaArticle.Id_TipusIva = iva.FilaTipusIva.Id_TipusIva;
+            for (int grup = 7; grup <= 8; grup++)
+            {
+                gestor.AddNewArticleTarifa(id);
+                DSFamiliesArticles.ArticlesTarifesRow preu = gestor.DataSet.ArticlesTarifes[grup - 7];
+                preu.Id_Tarifa = cost.FilaTarifa.Id_Tarifa;
+                preu.Id_Proveidor = 605;
+                preu.Id_GrupColors = grup;
+                preu.PrecioCost = grup == 7 ? 100 : 120;
+            }
+            Assert.True(gestor.Save());
+
+            // 1200 x 1000 mm of group 8: 1.2 m² at 120 is 144.
+            PreuArticle calculat = new CalculPreuArticle().getPreuArticle(id, cost.FilaTarifa.Id_Tarifa, 605, 11, null, 8, 1200m, 1000m);
+            Assert.Equal(144m, calculat.PreuVenda);
+            Assert.Equal(0.21m, calculat.PercentatgeIva);
+
+            PressupostVenda pressupost = (PressupostVenda)Sys.CoreGestor.BLL.Documents.Document.getGestor(Sys.CoreGestor.BLL.Documents.Document.TipusDocument.Pressupost_Venda);
+            Assert.True(pressupost.CreateNewPressupost(5, 0, string.Empty));
+            DSDocuments.DocumentsRow document = pressupost.DataSet.Documents[0];
+            document.Id_Numeracio = 1;
+            document.NumeroDocument = "P-ASIST-3";
+            pressupost.FilaPressupost["Id_Client"] = 11L;
+            pressupost.FilaPressupost["Id_FormaPagament"] = 1;
+            decimal totalbase = calculat.PreuVenda, quantitat = 2, retencio = 0.15m;
+            document.ImportIVA = totalbase * quantitat * iva.FilaTipusIva.Percentatge;
+            document.ImportBaseModificat = totalbase * quantitat;
+            document.ImportRetencio = document.ImportBaseModificat * retencio;
+            document.Import = document.ImportBaseModificat + document.ImportIVA - document.ImportRetencio;
+            Assert.True(pressupost.Save(pressupost.DataSet));
+
+            PressupostVenda llegit = new PressupostVenda();
+            llegit.fillPressupostByDocument(document.Id_Document);
+            Assert.Equal(288m, llegit.FilaDocument.ImportBaseModificat);
+            Assert.Equal(60.48m, llegit.FilaDocument.ImportIVA);
+            Assert.Equal(43.2m, llegit.FilaDocument.ImportRetencio);
+            Assert.Equal(305.28m, llegit.FilaDocument.Import);
+        }
+
+        /// <summary>
         /// The quote is made when the wizard opens (LoadDocumentModel), gets its numbering, client,
         /// drawing and material lines when "create quote" is pressed (GeneratePressupostVenda) and is
         /// read back by its Id_Document (NumPresupuestoCreado), as the document editor opens it.
