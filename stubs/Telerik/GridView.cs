@@ -1,5 +1,6 @@
 // Stand-in for Telerik UI for WPF, written from the program's callers: RadGridView and its rows and cells.
-// The grid shows its rows through a WPF DataGrid in its template and exports the rows it holds.
+// The grid shows its rows through a WPF DataGrid in its template (child rows in a nested grid below each row)
+// and exports the rows it holds.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -159,12 +160,20 @@ namespace Telerik.Windows.Controls.GridView
             _grid.LoadingRow += Grid_LoadingRow;
             _grid.CellEditEnding += Grid_CellEditEnding;
             _grid.RowEditEnding += Grid_RowEditEnding;
+            _grid.LoadingRowDetails += Grid_LoadingRowDetails;
             BuildColumns();
         }
 
         private void BuildColumns()
         {
             if (_grid == null) return;
+            // Rows with child tables show their child rows below them, in a nested grid.
+            RadGridView hierarchy = this as RadGridView;
+            if (hierarchy != null && hierarchy.TableDefinition.ChildTableDefinitions.Count > 0 && _grid.RowDetailsTemplate == null)
+            {
+                _grid.RowDetailsTemplate = new DataTemplate { VisualTree = new FrameworkElementFactory(typeof(RadGridView)) };
+                _grid.RowDetailsVisibilityMode = DataGridRowDetailsVisibilityMode.Visible;
+            }
             // With no columns of its own the grid shows every member of its items, as AutoGenerateColumns asks.
             _grid.AutoGenerateColumns = AutoGenerateColumns && Columns.Count == 0;
             if (_grid.AutoGenerateColumns) return;
@@ -174,7 +183,10 @@ namespace Telerik.Windows.Controls.GridView
                 GridViewBoundColumnBase bound = column as GridViewBoundColumnBase;
                 DataGridColumn shown;
                 if (column is GridViewCheckBoxColumn)
-                    shown = new DataGridCheckBoxColumn { Binding = bound.DataMemberBinding };
+                    shown = new DataGridCheckBoxColumn { Binding = WithFormat(bound) };
+                else if (column is GridViewComboBoxColumn)
+                    // The cell shows the display member of the matching item of the column's ItemsSource, as the export does.
+                    shown = new DataGridTextColumn { Binding = new Binding { Mode = BindingMode.OneWay, Converter = new TextOf(column) } };
                 else if (column.CellTemplate != null)
                     shown = new DataGridTemplateColumn { CellTemplate = column.CellTemplate };
                 else
@@ -196,11 +208,24 @@ namespace Telerik.Windows.Controls.GridView
             return cells;
         }
 
-        private static BindingBase WithFormat(GridViewBoundColumnBase column)
+        /// <summary>The column's binding with its format; a member the typed rows have no property for binds the row's column of that name.</summary>
+        private BindingBase WithFormat(GridViewBoundColumnBase column)
         {
             Binding binding = column.DataMemberBinding;
-            if (binding == null || string.IsNullOrEmpty(column.DataFormatString)) return binding;
-            return new Binding { Path = binding.Path, Mode = binding.Mode, StringFormat = column.DataFormatString };
+            DataRow row = Items.OfType<DataRow>().FirstOrDefault();
+            bool byColumn = binding != null && binding.Path != null && row != null && row.Table.Columns.Contains(binding.Path.Path)
+                && TypeDescriptor.GetProperties(row).Find(binding.Path.Path, false) == null;
+            if (binding == null || string.IsNullOrEmpty(column.DataFormatString) && !byColumn) return binding;
+            return new Binding { Path = byColumn ? new PropertyPath("[" + binding.Path.Path + "]") : binding.Path, Mode = binding.Mode, StringFormat = column.DataFormatString };
+        }
+
+        /// <summary>Shows a column's text for the row (GridViewColumn.GetText).</summary>
+        private class TextOf : IValueConverter
+        {
+            private readonly GridViewColumn _column;
+            public TextOf(GridViewColumn column) { _column = column; }
+            public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) { return _column.GetText(value); }
+            public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) { return Binding.DoNothing; }
         }
 
         private static DataGridLength ToDataGridLength(GridViewLength length)
@@ -224,6 +249,19 @@ namespace Telerik.Windows.Controls.GridView
         private void Grid_LoadingRow(object sender, DataGridRowEventArgs e)
         {
             if (RowLoaded != null) RowLoaded(this, new RowLoadedEventArgs(new GridViewRow(e.Row.Item), e.Row.Item));
+        }
+
+        /// <summary>A row's child rows (those of the first child table whose related fields equal the row's) in the
+        /// nested grid: its ParentRow is the row and it raises this grid's DataLoading, as the screens expect.</summary>
+        private void Grid_LoadingRowDetails(object sender, DataGridRowDetailsEventArgs e)
+        {
+            GridViewTableDefinition child = ((RadGridView)this).TableDefinition.ChildTableDefinitions[0];
+            GridViewDataControl nested = (GridViewDataControl)e.DetailsElement;
+            nested.ParentRow = new GridViewRow(e.Row.Item);
+            nested.DataLoading = DataLoading;
+            nested.ItemsSource = AsEnumerable(child.DataSource).Cast<object>().Where(item => child.Relation.FieldNames.All(f =>
+                Equals(Convert.ToString(GridViewBoundColumnBase.MemberOf(e.Row.Item, f.ParentFieldDescriptorName)),
+                       Convert.ToString(GridViewBoundColumnBase.MemberOf(item, f.ChildFieldDescriptorName))))).ToList();
         }
 
         private GridViewColumn ColumnOf(DataGridColumn shown)

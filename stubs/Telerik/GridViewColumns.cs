@@ -98,13 +98,20 @@ namespace Telerik.Windows.Controls
             foreach (string part in DataMemberBinding.Path.Path.Split('.'))
             {
                 if (value == null || value == DBNull.Value) return null;
-                System.Data.DataRow row = value as System.Data.DataRow;
-                if (row != null && row.Table.Columns.Contains(part)) { value = row[part]; continue; }
-                PropertyDescriptor pd = TypeDescriptor.GetProperties(value).Find(part, true);
-                if (pd == null) return null;
-                value = pd.GetValue(value);
+                value = MemberOf(value, part);
             }
             return value == DBNull.Value ? null : value;
+        }
+
+        /// <summary>One member of an item: a DataRow's column of that name, else its property (null when none);
+        /// an indexer path "[Col]" reads the column or property Col.</summary>
+        internal static object MemberOf(object item, string name)
+        {
+            if (name.StartsWith("[") && name.EndsWith("]")) name = name.Substring(1, name.Length - 2);
+            System.Data.DataRow row = item as System.Data.DataRow;
+            if (row != null && row.Table.Columns.Contains(name)) return row[name];
+            PropertyDescriptor pd = TypeDescriptor.GetProperties(item).Find(name, true);
+            return pd == null ? null : pd.GetValue(item);
         }
 
         internal override string GetText(object item)
@@ -112,7 +119,11 @@ namespace Telerik.Windows.Controls
             object value = GetValue(item);
             if (value == null) return string.Empty;
             if (!string.IsNullOrEmpty(DataFormatString))
-                return string.Format(CultureInfo.CurrentCulture, DataFormatString.StartsWith("{}") ? DataFormatString.Substring(2) : DataFormatString, value);
+            {
+                // A bare format ("dd/MM/yyyy") formats the value, as "{0:dd/MM/yyyy}" does.
+                string format = DataFormatString.StartsWith("{}") ? DataFormatString.Substring(2) : DataFormatString;
+                return string.Format(CultureInfo.CurrentCulture, format.Contains("{") ? format : "{0:" + format + "}", value);
+            }
             return Convert.ToString(value, CultureInfo.CurrentCulture);
         }
     }
@@ -137,11 +148,8 @@ namespace Telerik.Windows.Controls
             {
                 foreach (object option in ItemsSource)
                 {
-                    PropertyDescriptorCollection props = TypeDescriptor.GetProperties(option);
-                    PropertyDescriptor key = props.Find(SelectedValueMemberPath, true);
-                    PropertyDescriptor display = props.Find(DisplayMemberPath, true);
-                    if (key != null && display != null && Equals(Convert.ToString(key.GetValue(option)), Convert.ToString(value)))
-                        return Convert.ToString(display.GetValue(option), CultureInfo.CurrentCulture);
+                    if (Equals(Convert.ToString(MemberOf(option, SelectedValueMemberPath)), Convert.ToString(value)))
+                        return Convert.ToString(MemberOf(option, DisplayMemberPath), CultureInfo.CurrentCulture);
                 }
             }
             return base.GetText(item);
