@@ -757,6 +757,8 @@ namespace TelleZo
             SchedulerDiari.ResourceTypes[1].Resources.Clear();
             SchedulerDiari.ResourceTypes[0].Resources.AddRange(CalendarManager.getRemindersList());
             SchedulerDiari.ResourceTypes[1].Resources.AddRange(CalendarManager.getUsersList());
+            SchedulerDiari.Categories.Clear();
+            SchedulerDiari.Categories.AddRange(CategoryHelper.Categories);
 
             LoadCalendarData();            
         }
@@ -781,6 +783,16 @@ namespace TelleZo
         }
         #endregion
         #region Contextual item click
+        private void RadContextMenu_Opened(object sender, RoutedEventArgs e)
+        {
+            // One item per category of the scheduler, named after it; the items keep the menu's
+            // DataContext, the appointment, as ContextMenuItemClick reads them.
+            RadContextMenu menu = (RadContextMenu)sender;
+            menu.Items.Clear();
+            foreach (Category category in SchedulerDiari.Categories.OfType<Category>())
+                menu.Items.Add(new MenuItem { Header = category.CategoryName });
+        }
+
         private void RadContextMenu_ItemClick(object sender, RadRoutedEventArgs e)
         {
             // The scheduler is passed by reference so CalendarManager can act on the control
