@@ -132,6 +132,7 @@ namespace TelleZo.Editors.Entitats
                 if (_rowPressupost != null)
                 {
                     this.busyIndicator.BusyContent = idiomas.cargando_documento + " " + _rowPressupost.NumeroDocument + "...";
+                    _tipusDocument = 1;
                     // Only one load runs at a time, so a click while the worker is still busy
                     // starts nothing. _arguments tells the worker which job to do.
                     if (!_backgroundWorker.IsBusy)
@@ -148,10 +149,11 @@ namespace TelleZo.Editors.Entitats
         {
             if (this.RadGridPedidos.Items.Count > 0 && this.RadGridPedidos.SelectedItem != null)
             {
-                _rowPressupost = (DSDocuments.PressupostosVendaVistaRow)this.RadGridPedidos.SelectedItem;
-                if (_rowPressupost != null)
+                _rowComanda = (DSDocuments.PressupostosVendaVistaRow)this.RadGridPedidos.SelectedItem;
+                if (_rowComanda != null)
                 {
-                    this.busyIndicator.BusyContent = idiomas.cargando_documento + " " + _rowPressupost.NumeroDocument + "...";
+                    this.busyIndicator.BusyContent = idiomas.cargando_documento + " " + _rowComanda.NumeroDocument + "...";
+                    _tipusDocument = 2;
                     if (!_backgroundWorker.IsBusy)
                     {
                         this.busyIndicator.IsBusy = true;
@@ -171,6 +173,7 @@ namespace TelleZo.Editors.Entitats
                 if (_rowAlbara != null)
                 {
                     this.busyIndicator.BusyContent = idiomas.cargando_documento + " " + _rowAlbara.NumeroDocument + "...";
+                    _tipusDocument = 3;
                     if (!_backgroundWorker.IsBusy)
                     {
                         this.busyIndicator.IsBusy = true;
@@ -190,6 +193,7 @@ namespace TelleZo.Editors.Entitats
                 if (_rowFactura != null)
                 {
                     this.busyIndicator.BusyContent = idiomas.cargando_documento + " " + _rowFactura.NumeroDocument + "...";
+                    _tipusDocument = 4;
                     if (!_backgroundWorker.IsBusy)
                     {
                         this.busyIndicator.IsBusy = true;

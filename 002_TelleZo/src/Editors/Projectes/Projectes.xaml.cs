@@ -1174,7 +1174,7 @@ namespace TelleZo.Editors.Projectes
                 {
                     busyIndicator.BusyContent = TelleZo.Resources.idiomas.idiomas.cargando_documento + " " + fila.NumeroDocument + "...";
                     this._idDocument = fila.Id_Document;
-                    this._tipusDocument = fila.TipusDocument;
+                    this._tipusDocument = (int)Sys.CoreGestor.BLL.Documents.Document.TipusDocument.ComandaVenda;
                     this._idNumeracio = fila.Id_Numeracio;
                     this._numeroDocument = fila.NumeroDocument;
                     busyIndicator.IsBusy = true;
