@@ -670,9 +670,8 @@ namespace TelleZo.Editors.Entitats
         }
 
         /// <summary>
-        /// Children are added in back-to-front order: a later child draws over an earlier one in
-        /// the same cell. That is why each section's Rectangle comes before its Label and Line. No
-        /// row or column is assigned here.
+        /// AfegirFills lays the tab out a row per label and field; each section's Rectangle starts
+        /// the row its header Label and Line share. The tab scrolls when it is taller than the pane.
         /// </summary>
         private void DissenyClient()
         {
@@ -714,7 +713,7 @@ namespace TelleZo.Editors.Entitats
                 LbDataBloqueig, TxtDataBloqueigClient, LbMotiuBloqueig, TxtMotiuBloqueigClient);
             // The grid becomes the tab's content only after it is filled, so the tab never shows a
             // half-built grid.
-            DadesClient.Content = GridDadesClient;
+            DadesClient.Content = new System.Windows.Controls.ScrollViewer { VerticalScrollBarVisibility = System.Windows.Controls.ScrollBarVisibility.Auto, Content = GridDadesClient };
 
             // TxtNIF_KeyDown is shared by the client, agent, supplier and bank tabs, so any change
             // to it affects all four.
@@ -754,8 +753,6 @@ namespace TelleZo.Editors.Entitats
         {
             ConfigurarCerca(searchingControlTipusComercial, "Id_TipusComercial", "TipusComercials", "Id_TipusComercial", "Nom");
             BtFotoComercial.Content = BtCanviarFotoComercial;
-            // Back-to-front order: the background rectangle is added first so the labels and
-            // fields draw above it.
             AfegirFills(GridDadesComercial,
                 DadesEntitatComercial, LbDadesComercial, LineComercial,
                 LbNumComercial, TxtNumComercial, LbDataAltaComercial, TxtDataAltaComercial,
@@ -767,7 +764,7 @@ namespace TelleZo.Editors.Entitats
                 LbWWWComercial, TxtWWWComercial,
                 ImatgeComercial, BtFotoComercial, BtEliminarFotoComercial,
                 LbTipusComercial, searchingControlTipusComercial, LbTaulaComissions, CmbTaulaComissions);
-            DadesComercial.Content = GridDadesComercial;
+            DadesComercial.Content = new System.Windows.Controls.ScrollViewer { VerticalScrollBarVisibility = System.Windows.Controls.ScrollBarVisibility.Auto, Content = GridDadesComercial };
 
             // Here the date handler is wired before the key handlers. The order of subscription
             // across different controls has no effect.
@@ -792,8 +789,6 @@ namespace TelleZo.Editors.Entitats
             ConfigurarCerca(searchingControlPagamentProveidor, "Id_FormaPagament", "FormesPagaments", "Id_FormaPagament", "NomFormaPagament");
             ConfigurarCerca(searchingControlIvaProveidor, "Id_TipusIva", "TipusIva", "Id_TipusIva", "Nom");
             BtFotoProveidor.Content = BtCanviarFotoProveidor;
-            // Back-to-front order within the shared cell: rectangles first, then labels and
-            // fields.
             AfegirFills(GridDadesProveidor,
                 DadesEntitatProveidor, LbDadesProveidor, LineProveidor,
                 LbNumProveidor, TxtNumProveidor, LbDataAltaProveidor, TxtDataProveidor,
@@ -817,7 +812,7 @@ namespace TelleZo.Editors.Entitats
                 LbDescomptePPProveidor, TxtDescomptePPProveidor, LbDescompte_PPProveidor,
                 LbIvaProveidor, searchingControlIvaProveidor, LbRecarrec, TxtRecarrec,
                 LbObvervacionsProveidor, TxtObservacionsProveidor);
-            DadesProveidor.Content = GridDadesProveidor;
+            DadesProveidor.Content = new System.Windows.Controls.ScrollViewer { VerticalScrollBarVisibility = System.Windows.Controls.ScrollBarVisibility.Auto, Content = GridDadesProveidor };
 
             TxtDataProveidor.SelectionChanged += TxtDataProveidor_SelectionChanged;
             TxtDNIProveidor.KeyDown += TxtNIF_KeyDown;
@@ -846,7 +841,7 @@ namespace TelleZo.Editors.Entitats
                 LbDNIBanc, TxtDNIBanc, LbCodiBanc, TxtCodiBanc,
                 LbNomBanc, TxtNomBanc, LbNomComercialBanc, TxtNomComercialBanc,
                 ImatgeBanc, BtFotoBanc, BtEliminarFotoBanc);
-            DadesBanc.Content = GridDadesBanc;
+            DadesBanc.Content = new System.Windows.Controls.ScrollViewer { VerticalScrollBarVisibility = System.Windows.Controls.ScrollBarVisibility.Auto, Content = GridDadesBanc };
 
             TxtDNIBanc.KeyDown += TxtNIF_KeyDown;
             // The bank code goes through the same numeric key filter as the phone fields.
@@ -871,8 +866,7 @@ namespace TelleZo.Editors.Entitats
             // Each column shows the address column of its own name (ColId_Entitat: Id_Entitat).
             EnllacarColumnes(new GridViewBoundColumnBase[] { Id_EntitatDireccio, ColId_Entitat, PerDefecte, Domicili, CP, Poblacio, Provincia, Email, Telefono1, Telefono2, Mobil, Fax },
                 "Id_EntitatDireccio", "Id_Entitat", "PerDefecte", "Domicili", "CP", "Poblacio", "Provincia", "Email", "Telefono1", "Telefono2", "Mobil", "Fax");
-            // Buttons go in first and the grid and pager last, so within the shared cell the grid
-            // and pager draw on top.
+            // The buttons take the first row, the grid the rest of the height, the pager the last row.
             AfegirFills(GridDirecciones, BtnAfegirAdreca, BtnModificarAdreca, BtnEliminarAdreca, RadGridDireccions, radDataPager1);
             DadesDireccions.Content = GridDirecciones;
 
@@ -1105,11 +1099,6 @@ namespace TelleZo.Editors.Entitats
             Google.Content = GridMaps;
         }
 
-        /// <summary>
-        /// Adds the elements in argument order, which sets both their order in the panel and their
-        /// z-order. An empty list adds nothing. Each element must not already have a parent, or
-        /// Children.Add throws and the elements after it are left unadded.
-        /// </summary>
         private static void ConfigurarCerca(SearchingControl cerca, string idBinding, string taula, string id, string descripcio)
         {
             cerca.IdBindingName = idBinding;
@@ -1118,10 +1107,42 @@ namespace TelleZo.Editors.Entitats
             cerca.DescriptionColumnOnBrowseDataSet = descripcio;
         }
 
+        /// <summary>
+        /// Adds the elements in argument order; each must not already have a parent, or Children.Add
+        /// throws. In a tab's Grid it also gives each its cell, row by row: a label with its field
+        /// after it starts a row (label, field, then what follows, such as a "%" label); the photo
+        /// (at most 100 high) starts one in the fields' column, its buttons after it; a section's
+        /// Rectangle starts a row its header Label and Line share across the width; a list's grid
+        /// (the rest of the height) and pager take a row each across the width, under its buttons.
+        /// The fields' column (in a list, an empty last one) takes the free width.
+        /// </summary>
         private static void AfegirFills(System.Windows.Controls.Panel panell, params UIElement[] fills)
         {
-            foreach (UIElement fill in fills)
-                panell.Children.Add(fill);
+            System.Windows.Controls.Grid graella = panell as System.Windows.Controls.Grid;
+            bool llista = System.Array.Exists(fills, f => f is RadGridView), ample = false;
+            int fila = -1, columna = 0, columnes = 0;
+            for (int i = 0; i < fills.Length; i++)
+            {
+                panell.Children.Add(fills[i]);
+                if (graella == null) continue;
+                bool etiqueta = fills[i] is System.Windows.Controls.Label && (i == 0 || !(fills[i - 1] is System.Windows.Shapes.Rectangle))
+                    && i + 1 < fills.Length && !(fills[i + 1] is System.Windows.Controls.Label);
+                bool ampla = fills[i] is System.Windows.Shapes.Rectangle || fills[i] is RadGridView || fills[i] is RadDataPager;
+                if (fila < 0 || etiqueta || ampla || fills[i] is System.Windows.Controls.Image)
+                {
+                    graella.RowDefinitions.Add(new System.Windows.Controls.RowDefinition { Height = fills[i] is RadGridView ? new GridLength(1, GridUnitType.Star) : GridLength.Auto });
+                    fila++;
+                    ample = ampla;
+                    columna = etiqueta || llista ? 0 : 1;
+                }
+                if (fills[i] is System.Windows.Controls.Image imatge) imatge.MaxHeight = 100;
+                System.Windows.Controls.Grid.SetRow(fills[i], fila);
+                System.Windows.Controls.Grid.SetColumn(fills[i], ample ? 0 : columna++);
+                if (ample) System.Windows.Controls.Grid.SetColumnSpan(fills[i], fills.Length);
+                columnes = System.Math.Max(columnes, columna);
+            }
+            for (int c = 0; graella != null && c <= columnes; c++)
+                graella.ColumnDefinitions.Add(new System.Windows.Controls.ColumnDefinition { Width = c == (llista ? columnes : 1) ? new GridLength(1, GridUnitType.Star) : GridLength.Auto });
         }
 
         /// <summary>
