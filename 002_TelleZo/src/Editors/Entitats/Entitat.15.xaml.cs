@@ -2,6 +2,7 @@ using TelleZo.Controls;
 using System.Windows;
 using Telerik.Windows.Controls;
 using TelleZo.Layout;
+using TelleZo.Resources.idiomas;
 
 namespace TelleZo.Editors.Entitats
 {
@@ -533,6 +534,7 @@ namespace TelleZo.Editors.Entitats
             AfegirFills(textDocument, BtDocumentText, BtNumDocument);
             BtDocument.Content = textDocument;
             BtSortir.Content = BtsortirText;
+            Titols(BtAfegirText, idiomas.guardar, BtEliminarText, idiomas.eliminar, BtDocumentText, idiomas.documento, BtsortirText, idiomas.salir);
 
             System.Windows.Controls.StackPanel barraBotons = new System.Windows.Controls.StackPanel { Orientation = System.Windows.Controls.Orientation.Horizontal };
             AfegirFills(barraBotons, BtAfegir, BtEliminar, BtDocument, BtSortir);
@@ -687,6 +689,20 @@ namespace TelleZo.Editors.Entitats
             // The button's content is the TextBlock field rather than a string, so the caption can
             // be changed through BtCanviarFoto.
             BtFoto.Content = BtCanviarFoto;
+            Titols(DadesClient, idiomas.cliente, LbDadesClient, idiomas.datos_cliente, LbNumClient, idiomas.num_cliente,
+                LbCodiClient, idiomas.codigo_cliente, LbDNI, idiomas.dni, LbDataAlta, idiomas.fecha_alta, LbNomFiscal, idiomas.nombre_fiscal,
+                LbNomComercial, idiomas.nombre_comercial, LbDireccio, idiomas.direccion, LbCP, idiomas.codigo_postal,
+                LbPoblacio, idiomas.poblacion, LbProvincia, idiomas.provincia, LbMail, idiomas.email, LbTelefon, idiomas.telefono,
+                LbMobil, idiomas.movil, LbFax, idiomas.fax, LbWWW, idiomas.web, BtCanviarFoto, idiomas.cambiar_foto, BtEliminarFoto, idiomas.eliminar_imagen,
+                LbCompta, idiomas.datos_contables, LbDiaPago1, idiomas.dia_pago_1, LbDiaPago2, idiomas.dia_pago_2, LbDiaPago3, idiomas.dia_pago_3,
+                LbMesNoPago, idiomas.vacaciones, LbComptabilitat, idiomas.c_contabilidad, LbRetencio, idiomas.c_retencion,
+                LbAnticipo, idiomas.c_anticipo, LbRisc, idiomas.riesgo, LbDades2Client, idiomas.datos_adicionales,
+                LbTarifa, idiomas.tarifa, LbPagament, idiomas.forma_de_pago, LbComercial, idiomas.comercial_1, LbComercial2, idiomas.comercial_2,
+                LbDescompte1, idiomas.descuento_1, LbDescompte_1, "%", LbDescompte2, idiomas.descuento_2, LbDescompte_2, "%",
+                LbDescompte3, idiomas.descuento_3, LbDescompte_3, "%", LbDescomptePP, idiomas.descuento_pp, LbDescompte_PP, "%",
+                LbIva, idiomas.tipo_impuestos, LbRetencio2, idiomas.retencion, LbRetencio_2, "%", LbObvervacions, idiomas.observaciones,
+                LbTexteDocuments, idiomas.texto_documentos, LbPublicitat, idiomas.origen_publicitario, LbTipusClient, idiomas.tipo_cliente,
+                LbIdioma, idiomas.idioma, LbBloquejat, idiomas.bloqueado, LbDataBloqueig, idiomas.fecha_bloqueo, LbMotiuBloqueig, idiomas.motivo_bloqueo);
             // Each control may appear only once in this list and in no other panel. A repeat
             // throws because the element already has a parent.
             AfegirFills(GridDadesClient,
@@ -753,6 +769,12 @@ namespace TelleZo.Editors.Entitats
         {
             ConfigurarCerca(searchingControlTipusComercial, "Id_TipusComercial", "TipusComercials", "Id_TipusComercial", "Nom");
             BtFotoComercial.Content = BtCanviarFotoComercial;
+            Titols(DadesComercial, idiomas.comercial, LbDadesComercial, idiomas.datos_comercial, LbNumComercial, idiomas.num_comercial,
+                LbDataAltaComercial, idiomas.fecha_alta, LbDNIComercial, idiomas.dni, LbNom, idiomas.Nombre, LbDireccioComercial, idiomas.direccion,
+                LbCPComercial, idiomas.codigo_postal, LbPoblacioComercial, idiomas.poblacion, LbProvinciaComercial, idiomas.provincia,
+                LbMailComercial, idiomas.email, LbTelefonComercial, idiomas.telefono, LbMobilComercial, idiomas.movil, LbFaxComercial, idiomas.fax,
+                LbWWWComercial, idiomas.web, BtCanviarFotoComercial, idiomas.cambiar_foto, BtEliminarFotoComercial, idiomas.eliminar_imagen,
+                LbTipusComercial, idiomas.tipo_comercial, LbTaulaComissions, idiomas.tabla_comisiones);
             AfegirFills(GridDadesComercial,
                 DadesEntitatComercial, LbDadesComercial, LineComercial,
                 LbNumComercial, TxtNumComercial, LbDataAltaComercial, TxtDataAltaComercial,
@@ -789,6 +811,19 @@ namespace TelleZo.Editors.Entitats
             ConfigurarCerca(searchingControlPagamentProveidor, "Id_FormaPagament", "FormesPagaments", "Id_FormaPagament", "NomFormaPagament");
             ConfigurarCerca(searchingControlIvaProveidor, "Id_TipusIva", "TipusIva", "Id_TipusIva", "Nom");
             BtFotoProveidor.Content = BtCanviarFotoProveidor;
+            Titols(DadesProveidor, idiomas.proveedor, LbDadesProveidor, idiomas.datos_proveedor, LbNumProveidor, idiomas.numero_proveedor,
+                LbDataAltaProveidor, idiomas.fecha_alta, LbDNIProveidor, idiomas.nif, LbNumeroProveidor, idiomas.codigo_proveedor,
+                LbNumeroClient, idiomas.numero_cliente, LbNomFiscalProveidor, idiomas.nombre_fiscal, LbNomComercialProveidor, idiomas.nombre_comercial,
+                LbDireccioProveidor, idiomas.direccion, LbCPProveidor, idiomas.codigo_postal, LbPoblacioProveidor, idiomas.poblacion,
+                LbProvinciaProveidor, idiomas.provincia, LbMailProveidor, idiomas.email, LbTelefonProveidor, idiomas.telefono,
+                LbMobilProveidor, idiomas.movil, LbFaxProveidor, idiomas.fax, LbWWWProveidor, idiomas.web,
+                BtCanviarFotoProveidor, idiomas.cambiar_foto, BtEliminarFotoProveidor, idiomas.eliminar_imagen, LbComptaProveidor, idiomas.datos_contables,
+                LbDiaPago1Proveidor, idiomas.dia_pago_1, LbDiaPago2Proveidor, idiomas.dia_pago_2, LbDiaPago3Proveidor, idiomas.dia_pago_3,
+                LbMesNoPagoProveidor, idiomas.vacaciones, LbComptabilitatProveidor, idiomas.c_contabilidad, LbDades2Proveidor, idiomas.datos_adicionales,
+                LbTarifaProveidor, idiomas.tarifa, LbPagamentProveidor, idiomas.forma_de_pago,
+                LbDescompte1Proveidor, idiomas.descuento_1, LbDescompte_1Proveidor, "%", LbDescompte2Proveidor, idiomas.descuento_2, LbDescompte_2Proveidor, "%",
+                LbDescompte3Proveidor, idiomas.descuento_3, LbDescompte_3Proveidor, "%", LbDescomptePPProveidor, idiomas.descuento_pp, LbDescompte_PPProveidor, "%",
+                LbIvaProveidor, idiomas.tipo_impuestos, LbRecarrec, idiomas.recargo_al_coste, LbObvervacionsProveidor, idiomas.observaciones);
             AfegirFills(GridDadesProveidor,
                 DadesEntitatProveidor, LbDadesProveidor, LineProveidor,
                 LbNumProveidor, TxtNumProveidor, LbDataAltaProveidor, TxtDataProveidor,
@@ -836,6 +871,8 @@ namespace TelleZo.Editors.Entitats
         private void DissenyBanc()
         {
             BtFotoBanc.Content = BtCanviarFotoBanc;
+            Titols(DadesBanc, idiomas.banco, LbDadesBanc, idiomas.datos_banco, LbDNIBanc, idiomas.nif_banco, LbCodiBanc, idiomas.codigo_banco,
+                LbNomBanc, idiomas.nombre_fiscal, LbNomComercialBanc, idiomas.nombre_comercial, BtCanviarFotoBanc, idiomas.cambiar_foto, BtEliminarFotoBanc, idiomas.eliminar_imagen);
             AfegirFills(GridDadesBanc,
                 DadesEntitatBanc, LbDadesBanc, LineBanc,
                 LbDNIBanc, TxtDNIBanc, LbCodiBanc, TxtCodiBanc,
@@ -860,6 +897,10 @@ namespace TelleZo.Editors.Entitats
             BtnAfegirAdreca.Content = BtAfegirAdrecaText;
             BtnModificarAdreca.Content = BtnModificarAdrecaText;
             BtnEliminarAdreca.Content = BtEliminarAdrecaText;
+            Titols(DadesDireccions, idiomas.direcciones, BtAfegirAdrecaText, idiomas.anadir, BtnModificarAdrecaText, idiomas.modificar, BtEliminarAdrecaText, idiomas.eliminar,
+                Id_EntitatDireccio, idiomas.id_entitatdireccio, ColId_Entitat, idiomas.id_entitat, PerDefecte, idiomas.por_defecto, Domicili, idiomas.direccion,
+                CP, idiomas.cp, Poblacio, idiomas.poblacion, Provincia, idiomas.provincia, Email, idiomas.email, Telefono1, idiomas.telefono_1,
+                Telefono2, idiomas.telefono_2, Mobil, idiomas.movil, Fax, idiomas.fax);
             AfegirColumnes(RadGridDireccions,
                 Id_EntitatDireccio, ColId_Entitat, PerDefecte, Domicili, CP, Poblacio, Provincia,
                 Email, Telefono1, Telefono2, Mobil, Fax);
@@ -886,6 +927,11 @@ namespace TelleZo.Editors.Entitats
             BtnAfegirBanc.Content = BtAfegirBancText;
             BtnModificarBanc.Content = BtModificarBancText;
             BtnEliminarBanc.Content = BtEliminarBancText;
+            Titols(DadesBancs, idiomas.datos_bancarios, BtAfegirBancText, idiomas.anadir, BtModificarBancText, idiomas.modificar, BtEliminarBancText, idiomas.eliminar,
+                Id_BancEntitat, idiomas.id_bancentitat, Id_Banc, idiomas.id_banc, BancPerDefecte, idiomas.por_defecto, BancNomFiscal, idiomas.nombre_fiscal,
+                BancNomComercial, idiomas.nombre_comercial, BancCodi, idiomas.codigo_banco, Oficina, idiomas.oficina, DC, idiomas.dc,
+                NumeroCompte, idiomas.numero_cuenta, IBAN, idiomas.IBAN, BancDomicili, idiomas.direccion, BancPoblacio, idiomas.poblacion,
+                BancCP, idiomas.cp, BancProvincia, idiomas.provincia, BancTelefon, idiomas.telefono, BancFax, idiomas.fax);
             // Display order of the account columns. The code, office, control digit, account
             // number and IBAN columns are kept side by side.
             AfegirColumnes(RadGridBancs,
@@ -915,6 +961,9 @@ namespace TelleZo.Editors.Entitats
             BtAfegirGrupColors.Content = BtAfegirGrupColorsText;
             BtnEditarGrupColors.Content = BtEditarText;
             BtEliminarGrupColors.Content = BtEliminarGrupColorsText;
+            Titols(TabGrupsColors, idiomas.grupos_de_colores, BtAfegirGrupColorsText, idiomas.anadir_grupo, BtEditarText, idiomas.editar,
+                BtEliminarGrupColorsText, idiomas.eliminar_grupo, BtnDeleteFilter, idiomas.borrar_filtros,
+                Id_ProveidorsGrupsColors, idiomas.id_proveidorgrupscolors, Id_GrupColors, idiomas.id_grupcolors, ColNom, idiomas.Entidad_Column_Nombre);
             AfegirColumnes(RadGridGrupColors, Id_ProveidorsGrupsColors, Id_GrupColors, ColNom);
             EnllacarColumnes(new GridViewBoundColumnBase[] { Id_ProveidorsGrupsColors, Id_GrupColors, ColNom }, "Id_ProveidorsGrupsColors", "Id_GrupColors", "Nom");
             AfegirFills(GridGrupsColors,
@@ -940,6 +989,10 @@ namespace TelleZo.Editors.Entitats
         {
             BtnEditarPressupost.Content = BtEditarPressupostText;
             BtnExportarPressupost.Content = BtExportarTextPressupost;
+            Titols(TabPressupostos, idiomas.presupuestos, BtEditarPressupostText, idiomas.editar, BtExportarTextPressupost, idiomas.exportar,
+                PresNumeroDocument, idiomas.num_documento, PresReferencia, idiomas.referencia, PresDataDocument, idiomas.fecha_documento,
+                PresProjecte, idiomas.proyecto, PresImportBase, idiomas.base_imponible, PresImportIva, idiomas.impuestos, PresRetencio, idiomas.retencion,
+                PresImport, idiomas.total, PresId_Tarifa, idiomas.tarifa, PresId_FormaPagament, idiomas.forma_de_pago, PresTancat, idiomas.cerrado, PresUrgent, idiomas.urgente);
             AfegirColumnes(RadGridPresupuestos,
                 PresNumeroDocument, PresReferencia, PresDataDocument, PresProjecte, PresImportBase,
                 PresImportIva, PresRetencio, PresImport, PresId_Tarifa, PresId_FormaPagament,
@@ -966,6 +1019,10 @@ namespace TelleZo.Editors.Entitats
         {
             BtnEditarComanda.Content = BtEditarComandaText;
             BtnExportarComanda.Content = BtExportarTextComanda;
+            Titols(TabComandes, idiomas.pedidos, BtEditarComandaText, idiomas.editar, BtExportarTextComanda, idiomas.exportar,
+                PedNumeroDocument, idiomas.num_documento, PedReferencia, idiomas.referencia, PedDataDocument, idiomas.fecha_documento,
+                PedProjecte, idiomas.proyecto, PedImportBase, idiomas.base_imponible, PedImportIva, idiomas.impuestos, PedRetencio, idiomas.retencion,
+                PedImport, idiomas.total, PedId_Tarifa, idiomas.tarifa, PedId_FormaPagament, idiomas.forma_de_pago, PedTancat, idiomas.cerrado, PedUrgent, idiomas.urgente);
             AfegirColumnes(RadGridPedidos,
                 PedNumeroDocument, PedReferencia, PedDataDocument, PedProjecte, PedImportBase,
                 PedImportIva, PedRetencio, PedImport, PedId_Tarifa, PedId_FormaPagament,
@@ -988,6 +1045,10 @@ namespace TelleZo.Editors.Entitats
         {
             BtnEditarAlbara.Content = BtEditarAlbaraText;
             BtnExportarAlbara.Content = BtExportarTextAlbara;
+            Titols(TabAlbarans, idiomas.albaranes, BtEditarAlbaraText, idiomas.editar, BtExportarTextAlbara, idiomas.exportar,
+                AlbNumeroDocument, idiomas.num_documento, AlbReferencia, idiomas.referencia, AlbDataDocument, idiomas.fecha_documento,
+                AlbProjecte, idiomas.proyecto, AlbImportBase, idiomas.base_imponible, AlbImportIva, idiomas.impuestos, AlbRetencio, idiomas.retencion,
+                AlbImport, idiomas.total, AlbId_Tarifa, idiomas.tarifa, AlbId_FormaPagament, idiomas.forma_de_pago, AlbTancat, idiomas.cerrado, AlbUrgent, idiomas.urgente);
             AfegirColumnes(RadGridAlbarans,
                 AlbNumeroDocument, AlbReferencia, AlbDataDocument, AlbProjecte, AlbImportBase,
                 AlbImportIva, AlbRetencio, AlbImport, AlbId_Tarifa, AlbId_FormaPagament,
@@ -1012,6 +1073,10 @@ namespace TelleZo.Editors.Entitats
         {
             BtnEditarFactura.Content = BtEditarFacturaText;
             BtnExportarFacturesPendents.Content = BtExportarTextFacturesPendents;
+            Titols(TabFactures, idiomas.facturas_pendientes, BtEditarFacturaText, idiomas.editar, BtExportarTextFacturesPendents, idiomas.exportar,
+                FacNumeroDocument, idiomas.num_documento, FacReferencia, idiomas.referencia, FacDataDocument, idiomas.fecha_documento,
+                FacProjecte, idiomas.proyecto, FacImportBase, idiomas.base_imponible, FacImportIva, idiomas.impuestos, FacRetencio, idiomas.retencion,
+                FacImport, idiomas.total, FacId_Tarifa, idiomas.tarifa, FacId_FormaPagament, idiomas.forma_de_pago, FacEstatFactura, idiomas.estado_factura);
             AfegirColumnes(RadGridFactures,
                 FacNumeroDocument, FacReferencia, FacDataDocument, FacProjecte, FacImportBase,
                 FacImportIva, FacRetencio, FacImport, FacId_Tarifa, FacId_FormaPagament, FacEstatFactura);
@@ -1031,6 +1096,10 @@ namespace TelleZo.Editors.Entitats
         {
             BtnEditarFacturaPagada.Content = BtEditarFacturaPagadaText;
             BtnExportarFacturesPagades.Content = BtExportarTextFacturesPagades;
+            Titols(TabFacturesPagades, idiomas.facturas_pagadas, BtEditarFacturaPagadaText, idiomas.editar, BtExportarTextFacturesPagades, idiomas.exportar,
+                FacNumeroDocumentPagada, idiomas.num_documento, FacReferenciaPagada, idiomas.referencia, FacDataDocumentPagada, idiomas.fecha_documento,
+                FacProjectePagada, idiomas.proyecto, FacImportBasePagada, idiomas.base_imponible, FacImportIvaPagada, idiomas.impuestos, FacRetencioPagada, idiomas.retencion,
+                FacImportPagada, idiomas.total, FacId_TarifaPagada, idiomas.tarifa, FacId_FormaPagamentPagada, idiomas.forma_de_pago, FacEstatFacturaPagada, idiomas.estado_factura);
             AfegirColumnes(RadGridFacturesPagades,
                 FacNumeroDocumentPagada, FacReferenciaPagada, FacDataDocumentPagada, FacProjectePagada,
                 FacImportBasePagada, FacImportIvaPagada, FacRetencioPagada, FacImportPagada,
@@ -1055,6 +1124,10 @@ namespace TelleZo.Editors.Entitats
         {
             BtnEditarRebutPendent.Content = BtEditarTextRebutPendent;
             BtnExportarRebutPendent.Content = BtExportarTextRebutPendent;
+            Titols(TabRebutsPendents, idiomas.recibos_pendientes, BtEditarTextRebutPendent, idiomas.editar, BtExportarTextRebutPendent, idiomas.exportar,
+                Id_RebutPendent, idiomas.id_rebut, Id_DocumentPendent, idiomas.id_document, CodiRebutPendent, idiomas.codigo_recibo,
+                DataGeneratPendent, idiomas.fecha_generado, DataVencimentPendent, idiomas.fecha_vencimiento, EstatRebutPendent, idiomas.estado_recibo,
+                DataPagatPendent, idiomas.fecha_pagado, ImportPendent, idiomas.importe, ImportPendentPendent, idiomas.importe_pendiente);
             AfegirColumnes(RadGridRebutsPendents,
                 Id_RebutPendent, Id_DocumentPendent, CodiRebutPendent, DataGeneratPendent,
                 DataVencimentPendent, EstatRebutPendent, DataPagatPendent, ImportPendent, ImportPendentPendent);
@@ -1076,6 +1149,10 @@ namespace TelleZo.Editors.Entitats
         {
             BtnEditarRebutPagat.Content = BtEditarTextRebutPagat;
             BtnExportarRebutPagat.Content = BtExportarTextRebutPagat;
+            Titols(TabRebutsPagats, idiomas.recibos_pagados, BtEditarTextRebutPagat, idiomas.editar, BtExportarTextRebutPagat, idiomas.exportar,
+                Id_RebutPagat, idiomas.id_rebut, Id_DocumentPagat, idiomas.id_document, CodiRebutPagat, idiomas.codigo_recibo,
+                DataGeneratPagat, idiomas.fecha_generado, DataVencimentPagat, idiomas.fecha_vencimiento, EstatRebutPagat, idiomas.estado_recibo,
+                DataPagatPagat, idiomas.fecha_pagado, ImportPagat, idiomas.importe);
             AfegirColumnes(RadGridRebutsPagats,
                 Id_RebutPagat, Id_DocumentPagat, CodiRebutPagat, DataGeneratPagat,
                 DataVencimentPagat, EstatRebutPagat, DataPagatPagat, ImportPagat);
@@ -1095,6 +1172,7 @@ namespace TelleZo.Editors.Entitats
         /// </summary>
         private void DissenyMaps()
         {
+            Titols(Google, idiomas.google_maps);
             GridMaps.Children.Add(Maps);
             Google.Content = GridMaps;
         }
@@ -1143,6 +1221,21 @@ namespace TelleZo.Editors.Entitats
             }
             for (int c = 0; graella != null && c <= columnes; c++)
                 graella.ColumnDefinitions.Add(new System.Windows.Controls.ColumnDefinition { Width = c == (llista ? columnes : 1) ? new GridLength(1, GridUnitType.Star) : GridLength.Auto });
+        }
+
+        /// <summary>
+        /// Gives each control the caption after it: a tab or a grid column its header, a button's
+        /// caption block its text, a label or button its content.
+        /// </summary>
+        private static void Titols(params object[] parells)
+        {
+            for (int i = 0; i < parells.Length; i += 2)
+            {
+                if (parells[i] is System.Windows.Controls.HeaderedContentControl pestanya) pestanya.Header = parells[i + 1];
+                else if (parells[i] is Telerik.Windows.Controls.GridViewColumn columna) columna.Header = parells[i + 1];
+                else if (parells[i] is System.Windows.Controls.TextBlock text) text.Text = (string)parells[i + 1];
+                else ((System.Windows.Controls.ContentControl)parells[i]).Content = parells[i + 1];
+            }
         }
 
         /// <summary>
