@@ -317,6 +317,14 @@ namespace TelleZo
             // BrowserBack is marked handled so the key has no effect on the window.
             if (e.Key == Key.BrowserBack)
                 e.Handled = true;
+            // F11 (which the ribbon's full-screen button sends) drops or restores the window's border and
+            // caption; the window is maximized again after the change so that, borderless, it covers the taskbar.
+            else if (e.Key == Key.F11)
+            {
+                WindowState = WindowState.Normal;
+                WindowStyle = WindowStyle == WindowStyle.None ? WindowStyle.SingleBorderWindow : WindowStyle.None;
+                WindowState = WindowState.Maximized;
+            }
         }
 
         
