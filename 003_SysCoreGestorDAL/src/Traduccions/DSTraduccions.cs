@@ -172,6 +172,7 @@ namespace Sys.CoreGestor.DAL.Traduccions
             public string TextAlbara { get { return Get<string>("TextAlbara"); } set { Set("TextAlbara", value); } }
             public string TextFactura { get { return Get<string>("TextFactura"); } set { Set("TextFactura", value); } }
 
+            public bool IsLOPDNull() { return IsNull("LOPD"); }
             public bool IsTextPressupostNull() { return IsNull("TextPressupost"); }
             public void SetTextPressupostNull() { SetNull("TextPressupost"); }
             public bool IsTextComandaNull() { return IsNull("TextComanda"); }

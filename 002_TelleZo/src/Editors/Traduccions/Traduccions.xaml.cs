@@ -741,7 +741,7 @@ namespace TelleZo.Editors.Traduccions
             var textosEmpresa = (from e in ((DSTraduccions)_gestorTraduccions.DataSet).EmpresesConf
                                  join t in ((DSTraduccions)_gestorTraduccions.DataSet).Traduccions on e.Id_Empresa equals t.Id_Element into llistaEmpresa
                                  from t in llistaEmpresa.DefaultIfEmpty()
-                                 select new Text(e.Id_Empresa, "LOPD", (e.IsTextFacturaNull()) ? "" : e.LOPD, (t == null) ? "" : t.Traduccio)).ToArray();
+                                 select new Text(e.Id_Empresa, "LOPD", (e.IsLOPDNull()) ? "" : e.LOPD, (t == null) ? "" : t.Traduccio)).ToArray();
 
             RadGridTraduccions.ItemsSource = textosEmpresa;
         }
