@@ -62,10 +62,6 @@ namespace Sys.CoreGestor.DAL.Empreses
                 Col<bool>("EsborrarDescripcio");
                 Col<byte[]>("Logo");
                 Col<string>("LOPD");
-                Col<string>("Presupuesto");
-                Col<string>("Pedido");
-                Col<string>("Albaran");
-                Col<string>("Factura");
                 Col<bool>("Preu0");
                 Col<string>("TextPressupost");
                 Col<string>("TextComanda");
@@ -102,6 +98,11 @@ namespace Sys.CoreGestor.DAL.Empreses
             public string TextComanda { get { return Get<string>("TextComanda"); } set { Set("TextComanda", value); } }
             public string TextAlbara { get { return Get<string>("TextAlbara"); } set { Set("TextAlbara", value); } }
             public string TextFactura { get { return Get<string>("TextFactura"); } set { Set("TextFactura", value); } }
+            // The configuration screen binds the same four texts under these names.
+            public string Presupuesto { get { return TextPressupost; } set { TextPressupost = value; } }
+            public string Pedido { get { return TextComanda; } set { TextComanda = value; } }
+            public string Albaran { get { return TextAlbara; } set { TextAlbara = value; } }
+            public string Factura { get { return TextFactura; } set { TextFactura = value; } }
             public string RGBHeader { get { return Get<string>("RGBHeader"); } set { Set("RGBHeader", value); } }
             public string RGBHeaderLine { get { return Get<string>("RGBHeaderLine"); } set { Set("RGBHeaderLine", value); } }
             public string RGBFooter { get { return Get<string>("RGBFooter"); } set { Set("RGBFooter", value); } }

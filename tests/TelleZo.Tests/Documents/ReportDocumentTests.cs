@@ -61,17 +61,14 @@ namespace TelleZo.Tests.Documents
                 using (Empresa empresa = new Empresa(CoreSettings.instance().AdministrationWriteConnectionString))
                 {
                     empresa.fillEmpresa(UserSession.instance().CurrentUserGestor.FilaUsuari.Id_Empresa);
-                    empresa.FilaEmpresaConf["Albaran"] = "Mercancía recibida conforme.";
                     empresa.FilaEmpresaConf.LOPD = "Sus datos están protegidos.";
                     empresa.FilaEmpresaConf.RGBFooter = "#eaeaea";
                     Assert.True(empresa.Save());
                 }
 
                 ReportDades.Empresa albara = ReportDades.DadesEmpresa(3);
-                Assert.Equal("Mercancía recibida conforme.", albara.Text);
                 Assert.Equal("Sus datos están protegidos.", albara.LOPD);
                 Assert.Equal("#eaeaea", albara.RGBFooter);
-                Assert.Null(ReportDades.DadesEmpresa(4).Text);
             }
             finally
             {

@@ -74,7 +74,7 @@ namespace TelleZo.Reports.Documents
                 gestor.fillEmpresa(UserSession.instance().CurrentUserGestor.FilaUsuari.Id_Empresa);
                 if (!gestor.Loaded) return null;
                 DSEmpreses.EmpresesConfRow conf = gestor.FilaEmpresaConf;
-                string columnaText = tipusDocument == 1 ? "Presupuesto" : tipusDocument == 2 ? "Pedido" : tipusDocument == 3 ? "Albaran" : tipusDocument == 4 ? "Factura" : null;
+                string columnaText = tipusDocument == 1 ? "TextPressupost" : tipusDocument == 2 ? "TextComanda" : tipusDocument == 3 ? "TextAlbara" : tipusDocument == 4 ? "TextFactura" : null;
                 return new Empresa
                 {
                     Nom = gestor.FilaEmpresa.NomEmpresa,
