@@ -57,6 +57,7 @@ namespace TelleZo.Reports.Editors
             // while _valorat keeps its false default.
             if (_tipusDocument == Document.TipusDocument.PRESSUPOST || _tipusDocument == Document.TipusDocument.COMANDA)
             {
+                LbTítol.Content = _tipusDocument == Document.TipusDocument.PRESSUPOST ? TelleZo.Resources.idiomas.idiomas.documento_impresion_presupuesto : TelleZo.Resources.idiomas.idiomas.documento_impresion_pedido;
                 ChkValorat.Visibility = Visibility.Hidden;
                 LbValorat.Visibility = Visibility.Hidden;
                 ChkImatge.Visibility = Visibility.Visible;
@@ -97,6 +98,7 @@ namespace TelleZo.Reports.Editors
             }
             else if (_tipusDocument == Document.TipusDocument.ALBARÀ)
             {
+                LbTítol.Content = TelleZo.Resources.idiomas.idiomas.documento_impresion_albaran;
                 ChkValorat.Visibility = Visibility.Visible;
                 LbValorat.Visibility = Visibility.Visible;
                 ChkImatge.Visibility = Visibility.Visible;
