@@ -89,6 +89,7 @@ namespace TelleZo.Tests.Articles
             ArticleComplex complex = new ArticleComplex();
             Assert.True(complex.CreateNewMainObject());
             complex.FilaArticleComplex.ReferenciaArticle = "COMPLEX-1";
+            complex.FilaArticleComplex.Imatge = "<Modelo><Hoja /></Modelo>";
             DSArticlesComplex.ArticlesComplexPartsRow part = complex.DataSet.ArticlesComplexParts.NewArticlesComplexPartsRow();
             part.Id_ArticleComplex = complex.FilaArticleComplex.Id_ArticleComplex;
             part.Id_Article = id;
@@ -100,6 +101,10 @@ namespace TelleZo.Tests.Articles
             ArticleComplex llista = new ArticleComplex();
             llista.fillLlistatArticlesComplex();
             Assert.Contains(llista.DataSet.ArticlesComplex, a => a.Id_ArticleComplex == idComplex && a.ReferenciaArticle == "COMPLEX-1");
+            // As LlistatArticlesComplex's edit (LoadArticleComplex): the chosen one comes with its drawing and its parts once.
+            if (!llista.Loaded) llista.fillArticleComplex(idComplex);
+            Assert.Equal("<Modelo><Hoja /></Modelo>", llista.DataSet.ArticlesComplex.Single(a => a.Id_ArticleComplex == idComplex).Imatge);
+            Assert.Equal(2, llista.DataSet.ArticlesComplexParts.Single(p => p.Id_ArticleComplex == idComplex).Quantitat);
 
             // A part uses the article: it is not deleted until the complex article goes.
             Article gestor = new Article();
@@ -117,30 +122,6 @@ namespace TelleZo.Tests.Articles
             Assert.True(gestor.Save());
             gestor.fillArticle(id, true);
             Assert.False(gestor.Loaded);
-        }
-
-        [Fact]
-        public void AComplexArticleOpenedFromTheListComesWithItsDrawingAndItsPartsOnce()
-        {
-            long id = NewArticle("ART-PART-LL", Article.TipoCalculo.Directe);
-            ArticleComplex complex = new ArticleComplex();
-            Assert.True(complex.CreateNewMainObject());
-            complex.FilaArticleComplex.ReferenciaArticle = "COMPLEX-LL";
-            complex.FilaArticleComplex.Imatge = "<Modelo><Hoja /></Modelo>";
-            DSArticlesComplex.ArticlesComplexPartsRow part = complex.DataSet.ArticlesComplexParts.NewArticlesComplexPartsRow();
-            part.Id_ArticleComplex = complex.FilaArticleComplex.Id_ArticleComplex;
-            part.Id_Article = id;
-            part.Quantitat = 3;
-            complex.DataSet.ArticlesComplexParts.AddArticlesComplexPartsRow(part);
-            Assert.True(complex.Save());
-            long idComplex = complex.FilaArticleComplex.Id_ArticleComplex;
-
-            // As LlistatArticlesComplex: the list's fill, then its edit (LoadArticleComplex).
-            ArticleComplex llista = new ArticleComplex();
-            llista.fillLlistatArticlesComplex();
-            if (!llista.Loaded) llista.fillArticleComplex(idComplex);
-            Assert.Equal("<Modelo><Hoja /></Modelo>", llista.DataSet.ArticlesComplex.Single(a => a.Id_ArticleComplex == idComplex).Imatge);
-            Assert.Equal(3, llista.DataSet.ArticlesComplexParts.Single(p => p.Id_ArticleComplex == idComplex).Quantitat);
         }
 
         [Fact]
