@@ -33,12 +33,18 @@ namespace Telerik.Windows.Controls
 
         public event EventHandler<RadRoutedEventArgs> ValueChanged;
 
+        // A percent mask (p, p2…) shows the value times 100 and keeps the typed percent as a fraction.
+        private bool Percent
+        {
+            get { return MaskType == MaskType.Numeric && Mask != null && Mask.StartsWith("p", StringComparison.OrdinalIgnoreCase); }
+        }
+
         private void OnValueChanged()
         {
             if (!_syncing)
             {
                 _syncing = true;
-                Text = Value == null ? string.Empty : Convert.ToString(Value, CultureInfo.CurrentCulture);
+                Text = Value == null ? string.Empty : Percent ? Convert.ToString(Convert.ToDecimal(Value) * 100, CultureInfo.CurrentCulture) : Convert.ToString(Value, CultureInfo.CurrentCulture);
                 _syncing = false;
             }
             if (ValueChanged != null) ValueChanged(this, new RadRoutedEventArgs());
@@ -52,7 +58,7 @@ namespace Telerik.Windows.Controls
             {
                 decimal number;
                 if (string.IsNullOrWhiteSpace(Text)) Value = null;
-                else if (decimal.TryParse(Text, NumberStyles.Any, CultureInfo.CurrentCulture, out number)) Value = number;
+                else if (decimal.TryParse(Text, NumberStyles.Any, CultureInfo.CurrentCulture, out number)) Value = Percent ? number / 100 : number;
             }
             else
                 Value = Text;

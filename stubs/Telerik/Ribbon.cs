@@ -21,9 +21,14 @@ namespace Telerik.Windows.Controls
 
     public class QuickAccessToolBar : RibbonQuickAccessToolBar { }
 
-    /// <summary>A ribbon button whose Text is its label.</summary>
+    /// <summary>A ribbon button whose Text is its label, shown in the quick-access bar too.</summary>
     public class RadRibbonButton : RibbonButton
     {
+        public RadRibbonButton()
+        {
+            QuickAccessToolBarControlSizeDefinition = new RibbonControlSizeDefinition { ImageSize = RibbonImageSize.Small, IsLabelVisible = true };
+        }
+
         public string Text
         {
             get { return Label; }

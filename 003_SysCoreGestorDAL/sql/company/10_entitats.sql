@@ -72,6 +72,7 @@ CREATE TABLE "Clients" (
     "Id_TipusIva" integer,
     "Id_TipusClient" integer,
     "Retencio" numeric,
+    "Retencio2" numeric,
     "TexteDocuments" text,
     "Bloquejat" boolean NOT NULL DEFAULT false,
     "DataBloqueig" timestamp,

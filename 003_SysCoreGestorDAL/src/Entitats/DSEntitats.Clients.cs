@@ -37,6 +37,7 @@ namespace Sys.CoreGestor.DAL.Entitats
                 Col<int>("Id_TipusIva");
                 Col<int>("Id_TipusClient");
                 Col<decimal>("Retencio");
+                Col<decimal>("Retencio2");
                 Col<string>("TexteDocuments");
                 Col<bool>("Bloquejat").DefaultValue = false;
                 Col<DateTime>("DataBloqueig");
@@ -78,6 +79,7 @@ namespace Sys.CoreGestor.DAL.Entitats
             public int Id_TipusIva { get { return Get<int>("Id_TipusIva"); } set { Set("Id_TipusIva", value); } }
             public int Id_TipusClient { get { return Get<int>("Id_TipusClient"); } set { Set("Id_TipusClient", value); } }
             public decimal Retencio { get { return Get<decimal>("Retencio"); } set { Set("Retencio", value); } }
+            public decimal Retencio2 { get { return Get<decimal>("Retencio2"); } set { Set("Retencio2", value); } }
             public string TexteDocuments { get { return Get<string>("TexteDocuments"); } set { Set("TexteDocuments", value); } }
             public bool Bloquejat { get { return Get<bool>("Bloquejat"); } set { Set("Bloquejat", value); } }
             public DateTime DataBloqueig { get { return Get<DateTime>("DataBloqueig"); } set { Set("DataBloqueig", value); } }

@@ -48,12 +48,14 @@ namespace TelleZo.Tests.Entities
 
             other.fillClientByNIF("B11111111");
             other.FilaClient.Bloquejat = true;
+            other.FilaClient.Retencio2 = 15;
             other.FilaEntitat.NomComercial = "Fusteria";
             Assert.True(other.Save());
             gestor.fillClientSenseImatge(idClient);
             Assert.True(gestor.FilaEntitat.IsImatgeNull());
             gestor.fillClient(idClient);
             Assert.True(gestor.FilaClient.Bloquejat);
+            Assert.Equal(15m, gestor.FilaClient.Retencio2);
             Assert.Equal("Fusteria", gestor.FilaEntitat.NomComercial);
 
             gestor.FilaClient.Delete();

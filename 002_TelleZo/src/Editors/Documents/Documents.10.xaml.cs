@@ -401,9 +401,9 @@ namespace TelleZo.Editors.Documents
                             var fila = _gestorFactura.DataSet.RebutsPagaments.NewRebutsPagamentsRow();
                             fila.Id_Rebut = rowRebut.Id_Rebut;
                             fila.DataPagament = DateTime.Today;
-                            // The new payment covers the document total minus what is already
-                            // paid. For example, a total of 100 with 30 paid adds a payment of 70.
-                            fila.Import = _gestorFactura.FilaDocument.Import - pagament;
+                            // The new payment covers the receipt's own amount minus what is already
+                            // paid. For example, a receipt of 100 with 30 paid adds a payment of 70.
+                            fila.Import = rowRebut.Import - pagament;
 
                             // The row is added only when something is still owed. If the payments
                             // already reach or exceed the total, the row is discarded and no zero

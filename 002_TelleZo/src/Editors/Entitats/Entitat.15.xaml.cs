@@ -617,6 +617,7 @@ namespace TelleZo.Editors.Entitats
             Enllacar(TxtDescompte2Client, RadMaskedTextBox.ValueProperty, "DescompteComercial2");
             Enllacar(TxtDescompte3Client, RadMaskedTextBox.ValueProperty, "DescompteComercial3");
             Enllacar(TxtDescomptePPClient, RadMaskedTextBox.ValueProperty, "DescomptePP");
+            Enllacar(TxtRetencio2Client, RadMaskedTextBox.ValueProperty, "Retencio2");
             Enllacar(TxtTexteDocumentsClient, System.Windows.Controls.TextBox.TextProperty, "TexteDocuments");
             Enllacar(ChkBloquejatClient, System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty, "Bloquejat");
             Enllacar(TxtDataBloqueigClient, System.Windows.Controls.DatePicker.SelectedDateProperty, "DataBloqueig");
@@ -1108,10 +1109,9 @@ namespace TelleZo.Editors.Entitats
             AfegirFills(GridFacturesPagades, BtnEditarFacturaPagada, BtnExportarFacturesPagades, RadGridFacturesPagades, radDataPagerFacturesPagades);
             TabFacturesPagades.Content = GridFacturesPagades;
 
-            // This Edit button shares BtnEditarFactura_Click with the pending invoice tab. The
-            // handler receives this button as sender. Double-click has a separate handler per
-            // grid.
-            BtnEditarFacturaPagada.Click += BtnEditarFactura_Click;
+            // This Edit button opens the paid grid's selection through that grid's double-click
+            // handler, which reads no mouse data.
+            BtnEditarFacturaPagada.Click += (s, e) => RadGridFacturesPagades_MouseDoubleClick(s, null);
             BtnExportarFacturesPagades.Click += BtnExportarFacturesPagades_Click;
             RadGridFacturesPagades.MouseDoubleClick += RadGridFacturesPagades_MouseDoubleClick;
         }

@@ -956,19 +956,14 @@ namespace TelleZo.Editors.Projectes
         /// <remarks></remarks>
         private void NewDocument()
         {
-            // The fields are read here, so a second Editar call made before this runs would change
-            // which document opens.
-            FrmDocument = new TelleZo.Editors.Documents.Documents();
-            FrmDocument.Id_Document = this._idDocument;
-            FrmDocument.TipusDocument = this._tipusDocument;
-            FrmDocument.Id_Numeracio = this._idNumeracio;
-            FrmDocument.NumeroDocument = this._numeroDocument;
-            FrmDocument.RadPaneGroup = this.RadPaneGroup;
-            FrmDocument.BtEliminar.IsEnabled = true;
-            // EditarDocument and clearing the busy indicator are queued to this control's
-            // dispatcher, which is the UI thread.
+            // The editor is built, loaded and shown on this control's dispatcher, which is the UI thread,
+            // as the grids' double-clicks do; the fields are read there, so a second Editar call made
+            // before this runs would change which document opens.
             this.Dispatcher.BeginInvoke(new System.Action(() =>
             {
+                FrmDocument = new TelleZo.Editors.Documents.Documents(this._idDocument, this._tipusDocument, this._idNumeracio, this._numeroDocument);
+                FrmDocument.RadPaneGroup = this.RadPaneGroup;
+                FrmDocument.BtEliminar.IsEnabled = true;
                 FrmDocument.EditarDocument();
                 busyIndicator.IsBusy = false;
             }), System.Windows.Threading.DispatcherPriority.Normal);
