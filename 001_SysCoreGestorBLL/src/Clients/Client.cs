@@ -74,10 +74,9 @@ namespace Sys.CoreGestor.BLL.Clients
                         if (row.RowState == DataRowState.Added)
                         {
                             // --- (1) Actualitza la nova entitat que va associada al client ---
-                            if (_dsEntitats.GetChanges() != null)
-                            {
-                                if (base.Save()) row.Id_Entitat = _dsEntitats.Entitat[0].Id_Entitat;
-                            }
+                            // SaveEntitat gives the client, address and bank rows of ds the id
+                            // the database gave their new entity.
+                            SaveEntitat(ds);
                             // ---
 
                             // --- (2) Actualitza el nou client associat a la nova entiat ---
