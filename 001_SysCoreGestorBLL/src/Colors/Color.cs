@@ -114,9 +114,8 @@ namespace Sys.CoreGestor.BLL.Colors
         public override bool CreateNewMainObject()
         {
             bool res = CreateNewMainObject(_dsColors, String.Empty);
-            // Colors[0] is the new row only when the table was empty beforehand; otherwise
-            // FilaColor points at the first row already loaded.
-            if (res) _filaColor = _dsColors.Colors[0];
+            // The new row is appended, so it is the last row of the table.
+            if (res) _filaColor = _dsColors.Colors[_dsColors.Colors.Count - 1];
 
             return res;
         }
@@ -124,7 +123,7 @@ namespace Sys.CoreGestor.BLL.Colors
         public bool CreateNewMainObject(string nom)
         {
             Boolean res = CreateNewMainObject(_dsColors, nom);
-            if (res) _filaColor = _dsColors.Colors[0];
+            if (res) _filaColor = _dsColors.Colors[_dsColors.Colors.Count - 1];
 
             return res;
         }
