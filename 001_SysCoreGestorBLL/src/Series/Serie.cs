@@ -166,7 +166,7 @@ namespace Sys.CoreGestor.BLL.Series
             bool ret = CreateNewMainObject(_dsSeries, nom);
             if (ret)
             {
-                _filaSerie = _dsSeries.Series[0];
+                _filaSerie = _dsSeries.Series[_dsSeries.Series.Count - 1];
             }
             return ret;
         }
