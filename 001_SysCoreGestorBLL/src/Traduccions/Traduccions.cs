@@ -199,7 +199,7 @@ namespace Sys.CoreGestor.BLL.Traduccions
         
         public void fillByParameters(long id, string idioma, string taula, string camp)
         {
-            _dsTraduccions.Clear();
+            ClearDataSet();
             _loaded = false;
 
             if (taula == "Articles")
@@ -239,7 +239,7 @@ namespace Sys.CoreGestor.BLL.Traduccions
             }
 
             // Loaded only when exactly one translation matches. With none or several,
-            // _filaTraduccio stays null from ClearDataSet or keeps an earlier row.
+            // _filaTraduccio stays null from ClearDataSet.
             if (_dsTraduccions.Traduccions.Count == 1)
             {
                 _loaded = true;
