@@ -1436,7 +1436,7 @@ namespace TelleZo
 
                         Poligono poligonJunquillo4;
                         poligonJunquillo4 = new Poligono();
-                        poligonJunquillo4.TipoPoligono = TipoPoligono.Hoja;
+                        poligonJunquillo4.TipoPoligono = TipoPoligono.Junquillo;
                         poligonJunquillo4.TipoPosicion = TipoPosition.Izquierda;
 
                         poligonJunquillo4.Profundidad = valor;
@@ -1646,7 +1646,7 @@ namespace TelleZo
 
                     Poligono poligon8;
                     poligon8 = new Poligono();
-                    poligon8.TipoPoligono = TipoPoligono.Hoja;
+                    poligon8.TipoPoligono = TipoPoligono.Junquillo;
                     poligon8.TipoPosicion = TipoPosition.Izquierda;
 
                     poligon8.Profundidad = valor;
