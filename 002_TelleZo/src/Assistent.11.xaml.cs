@@ -295,8 +295,8 @@ namespace TelleZo
                 {
                     _IsLoading = true;
                     cmbTipoApertura.SelectedValue = 6;
-                    // Assumes the leaf field holds a value; Value.Value throws if it is empty.
-                    if (!(Int32.Parse(txtNumFulles.Value.Value.ToString().Trim()) > 1))
+                    // An empty leaf field is treated like a count below two.
+                    if (!txtNumFulles.Value.HasValue || !(Int32.Parse(txtNumFulles.Value.Value.ToString().Trim()) > 1))
                     {
                         txtNumFulles.Value = 2;
                     }
