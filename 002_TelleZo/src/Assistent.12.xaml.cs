@@ -328,7 +328,8 @@ namespace TelleZo
                             if (_model != null)
                             {
                                 _model.Name = gestorArticles.FilaArticle.Referencia;
-                                _model.Descripcion = gestorArticles.FilaArticle.DescripcioPressupost;
+                                if (!gestorArticles.FilaArticle.IsDescripcioPressupostNull())
+                                    _model.Descripcion = gestorArticles.FilaArticle.DescripcioPressupost;
                             }
                         }
                         // Supplier fallback order: first the supplier marked PerDefecte, then the
@@ -419,8 +420,11 @@ namespace TelleZo
                     _rowArticleComplex.ReferenciaArticle = gestorArticles.FilaArticle.Referencia;
                     LbNomFinestra.Text = gestorArticles.FilaArticle.Referencia;
 
-                    _rowArticleComplex.Descripcio = gestorArticles.FilaArticle.DescripcioPressupost;
-                    LbDescripcioFinestra.Text = gestorArticles.FilaArticle.DescripcioPressupost;
+                    if (!gestorArticles.FilaArticle.IsDescripcioPressupostNull())
+                    {
+                        _rowArticleComplex.Descripcio = gestorArticles.FilaArticle.DescripcioPressupost;
+                        LbDescripcioFinestra.Text = gestorArticles.FilaArticle.DescripcioPressupost;
+                    }
                     // Here the article drawing is loaded before the supplier lookup, and
                     // regardless of the colour. The series drawing is not used in this flow.
                     if (gestorArticles.Loaded && !gestorArticles.FilaArticle.IsImatgeNull())
@@ -430,7 +434,8 @@ namespace TelleZo
                         if (_model != null)
                         {
                             _model.Name = gestorArticles.FilaArticle.Referencia;
-                            _model.Descripcion = gestorArticles.FilaArticle.DescripcioPressupost;
+                            if (!gestorArticles.FilaArticle.IsDescripcioPressupostNull())
+                                _model.Descripcion = gestorArticles.FilaArticle.DescripcioPressupost;
                         }
                     }
                     _docArticlesIntern.Clear();
