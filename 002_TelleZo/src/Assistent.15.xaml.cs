@@ -100,7 +100,7 @@ namespace TelleZo
                                 .Where(
                                     a => a.a.rgcp.RowState != DataRowState.Deleted &&
                                     a.a.rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == item.Id_Proveidor.Value &&
-                                    a.t.Id_Serie == item.Id_Serie && a.a.rgcp.Id_Color == item.Id_Color.Value)
+                                    !a.t.IsId_SerieNull() && a.t.Id_Serie == item.Id_Serie && a.a.rgcp.Id_Color == item.Id_Color.Value)
                                 .Select(a => a.a.rgcp).ToArray();
 
                             // When several relations match, the first one decides the colour
@@ -180,7 +180,7 @@ namespace TelleZo
                                      .Where(
                                          a => a.a.rgcp.RowState != DataRowState.Deleted &&
                                          a.a.rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == item.Id_Proveidor.Value &&
-                                         a.a.rgcp.Id_Color == item.Id_Color.Value && !a.at.IsId_SerieNull() && a.at.Id_Serie == item.Id_Serie.Value)
+                                         a.a.rgcp.Id_Color == colorId && !a.at.IsId_SerieNull() && a.at.Id_Serie == item.Id_Serie.Value)
                                      .Select(a => a.a.rgcp).ToArray();
                             }
                             else
@@ -200,7 +200,7 @@ namespace TelleZo
                                      .Where(
                                          a => a.a.rgcp.RowState != DataRowState.Deleted &&
                                          a.a.rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == item.Id_Proveidor.Value &&
-                                         a.a.rgcp.Id_Color == item.Id_Color.Value && a.at.IsId_SerieNull())
+                                         a.a.rgcp.Id_Color == colorId && a.at.IsId_SerieNull())
                                      .Select(a => a.a.rgcp).ToArray();
                             }
 
