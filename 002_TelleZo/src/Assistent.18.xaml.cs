@@ -84,7 +84,7 @@ namespace TelleZo
                                 var result = dsProveidor.RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>()
                                     .Join(dsProveidor.ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>(), rgcp => rgcp.Id_ProveidorsGrupsColors, pgc => pgc.Id_ProveidorsGrupsColors, (rgcp, pgc) => new { rgcp, pgc })
                                     .Join(((DSFamiliesArticles)dsArticle.DataSet).Taules.Cast<DSFamiliesArticles.TaulesRow>(), a => new { a.pgc.Id_GrupColors, a.pgc.Id_Proveidor }, t => new { t.Id_GrupColors, t.Id_Proveidor }, (a, t) => new { a, t })
-                                    .Where(a => a.a.rgcp.RowState != System.Data.DataRowState.Deleted && a.a.rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == item.Id_Proveidor.Value && a.t.Id_Serie == item.Id_Serie && a.a.rgcp.Id_Color == item.Id_Color.Value)
+                                    .Where(a => a.a.rgcp.RowState != System.Data.DataRowState.Deleted && a.a.rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == item.Id_Proveidor.Value && !a.t.IsId_SerieNull() && a.t.Id_Serie == item.Id_Serie && a.a.rgcp.Id_Color == item.Id_Color.Value)
                                     .Select(a => a.a.rgcp);
                                 DSEntitats.RelacioGrupColorProveidorColorRow[] resultados = result.ToArray();
 
@@ -223,10 +223,9 @@ namespace TelleZo
                 }
                 if(!IsArticleComplex)
                 {
-                    // Uses item.Id_Proveidor rather than Id_ProveidorPreus, so a supplier picked
-                    // by the last-resort fallback changes only IdSerie, not whose prices are asked
-                    // for.
-                    PreuArticle resultat = _calculPreuAgent.getPreuArticle(item.Id_Article, (int)IdTarifa, item.Id_Proveidor, _Id_Client, IdSerie, Id_GrupColors, Alt, Ample);
+                    // Uses Id_ProveidorPreus, so a supplier picked by the supplier picker or by
+                    // the last-resort fallback decides whose prices are asked for.
+                    PreuArticle resultat = _calculPreuAgent.getPreuArticle(item.Id_Article, (int)IdTarifa, Id_ProveidorPreus, _Id_Client, IdSerie, Id_GrupColors, Alt, Ample);
                     item.PreuCost = resultat.PreuCost;
                     item.PreuVenda = resultat.PreuVenda;
                     item.Id_Client = _Id_Client;
