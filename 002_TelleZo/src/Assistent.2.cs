@@ -339,10 +339,10 @@ namespace TelleZo
                 // depend on the series and must be recalculated.
                 if (_modelsItems.Count > 0)
                 {
-                    // The size values are parsed from their string form, so this throws if an
-                    // input is empty.
-                    _modelsItems[0].Alt = double.Parse(TxtAlt.Value.ToString());
-                    _modelsItems[0].Ample = double.Parse(TxtAmple.Value.ToString());
+                    // The size values are parsed from their string form; an empty input keeps the
+                    // previous size.
+                    if (TxtAlt.Value != null) _modelsItems[0].Alt = double.Parse(TxtAlt.Value.ToString());
+                    if (TxtAmple.Value != null) _modelsItems[0].Ample = double.Parse(TxtAmple.Value.ToString());
                     //El preu baix s'iguala a zero
                     _modelsItems[0].PreuBaseVenda = 0.00M;
                     //El preu alt s'iguala a zero
@@ -438,9 +438,9 @@ namespace TelleZo
                                               select col;
                         rowsProv = queryResultProv2.ToArray();
 
-                        if (searchingControlSerie.txtNoms.Text != string.Empty)
+                        if (searchingControlSerie.txtNoms.Text != string.Empty && rgcs.Length > 0)
                         {
-                            // First() throws when the supplier has no default colour relation.
+                            // When the supplier has no default colour relation the colour is left empty.
                             // Unlike the simple path, the default is not checked against the
                             // allowed colours.
                             _lineaDocument["Id_Color"] = rgcs.First().Id_Color;
