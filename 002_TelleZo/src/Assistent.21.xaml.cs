@@ -23,9 +23,9 @@ namespace TelleZo
             if (e.Cell.Column.Name == nameof(ColPreuBaseVendaV))
                 ((MaterialItem)RadGridVaris.SelectedItem).PreuBaseVenda = decimal.Parse(((System.Windows.Controls.TextBox)e.EditingElement).Text);
             else if(e.Cell.Column.Name == nameof(ColQuantitatV))
-                ((MaterialItem)RadGridVaris.SelectedItem).Quantitat = double.Parse(((RadMaskedTextBox)e.EditingElement).Value.ToString());
+                ((MaterialItem)RadGridVaris.SelectedItem).Quantitat = ((RadMaskedTextBox)e.EditingElement).Value is object quantitat ? double.Parse(quantitat.ToString()) : ((MaterialItem)RadGridVaris.SelectedItem).Quantitat;
             else if (e.Cell.Column.Name == nameof(ColDtoLineaV))
-                ((MaterialItem)RadGridVaris.SelectedItem).DtoLinea = double.Parse(((RadMaskedTextBox)e.EditingElement).Value.ToString());
+                ((MaterialItem)RadGridVaris.SelectedItem).DtoLinea = ((RadMaskedTextBox)e.EditingElement).Value is object dtoLinea ? double.Parse(dtoLinea.ToString()) : ((MaterialItem)RadGridVaris.SelectedItem).DtoLinea;
             
             ((MaterialItem)RadGridVaris.SelectedItem).ImportLinea = ((MaterialItem)RadGridVaris.SelectedItem).PreuBaseVenda * (decimal)((MaterialItem)RadGridVaris.SelectedItem).Quantitat * (1 - (decimal)((MaterialItem)RadGridVaris.SelectedItem).DtoLinea);
             ActualizarDescripcionDetallada();
