@@ -200,8 +200,8 @@ namespace TelleZo
               itemMuntatge.NomColor = string.Empty;
             }
 
-            // Unlike the plain-article path, this path does not call RecalculateMaterials. Totals
-            // are not recalculated when a complex-article item is added.
+            // Like the plain-article path, this path calls RecalculateMaterials. Totals
+            // are recalculated when a complex-article item is added.
             FillMuntatgePreu(itemMuntatge, _IsArticleComplex, null);
             _montatgesItems.Add(itemMuntatge);
 
@@ -209,6 +209,7 @@ namespace TelleZo
           }
 
           RadGridMuntatge.Rebind();
+          RecalculateMaterials();
           this.ActualizarDescripcionDetallada();
           searchingControlMuntatges.txtNoms.Text = string.Empty;
         }
@@ -342,6 +343,7 @@ namespace TelleZo
           }
 
           RadGridMuntatge.Rebind();
+          RecalculateMaterials();
           this.ActualizarDescripcionDetallada();
           searchingControlMuntatges2.txtNoms.Text = string.Empty;
         }
