@@ -310,12 +310,14 @@ namespace TelleZo
                                          select ser).First<DSFamiliesArticles.ArticleProveidorSerieRow>();
 
                             // Limits are enforced only for material type 1. Other material types
-                            // always clear both warnings. Unlike the document-line path, null or
-                            // zero limits get no special handling here.
+                            // always clear both warnings. As on the document-line path, a null
+                            // limit pair is flagged and a pair of zeros means "no limit".
                             if (this.gestorArticles.FilaArticle.Id_TipusMaterial == 1)
                             {
-                                resultAmple = serie.AmpleMaxim >= LocalElFinal && serie.AmpleMinim <= LocalElFinal;
-                                resultAlt = serie.AltMaxim >= LocalAlFinal && serie.AltMinim <= LocalAlFinal;
+                                resultAmple = !serie.IsAmpleMinimNull() && !serie.IsAmpleMaximNull() &&
+                                    ((serie.AmpleMinim <= 0 && serie.AmpleMaxim <= 0) || (serie.AmpleMaxim >= LocalElFinal && serie.AmpleMinim <= LocalElFinal));
+                                resultAlt = !serie.IsAltMinimNull() && !serie.IsAltMaximNull() &&
+                                    ((serie.AltMinim <= 0 && serie.AltMaxim <= 0) || (serie.AltMaxim >= LocalAlFinal && serie.AltMinim <= LocalAlFinal));
 
                                 if (resultAmple && resultAlt)
                                 {
