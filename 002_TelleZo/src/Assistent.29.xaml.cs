@@ -139,10 +139,10 @@ namespace TelleZo
                     if (item.IntTipoCalculo == (int)Sys.CoreGestor.BLL.Articles.Article.TipoCalculo.Taula)
                     {
                         proveidors = (
-                                    from proveidor in gestorProveidors.DataSet.ProveidorsVista.Cast<DSEntitats.ProveidorsVistaRow>()
-                                    join articleproveidors in dsArticles.ArticlesProveidors
+                                    from proveidor in gestorProveidors.DataSet.ProveidorsVista.Cast<DSEntitats.ProveidorsVistaRow>().Where(p => p.RowState != System.Data.DataRowState.Deleted)
+                                    join articleproveidors in dsArticles.ArticlesProveidors.Where(ap => ap.RowState != System.Data.DataRowState.Deleted)
                                     on proveidor.Id_Proveidor equals articleproveidors.Id_Proveidor
-                                    join taules in dsArticles.Taules
+                                    join taules in dsArticles.Taules.Where(t => t.RowState != System.Data.DataRowState.Deleted)
                                     on new { articleproveidors.Id_Article, articleproveidors.Id_Proveidor } equals new { taules.Id_Article, taules.Id_Proveidor }
                                     where proveidor.RowState != System.Data.DataRowState.Deleted &&
                                           articleproveidors.RowState != System.Data.DataRowState.Deleted &&
