@@ -83,9 +83,10 @@ namespace TelleZo
                         searchingControlSerie.RowBinding = _lineaDocument;
                         searchingControlSerie.ReBinding();
                         searchingControlSerie.IsEnabled = true;
-                        // The cast assumes ReBinding selected an item from the line's Id_Serie; a
-                        // null selection would throw here.
-                        gestorAuxSeries.fillSerie((int)searchingControlSerie.SelectedItem);
+                        // The cast needs ReBinding to have selected an item from the line's Id_Serie; a
+                        // null selection is skipped.
+                        if (searchingControlSerie.SelectedItem != null)
+                            gestorAuxSeries.fillSerie((int)searchingControlSerie.SelectedItem);
                     }
                 }
 
@@ -141,9 +142,10 @@ namespace TelleZo
                         searchingControlColor.BrowseDataSet = dsc;
                         searchingControlColor.ReBinding();
                         searchingControlColor.IsEnabled = true;
-                        // As with series, the cast assumes the line's Id_Colour was found among
+                        // As with series, the cast runs only when the line's Id_Colour was found among
                         // the offered colours.
-                        gestorAuxColores.fillColor((int)searchingControlColor.SelectedItem);
+                        if (searchingControlColor.SelectedItem != null)
+                            gestorAuxColores.fillColor((int)searchingControlColor.SelectedItem);
                     }
 
                     Sys.CoreGestor.DAL.Entitats.DSEntitats.RelacioGrupColorProveidorColorRow[] rows;
