@@ -98,11 +98,11 @@ namespace TelleZo
                                               select color).ToArray();
                         }
 
-                        // Exactly one joined row is required. The result is the joined rows, not
-                        // distinct colours, so the same colour reached through two groups or two
-                        // table rows gives a length of 2. That falls through to the fallback
+                        // Exactly one distinct colour is required. The result is the joined rows,
+                        // so the same colour reached through two groups or two table rows is
+                        // counted once. Any other count falls through to the fallback
                         // below.
-                        if (colorSentencia.Length == 1)
+                        if (colorSentencia.Select(c => c.Id_Color).Distinct().Count() == 1)
                         {
                             item.Id_Color = colorSentencia[0].Id_Color;
                             // The name is read from a fresh load of the colour rather than from
@@ -154,7 +154,7 @@ namespace TelleZo
                             // A single candidate replaces the user's choice, and the returned id
                             // follows it. For example, if the user picked 12 but only 7 fits, the
                             // item gets 7 and 7 is returned.
-                            if (colorSentencia.Length == 1)
+                            if (colorSentencia.Select(c => c.Id_Color).Distinct().Count() == 1)
                             {
                                 id_color = colorSentencia[0].Id_Color;
                                 item.Id_Color = colorSentencia[0].Id_Color;
