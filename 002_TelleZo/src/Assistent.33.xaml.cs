@@ -396,10 +396,11 @@ namespace TelleZo
 
             if (article != null)
             {
+                var previousFavorito = selectedFavorito;
                 selectedFavorito = article;
                 
                 #region CONTROLAMOS L´ARTICLE I EL CLICK FAVORIT
-                if (article.article != selectedFavorito.article)
+                if (previousFavorito == null || article.article != previousFavorito.article)
                 {
                     selectedFavorito = article;
                     article.CanverArticle = true;
@@ -839,6 +840,7 @@ namespace TelleZo
                         if (item.article != null)
                         {
                             RadGridMosquitera.SelectedItem = item;
+                            propRow = (FavoritosArtsPropietat)RadGridMosquitera.SelectedItems[0];
 
 
                             AssistenteData(selProp, propRow, ref ArticuloTapAtras, false);
