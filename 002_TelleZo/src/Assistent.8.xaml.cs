@@ -86,6 +86,14 @@ namespace TelleZo
                                                             && idsProveidors.Contains(art.Id_Article)
                                                             && idsSeries.Contains(art.Id_Article)).Select(art => art.Id_Article).ToList();
 
+            DSFamiliesArticles.ArticlesRow[] rowsAnt = _auxAcabats2.DataSet.Articles.Where(art => art.RowState != DataRowState.Deleted
+                                                            && art.Id_TipusMaterial == 2
+                                                            && acabAnt.Contains(art.Id_Article)).ToArray();
+            if (rowsAnt.Length > 0)
+            {
+                rows.Merge(rowsAnt);
+            }
+
             // hem d'afegir tots els acabats en cas que no hi estiguin
             DSFamiliesArticles.ArticlesRow[] rowsAdd = _auxAcabats2.DataSet.Articles.Where(art => art.RowState != DataRowState.Deleted
                                                             && art.Id_TipusMaterial == 2
