@@ -137,10 +137,10 @@ namespace TelleZo
         /// </summary>
         private void BindingModel()
         {
-            // The cast reads _model before the null check on the next line, so a null model throws
-            // here; the opening type is captured first because assigning cmbTipoModelo and its
+            // The read is guarded because _model may still be null before the check on the next
+            // line; the opening type is captured first because assigning cmbTipoModelo and its
             // ItemsSource below can reset the model's TipoApertura through the combo handlers.
-            int auxTipoApertura = (int)_model.TipoApertura;
+            int auxTipoApertura = _model != null ? (int)_model.TipoApertura : 0;
 
             if (_model != null)
             {
