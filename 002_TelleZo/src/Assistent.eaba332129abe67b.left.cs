@@ -32,7 +32,7 @@ namespace TelleZo
         {
             // The supplier on the document line takes precedence over the one picked in the search
             // control, and the control's selection is cast straight to long.
-            long? id_proveidor = !Functions.IsEmptyOrNull(_lineaDocument["Id_Proveidor"]) ?  (long)_lineaDocument["Id_Proveidor"] : (long)searchingControlProveidor.SelectedItem;
+            long? id_proveidor = !Functions.IsEmptyOrNull(_lineaDocument["Id_Proveidor"]) ?  (long)_lineaDocument["Id_Proveidor"] : (long?)searchingControlProveidor.SelectedItem;
             // The article is resolved the same way: the stored line value first, then the search
             // control.
             _Id_Article = !Functions.IsEmptyOrNull(_lineaDocument["Id_Article"]) ? (long)_lineaDocument["Id_Article"] : (long)searchingControlArticle.SelectedItem;
@@ -99,7 +99,8 @@ namespace TelleZo
                             _CurrentTipoDocument.Equals(Document.TipusDocument.FacturaCompra) ||
                             _CurrentTipoDocument.Equals(Document.TipusDocument.LiniaComanda))
                         {
-                            _lineaDocument["Quantitat"] = Decimal.Parse(TxtQuantitat.Value.ToString());
+                            if (TxtQuantitat.Value.HasValue)
+                                _lineaDocument["Quantitat"] = Decimal.Parse(TxtQuantitat.Value.ToString());
                             _lineaDocument["Ample"] = Amplada;
                             _lineaDocument["Alt"] = Alt;
                             _lineaDocument["PreuCost"] = preuArticle.PreuCost;
@@ -117,7 +118,8 @@ namespace TelleZo
                                 _CurrentTipoDocument.Equals(Document.TipusDocument.Pressupost) || _CurrentTipoDocument.Equals(Document.TipusDocument.AlbaraVenda) ||
                                 _CurrentTipoDocument.Equals(Document.TipusDocument.PartManteniment))
                         {
-                            _lineaDocument["Quantitat"] = Decimal.Parse(TxtQuantitat.Value.ToString());
+                            if (TxtQuantitat.Value.HasValue)
+                                _lineaDocument["Quantitat"] = Decimal.Parse(TxtQuantitat.Value.ToString());
                             _lineaDocument["Ample"] = Amplada;
                             _lineaDocument["Alt"] = Alt;
                             _lineaDocument["ImportModelOriginal"] = preuArticle.PreuVendaBase;
@@ -129,7 +131,7 @@ namespace TelleZo
                             _lineaDocument["ImportDescompte"] = preuArticle.DtoArticleTarifa * preuArticle.PreuVendaBase;
 
                             _lineaDocument["IvaPercentatge"] = preuArticle.PercentatgeIva;
-                            _lineaDocument["ImportIva"] = preuArticle.PreuVendaIvaInclos/(1 + preuArticle.PercentatgeIva);
+                            _lineaDocument["ImportIva"] = preuArticle.PreuVendaIvaInclos - preuArticle.PreuVendaIvaInclos/(1 + preuArticle.PercentatgeIva);
                             if (_modelsItems.Count > 0)
                             {
                                 // Only the first model item is updated from the size boxes, and
