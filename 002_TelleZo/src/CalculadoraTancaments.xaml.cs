@@ -255,8 +255,9 @@ namespace TelleZo
                     }
                     //Refresquem les dades del grid
                     RadGridMosquitera.Rebind();
-                    // Unlike the normal branch, RecalculateMaterials is not called here after the
+                    // As in the normal branch, RecalculateMaterials is called here after the
                     // screen is added.
+                    RecalculateMaterials();
                     ActualizarDescripcionDetallada();
                     searchingControlMosquiteras.txtNoms.Text = String.Empty;
                 }
