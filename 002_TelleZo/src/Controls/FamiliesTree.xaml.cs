@@ -320,9 +320,9 @@ namespace TelleZo.Controls
                     catch
                     {
                         // Used when the column rejects DBNull: it restores the row's original
-                        // value. A newly added row has no original version, so this line throws as
-                        // well.
-                        _rowBinding[_idBindingName.Trim()] = _rowBinding[_idBindingName.Trim(), DataRowVersion.Original];
+                        // value when the row has one. A newly added row keeps its current value.
+                        if (_rowBinding.HasVersion(DataRowVersion.Original))
+                            _rowBinding[_idBindingName.Trim()] = _rowBinding[_idBindingName.Trim(), DataRowVersion.Original];
                     }
                 }
 
