@@ -116,8 +116,8 @@ namespace TelleZo.Controls
                 else
                 {
                     // Search later replaces this source with copies of the matching rows; clearing
-                    // the text restores every non-deleted row, so the "TipusIva" date filter is
-                    // not reapplied.
+                    // the text restores every non-deleted row that passes the "TipusIva" date
+                    // filter.
                     SearchingView.ItemsSource = DSCurrent.Tables[TableName].Rows;
                 }
                 SearchingView.Rebind();
@@ -196,12 +196,14 @@ namespace TelleZo.Controls
                 // CopyToDataTable throws on an empty sequence.
                 int CurrentVisibles = (from DataRow row in DSCurrent.Tables[TableName].Rows
                                        where row.RowState != DataRowState.Deleted && HasColumnsMatches(row)
+                                             && (TableName != "TipusIva" || row.Field<object>("FechaFin") == null)
                                        select row).Count();
 
                 if (CurrentVisibles > 0)
                 {
                     var visibles = (from DataRow row in DSCurrent.Tables[TableName].Rows
                                     where row.RowState != DataRowState.Deleted && HasColumnsMatches(row)
+                                          && (TableName != "TipusIva" || row.Field<object>("FechaFin") == null)
                                     select row).CopyToDataTable();
 
                     // Items become copies of the source rows, so a picked row belongs to this
@@ -229,10 +231,18 @@ namespace TelleZo.Controls
             if (this.txtSearchText.Text.Trim().Length == 0)
                 return true;
 
-            // The typed text is used as a regular expression, so characters such as "(" or "[" can
-            // make this constructor throw; upper-casing both sides makes the match
+            // The typed text is used as a regular expression; text that is not a valid pattern is
+            // matched literally instead; upper-casing both sides makes the match
             // case-insensitive.
-            Regex rex = new Regex(this.txtSearchText.Text.Trim().ToUpper());
+            Regex rex;
+            try
+            {
+                rex = new Regex(this.txtSearchText.Text.Trim().ToUpper());
+            }
+            catch (ArgumentException)
+            {
+                rex = new Regex(Regex.Escape(this.txtSearchText.Text.Trim().ToUpper()));
+            }
             foreach (ColumnDefinitionGrid col in VisibleColums)
             {
                 if ((col.ColumnFieldName != null) && (col.ColumnFieldName.Length > 0))
