@@ -203,10 +203,10 @@ namespace TelleZo.Controls
                         this._selectedDescripcion = rowEnum.First()[this._NomBrowseName].ToString();
                         this.txtNoms.Text = rowEnum.First()[this._NomBrowseName].ToString();
                     }
-                    else
+                    else if (this._AlternateNomBrowseName.Length > 0)
                     {
-                        // Used when the main description is empty; an empty alternate name makes
-                        // this indexer throw.
+                        // Used when the main description is empty and an alternate column name is
+                        // set.
                         this._selectedDescripcion = rowEnum.First()[this._AlternateNomBrowseName].ToString();
                         this.txtNoms.Text = rowEnum.First()[this._AlternateNomBrowseName].ToString();
                     }
@@ -256,7 +256,7 @@ namespace TelleZo.Controls
                 if (e.rowResult[_NomBrowseName].ToString().Length > 0)
                     txtNoms.Text = e.rowResult[_NomBrowseName].ToString();
                 else
-                    txtNoms.Text = e.rowResult[_AlternateNomBrowseName].ToString();
+                    txtNoms.Text = _AlternateNomBrowseName.Length > 0 ? e.rowResult[_AlternateNomBrowseName].ToString() : string.Empty;
 
                 if (_rowBinding != null)
                 {
