@@ -115,10 +115,12 @@ namespace TelleZo.Desing
                     // ImageContainer returns.
                     _imageContainer = new System.Windows.Controls.Image();
                     MemoryStream msImagen = new MemoryStream();
-                    // Re-encodes in the image's own format so BitmapImage can decode the bytes;
+                    // Re-encodes in the image's own format, or PNG when that format has no
+                    // encoder, so BitmapImage can decode the bytes;
                     // the stream stays open because BitmapImage reads from it when decoding, so it
                     // must not be disposed here.
-                    _imagen.Save(msImagen, _imagen.RawFormat);
+                    System.Drawing.Imaging.ImageFormat formatoImagen = System.Drawing.Imaging.ImageCodecInfo.GetImageEncoders().Any(c => c.FormatID == _imagen.RawFormat.Guid) ? _imagen.RawFormat : System.Drawing.Imaging.ImageFormat.Png;
+                    _imagen.Save(msImagen, formatoImagen);
                     System.Windows.Media.Imaging.BitmapImage cbmpImagen = new System.Windows.Media.Imaging.BitmapImage();
                     // Save leaves the stream at its end; rewinding is needed or BitmapImage would
                     // read nothing.
