@@ -34,7 +34,7 @@ namespace TelleZo .Editors .Documents
 				if (!linia.IsDescripcioNull ())
 					this.TxtDescripcion.Text = linia.Descripcio;
 				if (!linia.IsImportUnitariNull ())
-					this.LbPrecioUt.Text = idiomas.idiomas.precio_unitario + ": " + (linia.ImportUnitari *linia.DescompteLinia).ToString ("c");
+					this.LbPrecioUt.Text = idiomas.idiomas.precio_unitario + ": " + (linia.ImportUnitari).ToString ("c");
 				if (!linia.IsQuantitatNull ())
 					this.LbCantidad.Text = idiomas.idiomas.cantidad + ": " + linia.Quantitat.ToString ("f0");
 				if (!linia.IsQuantitatNull () && !linia.IsImportUnitariNull ())
