@@ -66,6 +66,9 @@ namespace TelleZo.Editors.Articles
 
 		#region CanRejectChanges
 		private bool _canRejectChanges = false;
+
+		// Series rows already holding pending changes when the dialog opened.
+		private System.Collections.Generic.HashSet<DataRow> _seriesPendents;
 		#endregion
 		#endregion
 
@@ -89,6 +92,7 @@ namespace TelleZo.Editors.Articles
                 // changes when the dialog opened. This keeps Cancel from undoing edits made before
                 // the dialog was opened.
                 _canRejectChanges = row.RowState != DataRowState.Modified;
+				_seriesPendents = new System.Collections.Generic.HashSet<DataRow>(_dsSeries.ArticleProveidorSerie.Where(t => t.RowState != DataRowState.Unchanged));
 				searchingControlProveidor.IsEnabled = false;
 			}
 
@@ -219,11 +223,13 @@ namespace TelleZo.Editors.Articles
 
 		private void BtCancelar_Click(object sender, RoutedEventArgs e)
 		{
-			// The rollback covers the whole ArticleProveidorSerie table, not just this supplier's
-			// series. A new supplier (not _modifing) never rolls back here.
+			// The rollback covers only the series rows that had no pending change when the dialog
+			// opened, so changes from earlier accepted dialogs are kept. A new supplier (not
+			// _modifing) never rolls back here.
 			if (_modifing  && _canRejectChanges)
 			{
-				((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie.RejectChanges();
+				foreach (var rowSerie in _dsSeries.ArticleProveidorSerie.Where(t => !_seriesPendents.Contains(t)).ToArray())
+					rowSerie.RejectChanges();
 			}
 
 			_formResult			= false;
@@ -401,8 +407,8 @@ namespace TelleZo.Editors.Articles
                             // apart from the edited series, so there is at most one default per
                             // article and not per supplier. Rows of either table in the Deleted
                             // state are left out.
-                            var predeterminat = from rowSerie in _dsSeries.ArticleProveidorSerie.Cast<DSFamiliesArticles.ArticleProveidorSerieRow>()
-                                                join rowProv in _dsSeries.ArticlesProveidors.Cast<DSFamiliesArticles.ArticlesProveidorsRow>()
+                            var predeterminat = from rowSerie in _dsSeries.ArticleProveidorSerie.Cast<DSFamiliesArticles.ArticleProveidorSerieRow>().Where(r => r.RowState != DataRowState.Deleted)
+                                                join rowProv in _dsSeries.ArticlesProveidors.Cast<DSFamiliesArticles.ArticlesProveidorsRow>().Where(r => r.RowState != DataRowState.Deleted)
                                                     on rowSerie.Id_ArticleProveidor
                                                     equals rowProv.Id_ArticleProveidor
                                                 select new
