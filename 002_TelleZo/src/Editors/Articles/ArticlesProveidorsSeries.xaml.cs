@@ -181,6 +181,8 @@ namespace TelleZo.Editors.Articles
                 XmlDocument xdoc = new XmlDocument();
                 xdoc.LoadXml(_editingRow.Imatge);
                 Modelo mo = (Modelo)XMLSerialization.DeSerializateClassFromXml(typeof(Modelo), xdoc.DocumentElement);
+                // The loaded model becomes the dialog's model, so XmlModel returns the stored image.
+                _model = mo;
 
                 double SCALAR_POSX = 1;
                 double SCALAR_POSY = 1;
@@ -341,7 +343,7 @@ namespace TelleZo.Editors.Articles
             }
 
             //assignar la nova imatge
-            if (XmlModel != null)
+            if (result == true && XmlModel != null)
                 _editingRow.Imatge = XmlModel.OuterXml;
         }
 
