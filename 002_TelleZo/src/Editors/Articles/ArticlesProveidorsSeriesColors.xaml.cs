@@ -60,9 +60,9 @@ namespace TelleZo.Editors.Articles
 
             if (_modifing)
             {
-                // A row already Modified before opening keeps its earlier changes, because
+                // A row already Modified or Added before opening keeps its earlier changes, because
                 // rollback here would discard them as well.
-                _canRejectChanges = (this._editingRow.RowState != System.Data.DataRowState.Modified);
+                _canRejectChanges = (this._editingRow.RowState == System.Data.DataRowState.Unchanged);
 
                 //controles
                 searchingControlColor.IsEnabled = false;
