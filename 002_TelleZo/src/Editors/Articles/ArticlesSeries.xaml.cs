@@ -190,9 +190,10 @@ namespace TelleZo.Editors.Articles
             // An empty or blank search matches every row.
             if (txtSearchText.Text.Trim().Length == 0) return true;
             // The search text is used as a regular expression pattern, so characters such as "("
-            // or "*" keep their regex meaning, and an invalid pattern throws when the Regex is
-            // built.
-            Regex rgx = new Regex(txtSearchText.Text.Trim().ToUpper());
+            // or "*" keep their regex meaning, and an invalid pattern matches no row.
+            Regex rgx;
+            try { rgx = new Regex(txtSearchText.Text.Trim().ToUpper()); }
+            catch (ArgumentException) { return false; }
             foreach (Telerik.Windows.Controls.GridViewColumn item in RadGridSeries.Columns)
             {
                 // Each grid column's UniqueName is checked against the row's columns by name; a
