@@ -3,6 +3,7 @@
 #region Generics
 
 using System;
+using System.Collections.Generic;
 using System.Linq;
 #endregion
 
@@ -78,6 +79,7 @@ namespace TelleZo.Editors.Articles
 
         private bool _modifing = false; //Guarda si estamos en modo modificar o no
         private bool _canRejectChanges = false;
+        private HashSet<DataRow> _auditRowsBefore = null; //Filas de auditoría existentes al abrir el form
 
         private bool _formResult = false; //Guarda si hemos pulsado el botón Aceptar o Cancelar
 
@@ -148,6 +150,7 @@ namespace TelleZo.Editors.Articles
                 // only rejects the audit changes when it was not, so audit entries from an earlier
                 // accepted edit of the same row are kept.
                 _canRejectChanges = row.RowState != DataRowState.Modified;
+                _auditRowsBefore = new HashSet<DataRow>(_gestorAuditoria.DataSet.Tables.Cast<DataTable>().SelectMany(t => t.Rows.Cast<DataRow>()));
                 searchingControlProveidor.IsEnabled = false;
             }
 
@@ -348,7 +351,8 @@ namespace TelleZo.Editors.Articles
             // modifying a row that was not Modified before; in new mode they are kept.
             if (_modifing && _canRejectChanges)
             {
-                _gestorAuditoria.DataSet.RejectChanges();
+                foreach (DataRow auditRow in _gestorAuditoria.DataSet.Tables.Cast<DataTable>().SelectMany(t => t.Rows.Cast<DataRow>()).Where(r => !_auditRowsBefore.Contains(r)).ToArray())
+                    auditRow.RejectChanges();
             }
 
             _formResult = false;
@@ -394,7 +398,7 @@ namespace TelleZo.Editors.Articles
             // A base colour above zero makes this rate derived from the base colour's rate: only
             // the base increment can be edited and cost, discount and the rise are locked. The
             // increment is reset to zero on every change.
-            if ((int)searchingControlColorBase.SelectedItem > 0)
+            if (searchingControlColorBase.SelectedItem != null && (int)searchingControlColorBase.SelectedItem > 0)
             {
                 #region Si eliges el color base pone las cajas en azul y deja añadir
 
@@ -541,6 +545,7 @@ namespace TelleZo.Editors.Articles
                 else
                 {
                     searchingControlSerie.IsEnabled = false; //Si el artículo no tiene series para el proveedor no deja elegir ninguna.
+                    searchingControlSerie.BrowseDataSet = new Sys.CoreGestor.DAL.Series.DSSeries();
                     searchingControlSerie.txtNoms.Text = TelleZo.Resources.idiomas.idiomas.mb_ArticlesTarifes_6;
                 }
             }
