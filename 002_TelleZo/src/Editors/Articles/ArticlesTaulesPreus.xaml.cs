@@ -307,7 +307,7 @@ namespace TelleZo.Editors.Articles
                 _id_Tarifa = tarifaCosts.First().Id_Tarifa;
             // Without any supplier linked to the article there is nothing to price; the user is
             // warned and supplier and file import are disabled.
-            if (((DSFamiliesArticles)_gestorArticles.DataSet).ArticlesProveidors.Count > 0)
+            if (((DSFamiliesArticles)_gestorArticles.DataSet).ArticlesProveidors.Any(ap => ap.RowState != DataRowState.Deleted && ap.Id_Article == _editingRow.Id_Article))
             {
                 _gestorProveidors.fillAllProveidors();
 
@@ -781,15 +781,18 @@ namespace TelleZo.Editors.Articles
                     // still works on the disposed instance.
                     _backgroundWorker.DoWork -= new DoWorkEventHandler(_backgroundWorker_DoWork);
                     _backgroundWorker.RunWorkerCompleted -= new RunWorkerCompletedEventHandler(_backgroundWorker_RunWorkerCompleted);
-                    searchingControlProveidor.ValueChanged -= new TelleZo.Controls.SearchingControl.ValueChangedEventHandler(searchingControlProveidor_ValueChanged);
-                    searchingControlSerie.ValueChanged -= new TelleZo.Controls.SearchingControl.ValueChangedEventHandler(searchingControlSerie_ValueChanged);
-                    searchingControlColor.ValueChanged -= new TelleZo.Controls.SearchingControl.ValueChangedEventHandler(searchingControlColor_ValueChanged);
-                    searchingControlGrupColorPare.ValueChanged -= new TelleZo.Controls.SearchingControl.ValueChangedEventHandler(searchingControlGrupColorPare_ValueChanged);
-                    BtAcceptar.Click -= new RoutedEventHandler(BtAcceptar_Click);
-                    BtAplicar.Click -= new RoutedEventHandler(BtAplicar_Click);
-                    BtAplicarFixe.Click -= new RoutedEventHandler(BtAplicarFixe_Click);
-                    BtCancelar.Click -= new RoutedEventHandler(BtCancelar_Click);
-                    btnBrowse.Click -= new RoutedEventHandler(btnBrowse_Click);
+                    if (searchingControlProveidor != null)
+                    {
+                        searchingControlProveidor.ValueChanged -= new TelleZo.Controls.SearchingControl.ValueChangedEventHandler(searchingControlProveidor_ValueChanged);
+                        searchingControlSerie.ValueChanged -= new TelleZo.Controls.SearchingControl.ValueChangedEventHandler(searchingControlSerie_ValueChanged);
+                        searchingControlColor.ValueChanged -= new TelleZo.Controls.SearchingControl.ValueChangedEventHandler(searchingControlColor_ValueChanged);
+                        searchingControlGrupColorPare.ValueChanged -= new TelleZo.Controls.SearchingControl.ValueChangedEventHandler(searchingControlGrupColorPare_ValueChanged);
+                        BtAcceptar.Click -= new RoutedEventHandler(BtAcceptar_Click);
+                        BtAplicar.Click -= new RoutedEventHandler(BtAplicar_Click);
+                        BtAplicarFixe.Click -= new RoutedEventHandler(BtAplicarFixe_Click);
+                        BtCancelar.Click -= new RoutedEventHandler(BtCancelar_Click);
+                        btnBrowse.Click -= new RoutedEventHandler(btnBrowse_Click);
+                    }
                 }
                 
                 // Note disposing has been done.
