@@ -454,10 +454,11 @@ namespace TelleZo.Editors.Articles
         private void CmbTipusMaterial_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
                 // The calculation combo follows the material combo's enabled state and its choices
-                // are rebuilt from the chosen material. SelectedItem is cast without a null check,
-                // so clearing the material selection throws here.
+                // are rebuilt from the chosen material. While no material is selected the current
+                // choices are kept.
                 CmbTipusCalcul.IsEnabled = CmbTipusMaterial.IsEnabled;
-                CmbTipusCalcul.ItemsSource = _gestorArticles.getListTipusCalculs(Article.getCastTipusMaterial(((TipusMaterialItem)CmbTipusMaterial.SelectedItem).Id_TipusMaterial));
+                if (CmbTipusMaterial.SelectedItem != null)
+                    CmbTipusCalcul.ItemsSource = _gestorArticles.getListTipusCalculs(Article.getCastTipusMaterial(((TipusMaterialItem)CmbTipusMaterial.SelectedItem).Id_TipusMaterial));
                 VerificarTipusMaterial();                
         }
 
