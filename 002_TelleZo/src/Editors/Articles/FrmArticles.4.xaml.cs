@@ -262,6 +262,7 @@ namespace TelleZo.Editors.Articles
 
                 // Double-clicking inside the supplier child grid is handled by the same handler as
                 // the series grid.
+                gdvDatos.MouseDoubleClick -= RadGridSeries_MouseDoubleClick;
                 gdvDatos.MouseDoubleClick += RadGridSeries_MouseDoubleClick;
             }
         }
@@ -279,6 +280,7 @@ namespace TelleZo.Editors.Articles
 
                 // Editing, grouping and grid-level filtering are turned off for the child grid.
                 // The colour name column below still sets its own filter flag.
+                gdvDatos.Columns.Clear();
                 gdvDatos.IsReadOnly = true;
                 gdvDatos.ShowGroupPanel = false;
                 gdvDatos.AutoGenerateColumns = false;
