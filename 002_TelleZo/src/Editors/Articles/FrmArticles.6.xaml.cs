@@ -65,11 +65,11 @@ namespace TelleZo.Editors.Articles
                              if (!idcolSerie.HasValue && !idcolColor.HasValue)
                                  exist = _gestorArticles.DataSet.Taules.Where(t => t.RowState != DataRowState.Deleted && t.Id_Proveidor == rowEditing.Id_Proveidor && t.IsId_SerieNull() && t.IsId_GrupColorsNull()).Count() > 0;
                              else if (idcolSerie.HasValue && !idcolColor.HasValue)
-                                 exist = _gestorArticles.DataSet.Taules.Where(t => t.RowState != DataRowState.Deleted && t.Id_Proveidor == rowEditing.Id_Proveidor && t.Id_Serie == idcolSerie.Value && t.IsId_GrupColorsNull()).Count() > 0;
+                                 exist = _gestorArticles.DataSet.Taules.Where(t => t.RowState != DataRowState.Deleted && t.Id_Proveidor == rowEditing.Id_Proveidor && !t.IsId_SerieNull() && t.Id_Serie == idcolSerie.Value && t.IsId_GrupColorsNull()).Count() > 0;
                              else if (!idcolSerie.HasValue && idcolColor.HasValue)
-                                 exist = _gestorArticles.DataSet.Taules.Where(t => t.RowState != DataRowState.Deleted && t.Id_Proveidor == rowEditing.Id_Proveidor && t.IsId_SerieNull() && t.Id_GrupColors == idcolColor.Value).Count() > 0;
+                                 exist = _gestorArticles.DataSet.Taules.Where(t => t.RowState != DataRowState.Deleted && t.Id_Proveidor == rowEditing.Id_Proveidor && t.IsId_SerieNull() && !t.IsId_GrupColorsNull() && t.Id_GrupColors == idcolColor.Value).Count() > 0;
                              else if (idcolSerie.HasValue && idcolColor.HasValue)
-                                 exist = _gestorArticles.DataSet.Taules.Where(t => t.RowState != DataRowState.Deleted && t.Id_Proveidor == rowEditing.Id_Proveidor && t.Id_Serie == idcolSerie.Value && t.Id_GrupColors == idcolColor.Value).Count() > 0;
+                                 exist = _gestorArticles.DataSet.Taules.Where(t => t.RowState != DataRowState.Deleted && t.Id_Proveidor == rowEditing.Id_Proveidor && !t.IsId_SerieNull() && t.Id_Serie == idcolSerie.Value && !t.IsId_GrupColorsNull() && t.Id_GrupColors == idcolColor.Value).Count() > 0;
                              // The row is added only when no duplicate exists. Otherwise it is
                              // discarded and the user is warned.
                              if (!exist)
