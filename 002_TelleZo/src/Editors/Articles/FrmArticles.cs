@@ -125,7 +125,7 @@ namespace TelleZo.Editors.Articles
                     RadGridTablaPrecios.IsFilteringAllowed = false;
                     RadGridTablaPrecios.AutoGenerateColumns = false;
                     RadGridTablaPrecios.DataContext = dtValues;
-                    RadGridTablaPrecios.ItemsSource = dtValues.Rows;
+                    RadGridTablaPrecios.ItemsSource = dtValues.DefaultView;
                     RadGridTablaPrecios.Columns[0].UniqueName = "Col0";
                     RadGridTablaPrecios.Columns[0].Header = "";
                     RadGridTablaPrecios.CanUserDeleteRows = false;
