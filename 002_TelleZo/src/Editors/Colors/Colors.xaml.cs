@@ -207,7 +207,7 @@ namespace TelleZo.Editors.Colors
                 bool resultatOk = _gestorColors.Save();
 
                 if (resultatOk == true)
-                    Functions.TancarDocument(RadPaneGroup, "Color" + _nomColor, "Colors");
+                    Functions.TancarDocument(RadPaneGroup, "Color" + _idColor, "Colors");
                 else
                     MessageBox.Show(TelleZo.Resources.idiomas.idiomas.mb_colors_8, TelleZo.Resources.idiomas.idiomas.mb_revise_los_datos_del_formulario, MessageBoxButton.OK, MessageBoxImage.Warning);
             }
