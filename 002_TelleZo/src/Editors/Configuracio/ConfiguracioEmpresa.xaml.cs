@@ -19,7 +19,7 @@ namespace TelleZo.Editors.Configuracio
         {
             InitializeComponent();
             // The configuration row is loaded for the company of the logged-in user. If it cannot
-            // be loaded, the window closes from its own constructor, and no DataContext is ever
+            // be loaded, the window closes as soon as it has loaded, and no DataContext is ever
             // set.
             _gestorEmpresa.fillEmpresa(UserSession.instance().CurrentUserGestor.FilaUsuari.Id_Empresa);
             if (_gestorEmpresa.Loaded)
@@ -36,7 +36,7 @@ namespace TelleZo.Editors.Configuracio
                 if (_gestorEmpresa.FilaEmpresaConf.IsRGBFooterLineNull()) _gestorEmpresa.FilaEmpresaConf.RGBFooterLine = "#eaeaea";
                 if (_gestorEmpresa.FilaEmpresaConf.IsRGBFooterNull()) _gestorEmpresa.FilaEmpresaConf.RGBFooter = "#eaeaea";
             }
-            else Close();
+            else Loaded += (s, ev) => Close();
         }
 
 
