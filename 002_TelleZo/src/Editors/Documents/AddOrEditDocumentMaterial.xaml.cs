@@ -573,15 +573,16 @@ namespace TelleZo.Editors.Documents
         private void btnDeleteImage_Click(object sender, RoutedEventArgs e)
         {
             _imagenModelo = null;
-            _model.ImatgeNull = true;
+            if (_model != null)
+                _model.ImatgeNull = true;
 
-            if (_model.TipoModelo.Equals(TipoModelo.Vidre))
+            if ((_model != null) && _model.TipoModelo.Equals(TipoModelo.Vidre))
             {
                 var poligonoVI = _model.getByTipoAndPosicion(TipoPoligono.Vidrio, TipoPosition.Interior);
                 poligonoVI.Imagen = null;
             }
 
-            if (_model.ContainsTipo(TipoPoligono.Imagen))
+            if ((_model != null) && _model.ContainsTipo(TipoPoligono.Imagen))
             {
                 var poligonoI = _model.getByTipoAndPosicion(TipoPoligono.Imagen, TipoPosition.Interior);
                 poligonoI.Imagen = null;
