@@ -97,9 +97,9 @@ namespace TelleZo.Editors.Documents
 
                             // S'injecta el preu base de producte
                             Linia.IvaPercentatge = preuCalculat.PercentatgeIva;
-                            // Tax here is taken on the cost price, not on the sale price, and
-                            // PercentatgeIva is used as a fraction: cost 50 with 0.21 gives 10.5.
-                            Linia.ImportIva = preuCalculat.PreuCost * preuCalculat.PercentatgeIva;
+                            // Tax here is taken on the base sale price, as for components, and
+                            // PercentatgeIva is used as a fraction: price 50 with 0.21 gives 10.5.
+                            Linia.ImportIva = preuCalculat.PreuVendaBase * preuCalculat.PercentatgeIva;
 
                             Linia.Descompte = preuCalculat.DtoArticleTarifa;
                             // Discount amount is the tariff discount fraction times the base sale
@@ -193,9 +193,9 @@ namespace TelleZo.Editors.Documents
                 DSEntitats.EntitatDireccioRow direccio = null;
                 if (gestorClient.FilaEntitat.GetEntitatDireccioRows().Length > 0)
                 {
-                    // First() throws when the client has addresses but none is marked PerDefecte;
+                    // When the client has addresses but none is marked PerDefecte the first one is used;
                     // with no addresses at all the address boxes keep their previous text.
-                    direccio = gestorClient.FilaEntitat.GetEntitatDireccioRows().Where((direccion => direccion.PerDefecte)).First();
+                    direccio = gestorClient.FilaEntitat.GetEntitatDireccioRows().Where((direccion => direccion.PerDefecte)).FirstOrDefault() ?? gestorClient.FilaEntitat.GetEntitatDireccioRows().First();
                     if (!direccio.IsDomiciliNull())
                         TxtDomicili.Text = direccio.Domicili;
                     else TxtDomicili.Text = "";
@@ -443,9 +443,9 @@ namespace TelleZo.Editors.Documents
                             {
                                 _gestorPressupost.FilaPressupost.Id_Comercial2 = comercial.FilaComercial.Id_Comercial;
                                 ((DSDocuments.PressupostosVendaRow)this.searchingControlComercial2.RowBinding).Id_Comercial2 = comercial.FilaComercial.Id_Comercial;
-                                // Unlike the first agent, the second agent's selected item is set
-                                // from the entity id, not the agent id.
-                                this.searchingControlComercial2.SelectedItem = comercial.FilaEntitat.Id_Entitat;
+                                // As for the first agent, the second agent's selected item is set
+                                // from the agent id.
+                                this.searchingControlComercial2.SelectedItem = comercial.FilaComercial.Id_Comercial;
                                 this.searchingControlComercial2.txtNoms.Text = comercial.FilaEntitat.NomFiscal;
                             }
                             else
