@@ -28,14 +28,14 @@ namespace TelleZo.Editors.Documents
                 // document is being loaded.
                 if (!_loading) ModificarEstat();
                 #region CARREGAR DIRECCIÓ
-                // Stays null when the customer has no addresses. In that case the address and
+                // Stays null when no address is flagged PerDefecte. In that case the address and
                 // contact boxes keep their previous contents.
                 Sys.CoreGestor.DAL.Entitats.DSEntitats.EntitatDireccioRow FilaClientDireccio = null;
                 if (gestorClient.FilaEntitat.GetEntitatDireccioRows().Length > 0)
                 {
                     // Takes the address flagged PerDefecte. When several are flagged, the first
                     // one in row order wins.
-                    FilaClientDireccio = gestorClient.FilaEntitat.GetEntitatDireccioRows().Where(direccion => direccion.PerDefecte).First();
+                    FilaClientDireccio = gestorClient.FilaEntitat.GetEntitatDireccioRows().Where(direccion => direccion.PerDefecte).FirstOrDefault();
                 }
                 if (FilaClientDireccio != null)
                 {
@@ -402,14 +402,14 @@ namespace TelleZo.Editors.Documents
                 // document is being loaded.
                 if (!_loading) ModificarEstat();
                 #region CARREGAR DIRECCIÓ
-                // Stays null when the customer has no addresses. In that case the address and
+                // Stays null when no address is flagged PerDefecte. In that case the address and
                 // contact boxes keep their previous contents.
                 Sys.CoreGestor.DAL.Entitats.DSEntitats.EntitatDireccioRow FilaClientDireccio = null;
                 if (gestorClient.FilaEntitat.GetEntitatDireccioRows().Length > 0)
                 {
                     // Takes the address flagged PerDefecte. When several are flagged, the first
                     // one in row order wins.
-                    FilaClientDireccio = gestorClient.FilaEntitat.GetEntitatDireccioRows().Where(direccion => direccion.PerDefecte).First();
+                    FilaClientDireccio = gestorClient.FilaEntitat.GetEntitatDireccioRows().Where(direccion => direccion.PerDefecte).FirstOrDefault();
                 }
                 if (FilaClientDireccio != null)
                 {
