@@ -105,7 +105,7 @@ namespace TelleZo.Editors.Documents
                         using (Tarifa gestorTarifa = new Tarifa())
                         {
                             gestorTarifa.fillTarifa(gestorClient.FilaClient.Id_Tarifa);
-                            if (gestorTarifa != null)
+                            if (gestorTarifa.Loaded)
                             {
                                 // The change is measured before the rate is written. The invoice
                                 // is recalculated only when the client's rate differs from the one
