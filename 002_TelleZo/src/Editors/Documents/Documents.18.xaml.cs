@@ -191,16 +191,14 @@ namespace TelleZo.Editors.Documents
                 }
                 else
                 {
-                    // With a zero or negative rate the labels are hidden. The amount is then taken
-                    // as the rounded adjusted base times the Retencio already stored on the row;
-                    // the line just above is overwritten by this one.
+                    // With a zero or negative rate the labels are hidden and no withholding is
+                    // applied; the line just above is overwritten by this one.
                     LbRet.Visibility = Visibility.Collapsed;
                     LbImportRetencio.Visibility = Visibility.Collapsed;
                     LbRet.Text = idiomas.retencion + " (" + Convert.ToDecimal(TxtRetencio.Value).ToString("p") + ")";
                     importRetencio = impDescTot*_gestorPressupost.FilaDocument.Retencio;
 
-                    importRetencio = Math.Round(_gestorPressupost.FilaDocument.ImportBaseModificat, 2)*
-                                     _gestorPressupost.FilaDocument.Retencio;
+                    importRetencio = 0;
                     LbImportRetencio.Text = importRetencio.ToString("c");
                 }
             }
