@@ -18,9 +18,9 @@ namespace TelleZo.Editors.Documents
     {
         /// <summary>
         /// Recomputes the delivery-note totals from its lines and discount fields and writes them
-        /// to FilaDocument and the labels. When modificaPreuModificat is true, the chained
-        /// discounts start from ImportBase and ImportBaseModificat is overwritten. Otherwise they
-        /// start from the stored ImportBaseModificat and TxtImportBase keeps priority.
+        /// to FilaDocument and the labels. The chained discounts start from ImportBase. When
+        /// modificaPreuModificat is true, ImportBaseModificat is overwritten. Otherwise
+        /// TxtImportBase keeps priority.
         /// </summary>
         private void RefreshBaseAlbara(bool modificaPreuModificat)
         {
@@ -110,7 +110,7 @@ namespace TelleZo.Editors.Documents
             if (modificaPreuModificat)
                 impTotal = Math.Round(_gestorAlbara.FilaDocument.ImportBase, 2);
             else
-                impTotal = Math.Round(_gestorAlbara.FilaDocument.ImportBaseModificat, 2);
+                impTotal = Math.Round(_gestorAlbara.FilaDocument.ImportBase, 2);
 
             //desc1
             if (TxtDescompte1.Value != null)
@@ -184,6 +184,8 @@ namespace TelleZo.Editors.Documents
                     _gestorAlbara.FilaDocument.ImportBaseModificat = Math.Round(impTotal, 2, MidpointRounding.AwayFromZero);
             }
 
+            impTotal = _gestorAlbara.FilaDocument.ImportBaseModificat;
+
             // Càlcul del descompte net pel descompte comercial en %
             decimal pgaux;
             // This is the extra commercial discount between the chained base and the modified
@@ -210,8 +212,8 @@ namespace TelleZo.Editors.Documents
                 var gIva = new TipusIva();
                 gIva.fillTipusIva(_gestorAlbara.FilaAlbaran.Id_TipusIva);
                 LbIva18.Text = idiomas.impuestos + " (" + gIva.FilaTipusIva.Percentatge.ToString("p") + ")";
-                // Tax is taken on impTotal, which is the chained remainder here, not on
-                // ImportBaseModificat. This differs from the invoice path.
+                // Tax is taken on impTotal, which holds ImportBaseModificat here, as in the
+                // invoice path.
                 LbImportIva18.Text = (impTotal * gIva.FilaTipusIva.Percentatge).ToString("c");
                 iva = Math.Round(impTotal * gIva.FilaTipusIva.Percentatge, 2);
                 _gestorAlbara.FilaDocument.ImportIVA = Math.Round(iva, 2);
