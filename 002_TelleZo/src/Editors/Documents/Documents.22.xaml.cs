@@ -57,7 +57,7 @@ namespace TelleZo.Editors.Documents
                         // rows marked Deleted are left out, so colours removed in memory do not
                         // count.
                         var getTarifaProveidor = from provgrupcolor in dsProveidor.ProveidorsGrupsColors
-                                                 join colors in dsProveidor.RelacioGrupColorProveidorColor on
+                                                 join colors in dsProveidor.RelacioGrupColorProveidorColor.Where(c => c.RowState != System.Data.DataRowState.Deleted) on
                                               provgrupcolor.Id_ProveidorsGrupsColors equals colors.Id_ProveidorsGrupsColors
                                                  join grupcolors in dsGrupColors.GrupColors on provgrupcolor.Id_GrupColors equals
                                                  grupcolors.Id_GrupColors
