@@ -310,9 +310,9 @@ namespace TelleZo.Editors.Documents
                     _gestorFactura.FilaFactura.NomComercial = gestorC.FilaEntitat.NomComercial;
                     _gestorFactura.FilaFactura.NomFiscal = gestorC.FilaEntitat.NomFiscal;
 
-                    // The address fields are filled only when the client has at least one address.
-                    // Otherwise the invoice keeps its current address values.
-                    if (gestorC.FilaEntitat.GetEntitatDireccioRows().Length > 0)
+                    // The address fields are filled only when the client has at least one address
+                    // marked PerDefecte. Otherwise the invoice keeps its current address values.
+                    if (gestorC.FilaEntitat.GetEntitatDireccioRows().Any(direccion => direccion.PerDefecte))
                     {
                         DSEntitats.EntitatDireccioRow direccioFiscal = null;
                         // The fiscal address is the first of the client's addresses marked
