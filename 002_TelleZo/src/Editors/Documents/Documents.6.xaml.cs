@@ -248,7 +248,7 @@ namespace TelleZo.Editors.Documents
             {
 
                 // _saved is written by the worker. It is read here only after DoWork has returned.
-                if (_saved == true)
+                if (_saved == true && e.Error == null)
                     MessageBox.Show(TelleZo.Resources.idiomas.idiomas.mb_documents_5, TelleZo.Resources.idiomas.idiomas.mb_informacion, MessageBoxButton.OK, MessageBoxImage.Information);
                 else
                 {
