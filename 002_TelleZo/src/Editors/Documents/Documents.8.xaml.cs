@@ -370,8 +370,8 @@ namespace TelleZo.Editors.Documents
             // flagged as modifications nor written to the row.
             if (_carregat) ModificarEstat();
             // RemovedItems being empty means this is the first selection and not a user change.
-            // SelectedValue is assumed to be non-null when a date is replaced.
-            if (_carregat && e.RemovedItems.Count > 0)
+            // A cleared date (null SelectedValue) is not written to the row.
+            if (_carregat && e.RemovedItems.Count > 0 && TxtDataDocument.SelectedValue.HasValue)
             {
                 switch (TipusDocument)
                 {
