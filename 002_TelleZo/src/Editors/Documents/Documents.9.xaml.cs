@@ -7,6 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
+using System.Windows.Threading;
 
 using TelleZo;
 using TelleZo.Controls;
@@ -409,7 +410,7 @@ namespace TelleZo.Editors.Documents
         /// </summary>
         private void Txt_KeyDown(object sender, KeyEventArgs e)
         {
-            if (_carregat) ValueChanged(false, true);
+            if (_carregat) Dispatcher.BeginInvoke(new Action(() => ValueChanged(false, true)), DispatcherPriority.Background);
         }
 
         /// <summary>
