@@ -97,7 +97,8 @@ namespace TelleZo.Editors.Documents
 				if (_model != null)
 				{
 					_model.Name = _gestorArticles.FilaArticle.Referencia;
-					_model.Descripcion = _gestorArticles.FilaArticle.DescripcioPressupost; 
+					if (!_gestorArticles.FilaArticle.IsDescripcioPressupostNull())
+						_model.Descripcion = _gestorArticles.FilaArticle.DescripcioPressupost; 
 				}
 			}
 		}
