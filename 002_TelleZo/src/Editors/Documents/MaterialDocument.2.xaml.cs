@@ -48,8 +48,8 @@ namespace TelleZo.Editors.Documents
 			    // offers only suppliers of this article. Rows marked Deleted are left out on both
 			    // sides.
 			    DSEntitats.ProveidorsVistaRow[] proveidors = _gestorProveidors.DataSet.ProveidorsVista
-                    .Cast<DSEntitats.ProveidorsVistaRow>()
-			        .Join(_gestorArticles.DataSet.ArticlesProveidors, proveidor => proveidor.Id_Proveidor, articleproveidors => articleproveidors.Id_Proveidor, (proveidor, articleproveidors) => new { proveidor, articleproveidors })
+                    .Cast<DSEntitats.ProveidorsVistaRow>().Where(proveidor => proveidor.RowState != DataRowState.Deleted)
+			        .Join(_gestorArticles.DataSet.ArticlesProveidors.Where(articleproveidors => articleproveidors.RowState != DataRowState.Deleted), proveidor => proveidor.Id_Proveidor, articleproveidors => articleproveidors.Id_Proveidor, (proveidor, articleproveidors) => new { proveidor, articleproveidors })
 			        .Where(a => a.proveidor.RowState != DataRowState.Deleted && a.articleproveidors.RowState != DataRowState.Deleted && a.articleproveidors.Id_Article == _id_Article)
 			        .Select(a => a.proveidor).ToArray();
 				
@@ -118,18 +118,18 @@ namespace TelleZo.Editors.Documents
                     // Both joins go colour, relation row, supplier colour group, article row, and
                     // keep only rows of the selected supplier.
                     if (_gestorArticles.FilaArticle.Id_TipusCalcul == 2) //By Quantity
-                        coloresProveedor = _gestorColores.DataSet.Colors.Cast<DSColors.ColorsRow>()
-							.Join(dsEntitats.RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>(), col => col.Id_Color, rgcp => rgcp.Id_Color, (col, rgcp) => new {col, rgcp})
-							.Join(dsEntitats.ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>(), a => a.rgcp.Id_ProveidorsGrupsColors, pgc => pgc.Id_ProveidorsGrupsColors, (a, pgc) => new { lt = a, pgc })
-							.Join(_gestorArticles.DataSet.Taules.Cast<DSFamiliesArticles.TaulesRow>(), a => a.pgc.Id_GrupColors, at => at.Id_GrupColors, (a, at) => new { lw = a, at })
+                        coloresProveedor = _gestorColores.DataSet.Colors.Cast<DSColors.ColorsRow>().Where(col => col.RowState != DataRowState.Deleted)
+							.Join(dsEntitats.RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>().Where(rgcp => rgcp.RowState != DataRowState.Deleted), col => col.Id_Color, rgcp => rgcp.Id_Color, (col, rgcp) => new {col, rgcp})
+							.Join(dsEntitats.ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>().Where(pgc => pgc.RowState != DataRowState.Deleted), a => a.rgcp.Id_ProveidorsGrupsColors, pgc => pgc.Id_ProveidorsGrupsColors, (a, pgc) => new { lt = a, pgc })
+							.Join(_gestorArticles.DataSet.Taules.Cast<DSFamiliesArticles.TaulesRow>().Where(at => at.RowState != DataRowState.Deleted), a => a.pgc.Id_GrupColors, at => at.Id_GrupColors, (a, at) => new { lw = a, at })
 							.Where(a4 => a4.lw.lt.col.RowState != DataRowState.Deleted
 							      	&& a4.at.Id_Proveidor == _id_Proveidor)
 							.Select(a => a.lw.lt.col).ToArray();
 					else
-						coloresProveedor = _gestorColores.DataSet.Colors.Cast<DSColors.ColorsRow>()
-						   .Join(dsEntitats.RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>(), col => col.Id_Color, rgcp => rgcp.Id_Color, (col, rgcp) => new {col, rgcp})
-						   .Join(dsEntitats.ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>(), a => a.rgcp.Id_ProveidorsGrupsColors, pgc => pgc.Id_ProveidorsGrupsColors, (a, pgc) => new { lt = a, pgc })
-						   .Join(_gestorArticles.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>(), a => a.pgc.Id_GrupColors, at => at.Id_GrupColors, (a, at) => new { lw = a, at })
+						coloresProveedor = _gestorColores.DataSet.Colors.Cast<DSColors.ColorsRow>().Where(col => col.RowState != DataRowState.Deleted)
+						   .Join(dsEntitats.RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>().Where(rgcp => rgcp.RowState != DataRowState.Deleted), col => col.Id_Color, rgcp => rgcp.Id_Color, (col, rgcp) => new {col, rgcp})
+						   .Join(dsEntitats.ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>().Where(pgc => pgc.RowState != DataRowState.Deleted), a => a.rgcp.Id_ProveidorsGrupsColors, pgc => pgc.Id_ProveidorsGrupsColors, (a, pgc) => new { lt = a, pgc })
+						   .Join(_gestorArticles.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>().Where(at => at.RowState != DataRowState.Deleted), a => a.pgc.Id_GrupColors, at => at.Id_GrupColors, (a, at) => new { lw = a, at })
 						   .Where(a4 => a4.lw.lt.col.RowState != DataRowState.Deleted
 						        && a4.at.Id_Proveidor == _id_Proveidor)
 						   .Select(a => a.lw.lt.col).ToArray();
