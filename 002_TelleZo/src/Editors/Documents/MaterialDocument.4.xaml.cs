@@ -50,7 +50,7 @@ namespace TelleZo.Editors.Documents {
                         };
                         if (_model != null) {
                             _model.Name = _gestorArticles.FilaArticle.Referencia;
-                            _model.Descripcion = _gestorArticles.FilaArticle.DescripcioPressupost;
+                            _model.Descripcion = _gestorArticles.FilaArticle.IsDescripcioPressupostNull() ? null : _gestorArticles.FilaArticle.DescripcioPressupost;
                         }
                     }
                     // If XmlModel holds content it overrides whatever Imatge was set above.
@@ -207,7 +207,7 @@ namespace TelleZo.Editors.Documents {
                                     modelPainting.PaintModel();
                                     if (_model != null) {
                                         _model.Name = _gestorArticles.FilaArticle.Referencia;
-                                        _model.Descripcion = _gestorArticles.FilaArticle.DescripcioPressupost;
+                                        _model.Descripcion = _gestorArticles.FilaArticle.IsDescripcioPressupostNull() ? null : _gestorArticles.FilaArticle.DescripcioPressupost;
                                     }
                                 }else {
                                     if (_gestorArticles.Loaded && !_gestorArticles.FilaArticle.IsImatgeNull()) {
@@ -215,7 +215,7 @@ namespace TelleZo.Editors.Documents {
                                         LoadModelDocument(false);
                                         if (_model != null) {
                                             _model.Name = _gestorArticles.FilaArticle.Referencia;
-                                            _model.Descripcion = _gestorArticles.FilaArticle.DescripcioPressupost;
+                                            _model.Descripcion = _gestorArticles.FilaArticle.IsDescripcioPressupostNull() ? null : _gestorArticles.FilaArticle.DescripcioPressupost;
                                         }
                                     }
                                 }
@@ -225,7 +225,7 @@ namespace TelleZo.Editors.Documents {
                                     LoadModelDocument(false);
                                     if (_model != null) {
                                         _model.Name = _gestorArticles.FilaArticle.Referencia;
-                                        _model.Descripcion = _gestorArticles.FilaArticle.DescripcioPressupost;
+                                        _model.Descripcion = _gestorArticles.FilaArticle.IsDescripcioPressupostNull() ? null : _gestorArticles.FilaArticle.DescripcioPressupost;
                                     }
                                 }
                             }
@@ -248,7 +248,7 @@ namespace TelleZo.Editors.Documents {
                                 }
                                 if (_model != null) {
                                     _model.Name = _gestorArticles.FilaArticle.Referencia;
-                                    _model.Descripcion = _gestorArticles.FilaArticle.DescripcioPressupost;
+                                    _model.Descripcion = _gestorArticles.FilaArticle.IsDescripcioPressupostNull() ? null : _gestorArticles.FilaArticle.DescripcioPressupost;
                                 }
                             }
 
