@@ -197,10 +197,10 @@ namespace TelleZo.Editors.Documents
                 using (Article art = new Article())
                 {
                     art.fillPreus(_gestorArticles.FilaArticle.Id_Article);
-                    // The outer test is != 2, but the first branch joins colours through Taules
+                    // The outer test is == 2, so the first branch joins colours through Taules
                     // and the second through ArticlesTarifes. Keep both conditions in step when
                     // changing either one.
-                    if (_gestorArticles.FilaArticle.Id_TipusCalcul != 2)
+                    if (_gestorArticles.FilaArticle.Id_TipusCalcul == 2)
                     {
                         DSEntitats.RelacioGrupColorProveidorColorRow[] rgcpDefecte = null;
                         // A selected series limits colours to price rows of that series. With no
@@ -241,21 +241,21 @@ namespace TelleZo.Editors.Documents
                             // non-null at this point, since it was set above.
                             rgcpDefecte = dSEntitats.RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>()
                                 .Join(dSEntitats.ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>(), rgcp => rgcp.Id_ProveidorsGrupsColors, rowProvGrupColor => rowProvGrupColor.Id_ProveidorsGrupsColors, (rgcp, rowProvGrupColor) => new { rgcp, rowProvGrupColor })
-                                .Join(art.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>(), a => new { Id_GrupColor = a.rowProvGrupColor.Id_GrupColors, Id_Proveidor = a.rowProvGrupColor.Id_Proveidor }, taula => new { Id_GrupColor = taula.Id_GrupColors, Id_Proveidor = taula.Id_Proveidor }, (a, taula) => new { a, taula })
+                                .Join(art.DataSet.Taules.Cast<DSFamiliesArticles.TaulesRow>(), a => new { Id_GrupColor = a.rowProvGrupColor.Id_GrupColors, Id_Proveidor = a.rowProvGrupColor.Id_Proveidor }, taula => new { Id_GrupColor = taula.Id_GrupColors, Id_Proveidor = taula.Id_Proveidor }, (a, taula) => new { a, taula })
                                 .Where(a => a.a.rgcp.RowState != DataRowState.Deleted && a.a.rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == _id_Proveidor && a.taula.IsId_SerieNull() && a.a.rgcp.PerDefecte).Select(a => a.a.rgcp)
                                 .ToArray();
                             if (rgcpDefecte != null && rgcpDefecte.Length == 0)
                             {
                                 rgcpDefecte = dSEntitats.RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>()
                                .Join(dSEntitats.ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>(), rgcp => rgcp.Id_ProveidorsGrupsColors, rowProvGrupColor => rowProvGrupColor.Id_ProveidorsGrupsColors, (rgcp, rowProvGrupColor) => new { rgcp, rowProvGrupColor })
-                               .Join(art.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>(), a => new { Id_GrupColor = a.rowProvGrupColor.Id_GrupColors, Id_Proveidor = a.rowProvGrupColor.Id_Proveidor }, taula => new { Id_GrupColor = taula.Id_GrupColors, Id_Proveidor = taula.Id_Proveidor }, (a, taula) => new { a, taula })
+                               .Join(art.DataSet.Taules.Cast<DSFamiliesArticles.TaulesRow>(), a => new { Id_GrupColor = a.rowProvGrupColor.Id_GrupColors, Id_Proveidor = a.rowProvGrupColor.Id_Proveidor }, taula => new { Id_GrupColor = taula.Id_GrupColors, Id_Proveidor = taula.Id_Proveidor }, (a, taula) => new { a, taula })
                                .Where(a => a.a.rgcp.RowState != DataRowState.Deleted && a.a.rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == _id_Proveidor && a.taula.IsId_SerieNull()).Select(a => a.a.rgcp)
                                .ToArray();
                             }
                             colorsrow = _gestorColores.DataSet.Colors.Cast<DSColors.ColorsRow>()
                                 .Join(dSEntitats.RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>(), col => col.Id_Color, rgcp => rgcp.Id_Color, (col, rgcp) => new { col, rgcp })
                                 .Join(dSEntitats.ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>(), a => a.rgcp.Id_ProveidorsGrupsColors, pgc => pgc.Id_ProveidorsGrupsColors, (a, pgc) => new { a, pgc })
-                                .Join(art.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>(), a => a.pgc.Id_GrupColors, at => at.Id_GrupColors, (a, at) => new { a, at })
+                                .Join(art.DataSet.Taules.Cast<DSFamiliesArticles.TaulesRow>(), a => a.pgc.Id_GrupColors, at => at.Id_GrupColors, (a, at) => new { a, at })
                                 .Where(a => a.a.a.col.RowState != DataRowState.Deleted && a.at.Id_Proveidor == _id_Proveidor && a.at.IsId_SerieNull()).Select(a => a.a.a.col).ToArray();
                         }
                         // A series was picked when the picker is enabled and shows text. Then the
