@@ -116,10 +116,9 @@ namespace TelleZo.Editors.Documents
 
                             if (searchingControlSerie.txtNoms.Text != string.Empty)
                             {
-                                // The default colour is taken from the registered list even if it
-                                // is not among the filtered colours. Then the name box stays
-                                // empty, but Id_Color and _id_Color still hold it.
-                                if (coloresRegistrados.FirstOrDefault(x => x.PerDefecte) != null)
+                                // The default colour is taken from the registered list only when
+                                // it is among the filtered colours.
+                                if (coloresRegistrados.FirstOrDefault(x => x.PerDefecte) != null && colors.Any(x => x.Id_Color == coloresRegistrados.First(y => y.PerDefecte).Id_Color))
                                 {
                                     _lineaDocument["Id_Color"] = coloresRegistrados.First(x => x.PerDefecte).Id_Color;
                                     // In this branch _id_GrupColors only gets a value when a
@@ -211,9 +210,9 @@ namespace TelleZo.Editors.Documents
                             {
                                 _id_GrupColors = null;
                                 _lineaDocument["Id_Color"] = DBNull.Value;
-                                // The name box and _id_Color are cleared only if the picker still
-                                // holds a selection. If it doesn't, _id_Color keeps its earlier
-                                // value while Id_Color on the line is DBNull.
+                                _id_Color = null;
+                                // The name box is cleared only if the picker still holds a
+                                // selection.
                                 if (searchingControlColor.SelectedItem != null)
                                 {
                                     searchingControlColor.txtNoms.Text = string.Empty;
