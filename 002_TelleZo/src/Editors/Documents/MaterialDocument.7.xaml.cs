@@ -36,6 +36,7 @@ namespace TelleZo.Editors.Documents
             _id_Color = (Int32)searchingControlColor.SelectedItem;
             var proveidor = new DSEntitats();
             proveidor = _gestorProveidors.getProveidor(_id_Proveidor.Value);
+            _id_GrupColors = null;
             // Calculation type 2 takes colour groups from the article's price tables (Taules); any
             // other type takes them from the article tariffs (ArticlesTarifes). Each branch then
             // matches either the selected series or only rows without a series.
@@ -61,8 +62,7 @@ namespace TelleZo.Editors.Documents
                             a.t.Id_Serie == _id_Serie.GetValueOrDefault() && _id_Serie.HasValue).Select(
                         a => a.a.rgcp).ToArray();
 
-                    // With no matching relation the colour group keeps its previous value, so
-                    // pricing may use the group of an earlier colour.
+                    // With no matching relation the colour group stays empty.
                     if (relacions.Length > 0)
                     {
                         // Several relations can match, one per price table row sharing the group;
@@ -89,7 +89,7 @@ namespace TelleZo.Editors.Documents
                             a.a.rgcp.Id_Color == _id_Color.Value && a.t.IsId_SerieNull()).Select(
                         a => a.a.rgcp).ToArray();
 
-                    // With no matching relation the colour group keeps its previous value.
+                    // With no matching relation the colour group stays empty.
                     if (relacions.Length > 0)
                     {
                         _id_GrupColors = relacions.First().ProveidorsGrupsColorsRow.Id_GrupColors;
@@ -120,7 +120,7 @@ namespace TelleZo.Editors.Documents
                             a.t.Id_Serie == _id_Serie.GetValueOrDefault() && _id_Serie.HasValue).Select(
                         a => a.a.rgcp).ToArray();
 
-                    // With no matching relation the colour group keeps its previous value.
+                    // With no matching relation the colour group stays empty.
                     if (relacions.Length > 0)
                     {
                         _id_GrupColors = relacions.First().ProveidorsGrupsColorsRow.Id_GrupColors;
@@ -145,7 +145,7 @@ namespace TelleZo.Editors.Documents
                             a.a.rgcp.Id_Color == _id_Color.Value && a.t.IsId_SerieNull()).Select(
                         a => a.a.rgcp).ToArray();
 
-                    // With no matching relation the colour group keeps its previous value.
+                    // With no matching relation the colour group stays empty.
                     if (relacions.Length > 0)
                     {
                         _id_GrupColors = relacions.First().ProveidorsGrupsColorsRow.Id_GrupColors;
