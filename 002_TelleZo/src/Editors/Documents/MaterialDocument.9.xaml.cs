@@ -247,9 +247,9 @@ namespace TelleZo.Editors.Documents
                 if (_model.NumeroHojas > 0)
                 {
                     global::TelleZo.Desing.RegisterPoligons r_pol_h = new global::TelleZo.Desing.RegisterPoligons(global::TelleZo.Desing.TipoPoligono.Hoja, new global::TelleZo.Desing.CollectionPoligonos());
-                    // c_pol_h points to the frame's collection, not r_pol_h's. Sash sides
-                    // therefore end up in the frame group, while the Hoja register stays empty.
-                    global::TelleZo.Desing.CollectionPoligonos c_pol_h = r_pol_mar.Poligonos;
+                    // c_pol_h points to r_pol_h's collection, so sash sides end up in the
+                    // Hoja group.
+                    global::TelleZo.Desing.CollectionPoligonos c_pol_h = r_pol_h.Poligonos;
                     _model.RegisterPoligons.Add(r_pol_h);
 
                     int Id_Col = FilaColor != null ? FilaColor.Id_Color : 0;
@@ -336,9 +336,9 @@ namespace TelleZo.Editors.Documents
                         pol_jun_S.AnguloB = pol_jun_S.Profundidad;
                         pol_jun_S.AnguloA = pol_jun_S.Profundidad;
                         pol_jun_S.TipoPoligonoReferencia = global::TelleZo.Desing.TipoPoligono.Hoja;
-                        // Every bead in every sash names the left frame side as its reference,
-                        // while its reference type is set to Hoja.
-                        pol_jun_S.NombrePoligonoReferencia = pol_mar_Z.Name;
+                        // Every bead in every sash names the left side of its own sash as its
+                        // reference, and its reference type is set to Hoja.
+                        pol_jun_S.NombrePoligonoReferencia = pol_h_Z.Name;
                         pol_jun_S.Id_Color = Id_Col;
                         pol_jun_S.Textura = m_Textura != null ? m_Textura : null;
                         if (FilaColor != null)
@@ -360,7 +360,7 @@ namespace TelleZo.Editors.Documents
                         pol_jun_D.AnguloB = pol_jun_D.Profundidad;
                         pol_jun_D.AnguloA = pol_jun_D.Profundidad;
                         pol_jun_D.TipoPoligonoReferencia = global::TelleZo.Desing.TipoPoligono.Hoja;
-                        pol_jun_D.NombrePoligonoReferencia = pol_mar_Z.Name;
+                        pol_jun_D.NombrePoligonoReferencia = pol_h_Z.Name;
                         pol_jun_D.Id_Color = Id_Col;
                         pol_jun_D.Textura = m_Textura != null ? m_Textura : null;
                         if (FilaColor != null)
@@ -380,7 +380,7 @@ namespace TelleZo.Editors.Documents
                         pol_jun_I.AnguloB = pol_jun_I.Profundidad;
                         pol_jun_I.AnguloA = pol_jun_I.Profundidad;
                         pol_jun_I.TipoPoligonoReferencia = global::TelleZo.Desing.TipoPoligono.Hoja;
-                        pol_jun_I.NombrePoligonoReferencia = pol_mar_Z.Name;
+                        pol_jun_I.NombrePoligonoReferencia = pol_h_Z.Name;
                         pol_jun_I.Id_Color = Id_Col;
                         pol_jun_I.Textura = m_Textura != null ? m_Textura : null;
                         if (FilaColor != null)
@@ -402,7 +402,7 @@ namespace TelleZo.Editors.Documents
                         pol_jun_Z.AnguloB = pol_jun_Z.Profundidad;
                         pol_jun_Z.AnguloA = pol_jun_Z.Profundidad;
                         pol_jun_Z.TipoPoligonoReferencia = global::TelleZo.Desing.TipoPoligono.Hoja;
-                        pol_jun_Z.NombrePoligonoReferencia = pol_mar_Z.Name;
+                        pol_jun_Z.NombrePoligonoReferencia = pol_h_Z.Name;
                         pol_jun_Z.Id_Color = Id_Col;
                         pol_jun_Z.Textura = m_Textura != null ? m_Textura : null;
                         if (FilaColor != null)
@@ -691,8 +691,8 @@ namespace TelleZo.Editors.Documents
                 if (_model.NumeroHojas > 0)
                 {
                     global::TelleZo.Desing.RegisterPoligons r_pol_h = new global::TelleZo.Desing.RegisterPoligons(global::TelleZo.Desing.TipoPoligono.Hoja, new global::TelleZo.Desing.CollectionPoligonos());
-                    // As with windows, sash sides are added to the frame collection.
-                    global::TelleZo.Desing.CollectionPoligonos c_pol_h = r_pol_mar.Poligonos;
+                    // As with windows, sash sides are added to the Hoja collection.
+                    global::TelleZo.Desing.CollectionPoligonos c_pol_h = r_pol_h.Poligonos;
                     _model.RegisterPoligons.Add(r_pol_h);
 
                     int Id_Col = FilaColor != null ? FilaColor.Id_Color : 0;
