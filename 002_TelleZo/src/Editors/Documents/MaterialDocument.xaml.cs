@@ -227,9 +227,9 @@ namespace TelleZo.Editors.Documents
             TxtAlt.DataContext = _lineaDocument;
             // Alt and Ample are copied into the numeric boxes only when the column is not null, so
             // a new line keeps the control's own default.
-            if (_lineaDocument["Alt"]!=null)TxtAlt.Value =_lineaDocument["Alt"];
+            if (!_lineaDocument.IsNull("Alt"))TxtAlt.Value =_lineaDocument["Alt"];
             TxtAmple.DataContext = _lineaDocument;
-            if (_lineaDocument["Ample"] != null) TxtAmple.Value = _lineaDocument["Ample"];
+            if (!_lineaDocument.IsNull("Ample")) TxtAmple.Value = _lineaDocument["Ample"];
             TxtQuantitat.DataContext = _lineaDocument;
             TxtPreu.DataContext = _lineaDocument;
             TxtUbicacio.DataContext = _lineaDocument;
