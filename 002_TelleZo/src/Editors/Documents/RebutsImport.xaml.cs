@@ -188,8 +188,9 @@ namespace TelleZo.Editors.Documents
         {
 
             _import = Convert.ToDecimal(TxtPreu.Value);
-            _rowPagament.DataPagament = TxtData.SelectedDate.Value;
-            _dataGenerat = TxtData.SelectedDate.Value;
+            // Without a generation date, the row and _dataGenerat keep their last value.
+            if (TxtData.SelectedDate.HasValue) _rowPagament.DataPagament = TxtData.SelectedDate.Value;
+            if (TxtData.SelectedDate.HasValue) _dataGenerat = TxtData.SelectedDate.Value;
             // Without a paid date, _dataPagat keeps its last value.
             if (TxtDataPagat.SelectedDate.HasValue) _dataPagat = TxtDataPagat.SelectedDate.Value;
             _rowPagament.Import = Convert.ToDecimal(TxtPreu.Value);
