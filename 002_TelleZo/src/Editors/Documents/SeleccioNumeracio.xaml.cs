@@ -123,7 +123,8 @@ namespace TelleZo.Editors.Documents
             // With ValidatesOnExceptions, an exception thrown while writing the value into the row
             // shows up as a binding error.
             valid = !txtNumero.GetBindingExpression(TextBox.TextProperty).HasError;
-            valid = valid && txtNumero.Text.Length > 0;
+            // The counter must end in a digit, or the increment on accept finds none to parse.
+            valid = valid && txtNumero.Text.Length > 0 && Regex.IsMatch(txtNumero.Text, "[0-9]$");
             return valid;
         }
 
@@ -252,6 +253,7 @@ namespace TelleZo.Editors.Documents
                 Id_Numeracio = gestorNumeracioAux.FilaNumeracio.Id_Numeracio;
 
                 //Documento a usar en el Document
+                NumeroDocument = string.Empty;
                 if (!gestorNumeracioAux.FilaNumeracio.IsLletresNull())
                     NumeroDocument = gestorNumeracioAux.FilaNumeracio.Lletres;
 
@@ -262,9 +264,13 @@ namespace TelleZo.Editors.Documents
 
                 if (!gestorNumeracioAux.FilaNumeracio.IsLletresNull())
                     LbAlpha1.Content = gestorNumeracioAux.FilaNumeracio.Lletres;
+                else
+                    LbAlpha1.Content = null;
 
                 if (!gestorNumeracioAux.FilaNumeracio.IsNumerosNull())
                     LbAlpha2.Content = gestorNumeracioAux.FilaNumeracio.Numeros;
+                else
+                    LbAlpha2.Content = null;
 
                 // Setting Text directly leaves the row untouched until the explicit update on
                 // accept.
