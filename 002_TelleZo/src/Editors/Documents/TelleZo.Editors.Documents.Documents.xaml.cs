@@ -81,11 +81,10 @@ namespace TelleZo.Editors.Documents
             // percentages below divide by it.
             _gestorFactura.FilaDocument.ImportBase = importBase;
 
-            // With modificaPreuModificat false, the cascade starts from the stored, manually
-            // adjustable net base and not from the line total. This keeps a value the user typed
-            // when the totals are refreshed.
+            // The cascade always starts from the line total. With modificaPreuModificat false, a
+            // value the user typed in the net base is kept and read back from TxtImportBase below.
             if (!modificaPreuModificat)
-                importBase = Math.Round(_gestorFactura.FilaDocument.ImportBaseModificat, 2);
+                importBase = Math.Round(importBase, 2);
             else
                 importBase = Math.Round(importBase, 2);
 
