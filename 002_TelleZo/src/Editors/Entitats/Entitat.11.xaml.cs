@@ -327,7 +327,7 @@ namespace TelleZo.Editors.Entitats
             // _carregat stops writes while the form is being filled. The comparison leaves the row
             // unmodified when the value is unchanged. Value.Value needs the control to hold a
             // value.
-            if (_carregat && _gestorClients.FilaClient.DiaPago1 != (short)TxtDiaPago1Client.Value.Value) _gestorClients.FilaClient.DiaPago1 = (short)TxtDiaPago1Client.Value.Value;
+            if (_carregat && TxtDiaPago1Client.Value.HasValue && _gestorClients.FilaClient.DiaPago1 != (short)TxtDiaPago1Client.Value.Value) _gestorClients.FilaClient.DiaPago1 = (short)TxtDiaPago1Client.Value.Value;
         }
 
         private void TxtDiaPago2Client_ValueChanged(object sender, RadRangeBaseValueChangedEventArgs e)
@@ -363,7 +363,7 @@ namespace TelleZo.Editors.Entitats
             // later changes are written to the row.
             if (_carregat && e.RemovedItems.Count > 0)
             {
-                _gestorClients.FilaClient.DataAlta = TxtDataClient.SelectedValue.Value;
+                if (TxtDataClient.SelectedValue.HasValue) _gestorClients.FilaClient.DataAlta = TxtDataClient.SelectedValue.Value;
             }
         }
 
