@@ -35,6 +35,8 @@ namespace TelleZo.Editors.Entitats
                 // The main window is disabled before ShowDialog and re-enabled only after the
                 // status update and save, so the screen cannot be used while receipts are pending.
                 Application.Current.MainWindow.IsEnabled = false;
+                try
+                {
                 rebuts.Owner = Application.Current.MainWindow;
                 rebuts.ShowInTaskbar = false;
                 rebuts.ShowDialog();
@@ -113,8 +115,12 @@ namespace TelleZo.Editors.Entitats
                 }
 
                 rebuts = null;
-                Application.Current.MainWindow.IsEnabled = true;
-                busyIndicator.IsBusy = false;
+                }
+                finally
+                {
+                    Application.Current.MainWindow.IsEnabled = true;
+                    busyIndicator.IsBusy = false;
+                }
             }), System.Windows.Threading.DispatcherPriority.Normal);
         }
 
