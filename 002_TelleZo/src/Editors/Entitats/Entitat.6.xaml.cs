@@ -47,7 +47,7 @@ namespace TelleZo.Editors.Entitats
                 IdGroupProveidorColor.Width = 50;
                 // Rows are indexed by column name, which is why the binding paths use the "[Name]"
                 // indexer form.
-                IdGroupProveidorColor.SetBinding(TextBox.TextProperty, new System.Windows.Data.Binding("[Id_ProveidorsGrupsColors]"));
+                IdGroupProveidorColor.DataMemberBinding = new System.Windows.Data.Binding("[Id_ProveidorsGrupsColors]");
                 // The id columns are kept but hidden so the row keys stay in the grid without
                 // being shown or filtered.
                 IdGroupProveidorColor.IsVisible = false;
@@ -60,7 +60,7 @@ namespace TelleZo.Editors.Entitats
                 IdColorId.Header = C_IdColorId;
                 IdColorId.UniqueName = "Id_Color";
                 IdColorId.Width = 50;
-                IdColorId.SetBinding(TextBox.TextProperty, new System.Windows.Data.Binding("[Id_Color]"));
+                IdColorId.DataMemberBinding = new System.Windows.Data.Binding("[Id_Color]");
                 IdColorId.IsVisible = false;
                 IdColorId.IsFilterable = false;
                 gridView.Columns.Add(IdColorId);
@@ -71,7 +71,7 @@ namespace TelleZo.Editors.Entitats
                 PerDefecteCheck.Header = C_PerDefecteCheck;
                 PerDefecteCheck.UniqueName = "PerDefecte";
                 PerDefecteCheck.Width = 65;
-                PerDefecteCheck.SetBinding(TextBox.TextProperty, new System.Windows.Data.Binding("[PerDefecte]"));
+                PerDefecteCheck.DataMemberBinding = new System.Windows.Data.Binding("[PerDefecte]");
                 PerDefecteCheck.IsVisible = true;
                 PerDefecteCheck.IsFilterable = true;
                 gridView.Columns.Add(PerDefecteCheck);
@@ -82,7 +82,7 @@ namespace TelleZo.Editors.Entitats
                 NomGrupColor.Header = C_NomGrupCOlor;
                 NomGrupColor.UniqueName = "Nom";
                 NomGrupColor.Width = 150;
-                NomGrupColor.SetBinding(TextBox.TextProperty, new System.Windows.Data.Binding("[Nom]"));
+                NomGrupColor.DataMemberBinding = new System.Windows.Data.Binding("[Nom]");
                 NomGrupColor.IsVisible = true;
                 NomGrupColor.IsFilterable = true;
                 gridView.Columns.Add(NomGrupColor);
@@ -93,7 +93,7 @@ namespace TelleZo.Editors.Entitats
                 Descripcio.Header = C_Descripcio;
                 Descripcio.UniqueName = "Descripcio";
                 Descripcio.Width = 250;
-                Descripcio.SetBinding(TextBox.TextProperty, new System.Windows.Data.Binding("[Descripcio]"));
+                Descripcio.DataMemberBinding = new System.Windows.Data.Binding("[Descripcio]");
                 Descripcio.IsVisible = true;
                 Descripcio.IsFilterable = true;
                 gridView.Columns.Add(Descripcio);
@@ -105,7 +105,7 @@ namespace TelleZo.Editors.Entitats
                 // The unique name is RGB2, not RGB, yet the binding below reads the [RGB] field.
                 C_RGB2.UniqueName = "RGB2";
                 C_RGB2.Width = 80;
-                C_RGB2.SetBinding(TextBox.TextProperty, new System.Windows.Data.Binding("[RGB]"));
+                C_RGB2.DataMemberBinding = new System.Windows.Data.Binding("[RGB]");
                 C_RGB2.IsVisible = true;
                 C_RGB2.IsFilterable = true;
                 var style = new Style(typeof(GridViewCell));
