@@ -19,13 +19,12 @@ namespace TelleZo.Editors.Entitats
             using (Sys.CoreGestor.BLL.Documents.Venda.PressupostVenda press = new Sys.CoreGestor.BLL.Documents.Venda.PressupostVenda())
             {
                 // A Detached client row has never been added to its table, so it is not filled.
-                // The BLL dataset then stays empty and none of the grids below are reassigned.
+                // The BLL dataset then stays empty and the grids below are emptied.
                 if (_gestorClients.FilaClient.RowState != System.Data.DataRowState.Detached)
                     press.fillPressupostosClient(_gestorClients.FilaClient.Id_Client);
 
-                // When the fill returned no rows, this grid is not reassigned and keeps whatever
-                // it showed from an earlier refresh. The same holds for every Count check in this
-                // file.
+                // When the fill returned no rows, this grid is emptied, so it does not keep what
+                // it showed for an earlier client.
                 if (press.DataSet.PressupostosVendaVista.Count > 0)
                 {
                     // A quote stays in this list only while it has neither an acceptance date nor
@@ -51,6 +50,10 @@ namespace TelleZo.Editors.Entitats
                         RadGridPresupuestos.ItemsSource = d.PressupostosVendaVista;
                     }
                 }
+                else
+                {
+                    RadGridPresupuestos.ItemsSource = null;
+                }
 
                 if (press.DataSet.PressupostosVendaVista.Count > 0)
                 {
@@ -72,6 +75,10 @@ namespace TelleZo.Editors.Entitats
                         RadGridPedidos.DataContext = d;
                         RadGridPedidos.ItemsSource = d.PressupostosVendaVista;
                     }
+                }
+                else
+                {
+                    RadGridPedidos.ItemsSource = null;
                 }
             }
             using (Sys.CoreGestor.BLL.Documents.Venda.AlbaraVenda albaran = new Sys.CoreGestor.BLL.Documents.Venda.AlbaraVenda())
@@ -96,6 +103,10 @@ namespace TelleZo.Editors.Entitats
                         RadGridAlbarans.ItemsSource = d.AlbaransVendaVista;
                     }
                 }
+                else
+                {
+                    RadGridAlbarans.ItemsSource = null;
+                }
             }
             using (Sys.CoreGestor.BLL.Documents.Venda.FacturaVenda factura = new Sys.CoreGestor.BLL.Documents.Venda.FacturaVenda())
             {
@@ -103,7 +114,7 @@ namespace TelleZo.Editors.Entitats
                     factura.fillFacturesClient(_gestorClients.FilaClient.Id_Client);
 
                 // Receipts and their payments are refreshed only inside this block. If the client
-                // has no invoices, the receipt grids keep their earlier contents.
+                // has no invoices, the invoice and receipt grids are emptied.
                 if (factura.DataSet.LlistaFactures.Count > 0)
                 {
                     //Facturas
@@ -184,6 +195,13 @@ namespace TelleZo.Editors.Entitats
 
                     RadGridRebutsPagats.DataLoading += RadGridRebutsPendents_DataLoading;
                 }
+                else
+                {
+                    RadGridFactures.ItemsSource = null;
+                    RadGridFacturesPagades.ItemsSource = null;
+                    RadGridRebutsPendents.ItemsSource = null;
+                    RadGridRebutsPagats.ItemsSource = null;
+                }
             }
         }
 
@@ -256,7 +274,7 @@ namespace TelleZo.Editors.Entitats
                     TextAlignment = TextAlignment.Right,
                     IsReadOnly = true
                 };
-                Import.SetBinding(TextBox.TextProperty, new Binding("[Import]"));
+                Import.DataMemberBinding = new Binding("[Import]");
                 gridDetails.Columns.Add(Import);
 
                 // Only header cells that already exist in the visual tree are found here. Wrapping
@@ -278,7 +296,7 @@ namespace TelleZo.Editors.Entitats
             using (Sys.CoreGestor.BLL.Documents.Compra.AlbaraCompra albara = new Sys.CoreGestor.BLL.Documents.Compra.AlbaraCompra())
             {
                 // As with clients, a Detached supplier row is not filled, and the supplier grids
-                // then keep their earlier contents.
+                // are then emptied.
                 if (_gestorProveidors.FilaProveidor.RowState != System.Data.DataRowState.Detached)
                     albara.fillAlbaransProveidor(_gestorProveidors.FilaProveidor.Id_Entitat);
 
@@ -294,6 +312,10 @@ namespace TelleZo.Editors.Entitats
                         RadGridAlbaransProveidors.DataContext = d;
                         RadGridAlbaransProveidors.ItemsSource = d.AlbaransCompraVista;
                     }
+                }
+                else
+                {
+                    RadGridAlbaransProveidors.ItemsSource = null;
                 }
             }
             using (Sys.CoreGestor.BLL.Documents.Compra.FacturaCompra factura = new Sys.CoreGestor.BLL.Documents.Compra.FacturaCompra())
@@ -324,6 +346,11 @@ namespace TelleZo.Editors.Entitats
                         RadGridFacturesPagadesProveidors.DataContext = d;
                         RadGridFacturesPagadesProveidors.ItemsSource = d.LlistaFactures;
                     }
+                }
+                else
+                {
+                    RadGridFacturesProveidors.ItemsSource = null;
+                    RadGridFacturesPagadesProveidors.ItemsSource = null;
                 }
             }
         }
