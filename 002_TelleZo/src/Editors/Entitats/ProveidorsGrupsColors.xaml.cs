@@ -284,10 +284,19 @@ namespace TelleZo.Editors.Entitats
             if (txtSearchText.Text.Trim().Length == 0)
                 return true;
 
-            // The trimmed text is used as a regular expression pattern. Both the pattern and the
+            // The trimmed text is used as a regular expression pattern, or as literal text when it
+            // is not a valid pattern. Both the pattern and the
             // values are uppercased, so matching ignores case. For example, "bl" becomes "BL" and
             // matches "Blau".
-            System.Text.RegularExpressions.Regex rgx = new System.Text.RegularExpressions.Regex(txtSearchText.Text.Trim().ToUpper());
+            System.Text.RegularExpressions.Regex rgx;
+            try
+            {
+                rgx = new System.Text.RegularExpressions.Regex(txtSearchText.Text.Trim().ToUpper());
+            }
+            catch (ArgumentException)
+            {
+                rgx = new System.Text.RegularExpressions.Regex(System.Text.RegularExpressions.Regex.Escape(txtSearchText.Text.Trim().ToUpper()));
+            }
 
             // Only columns declared in the grid are searched, here Id_GrupColors and Nom.
             foreach (Telerik.Windows.Controls.GridViewColumn currentColumn in RadGridGrupColors.Columns)
