@@ -438,7 +438,7 @@ namespace TelleZo.Editors.Familias
                 if (idtar.HasValue)
                     trobat = _dsFamilies.FamiliesProveidores.Count(
                         t =>
-                        t.RowState != DataRowState.Deleted && t.Id_Tarifa == idtar.Value &&
+                        t.RowState != DataRowState.Deleted && !t.IsId_TarifaNull() && t.Id_Tarifa == idtar.Value &&
                         t.Id_Proveidor == rowEdit.Id_Proveidor) > 0;
                 else
                     trobat = _dsFamilies.FamiliesProveidores.Count(
