@@ -67,14 +67,12 @@ namespace TelleZo.Editors.FormesPagament {
         private bool IsValidForm() {
             bool valid = false;
             try {
-                // Reading a null column from the typed row throws. When that happens, valid stays
-                // false and the form is reported as incomplete.
+                // Reading a null column from the typed row throws. When that happens, valid is
+                // set to false and the form is reported as incomplete.
                 valid = MimezoValidatorNotNull.IsValid(GestorFP.FilaFormaPagament.Id_TipusFormaPagament);
-            } catch {
-            }
-            // Both discounts, the interest and the late-payment charge must be non-null. Their
-            // value itself, including zero, is not checked.
-            valid = valid
+                // Both discounts, the interest and the late-payment charge must be non-null. Their
+                // value itself, including zero, is not checked.
+                valid = valid
                 && txtCodigoFP.Text.Trim() != ""
                 && txtNomFP.Text.Trim() != ""
                 && MimezoValidatorNotNull.IsValid(GestorFP.FilaFormaPagament.DteFormaPagament)
@@ -82,6 +80,9 @@ namespace TelleZo.Editors.FormesPagament {
                 && MimezoValidatorNotNull.IsValid(GestorFP.FilaFormaPagament.Interessos)
                 && MimezoValidatorNotNull.IsValid(GestorFP.FilaFormaPagament.ImpuestoMorocidad)
                 && txtCantRec.Value != null;
+            } catch {
+                valid = false;
+            }
             return valid;
         }
 
@@ -197,6 +198,7 @@ namespace TelleZo.Editors.FormesPagament {
             // and this row holds 0.2, the cap is 1 - 0.6 + 0.2 = 0.6. A new row is not in the grid
             // yet and starts at 0, so its cap is 1 - 0.6 = 0.4.
             _PorcentajeMax = decimal.One - sumaPorcentaje + filaTermini.TantxCent;
+            if (filaTermini.RowState != DataRowState.Detached) filaTermini.BeginEdit();
             InitializeComponent();
             InicialitzarDataContext();
         }
@@ -224,6 +226,7 @@ namespace TelleZo.Editors.FormesPagament {
                 if (_filaTermini.TantxCent > _PorcentajeMax) {
                     MessageBox.Show(idiomas.mb_formapagamenttermini_1, idiomas.mb_atencion, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 } else {
+                    if (_filaTermini.RowState != DataRowState.Detached) _filaTermini.EndEdit();
                     _formResult = true;
                     Close();
                 }
@@ -234,7 +237,7 @@ namespace TelleZo.Editors.FormesPagament {
             // The row is edited in place through the TwoWay bindings, so cancelling must roll back
             // what was typed. Any failure is swallowed so that Close always runs.
             try {
-                _filaTermini.RejectChanges();
+                if (_filaTermini.RowState != DataRowState.Detached) _filaTermini.CancelEdit();
             } catch {
             }
             Close();
