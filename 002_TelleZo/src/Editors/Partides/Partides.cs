@@ -69,6 +69,7 @@ namespace TelleZo.Editors.Partides
             {
                 // Estem creant una nova partida.
                 gestorPartides.CreateNewMainObject();
+                _loaded = true;
                 InicialitzarDataContext();
             }
             else
