@@ -233,7 +233,9 @@ using System.Text.RegularExpressions;
             // An empty filter must match every row; otherwise clearing the box would empty the
             // grid.
             if (this.txtSearchText.Text.Trim().Length == 0) return true;
-            Regex regex = new Regex(this.txtSearchText.Text.Trim().ToUpper());
+            Regex regex;
+            try { regex = new Regex(this.txtSearchText.Text.Trim().ToUpper()); }
+            catch (ArgumentException) { return false; }
 
             foreach (Telerik.Windows.Controls.GridViewColumn column in RadGridLocked.Columns)
             {
