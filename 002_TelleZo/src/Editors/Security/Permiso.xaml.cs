@@ -34,8 +34,8 @@ namespace TelleZo.Editors.Security
 
         /// <summary>
         /// An Id_Permiso of 0 creates a new permission; any other value edits the existing one.
-        /// InitGestorsAndControls runs in both cases, even after Close(), and then binds to a null
-        /// _editingRow.
+        /// InitGestorsAndControls runs in both cases; if loading fails it binds to a null
+        /// _editingRow and the window closes as soon as it is loaded.
         /// </summary>
         public Permiso(int Id_Permiso)
             : this() 
@@ -60,7 +60,7 @@ namespace TelleZo.Editors.Security
             }
             else
             {
-                Close();
+                Loaded += (s, e) => Close();
             }
 
         }
@@ -73,7 +73,7 @@ namespace TelleZo.Editors.Security
             }
             else
             {
-                Close();
+                Loaded += (s, e) => Close();
             }
         }
         private void InitGestorsAndControls()
