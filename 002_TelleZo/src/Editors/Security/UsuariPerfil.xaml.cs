@@ -66,8 +66,8 @@ namespace TelleZo.Editors.Security
             //Cargar los datos del usuario en los controles del formulario
             txtNomUsuari.DataContext = _editingRow;
             txtLogin.DataContext = _editingRow;
-            txtpasswd.Password = _cipher.UnCipher(_editingRow.passwd);
-            txtPassword.Password = txtpasswd.Password;
+            txtpasswd.Password = string.Empty;
+            txtPassword.Password = string.Empty;
         }
 
         /// <summary>
