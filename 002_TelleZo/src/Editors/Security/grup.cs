@@ -36,7 +36,7 @@ namespace TelleZo.Editors.Security
 
         /// <summary>
         /// An Id_Grup of 0 creates a new group; any other value loads that group for editing. If
-        /// either step fails the window calls Close() from inside its constructor.
+        /// either step fails nothing is bound and the window closes as soon as it is loaded.
         /// </summary>
         public Grup(int Id_Grup) : this()
         {
@@ -44,6 +44,8 @@ namespace TelleZo.Editors.Security
                 NewGrup();
             else
                 ModGrup(Id_Grup);
+            if (_editingRow == null)
+                return;
             // This must run after NewGrup or ModGrup, so that it takes the DataSet the group row
             // lives in. The permission rows added later go into that same DataSet.
             _dsEmpreses = (DSEmpreses)_gestorGrups.DataSet;
@@ -81,7 +83,7 @@ namespace TelleZo.Editors.Security
                     txtNom.IsEnabled = false;
             }
             else
-                Close();
+                Loaded += (s, e) => Close();
         }
 
         private void NewGrup()
@@ -91,7 +93,7 @@ namespace TelleZo.Editors.Security
                 _editingRow = _gestorGrups.FilaGrup;
             }
             else
-                Close();
+                Loaded += (s, e) => Close();
         }
 
         /// <summary>
