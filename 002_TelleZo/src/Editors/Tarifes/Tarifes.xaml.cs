@@ -167,9 +167,9 @@ namespace TelleZo.Editors.Tarifes
         #endregion
         #region Cridar / Validar Datos
         /// <summary>
-        /// A form is valid only when the name binding pushes to the row without error, a parent is
-        /// selected and a calculation type is chosen. The explicit UpdateSource is needed because
-        /// the name binding is Explicit.
+        /// A form is valid only when the name binding pushes to the row without error and, for a
+        /// tariff that is not a cost tariff, a parent is selected and a calculation type is chosen.
+        /// The explicit UpdateSource is needed because the name binding is Explicit.
         /// </summary>
         private bool IsValidForm()
         {
@@ -180,9 +180,10 @@ namespace TelleZo.Editors.Tarifes
             _valid = !(TxtNom.GetBindingExpression(TextBox.TextProperty).HasError);
 
             //Chequejar el Control
-            _valid = _valid && (searchingControlTarifa.SelectedItem != null);
+            bool _esCost = (IsCost.IsChecked == true);
+            _valid = _valid && (_esCost || searchingControlTarifa.SelectedItem != null);
 
-            return (_valid && !(cmbTipoCalculPreu.SelectedIndex == -1));
+            return (_valid && (_esCost || !(cmbTipoCalculPreu.SelectedIndex == -1)));
         }
         #endregion
 
