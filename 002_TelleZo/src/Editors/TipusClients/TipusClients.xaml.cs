@@ -43,6 +43,7 @@ namespace TelleZo.Editors.TipusClients
             if (_idTipusClients == -1)
             {
                 gestorTipusClients.CreateNewMainObject();
+                _loaded = true;
                 InicialitzarDataContext();
             }
             else
