@@ -160,9 +160,9 @@ namespace TelleZo.Editors.TipusIva
         private void TxtDataInici_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // The date bindings are OneWay, so these handlers are the only path from the pickers
-            // back to the row. Skipping events before Loaded, and those with nothing removed,
-            // keeps the initial binding from counting as an edit.
-            if (_carregat && e.RemovedItems.Count > 0)
+            // back to the row. Skipping events before Loaded, and for an existing row those with
+            // nothing removed, keeps the initial binding from counting as an edit.
+            if (_carregat && (e.RemovedItems.Count > 0 || _id_TipusIva == -1))
             {
                 if (TxtDataInici.SelectedValue != null) gestorIva.FilaTipusIva.FechaInicio = TxtDataInici.SelectedValue.Value;
             }            
