@@ -260,7 +260,7 @@ namespace TelleZo
                     {
                         if (Imatge.UriSource.IsAbsoluteUri)
                         {
-                            FileStream fs = new FileStream(Imatge.UriSource.AbsolutePath, FileMode.Open, FileAccess.Read);
+                            FileStream fs = new FileStream(Imatge.UriSource.LocalPath, FileMode.Open, FileAccess.Read);
                             // As in the path overload, the buffer has one extra trailing zero
                             // byte.
                             BytesOut = new Byte[fs.Length + 1];
@@ -328,7 +328,7 @@ namespace TelleZo
             {
                 if (Numero.Length - Numero.IndexOf(",") == 2)
                 {
-                    ParteDecimal = String.Empty;
+                    ParteDecimal = "0";
                 }
                 else
                 {
@@ -467,7 +467,7 @@ namespace TelleZo
             schclone.SelectedTimeSlot = sch.SelectedTimeSlot;
 
             Index = Functions.BuscarDocument(RadPaneGroup, Taula);
-            if (Index <= 0)
+            if (Index <= 0 && (RadPaneGroup.Items.Count == 0 || ((RadDocumentPane)RadPaneGroup.Items[0]).Name != Taula.Replace(" ", "")))
             {
                 Telerik.Windows.Controls.RadDocumentPane NewDoc = new RadDocumentPane();
                 NewDoc.CanFloat = false;
@@ -493,6 +493,7 @@ namespace TelleZo
         {
             double DStart = 0;
             double DPart = 0;
+            bool Primer = true;
             char iPrev = (char)0;
             char iNext = (char)0; 
 
@@ -504,8 +505,9 @@ namespace TelleZo
 
             while (iPrev != 0)
             {
-                if (DStart == 0)
+                if (Primer)
                 {
+                    Primer = false;
                     DStart = BuscarOperant(ref Formula, iPrev);
                     iNext = BuscarPrimerOperador(ref Formula);
                 }
@@ -519,7 +521,7 @@ namespace TelleZo
                     DPart = System.Convert.ToDouble(Formula);
                 }
 
-                if (DPart != 0)
+                if (DPart != 0 || iPrev == '*')
                 {
                     DStart = AplicarFormula(DStart, iPrev, DPart);
                 }
@@ -539,8 +541,8 @@ namespace TelleZo
             {
                 if (Formula.IndexOf(Operador.ToString()) > 0)
                 {
-                    Operant = System.Convert.ToDouble(Strings.Left(Formula, Formula.IndexOf(Operador.ToString()) - 1));
-                    Formula = Strings.Mid(Formula, Formula.IndexOf(Operador.ToString()) + 1 );
+                    Operant = System.Convert.ToDouble(Strings.Left(Formula, Formula.IndexOf(Operador.ToString())));
+                    Formula = Strings.Mid(Formula, Formula.IndexOf(Operador.ToString()) + 2 );
                 }
                 else
                 {
@@ -558,7 +560,8 @@ namespace TelleZo
 
         /// <summary>
         /// Returns the operator found earliest in Formula, or (char)0. An index of 0 is moved to
-        /// 1000 so a leading sign is not taken as an operator. Formula is never modified.
+        /// 1000 so a leading sign is not taken as an operator; a missing operator is moved there
+        /// too. Formula is never modified.
         /// </summary>
         private static char BuscarPrimerOperador(ref string Formula)
         {
@@ -567,11 +570,11 @@ namespace TelleZo
             int OperadorSuma = Formula.IndexOf("+");
             int OperadorResta = Formula.IndexOf("-");
 
-            if (OperadorDiv == 0) OperadorDiv = 1000;
-            if (OperadorMultiplica == 0) OperadorMultiplica = 1000;
+            if (OperadorDiv <= 0) OperadorDiv = 1000;
+            if (OperadorMultiplica <= 0) OperadorMultiplica = 1000;
 
-            if (OperadorResta == 0) OperadorResta = 1000;
-            if (OperadorSuma == 0) OperadorSuma = 1000;
+            if (OperadorResta <= 0) OperadorResta = 1000;
+            if (OperadorSuma <= 0) OperadorSuma = 1000;
             
             if (OperadorDiv > 0)
             {
