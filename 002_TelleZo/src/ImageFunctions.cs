@@ -35,6 +35,7 @@ namespace TelleZo
             System.Drawing.Image img = new System.Drawing.Bitmap(ImagePath);
             Decimal OrgHeight = img.Height;
             Decimal OrgWidth = img.Width;
+            img.Dispose();
 
             Double pWidth = Convert.ToDouble(OrgWidth) / Convert.ToDouble(maxWidth);
             Double pHeigth = Convert.ToDouble(OrgHeight) / Convert.ToDouble(maxHeight);
@@ -150,8 +151,8 @@ namespace TelleZo
             }
 
             // A RenderTargetBitmap is a BitmapSource, so images from CreateResizedImage always
-            // pass this check.
-            if (image is BitmapSource)
+            // pass the type check.
+            if (image is BitmapSource && encoder != null)
             {
                 var stream = new MemoryStream();
                 encoder.Frames.Add(BitmapFrame.Create(image as BitmapSource));
@@ -205,7 +206,7 @@ namespace TelleZo
                     encoder = new TiffBitmapEncoder();
                     break;
             }
-            if (image is BitmapSource)
+            if (image is BitmapSource && encoder != null)
             {
                 var stream = new MemoryStream();
                 encoder.Frames.Add(BitmapFrame.Create(image as BitmapSource));
