@@ -62,6 +62,11 @@ namespace Sys.CoreGestor.DAL.Documents.DSDocumentsTableAdapters
         {
             return FillWhere(dataTable, "\"Id_AlbaranVendaLinia\" IN (SELECT \"Id_AlbaranVendaLinia\" FROM \"AlbaransVendaLinies\" WHERE \"Id_AlbaranVenda\" = @p0)", Id_AlbaranVenda);
         }
+
+        public int FillByArticle(DSDocuments.AlbaransVendaLiniesContentDataTable dataTable, long Id_Article)
+        {
+            return FillWhere(dataTable, "\"Id_Article\" = @p0", Id_Article);
+        }
     }
 
     public class AlbaransVendaVistaTableAdapter : TableAdapterBase<DSDocuments.AlbaransVendaVistaDataTable>

@@ -63,6 +63,11 @@ namespace Sys.CoreGestor.DAL.Documents.DSDocumentsTableAdapters
         {
             return FillWhere(dataTable, "\"Id_FacturaVendaLinia\" IN (SELECT \"Id_FacturaVendaLinia\" FROM \"FacturesVendaLinies\" WHERE \"Id_FacturaVenda\" = @p0)", Id_FacturaVenda);
         }
+
+        public int FillByArticle(DSDocuments.FacturesVendaLiniesContentDataTable dataTable, long Id_Article)
+        {
+            return FillWhere(dataTable, "\"Id_Article\" = @p0", Id_Article);
+        }
     }
 
     public class FacturesVendaVistaTableAdapter : TableAdapterBase<DSDocuments.FacturesVendaVistaDataTable>

@@ -57,6 +57,11 @@ namespace Sys.CoreGestor.DAL.Documents.DSDocumentsTableAdapters
         {
             return FillWhere(dataTable, "\"Id_PressupostVendaLinia\" IN (SELECT \"Id_PressupostVendaLinia\" FROM \"PressupostosVendaLinies\" WHERE \"Id_PressupostVenda\" = @p0)", Id_PressupostVenda);
         }
+
+        public int FillByArticle(DSDocuments.PressupostosVendaLiniesContentDataTable dataTable, long Id_Article)
+        {
+            return FillWhere(dataTable, "\"Id_Article\" = @p0", Id_Article);
+        }
     }
 
     public class PressupostosVendaVistaTableAdapter : TableAdapterBase<DSDocuments.PressupostosVendaVistaDataTable>

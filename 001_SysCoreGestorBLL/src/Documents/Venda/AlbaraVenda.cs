@@ -238,6 +238,8 @@ namespace Sys.CoreGestor.BLL.Documents.Venda
         {
             _ds.AlbaransVendaLinies.Clear();
             _taLinies.FillByArticle(_ds.AlbaransVendaLinies, Id_Article);
+            _ds.AlbaransVendaLiniesContent.Clear();
+            _taContent.FillByArticle(_ds.AlbaransVendaLiniesContent, Id_Article);
             _loaded = _ds.AlbaransVendaLinies.Count > 0;
         }
 

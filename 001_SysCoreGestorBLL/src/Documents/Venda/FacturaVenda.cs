@@ -329,6 +329,8 @@ namespace Sys.CoreGestor.BLL.Documents.Venda
         {
             _ds.FacturesVendaLinies.Clear();
             _taLinies.FillByArticle(_ds.FacturesVendaLinies, Id_Article);
+            _ds.FacturesVendaLiniesContent.Clear();
+            _taContent.FillByArticle(_ds.FacturesVendaLiniesContent, Id_Article);
             _loaded = _ds.FacturesVendaLinies.Count > 0;
         }
 

@@ -208,6 +208,8 @@ namespace Sys.CoreGestor.BLL.Documents.Venda
         {
             _ds.PressupostosVendaLinies.Clear();
             _taLinies.FillByArticle(_ds.PressupostosVendaLinies, Id_Article);
+            _ds.PressupostosVendaLiniesContent.Clear();
+            _taContent.FillByArticle(_ds.PressupostosVendaLiniesContent, Id_Article);
             _loaded = _ds.PressupostosVendaLinies.Count > 0;
         }
 

@@ -113,9 +113,9 @@ namespace TelleZo.Llistats.Articles
                 int liniesArticles = gestorPresVenda.DataSet.PressupostosVendaLinies.Cast<DSDocuments.PressupostosVendaLiniesRow>().Where(rowLinPre => rowLinPre.RowState != System.Data.DataRowState.Deleted && !rowLinPre.IsId_ArticleNull() && rowLinPre.Id_Article == _rowArticles.Id_Article).ToList().Count();
                 liniesArticles += gestorPresVenda.DataSet.PressupostosVendaLiniesContent.Cast<DSDocuments.PressupostosVendaLiniesContentRow>().Where(rowLinPreCont => rowLinPreCont.RowState != System.Data.DataRowState.Deleted && rowLinPreCont.Id_Article == _rowArticles.Id_Article).ToList().Count();
                 liniesArticles += gestorAlbaraVenda.DataSet.AlbaransVendaLinies.Cast<DSDocuments.AlbaransVendaLiniesRow>().Where(rowLinAlb => rowLinAlb.RowState != System.Data.DataRowState.Deleted && !rowLinAlb.IsId_ArticleNull() && rowLinAlb.Id_Article == _rowArticles.Id_Article).ToList().Count();
-                liniesArticles += gestorPresVenda.DataSet.AlbaransVendaLiniesContent.Cast<DSDocuments.AlbaransVendaLiniesContentRow>().Where(rowLinAlbCont => rowLinAlbCont.RowState != System.Data.DataRowState.Deleted && rowLinAlbCont.Id_Article == _rowArticles.Id_Article).ToList().Count();
+                liniesArticles += gestorAlbaraVenda.DataSet.AlbaransVendaLiniesContent.Cast<DSDocuments.AlbaransVendaLiniesContentRow>().Where(rowLinAlbCont => rowLinAlbCont.RowState != System.Data.DataRowState.Deleted && rowLinAlbCont.Id_Article == _rowArticles.Id_Article).ToList().Count();
                 liniesArticles += gestorFacturaVenda.DataSet.FacturesVendaLinies.Cast<DSDocuments.FacturesVendaLiniesRow>().Where(rowLinFac => rowLinFac.RowState != System.Data.DataRowState.Deleted && !rowLinFac.IsId_ArticleNull() && rowLinFac.Id_Article == _rowArticles.Id_Article).ToList().Count();
-                liniesArticles += gestorPresVenda.DataSet.FacturesVendaLiniesContent.Cast<DSDocuments.FacturesVendaLiniesContentRow>().Where(rowLinFacCont => rowLinFacCont.RowState != System.Data.DataRowState.Deleted && rowLinFacCont.Id_Article == _rowArticles.Id_Article).ToList().Count();
+                liniesArticles += gestorFacturaVenda.DataSet.FacturesVendaLiniesContent.Cast<DSDocuments.FacturesVendaLiniesContentRow>().Where(rowLinFacCont => rowLinFacCont.RowState != System.Data.DataRowState.Deleted && rowLinFacCont.Id_Article == _rowArticles.Id_Article).ToList().Count();
 
                 if (liniesArticles == 0)
                 {
@@ -609,9 +609,16 @@ namespace TelleZo.Llistats.Articles
 
             // The search text is used as a regular expression pattern. Both sides are upper-cased,
             // so the match ignores case: "ab" matches "Cable". Characters with regex meaning act
-            // as pattern syntax, and an invalid pattern such as "(" makes the Regex constructor
-            // throw.
-            System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(txtSearchText.Text.Trim().ToUpper());
+            // as pattern syntax, and an invalid pattern such as "(" matches no row.
+            System.Text.RegularExpressions.Regex regex;
+            try
+            {
+                regex = new System.Text.RegularExpressions.Regex(txtSearchText.Text.Trim().ToUpper());
+            }
+            catch (ArgumentException)
+            {
+                return false;
+            }
             // Each grid column's UniqueName is looked up as a data column name. Combo columns
             // therefore match on the stored id, not on the displayed name.
             foreach (Telerik.Windows.Controls.GridViewColumn dataColumn in RadGridArticles.Columns)
