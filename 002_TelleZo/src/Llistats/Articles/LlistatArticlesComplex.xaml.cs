@@ -153,6 +153,7 @@ namespace TelleZo.Llistats.Articles
             _dsArticlesComplex = (DAL.FamiliesArticles.DSArticlesComplex)gestorArticlesComplex.DataSet;
 
             Window owner = null;
+            IntPtr ownerHandle = IntPtr.Zero;
             //Asistent del artículo
             assistent = new Assistent(-1, ref _dsArticlesComplex); // ArticlesComplex
             assistent.RadPaneGroup = this.RadPaneGroup;
@@ -164,16 +165,17 @@ namespace TelleZo.Llistats.Articles
             assistent.LbClient.Visibility = Visibility.Hidden;
 
             // The main window belongs to the UI thread, so it is disabled through its dispatcher.
-            // BeginInvoke is asynchronous, so owner is usually still null when it is assigned to
-            // the wizard below.
-            this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(delegate
+            // Invoke waits for the delegate, and the owner is set through its window handle
+            // because the wizard lives on another thread.
+            this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(delegate
             {
                 Application.Current.MainWindow.IsEnabled = false;
                 owner = Application.Current.MainWindow;
+                ownerHandle = new System.Windows.Interop.WindowInteropHelper(owner).Handle;
             }
                ));
 
-            assistent.Owner = owner;
+            new System.Windows.Interop.WindowInteropHelper(assistent).Owner = ownerHandle;
             assistent.ShowInTaskbar = false;
             assistent.ShowDialog();
             if (assistent.GoodClosed)
@@ -229,6 +231,7 @@ namespace TelleZo.Llistats.Articles
 
             _dsArticlesComplex = (DAL.FamiliesArticles.DSArticlesComplex)gestorArticlesComplex.DataSet;
             Window owner = null;
+            IntPtr ownerHandle = IntPtr.Zero;
             assistent = new Assistent(RowArticleComplex.Id_ArticleComplex, ref _dsArticlesComplex); // ArticlesComplex
             assistent.RadPaneGroup = this.RadPaneGroup;
 
@@ -239,16 +242,17 @@ namespace TelleZo.Llistats.Articles
             assistent.LbClient.Visibility = Visibility.Hidden;
 
             assistent.ShowInTaskbar = false;
-            // Same asynchronous disable as in NewArticleComplex. Unlike that method, no Loading
+            // Same disable as in NewArticleComplex. Unlike that method, no Loading
             // run follows the rebind, so a search filter is not reapplied after an edit.
-            this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(delegate
+            this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(delegate
             {
                 Application.Current.MainWindow.IsEnabled = false;
                 owner = Application.Current.MainWindow;
+                ownerHandle = new System.Windows.Interop.WindowInteropHelper(owner).Handle;
             }
                ));
 
-            assistent.Owner = owner;
+            new System.Windows.Interop.WindowInteropHelper(assistent).Owner = ownerHandle;
             assistent.ShowDialog();
             if (assistent.GoodClosed)
             {
