@@ -128,7 +128,9 @@ namespace TelleZo.Llistats.Colors
         {
             // Rebinds after every load, but after a delete only when the save succeeded. A refused
             // or failed delete leaves the grid as it was.
-            if (_arguments == "Loading" || (_arguments == "Deleting" && _saved))
+            if (e.Error != null)
+                MessageBox.Show(e.Error.Message);
+            else if (_arguments == "Loading" || (_arguments == "Deleting" && _saved))
             { 
                 RefreshGrupColors();
             }
@@ -148,6 +150,8 @@ namespace TelleZo.Llistats.Colors
                 _arguments = "Loading";
                 busyIndicator.BusyContent = idiomas.cargando_grupo_de_colores;
                 busyIndicator.IsBusy = true;
+                if (RadGridGrupColors.ItemsSource == _gestorGrupColors.DataSet.GrupColors)
+                    RadGridGrupColors.ItemsSource = null;
                 _backgroundWorker.RunWorkerAsync();
             }
         }
@@ -403,9 +407,17 @@ namespace TelleZo.Llistats.Colors
                 return true;
             else
             {
-                // The search text is used as a regular expression. Both sides are upper-cased, so
-                // the match ignores case: "ver" becomes "VER" and matches a Nom of "Verd".
-                Regex r = new Regex(txtSearchText.Text.Trim().ToUpper());
+                // The search text is used as a regular expression, matched without regard to
+                // case: "ver" matches a Nom of "Verd".
+                Regex r;
+                try
+                {
+                    r = new Regex(txtSearchText.Text.Trim(), RegexOptions.IgnoreCase);
+                }
+                catch (ArgumentException)
+                {
+                    return false;
+                }
                 foreach (Telerik.Windows.Controls.GridViewColumn dataColumn in RadGridGrupColors.Columns)
                 {
                     // Each grid column is matched to a table column through its UniqueName, so
