@@ -200,8 +200,8 @@ namespace TelleZo.Llistats.Entitats
                 busyIndicator.BusyContent = idiomas.cargando_comercial + " " + RowBanc.NomFiscal + " ...";
                 busyIndicator.IsBusy = true;
                 arguments = "Editing";
-                // The editor is built on its own STA thread because WPF controls require an STA
-                // apartment. IsBackground keeps this thread from holding the process open on exit.
+                // EditBanc runs on its own STA thread and hands the editor construction to the
+                // dispatcher. IsBackground keeps this thread from holding the process open on exit.
                 Thread t = new Thread(EditBanc);
                 t.SetApartmentState(ApartmentState.STA);
                 t.IsBackground = true;
@@ -312,16 +312,16 @@ namespace TelleZo.Llistats.Entitats
         /// </summary>
         private void EditBanc()
         {
-            entitat = new TelleZo.Editors.Entitats.Entitat();
-            entitat.Id = RowBanc.Id_Banc;
-            entitat.Id_Entitat = RowBanc.Id_Entitat;
-            entitat.TipusEntitat = 3;
-            entitat.RadPaneGroup = RadPaneGroup;
-            entitat.BtEliminar.IsEnabled = true;
-            // Opening the editor and clearing the busy indicator go back through the dispatcher,
-            // since EditBanc runs off the UI thread.
+            // Creating and opening the editor and clearing the busy indicator go back through the
+            // dispatcher, since EditBanc runs off the UI thread.
             this.Dispatcher.BeginInvoke(new Action(() =>
             {
+                entitat = new TelleZo.Editors.Entitats.Entitat();
+                entitat.Id = RowBanc.Id_Banc;
+                entitat.Id_Entitat = RowBanc.Id_Entitat;
+                entitat.TipusEntitat = 3;
+                entitat.RadPaneGroup = RadPaneGroup;
+                entitat.BtEliminar.IsEnabled = true;
                 entitat.EditarEntitat();
                 busyIndicator.IsBusy = false;
             }), DispatcherPriority.Normal, null);
@@ -392,7 +392,15 @@ namespace TelleZo.Llistats.Entitats
                 return true;
             // The trimmed, upper-cased search text is used as a regular expression pattern.
             // Matching is case-insensitive because both sides are upper-cased.
-            Regex reg = new Regex(txtSearchText.Text.Trim().ToUpper());
+            Regex reg;
+            try
+            {
+                reg = new Regex(txtSearchText.Text.Trim().ToUpper());
+            }
+            catch (ArgumentException)
+            {
+                reg = new Regex(Regex.Escape(txtSearchText.Text.Trim().ToUpper()));
+            }
             // Every grid column is tested, hidden ones included. A search can therefore match on
             // Id_Entitat or Id_Banc even though those columns are not shown.
             foreach (Telerik.Windows.Controls.GridViewColumn column in RadGridBancs.Columns)
