@@ -239,8 +239,8 @@ namespace TelleZo.Llistats.Entitats
 
                 _arguments = "Editing";
 
-                // Editing runs on a separate STA thread because Entitat is a WPF control, and WPF
-                // elements can only be created on an STA thread.
+                // Editing is started from a separate STA thread, which hands the creation of the
+                // Entitat WPF control to the UI thread through the Dispatcher.
                 Thread thread = new Thread(EditComercial);
                 thread.SetApartmentState(ApartmentState.STA);
                 thread.IsBackground = true;
@@ -380,18 +380,18 @@ namespace TelleZo.Llistats.Entitats
         /// </summary>
         private void EditComercial()
         {
-            entitat = new Entitat();
-
-            entitat.Id = _rowComercial.Id_Comercial;
-            entitat.Id_Entitat = _rowComercial.Id_Entitat;
-            entitat.TipusEntitat = 2;
-            entitat.RadPaneGroup = RadPaneGroup;
-            // Entitat and its buttons belong to this background thread, while EditarEntitat runs
-            // on the UI thread through the Dispatcher.
-            entitat.BtEliminar.IsEnabled = true;
-
             Dispatcher.BeginInvoke(new Action(() =>
             {
+                entitat = new Entitat();
+
+                entitat.Id = _rowComercial.Id_Comercial;
+                entitat.Id_Entitat = _rowComercial.Id_Entitat;
+                entitat.TipusEntitat = 2;
+                entitat.RadPaneGroup = RadPaneGroup;
+                // Entitat and its buttons are created and edited on the UI thread through the
+                // Dispatcher.
+                entitat.BtEliminar.IsEnabled = true;
+
                 entitat.EditarEntitat();
                 // The busy indicator is cleared here rather than in RunWorkerCompleted, since
                 // editing does not use the BackgroundWorker.
@@ -482,7 +482,15 @@ namespace TelleZo.Llistats.Entitats
 
             // The search text is used as a regular expression, not a literal, and both sides are
             // upper-cased so the match ignores case; for example "AN" matches "Joan".
-            System.Text.RegularExpressions.Regex rgx = new System.Text.RegularExpressions.Regex(this.txtSearchText.Text.Trim().ToUpper());
+            System.Text.RegularExpressions.Regex rgx;
+            try
+            {
+                rgx = new System.Text.RegularExpressions.Regex(this.txtSearchText.Text.Trim().ToUpper());
+            }
+            catch (ArgumentException)
+            {
+                return false;
+            }
 
             foreach (Telerik.Windows.Controls.GridViewColumn col in RadGridComercials.Columns)
             {
