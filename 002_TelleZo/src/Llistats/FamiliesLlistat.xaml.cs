@@ -175,6 +175,13 @@ namespace TelleZo.Llistats
 
         void _backgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                busyIndicator.IsBusy = false;
+                MessageBox.Show(e.Error.Message);
+                return;
+            }
+
             // && binds tighter than ||: this reads as Loading, or Deleting with a successful save.
             // A refused or failed delete leaves the grid as it was.
             if (_arguments == "Loading" || _arguments == "Deleting" && _saved)
