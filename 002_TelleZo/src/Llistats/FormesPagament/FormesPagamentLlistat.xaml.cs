@@ -340,7 +340,15 @@ namespace TelleZo.Llistats.FormesPagament
             if (this.txtSearchText.Text.Trim().Length == 0)
                 return true;
 
-            Regex rg = new Regex(this.txtSearchText.Text.Trim().ToUpper());
+            Regex rg;
+            try
+            {
+                rg = new Regex(this.txtSearchText.Text.Trim().ToUpper());
+            }
+            catch (ArgumentException)
+            {
+                rg = new Regex(Regex.Escape(this.txtSearchText.Text.Trim().ToUpper()));
+            }
 
             foreach (Telerik.Windows.Controls.GridViewColumn column in this.RadGridFP.Columns)
             {
@@ -352,9 +360,9 @@ namespace TelleZo.Llistats.FormesPagament
                     if (row.Table.Columns.Contains(column.UniqueName))
                     {
                         // The search text is compiled as a regular expression, so characters like
-                        // ( [ * + ? change the match meaning, and an unbalanced pattern throws
-                        // ArgumentException from the Regex constructor above while the user is
-                        // still typing. Both sides are upper-cased so the match ignores case
+                        // ( [ * + ? change the match meaning, and an unbalanced pattern is
+                        // matched as literal text while the user is still typing. Both sides
+                        // are upper-cased so the match ignores case
                         // without RegexOptions.
                         if (rg.IsMatch(row[column.UniqueName].ToString().ToUpper()))
                         {
