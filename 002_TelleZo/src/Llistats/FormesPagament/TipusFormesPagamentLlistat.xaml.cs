@@ -184,6 +184,12 @@ namespace TelleZo.Llistats.FormesPagament
                     RadGridTipusFP.Rebind();
                 }
             }
+            else
+            {
+                RadGridTipusFP.DataContext = null;
+                RadGridTipusFP.ItemsSource = null;
+                RadGridTipusFP.Rebind();
+            }
         }
 
         private void btnDelete_Click(object sender, RoutedEventArgs e)
