@@ -179,7 +179,7 @@ namespace TelleZo.Llistats.Partides
         private void Search()
         {
            
-            // When the source table has no rows, the grid keeps whatever it was last bound to.
+            // When the source table has no rows, the grid is cleared.
             if (_gestorPartides.DataSet.Partidas.Rows.Count > 0)
             {
 
@@ -210,6 +210,12 @@ namespace TelleZo.Llistats.Partides
                     RadGridPartides.ItemsSource = null;
                     RadGridPartides.Rebind();
                 }
+            }
+            else
+            {
+                RadGridPartides.DataContext = null;
+                RadGridPartides.ItemsSource = null;
+                RadGridPartides.Rebind();
             }
         }
 
@@ -257,7 +263,16 @@ namespace TelleZo.Llistats.Partides
             {
                 // The trimmed, upper-cased search text is used as a regular expression pattern,
                 // not as a literal, so characters such as '.', '*' or '(' act as pattern syntax.
-                System.Text.RegularExpressions.Regex rgx = new System.Text.RegularExpressions.Regex(txtSearchText.Text.Trim().ToUpper());
+                // Text that is not a valid pattern is matched as a literal instead.
+                System.Text.RegularExpressions.Regex rgx;
+                try
+                {
+                    rgx = new System.Text.RegularExpressions.Regex(txtSearchText.Text.Trim().ToUpper());
+                }
+                catch (ArgumentException)
+                {
+                    rgx = new System.Text.RegularExpressions.Regex(System.Text.RegularExpressions.Regex.Escape(txtSearchText.Text.Trim().ToUpper()));
+                }
 
                 foreach (Telerik.Windows.Controls.GridViewColumn column in RadGridPartides.Columns)
                 {
