@@ -146,7 +146,7 @@ namespace TelleZo.Llistats.Security
 
         private void Search()
         {
-            // With an empty table this does nothing, so the grid keeps whatever it showed before.
+            // With an empty table the grid is cleared as well.
             if (((DSEmpreses)_gestorEmpreses.DataSet).EmpresesVista.Rows.Count > 0)
             {
                 // Rows marked Deleted are left out because reading their columns throws; every
@@ -177,6 +177,12 @@ namespace TelleZo.Llistats.Security
                     RadGridEmpreses.ItemsSource = null;
                     RadGridEmpreses.Rebind();
                 }
+            }
+            else
+            {
+                this.RadGridEmpreses.DataContext = null;
+                RadGridEmpreses.ItemsSource = null;
+                RadGridEmpreses.Rebind();
             }
         }
         #endregion
