@@ -367,9 +367,18 @@ namespace TelleZo.Llistats.Series
             }
             else
             {
-                // The text is used as a regular expression, not a literal; both sides are
-                // upper-cased so matching ignores case, e.g. "fac" finds "FACTURA".
-                Regex regex = new Regex(txtSearchText.Text.Trim().ToUpper());
+                // The text is used as a regular expression, or as a literal when it is not a
+                // valid pattern; both sides are upper-cased so matching ignores case, e.g. "fac"
+                // finds "FACTURA".
+                Regex regex;
+                try
+                {
+                    regex = new Regex(txtSearchText.Text.Trim().ToUpper());
+                }
+                catch (ArgumentException)
+                {
+                    regex = new Regex(Regex.Escape(txtSearchText.Text.Trim().ToUpper()));
+                }
                 foreach (GridViewColumn column in RadGridSeries.Columns)
                 {
                     if (column.UniqueName != null && column.UniqueName.Length > 0)
