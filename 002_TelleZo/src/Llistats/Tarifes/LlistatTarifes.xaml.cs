@@ -39,13 +39,13 @@ namespace TelleZo.Llistats.Tarifes
         {
             this.InitializeComponent();
             InicialitzarTarifes();
-            // The first load starts in the constructor, so the busy indicator can already be
-            // showing when the control first appears.
-            this.InitTarifes(true);
             this._backgroundWorker.DoWork += new DoWorkEventHandler(_backgroundWorker_DoWork);
             this._backgroundWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(_backgroundWorker_RunWorkerCompleted);
             this.RadGridTarifes.Items.CollectionChanged += new NotifyCollectionChangedEventHandler(Items_CollectionChanged);
             this.Loaded += new RoutedEventHandler(LlistatTarifes_Loaded);
+            // The first load starts in the constructor, so the busy indicator can already be
+            // showing when the control first appears.
+            this.InitTarifes(true);
         }
         private void _backgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
@@ -302,7 +302,8 @@ namespace TelleZo.Llistats.Tarifes
                        Where(row => row.RowState != DataRowState.Deleted && !row.Cost && HasColumnsMatches(row)).ToArray<DSTarifes.TarifesRow>();
                     using (DSTarifes dsTarifes = new DSTarifes())
                     {
-                        // Unlike the unfiltered path, this merge runs with constraints enabled.
+                        // As in the unfiltered path, this merge runs with constraints disabled.
+                        dsTarifes.EnforceConstraints = false;
                         dsTarifes.Merge(tarifes);
                         this.RadGridTarifes.DataContext = dsTarifes;
                         this.RadGridTarifes.ItemsSource = dsTarifes.Tarifes;
@@ -439,10 +440,12 @@ namespace TelleZo.Llistats.Tarifes
             if (txtSearchText.Text.Trim().Length == 0) return true;
 
             // The search text is used as a regular expression, so characters such as dots or
-            // brackets act as pattern syntax rather than literal text. An unbalanced bracket makes
-            // this constructor throw. Both sides are upper-cased, so matching ignores case without
-            // needing RegexOptions.
-            Regex regex = new Regex(txtSearchText.Text.Trim().ToUpper());
+            // brackets act as pattern syntax rather than literal text. Text that is not a valid
+            // pattern, such as an unbalanced bracket, is matched literally instead. Both sides are
+            // upper-cased, so matching ignores case without needing RegexOptions.
+            Regex regex;
+            try { regex = new Regex(txtSearchText.Text.Trim().ToUpper()); }
+            catch (ArgumentException) { regex = new Regex(Regex.Escape(txtSearchText.Text.Trim().ToUpper())); }
             // Only columns shown in the grid are searched, and only those whose UniqueName is also
             // a column of the data row. The first column that matches ends the loop.
             foreach (var column in this.RadGridTarifes.Columns)
