@@ -138,8 +138,7 @@ namespace TelleZo.Llistats.TipusClients
         }
 
         /// <summary>
-        /// If the cached table has no rows at all, nothing is rebound and the grid keeps whatever
-        /// it showed before.
+        /// If the cached table has no rows at all, the grid is cleared and rebound.
         /// </summary>
         void Search()
         {
@@ -170,6 +169,12 @@ namespace TelleZo.Llistats.TipusClients
                     this.RadGridTipusClients.ItemsSource = null;
                     this.RadGridTipusClients.Rebind();
                 }
+            }
+            else
+            {
+                this.RadGridTipusClients.DataContext = null;
+                this.RadGridTipusClients.ItemsSource = null;
+                this.RadGridTipusClients.Rebind();
             }
         }
 
@@ -258,9 +263,16 @@ namespace TelleZo.Llistats.TipusClients
                 return true;
             }
             // The typed text is used as a regular expression, upper-cased like the cell values, so
-            // the match ignores case; text that is not a valid pattern makes the constructor
-            // throw.
-            Regex regex = new Regex(this.txtSearchText.Text.Trim().ToUpper());
+            // the match ignores case; text that is not a valid pattern matches no row.
+            Regex regex;
+            try
+            {
+                regex = new Regex(this.txtSearchText.Text.Trim().ToUpper());
+            }
+            catch (ArgumentException)
+            {
+                return false;
+            }
             // Only grid columns whose unique name is also a table column are searched, so the
             // hidden id column is skipped when its name differs from the table's.
             foreach (Telerik.Windows.Controls.GridViewColumn column in this.RadGridTipusClients.Columns)
