@@ -166,8 +166,7 @@ namespace TelleZo.Llistats.TipusComercials
 
         private void Search()
         {
-            // When the loaded table has no rows, nothing here runs and the grid keeps whatever it
-            // was bound to before.
+            // When the loaded table has no rows, the grid is cleared.
             if (((DSTipusComercials)_gestorTipusComercials.DataSet).TipusComercials.Rows.Count > 0)
             {
 
@@ -199,6 +198,12 @@ namespace TelleZo.Llistats.TipusComercials
                     RadGridTipusComercials.ItemsSource = null;
                     RadGridTipusComercials.Rebind();
                 }
+            }
+            else
+            {
+                RadGridTipusComercials.DataContext = null;
+                RadGridTipusComercials.ItemsSource = null;
+                RadGridTipusComercials.Rebind();
             }
         }
 
