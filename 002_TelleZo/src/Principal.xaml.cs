@@ -833,10 +833,13 @@ namespace TelleZo
             _timerAvisos.Interval = TimeSpan.FromMinutes(1);
             _timerSincronitzarCalendari.Interval = TimeSpan.FromMinutes(10);
 
+            _timerAvisos.Tick -= ShowPopup;
+            _timerSincronitzarCalendari.Tick -= SincronitzaCalendari;
             _timerAvisos.Tick += ShowPopup;
             _timerSincronitzarCalendari.Tick += SincronitzaCalendari;
 
             _timerAvisos.Start();
+            _timerSincronitzarCalendari.Start();
         }
 
         private void ShowPopup(object sender, EventArgs e)
