@@ -466,8 +466,8 @@ namespace Sys.Desing
 
                     if (_obertura == 4)
                     {
-                        DibuixaOberturaEsquerra(width, height, 0 + (width / 2));
-                        DibuixaOberturaDreta(width, height, 0 + (width / 2));
+                        DibuixaPivotant(width, height, 0 - (width / 2));
+                        DibuixaPivotant(width, height, 0 + (width / 2));
                     }
 
                     break;
