@@ -81,7 +81,7 @@ namespace TelleZo.Validators
             bool vr = true;
 
             string _value = (value ?? string.Empty).ToString();
-            if ((_value.Trim().Length == 0))
+            if ((_value.Trim().Length == 0) || (_value.Trim() == "-1"))
             {
                 vr = false;
             }
