@@ -67,6 +67,25 @@ namespace TelleZo.Tests.Entities
         }
 
         [Fact]
+        public void AClientMadeInItsOwnDataSetIsSavedWithItsNewEntityAndAddress()
+        {
+            Client gestor = new Client();
+            DSEntitats ds = new DSEntitats();
+            Assert.True(gestor.CreateNewClientAndEntitat(ds, "Client en un altre DataSet"));
+            DSEntitats.EntitatDireccioRow direccio = ds.EntitatDireccio.NewEntitatDireccioRow();
+            direccio.Id_Entitat = ds.Entitat[0].Id_Entitat;
+            direccio.PerDefecte = true;
+            ds.EntitatDireccio.AddEntitatDireccioRow(direccio);
+            Assert.True(gestor.Save(ds));
+
+            Client other = new Client();
+            other.fillClient(ds.Clients[0].Id_Client);
+            Assert.Equal(ds.Entitat[0].Id_Entitat, other.FilaClient.Id_Entitat);
+            Assert.Equal("Client en un altre DataSet", other.FilaEntitat.NomFiscal);
+            Assert.Single(other.DataSet.EntitatDireccio);
+        }
+
+        [Fact]
         public void AClientIsNotDeletedWhileAQuoteIsItsOwn()
         {
             Client gestor = new Client();
