@@ -35,6 +35,21 @@ namespace TelleZo.Tests.Catalogue
         }
 
         [Fact]
+        public void ANewColourMadeAfterAnotherIsTheOneEdited()
+        {
+            color gestor = new color();
+            gestor.CreateNewMainObject("Existent test");
+            Assert.True(gestor.Save());
+            int id = gestor.FilaColor.Id_Color;
+
+            Assert.True(gestor.CreateNewMainObject("Nou test"));
+            gestor.FilaColor.Descripcio = "nou";
+            Assert.True(gestor.Save());
+            Assert.NotEqual(id, gestor.FilaColor.Id_Color);
+            Assert.Equal("nou", new color().getColor(gestor.FilaColor.Id_Color).Colors[0].Descripcio);
+        }
+
+        [Fact]
         public void AColourIsNotDeletedWhileASupplierGroupGivesIt()
         {
             color gestor = new color();
