@@ -29,6 +29,21 @@ namespace TelleZo.Tests.Catalogue
         }
 
         [Fact]
+        public void ANewSeriesMadeAfterAnotherIsTheOneEdited()
+        {
+            Serie gestor = new Serie();
+            gestor.CreateNewMainObject("Serie existent test");
+            Assert.True(gestor.Save());
+            int id = gestor.FilaSerie.Id_Serie;
+
+            Assert.True(gestor.CreateNewMainObject("Serie nova test"));
+            gestor.FilaSerie.Descripcio = "nova";
+            Assert.True(gestor.Save());
+            Assert.NotEqual(id, gestor.FilaSerie.Id_Serie);
+            Assert.Equal("nova", new Serie().getSerie(gestor.FilaSerie.Id_Serie).Series[0].Descripcio);
+        }
+
+        [Fact]
         public void ASeriesIsDeletedOnlyWhenNoSupplierArticleUsesIt()
         {
             Serie gestor = new Serie();
