@@ -267,8 +267,8 @@ namespace Sys.CoreGestor.BLL.Traduccions
 
         public void fillByIdiomaTaulaCamp(string idioma, string taula, string camp)
         {
-            // Only the DataSet is cleared here. The cached Fila* rows are not reset.
-            _dsTraduccions.Clear();
+            // The cached Fila* rows are reset together with the DataSet.
+            ClearDataSet();
 
             if (taula == "Articles")
             {
