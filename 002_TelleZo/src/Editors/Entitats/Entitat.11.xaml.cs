@@ -332,29 +332,29 @@ namespace TelleZo.Editors.Entitats
 
         private void TxtDiaPago2Client_ValueChanged(object sender, RadRangeBaseValueChangedEventArgs e)
         {
-            if (_carregat && _gestorClients.FilaClient.DiaPago2 != (short)TxtDiaPago2Client.Value.Value) _gestorClients.FilaClient.DiaPago2 = (short)TxtDiaPago2Client.Value.Value;
+            if (_carregat && TxtDiaPago2Client.Value.HasValue && _gestorClients.FilaClient.DiaPago2 != (short)TxtDiaPago2Client.Value.Value) _gestorClients.FilaClient.DiaPago2 = (short)TxtDiaPago2Client.Value.Value;
         }
 
         private void TxtDiaPago3Client_ValueChanged(object sender, RadRangeBaseValueChangedEventArgs e)
         {
-            if (_carregat && _gestorClients.FilaClient.DiaPago3 != (short)TxtDiaPago3Client.Value.Value) _gestorClients.FilaClient.DiaPago3 = (short)TxtDiaPago3Client.Value.Value;
+            if (_carregat && TxtDiaPago3Client.Value.HasValue && _gestorClients.FilaClient.DiaPago3 != (short)TxtDiaPago3Client.Value.Value) _gestorClients.FilaClient.DiaPago3 = (short)TxtDiaPago3Client.Value.Value;
         }
 
         private void TxtDiaPago1Proveidor_ValueChanged(object sender, RadRangeBaseValueChangedEventArgs e)
         {
             // Same load guard and change check as the client payment days, applied to the supplier
             // row.
-            if (_carregat && _gestorProveidors.FilaProveidor.DiaPago1 != (short)TxtDiaPago1Proveidor.Value.Value) _gestorProveidors.FilaProveidor.DiaPago1 = (short)TxtDiaPago1Proveidor.Value.Value;
+            if (_carregat && TxtDiaPago1Proveidor.Value.HasValue && _gestorProveidors.FilaProveidor.DiaPago1 != (short)TxtDiaPago1Proveidor.Value.Value) _gestorProveidors.FilaProveidor.DiaPago1 = (short)TxtDiaPago1Proveidor.Value.Value;
         }
 
         private void TxtDiaPago2Proveidor_ValueChanged(object sender, RadRangeBaseValueChangedEventArgs e)
         {
-            if (_carregat && _gestorProveidors.FilaProveidor.DiaPago2 != (short)TxtDiaPago2Proveidor.Value.Value) _gestorProveidors.FilaProveidor.DiaPago2 = (short)TxtDiaPago2Proveidor.Value.Value;
+            if (_carregat && TxtDiaPago2Proveidor.Value.HasValue && _gestorProveidors.FilaProveidor.DiaPago2 != (short)TxtDiaPago2Proveidor.Value.Value) _gestorProveidors.FilaProveidor.DiaPago2 = (short)TxtDiaPago2Proveidor.Value.Value;
         }
 
         private void TxtDiaPago3Proveidor_ValueChanged(object sender, RadRangeBaseValueChangedEventArgs e)
         {
-            if (_carregat && _gestorProveidors.FilaProveidor.DiaPago3 != (short)TxtDiaPago3Proveidor.Value.Value) _gestorProveidors.FilaProveidor.DiaPago3 = (short)TxtDiaPago3Proveidor.Value.Value;
+            if (_carregat && TxtDiaPago3Proveidor.Value.HasValue && _gestorProveidors.FilaProveidor.DiaPago3 != (short)TxtDiaPago3Proveidor.Value.Value) _gestorProveidors.FilaProveidor.DiaPago3 = (short)TxtDiaPago3Proveidor.Value.Value;
         }
 
         private void TxtDataClient_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
@@ -392,7 +392,7 @@ namespace TelleZo.Editors.Entitats
             // Same first-selection skip as the other date pickers.
             if (_carregat && e.RemovedItems.Count > 0)
             {
-                _gestorClients.FilaClient.DataBloqueig = TxtDataBloqueigClient.SelectedValue.Value;
+                if (TxtDataBloqueigClient.SelectedValue.HasValue) _gestorClients.FilaClient.DataBloqueig = TxtDataBloqueigClient.SelectedValue.Value;
             }
         }
 
@@ -400,7 +400,7 @@ namespace TelleZo.Editors.Entitats
         {
             if (_carregat && e.RemovedItems.Count > 0)
             {
-                _gestorComercials.FilaComercial.DataAlta = TxtDataAltaComercial.SelectedValue.Value;
+                if (TxtDataAltaComercial.SelectedValue.HasValue) _gestorComercials.FilaComercial.DataAlta = TxtDataAltaComercial.SelectedValue.Value;
             }
         }
 
@@ -408,7 +408,7 @@ namespace TelleZo.Editors.Entitats
         {
             if (_carregat && e.RemovedItems.Count > 0)
             {
-                _gestorProveidors.FilaProveidor.DataAlta = TxtDataProveidor.SelectedValue.Value;
+                if (TxtDataProveidor.SelectedValue.HasValue) _gestorProveidors.FilaProveidor.DataAlta = TxtDataProveidor.SelectedValue.Value;
             }
         }
 
