@@ -208,8 +208,7 @@ namespace Sys.CoreGestor.BLL.Clients
                 row.DiaPago3 = 0;                
                 
                 _dsEntitats.Clients.AddClientsRow(row);
-                // Clients[0] is the new row only when no client rows were loaded before.
-                _filaClient = _dsEntitats.Clients[0];
+                _filaClient = row;
             }
 
             return res;
@@ -220,8 +219,8 @@ namespace Sys.CoreGestor.BLL.Clients
             bool res = CreateNewClientAndEntitat(_dsEntitats, nom);
             if (res)
             {
-                _filaClient = _dsEntitats.Clients[0];
-                _filaEntitat = _dsEntitats.Entitat[0];
+                _filaClient = _dsEntitats.Clients[_dsEntitats.Clients.Count - 1];
+                _filaEntitat = _dsEntitats.Entitat[_dsEntitats.Entitat.Count - 1];
             }
 
             return res;
@@ -233,16 +232,16 @@ namespace Sys.CoreGestor.BLL.Clients
 
             try
             {
-                // Entitat[0] and, in the overload above, Clients[0] are taken to be the new rows,
-                // which holds only when ds had none of them before.
+                // The new rows are appended, so they are the last rows of their tables.
                 if (CreateNewMainObject(ds))
                 {
-                    ds.Entitat[0].NomComercial = nom;
-                    ds.Entitat[0].NomFiscal = nom;
+                    DSEntitats.EntitatRow entitat = ds.Entitat[ds.Entitat.Count - 1];
+                    entitat.NomComercial = nom;
+                    entitat.NomFiscal = nom;
 
                     DSEntitats.ClientsRow row = ds.Clients.NewClientsRow();
 
-                    row.Id_Entitat = ds.Entitat[0].Id_Entitat;
+                    row.Id_Entitat = entitat.Id_Entitat;
                     row.CodiClient = " ";
                     row.DataAlta = DateTime.Now;
                     row.DescompteComercial1 = 0;
@@ -322,8 +321,8 @@ namespace Sys.CoreGestor.BLL.Clients
             bool res = CreateFromEntitat(_dsEntitats, Id_Entitat);
             if (res)
             {
-                _filaClient = _dsEntitats.Clients[0];
-                _filaEntitat = _dsEntitats.Entitat[0];
+                _filaClient = _dsEntitats.Clients[_dsEntitats.Clients.Count - 1];
+                _filaEntitat = _dsEntitats.Entitat.FindById_Entitat(Id_Entitat);
             }
 
             return res;
