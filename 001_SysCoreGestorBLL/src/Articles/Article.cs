@@ -593,20 +593,19 @@ namespace Sys.CoreGestor.BLL.Articles
         }
 
         /// <summary>
-        /// Takes row 0 as the new article. That is the row just added only when Articles was empty
-        /// before, as it is after ClearDataSet.
+        /// The new article is appended, so it is the last row of Articles.
         /// </summary>
         public override bool CreateNewMainObject()
         {
             bool bCreated = CreateNewMainObject(_dsArticles, string.Empty);
-            if (bCreated) _filaArticle = _dsArticles.Articles[0];
+            if (bCreated) _filaArticle = _dsArticles.Articles[_dsArticles.Articles.Count - 1];
             return bCreated;
         }
 
         public bool CreateNewMainObject(string nom)
         {
             bool bCreated = CreateNewMainObject(_dsArticles, nom);
-            if (bCreated) _filaArticle = _dsArticles.Articles[0];
+            if (bCreated) _filaArticle = _dsArticles.Articles[_dsArticles.Articles.Count - 1];
             return bCreated;
         }
 
