@@ -375,8 +375,8 @@ namespace TelleZo
                     txtNumFulles.Minimum = 2;
                     txtNumFulles.Maximum = 10;
                     // A sliding model with fewer than two leaves is set to 2, under _IsLoading so
-                    // the value change triggers no rebuild.
-                    if (!(Int32.Parse(txtNumFulles.Value.Value.ToString().Trim()) > 1))
+                    // the value change triggers no rebuild. An empty field is set to 2 too.
+                    if (!txtNumFulles.Value.HasValue || !(Int32.Parse(txtNumFulles.Value.Value.ToString().Trim()) > 1))
                         txtNumFulles.Value = 2;
                     _IsLoading = false;
                 }
