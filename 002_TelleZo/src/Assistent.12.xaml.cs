@@ -252,7 +252,8 @@ namespace TelleZo
                                 if (_model != null)
                                 {
                                     _model.Name = gestorArticles.FilaArticle.Referencia;
-                                    _model.Descripcion = gestorArticles.FilaArticle.DescripcioPressupost;
+                                    if (!gestorArticles.FilaArticle.IsDescripcioPressupostNull())
+                                        _model.Descripcion = gestorArticles.FilaArticle.DescripcioPressupost;
                                 }
                             }
                             else if (gestorArticles.Loaded && !gestorArticles.FilaArticle.IsImatgeNull())
@@ -262,7 +263,8 @@ namespace TelleZo
                                 if (_model != null)
                                 {
                                     _model.Name = gestorArticles.FilaArticle.Referencia;
-                                    _model.Descripcion = gestorArticles.FilaArticle.DescripcioPressupost;
+                                    if (!gestorArticles.FilaArticle.IsDescripcioPressupostNull())
+                                        _model.Descripcion = gestorArticles.FilaArticle.DescripcioPressupost;
                                 }
                             }
 
@@ -274,7 +276,8 @@ namespace TelleZo
                             if (_model != null)
                             {
                                 _model.Name = gestorArticles.FilaArticle.Referencia;
-                                _model.Descripcion = gestorArticles.FilaArticle.DescripcioPressupost;
+                                if (!gestorArticles.FilaArticle.IsDescripcioPressupostNull())
+                                    _model.Descripcion = gestorArticles.FilaArticle.DescripcioPressupost;
                             }
                         }
 
