@@ -83,8 +83,8 @@ namespace TelleZo
                             // This joins the supplier's colour relations to the supplier's colour
                             // groups, then to the price tables that have the same group and
                             // supplier. The result is the relations matching the item's supplier,
-                            // series and colour. Deleted relation rows are excluded. item.Id_Color
-                            // must have a value at this point.
+                            // series and colour. Deleted relation rows are excluded. The colour is
+                            // colorId, the item's own or the one selected in the search control.
                             var rgpr = prov.RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>()
                                 .Join(
                                     prov.ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>(),
@@ -100,7 +100,7 @@ namespace TelleZo
                                 .Where(
                                     a => a.a.rgcp.RowState != DataRowState.Deleted &&
                                     a.a.rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == item.Id_Proveidor.Value &&
-                                    !a.t.IsId_SerieNull() && a.t.Id_Serie == item.Id_Serie && a.a.rgcp.Id_Color == item.Id_Color.Value)
+                                    !a.t.IsId_SerieNull() && a.t.Id_Serie == item.Id_Serie && a.a.rgcp.Id_Color == colorId)
                                 .Select(a => a.a.rgcp).ToArray();
 
                             // When several relations match, the first one decides the colour
