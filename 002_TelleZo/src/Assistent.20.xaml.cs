@@ -518,12 +518,12 @@ namespace TelleZo
         {
             // Edits apply to the grid's selected row, which is assumed to be the row being edited.
             // decimal.Parse and double.Parse use the current culture and throw on empty or invalid
-            // text.
+            // text; an emptied masked cell is skipped and keeps the item's value.
             if (e.Cell.Column.Name == "ColModelPreuBaseVenda")
             {
                 ((MaterialItem)RadGridModel.SelectedItem).PreuBaseVenda = decimal.Parse(((TextBox)e.EditingElement).Text);
             }
-            else if (e.Cell.Column.Name == "ColModelDtoLinea")
+            else if (e.Cell.Column.Name == "ColModelDtoLinea" && ((RadMaskedTextBox)e.EditingElement).Value != null)
             {
                 ((MaterialItem)RadGridModel.SelectedItem).DtoLinea = double.Parse(((RadMaskedTextBox)e.EditingElement).Value.ToString());
             }
@@ -582,7 +582,7 @@ namespace TelleZo
             {
                 ((MaterialItem)RadGridTapajunts.SelectedItem).PreuBaseVenda = decimal.Parse(((TextBox)e.EditingElement).Text);
             }
-            else if (e.Cell.Column.Name == "ColDtoLinea")
+            else if (e.Cell.Column.Name == "ColDtoLinea" && ((RadMaskedTextBox)e.EditingElement).Value != null)
             {
                 ((MaterialItem)RadGridTapajunts.SelectedItem).DtoLinea = double.Parse(((RadMaskedTextBox)e.EditingElement).Value.ToString());
             }
@@ -620,11 +620,11 @@ namespace TelleZo
             {
                 ((MaterialItem)RadGridVidre.SelectedItem).PreuBaseVenda = decimal.Parse(((TextBox)e.EditingElement).Text);
             }
-            else if (e.Cell.Column.Name == "ColQuantitatC")
+            else if (e.Cell.Column.Name == "ColQuantitatC" && ((RadMaskedTextBox)e.EditingElement).Value != null)
             {
                 ((MaterialItem)RadGridVidre.SelectedItem).Quantitat = double.Parse(((RadMaskedTextBox)e.EditingElement).Value.ToString());
             }
-            else if (e.Cell.Column.Name == "ColDtoLineaC")
+            else if (e.Cell.Column.Name == "ColDtoLineaC" && ((RadMaskedTextBox)e.EditingElement).Value != null)
             {
                 ((MaterialItem)RadGridVidre.SelectedItem).DtoLinea = double.Parse(((RadMaskedTextBox)e.EditingElement).Value.ToString());
             }
@@ -663,11 +663,11 @@ namespace TelleZo
             {
                 ((MaterialItem)RadGridPersiana.SelectedItem).PreuBaseVenda = decimal.Parse(((TextBox)e.EditingElement).Text);
             }
-            else if (e.Cell.Column.Name == "ColQuantitatP")
+            else if (e.Cell.Column.Name == "ColQuantitatP" && ((RadMaskedTextBox)e.EditingElement).Value != null)
             {
                 ((MaterialItem)RadGridPersiana.SelectedItem).Quantitat = double.Parse(((RadMaskedTextBox)e.EditingElement).Value.ToString());
             }
-            else if (e.Cell.Column.Name == "ColDtoLineaP")
+            else if (e.Cell.Column.Name == "ColDtoLineaP" && ((RadMaskedTextBox)e.EditingElement).Value != null)
             {
                 ((MaterialItem)RadGridPersiana.SelectedItem).DtoLinea = double.Parse(((RadMaskedTextBox)e.EditingElement).Value.ToString());
             }
@@ -704,11 +704,11 @@ namespace TelleZo
             {
                 ((MaterialItem)RadGridMosquitera.SelectedItem).PreuBaseVenda = decimal.Parse(((TextBox)e.EditingElement).Text);
             }
-            else if (e.Cell.Column.Name == "ColQuantitatM")
+            else if (e.Cell.Column.Name == "ColQuantitatM" && ((RadMaskedTextBox)e.EditingElement).Value != null)
             {
                 ((MaterialItem)RadGridMosquitera.SelectedItem).Quantitat = double.Parse(((RadMaskedTextBox)e.EditingElement).Value.ToString());
             }
-            else if (e.Cell.Column.Name == "ColDtoLineaM")
+            else if (e.Cell.Column.Name == "ColDtoLineaM" && ((RadMaskedTextBox)e.EditingElement).Value != null)
             {
                 ((MaterialItem)RadGridMosquitera.SelectedItem).DtoLinea = double.Parse(((RadMaskedTextBox)e.EditingElement).Value.ToString());
             }
@@ -754,11 +754,11 @@ namespace TelleZo
             {
                 ((MaterialItem)RadGridAcabat.SelectedItem).PreuBaseVenda = decimal.Parse(((TextBox)e.EditingElement).Text);
             }
-            else if (e.Cell.Column.Name == "ColQuantitatA")
+            else if (e.Cell.Column.Name == "ColQuantitatA" && ((RadMaskedTextBox)e.EditingElement).Value != null)
             {
                 ((MaterialItem)RadGridAcabat.SelectedItem).Quantitat = double.Parse(((RadMaskedTextBox)e.EditingElement).Value.ToString());
             }
-            else if (e.Cell.Column.Name == "ColDtoLineaA")
+            else if (e.Cell.Column.Name == "ColDtoLineaA" && ((RadMaskedTextBox)e.EditingElement).Value != null)
             {
                 ((MaterialItem)RadGridAcabat.SelectedItem).DtoLinea = double.Parse(((RadMaskedTextBox)e.EditingElement).Value.ToString());
             }
@@ -797,11 +797,11 @@ namespace TelleZo
             {
                 ((MaterialItem)RadGridMuntatge.SelectedItem).PreuBaseVenda = decimal.Parse(((TextBox)e.EditingElement).Text);
             }
-            else if (e.Cell.Column.Name == "ColQuantitatG")
+            else if (e.Cell.Column.Name == "ColQuantitatG" && ((RadMaskedTextBox)e.EditingElement).Value != null)
             {
                 ((MaterialItem)RadGridMuntatge.SelectedItem).Quantitat = double.Parse(((RadMaskedTextBox)e.EditingElement).Value.ToString());
             }
-            else if (e.Cell.Column.Name == "ColDtoLineaG")
+            else if (e.Cell.Column.Name == "ColDtoLineaG" && ((RadMaskedTextBox)e.EditingElement).Value != null)
             {
                 ((MaterialItem)RadGridMuntatge.SelectedItem).DtoLinea = double.Parse(((RadMaskedTextBox)e.EditingElement).Value.ToString());
             }
@@ -837,11 +837,11 @@ namespace TelleZo
             {
                 ((MaterialItem)RadGridTransport.SelectedItem).PreuBaseVenda = decimal.Parse(((TextBox)e.EditingElement).Text);
             }
-            else if (e.Cell.Column.Name == "ColQuantitatT")
+            else if (e.Cell.Column.Name == "ColQuantitatT" && ((RadMaskedTextBox)e.EditingElement).Value != null)
             {
                 ((MaterialItem)RadGridTransport.SelectedItem).Quantitat = double.Parse(((RadMaskedTextBox)e.EditingElement).Value.ToString());
             }
-            else if (e.Cell.Column.Name == "ColDtoLineaT")
+            else if (e.Cell.Column.Name == "ColDtoLineaT" && ((RadMaskedTextBox)e.EditingElement).Value != null)
             {
                 ((MaterialItem)RadGridTransport.SelectedItem).DtoLinea = double.Parse(((RadMaskedTextBox)e.EditingElement).Value.ToString());
             }
