@@ -158,9 +158,9 @@ namespace TelleZo
                         // of a price table.
                         proveidors = (
                                     from proveidor in gestorProveidors.DataSet.ProveidorsVista.Cast<DSEntitats.ProveidorsVistaRow>()
-                                    join articleproveidors in dsArticles.ArticlesProveidors
+                                    join articleproveidors in dsArticles.ArticlesProveidors.Where(ap => ap.RowState != System.Data.DataRowState.Deleted)
                                     on proveidor.Id_Proveidor equals articleproveidors.Id_Proveidor
-                                    join articletarifes in dsArticles.ArticlesTarifes
+                                    join articletarifes in dsArticles.ArticlesTarifes.Where(at => at.RowState != System.Data.DataRowState.Deleted)
                                     on new { articleproveidors.Id_Article, articleproveidors.Id_Proveidor } equals new { articletarifes.Id_Article, articletarifes.Id_Proveidor }
                                     where proveidor.RowState != System.Data.DataRowState.Deleted &&
                                           articleproveidors.RowState != System.Data.DataRowState.Deleted &&
@@ -186,7 +186,7 @@ namespace TelleZo
                         // or not it is the selected supplier.
                         proveidors = (
                                     from proveidor in gestorProveidors.DataSet.ProveidorsVista.Cast<DSEntitats.ProveidorsVistaRow>()
-                                    join articleproveidors in dsArticles.ArticlesProveidors
+                                    join articleproveidors in dsArticles.ArticlesProveidors.Where(ap => ap.RowState != System.Data.DataRowState.Deleted)
                                     on proveidor.Id_Proveidor equals articleproveidors.Id_Proveidor
                                     where proveidor.RowState != System.Data.DataRowState.Deleted &&
                                           articleproveidors.RowState != System.Data.DataRowState.Deleted &&
@@ -206,7 +206,7 @@ namespace TelleZo
                             // no default or price requirement.
                             proveidors = (
                                     from proveidor in gestorProveidors.DataSet.ProveidorsVista.Cast<DSEntitats.ProveidorsVistaRow>()
-                                    join articleproveidors in dsArticles.ArticlesProveidors
+                                    join articleproveidors in dsArticles.ArticlesProveidors.Where(ap => ap.RowState != System.Data.DataRowState.Deleted)
                                     on proveidor.Id_Proveidor equals articleproveidors.Id_Proveidor
                                     where proveidor.RowState != System.Data.DataRowState.Deleted &&
                                           articleproveidors.RowState != System.Data.DataRowState.Deleted &&
