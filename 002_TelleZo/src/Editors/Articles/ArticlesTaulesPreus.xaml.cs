@@ -314,7 +314,7 @@ namespace TelleZo.Editors.Articles
                 // Only suppliers linked to this article are offered; CopyToDataTable throws if the
                 // join yields no rows.
                 var Proveidor = (from proveidor in ((DSEntitats)_gestorProveidors.DataSet).ProveidorsVista.Cast<DSEntitats.ProveidorsVistaRow>()
-                                 join articleproveidors in ((DSFamiliesArticles)_gestorArticles.DataSet).ArticlesProveidors on proveidor.Id_Proveidor equals articleproveidors.Id_Proveidor
+                                 join articleproveidors in ((DSFamiliesArticles)_gestorArticles.DataSet).ArticlesProveidors.Where(r => r.RowState != DataRowState.Deleted) on proveidor.Id_Proveidor equals articleproveidors.Id_Proveidor
                                  where proveidor.RowState != DataRowState.Deleted && articleproveidors.RowState != DataRowState.Deleted && articleproveidors.Id_Article == _editingRow.Id_Article
                                  select proveidor).CopyToDataTable();
                 searchingControlProveidor.Owner = this;
