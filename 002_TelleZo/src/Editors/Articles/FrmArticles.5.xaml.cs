@@ -67,8 +67,8 @@ namespace TelleZo.Editors.Articles
                     // per a temas de obtenir el preu també es filta pel mateix article ja que la serie pot estar duplicada en varis articles del mateix proveidor
                     // tant els rows com les consutles s'han de llançar amb el Cast per a poder poder treballar amb el Any i no donar error al convertir a Oracle
 
-                    var query = ((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie.Cast<DSFamiliesArticles.ArticleProveidorSerieRow>()
-                        .Join(((DSFamiliesArticles)_gestorArticles.DataSet).ArticlesProveidors.Cast<DSFamiliesArticles.ArticlesProveidorsRow>()
+                    var query = ((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie.Cast<DSFamiliesArticles.ArticleProveidorSerieRow>().Where(r => r.RowState != System.Data.DataRowState.Deleted)
+                        .Join(((DSFamiliesArticles)_gestorArticles.DataSet).ArticlesProveidors.Cast<DSFamiliesArticles.ArticlesProveidorsRow>().Where(r => r.RowState != System.Data.DataRowState.Deleted)
                               ,(rowSerie => rowSerie.Id_ArticleProveidor)
                               ,(rowProv => rowProv.Id_ArticleProveidor)
                               , (rowSerie, rowProv) => new { rowSerie, rowProv }
