@@ -346,6 +346,7 @@ namespace TelleZo.Editors.Articles
             GridViewDataControl gdvDatos = (GridViewDataControl)sender;
             if (gdvDatos.ParentRow != null)
             {
+                gdvDatos.Columns.Clear();
                 gdvDatos.IsReadOnly = true;
                 gdvDatos.ShowGroupPanel = false;
                 gdvDatos.AutoGenerateColumns = false;
