@@ -320,9 +320,9 @@ namespace TelleZo .Editors .Documents
 								PreuArticle preu = calculPreu.getPreuArticle(Linia.Id_Article, idTarifa, idProveidorComprovacio, idClient, idserieComprovacio, idGrupTarifa, Linia.Alt, Linia.Ample);
 								Linia.ImportCostOriginal  = preu.PreuCost;
 								Linia.IvaPercentatge = preu.PercentatgeIva;
-								// The line's VAT amount is based on cost, while the components
-								// below base it on the sale price.
-								Linia.ImportIva = preu.PreuCost * preu.PercentatgeIva;
+								// The line's VAT amount is based on the sale price, as for the
+								// components below.
+								Linia.ImportIva = preu.PreuVendaBase * preu.PercentatgeIva;
 								Linia.Descompte = preu.DtoArticleTarifa;
 								// DtoArticleTarifa is a fraction of the base sale price, for
 								// example 0.05 × 200 = 10.
@@ -459,7 +459,7 @@ namespace TelleZo .Editors .Documents
 							PreuArticle preu = calculPreu.getPreuArticle(Linia.Id_Article, idTarifa, idProveidorComprovacio, idClient,idserieComprovacio ,idGrupTarifa, Linia.Alt, Linia.Ample);
 							Linia.ImportCostOriginal = preu.PreuCost;
 							Linia.IvaPercentatge = preu.PercentatgeIva;
-							Linia.ImportIva = preu.PreuCost * preu.PercentatgeIva;
+							Linia.ImportIva = preu.PreuVendaBase * preu.PercentatgeIva;
 							Linia.Descompte = preu.DtoArticleTarifa;
 							Linia.ImportDescompte = preu.DtoArticleTarifa*preu.PreuVendaBase;
 							Linia.ImportUnitari = preu.PreuVendaBase;
