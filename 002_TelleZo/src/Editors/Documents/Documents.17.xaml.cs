@@ -47,9 +47,9 @@ namespace TelleZo.Editors.Documents
                 // they were.
                 if (gestorClient.FilaEntitat.GetEntitatDireccioRows().Length > 0)
                 {
-                    // At least one address of the client must be flagged PerDefecte when any
-                    // exist. First throws if none is flagged.
-                    direccioPerDefecte = gestorClient.FilaEntitat.GetEntitatDireccioRows().Where(direccion => direccion.PerDefecte).First();
+                    // When the client has addresses but none is flagged PerDefecte the first one
+                    // is used.
+                    direccioPerDefecte = gestorClient.FilaEntitat.GetEntitatDireccioRows().Where(direccion => direccion.PerDefecte).FirstOrDefault() ?? gestorClient.FilaEntitat.GetEntitatDireccioRows().First();
                     if (!direccioPerDefecte.IsDomiciliNull())
                     {
                         _gestorFactura.FilaFactura.Domicili = direccioPerDefecte.Domicili;
