@@ -242,9 +242,9 @@ namespace TelleZo.Editors.Documents
             {
                 if (_gestorClients.FilaEntitat.GetEntitatDireccioRows().Length > 0)
                 {
-                    // This expects at least one address flagged PerDefecte. First throws if rows
-                    // exist but none of them is the default.
-                    _filaDireccio = _gestorClients.FilaEntitat.GetEntitatDireccioRows().Where(direccion => direccion.PerDefecte).First();
+                    // The address flagged PerDefecte; when rows exist but none of them is the
+                    // default, the first one.
+                    _filaDireccio = _gestorClients.FilaEntitat.GetEntitatDireccioRows().Where(direccion => direccion.PerDefecte).FirstOrDefault() ?? _gestorClients.FilaEntitat.GetEntitatDireccioRows().First();
                 }
                 else
                 {
