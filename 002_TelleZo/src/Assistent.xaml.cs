@@ -692,9 +692,8 @@ namespace TelleZo
             { }
 
             rows = gestorC.FilaEntitat.GetEntitatDireccioRows();
-            // First() throws when the entity has no non-deleted address marked PerDefecte. Nothing
-            // here catches it, so the save is abandoned.
-            DSEntitats.EntitatDireccioRow row = (from t in rows where t.RowState != DataRowState.Deleted where t.PerDefecte select t).First();
+            // Null when the entity has no non-deleted address marked PerDefecte.
+            DSEntitats.EntitatDireccioRow row = (from t in rows where t.RowState != DataRowState.Deleted where t.PerDefecte select t).FirstOrDefault();
 
             // The wizard produces a single line, so its position is fixed at 1.
             _lineaDocument["Posicio"] = 1;
