@@ -382,7 +382,7 @@ namespace TelleZo.Editors.Documents
                             if (_model != null)
                             {
                                 _model.Name = _gestorArticles.FilaArticle.Referencia;
-                                _model.Descripcion = _gestorArticles.FilaArticle.DescripcioPressupost;
+                                _model.Descripcion = _gestorArticles.FilaArticle.IsDescripcioPressupostNull() ? null : _gestorArticles.FilaArticle.DescripcioPressupost;
                             }
                         }
                     }
@@ -471,7 +471,7 @@ namespace TelleZo.Editors.Documents
                         if (_model != null)
                         {
                             _model.Name = _gestorArticles.FilaArticle.Referencia;
-                            _model.Descripcion = _gestorArticles.FilaArticle.DescripcioPressupost;
+                            _model.Descripcion = _gestorArticles.FilaArticle.IsDescripcioPressupostNull() ? null : _gestorArticles.FilaArticle.DescripcioPressupost;
                         }
                     }
                 }
