@@ -77,12 +77,12 @@ namespace TelleZo.Editors.Documents
 				    // to ArticlesProveidors on Id_ArticleProveidor. Only links where the supplier
 				    // is the selected one are kept.
 				    DSSeries.SeriesRow[] seriesProv = _gestorSeries.DataSet.Series
-				        .Cast<DSSeries.SeriesRow>().Join(_gestorArticles.DataSet.ArticleProveidorSerie,
+				        .Cast<DSSeries.SeriesRow>().Where(serie => serie.RowState != DataRowState.Deleted).Join(_gestorArticles.DataSet.ArticleProveidorSerie.Where(articleproveidorserie => articleproveidorserie.RowState != DataRowState.Deleted),
 				            serie => serie.Id_Serie,
 				            articleproveidorserie => articleproveidorserie.Id_Serie,
 				            (serie, articleproveidorserie) => new {serie, articleproveidorserie})
 				        .Join(
-				            _gestorArticles.DataSet.ArticlesProveidors,
+				            _gestorArticles.DataSet.ArticlesProveidors.Where(articleproveidors => articleproveidors.RowState != DataRowState.Deleted),
 				            a => a.articleproveidorserie.Id_ArticleProveidor,
 				            articleproveidors => articleproveidors.Id_ArticleProveidor,
 				            (a, articleproveidors) => new {lj = a, articleproveidors}).Where(a =>
