@@ -537,7 +537,7 @@ namespace TelleZo
                 && ((MaterialItem)RadGridModel.SelectedItem).PreuBaseVenda > 0 && searchingControlColor.txtNoms.Text != ""))
             {
                 //Ajustem la imatge
-                if (!gestorArticles.FilaArticle.IsImatgeNull() && _lineaDocument["Imatge"] == null)
+                if (!gestorArticles.FilaArticle.IsImatgeNull() && _lineaDocument.IsNull("Imatge"))
                 {
                     _lineaDocument["Imatge"] = gestorArticles.FilaArticle.Imatge;
 
