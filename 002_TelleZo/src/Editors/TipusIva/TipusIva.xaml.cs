@@ -50,6 +50,7 @@ namespace TelleZo.Editors.TipusIva
             if (_id_TipusIva == -1)
             {
                 gestorIva.CreateNewMainObject(); 
+                _loaded = true;
                 InicialitzarDataContext();
             }
             else
