@@ -43,6 +43,7 @@ namespace TelleZo.Editors.TipusComercials
             if (_idTipusComercials == -1)
             {
                 gestorTipusComercials.CreateNewMainObject();
+                _loaded = true;
                 InicialitzarDataContext();
             }
             else
