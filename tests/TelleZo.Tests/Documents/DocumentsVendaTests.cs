@@ -150,5 +150,26 @@ namespace TelleZo.Tests.Documents
             directa.fillFacturaByLiniaPressupost(liniaComanda);
             Assert.Equal("F-TEST-5", directa.FilaDocument.NumeroDocument);
         }
+
+        [Fact]
+        public void AnArticleUsedOnlyInLineContentsIsFoundByArticle()
+        {
+            // The article list refuses to delete an article that these fills find (LlistatArticles).
+            long idComanda = NewQuote("P-TEST-6");
+            AlbaraVenda albara = new AlbaraVenda();
+            Assert.True(albara.CreateNewAlbaranFromComanda(idComanda, 5, 2, "A-TEST-6"));
+            FacturaVenda factura = new FacturaVenda();
+            Assert.True(factura.CreateNewFacturaFromAlbaran(albara.FilaDocument.Id_Document, 5, 3, "F-TEST-6"));
+
+            PressupostVenda pressupostos = new PressupostVenda();
+            pressupostos.fillPressupostosLiniesByArticle(42);
+            Assert.Contains(pressupostos.DataSet.PressupostosVendaLiniesContent, c => c.Id_Article == 42);
+            AlbaraVenda albarans = new AlbaraVenda();
+            albarans.fillAlbaransLiniesByArticle(42);
+            Assert.Contains(albarans.DataSet.AlbaransVendaLiniesContent, c => c.Id_Article == 42);
+            FacturaVenda factures = new FacturaVenda();
+            factures.fillFacturesLiniesByArticle(42);
+            Assert.Contains(factures.DataSet.FacturesVendaLiniesContent, c => c.Id_Article == 42);
+        }
     }
 }
