@@ -222,8 +222,8 @@ namespace TelleZo.Llistats.Entitats
                 busyIndicator.BusyContent = idiomas.cargando_cliente + " " + _rowClient.NomFiscal + " ...";
                 busyIndicator.IsBusy = true;
                 _arguments = "Editing";
-                // The editor is built on its own STA thread, because WPF controls must be created
-                // on an STA thread, while the busy indicator keeps animating on the UI thread.
+                // EditClient runs on its own STA thread and hands the editor construction to the
+                // dispatcher, while the busy indicator keeps animating on the UI thread.
                 System.Threading.Thread th1 = new System.Threading.Thread(new System.Threading.ThreadStart(EditClient));
                 th1.SetApartmentState(System.Threading.ApartmentState.STA);
                 th1.IsBackground = true;
@@ -342,21 +342,20 @@ namespace TelleZo.Llistats.Entitats
         #endregion
 
         /// <summary>
-        /// Runs on the STA thread started by BtnEditar_Click. The editor is built here, but
-        /// EditarEntitat and the busy reset are marshalled back to the UI thread's dispatcher.
+        /// Runs on the STA thread started by BtnEditar_Click. Building the editor, EditarEntitat
+        /// and the busy reset are marshalled back to the UI thread's dispatcher.
         /// TipusEntitat 0 is the same value that BtnAfegir_Click passes for a new client.
         /// </summary>
         private void EditClient()
         {
-            entitat = new Entitat();
-            entitat.Id = _rowClient.Id_Client;
-            entitat.Id_Entitat = _rowClient.Id_Entitat;
-            entitat.TipusEntitat = 0;
-            entitat.RadPaneGroup = RadPaneGroup;
-            entitat.BtEliminar.IsEnabled = true;
-
             this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)delegate()
             {
+                entitat = new Entitat();
+                entitat.Id = _rowClient.Id_Client;
+                entitat.Id_Entitat = _rowClient.Id_Entitat;
+                entitat.TipusEntitat = 0;
+                entitat.RadPaneGroup = RadPaneGroup;
+                entitat.BtEliminar.IsEnabled = true;
                 entitat.EditarEntitat();
                 busyIndicator.IsBusy = false;
             });
