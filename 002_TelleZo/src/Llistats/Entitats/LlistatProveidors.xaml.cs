@@ -254,9 +254,9 @@ namespace TelleZo.Llistats.Entitats
                 busyIndicator.IsBusy = true;
 
                 _arguments = "Editing";
-                // The editor is built on its own STA thread, which WPF requires for controls, so
-                // the busy indicator can still draw meanwhile. The editor is then shown through
-                // the Dispatcher in EditProveidor.
+                // EditProveidor runs on its own STA thread, so the busy indicator can still draw
+                // meanwhile. The editor is then built and shown through the Dispatcher in
+                // EditProveidor.
                 Thread threadEditProveidor = new Thread(new ThreadStart(EditProveidor));
                 threadEditProveidor.SetApartmentState(ApartmentState.STA);
                 threadEditProveidor.IsBackground = true;
@@ -394,17 +394,17 @@ namespace TelleZo.Llistats.Entitats
         /// </summary>
         private void EditProveidor()
         {
-            entitat = new TelleZo.Editors.Entitats.Entitat();
-            // This runs on the STA worker thread and reads _rowProveidor, which a later click on
-            // the UI thread can overwrite.
-            entitat.Id = _rowProveidor.Id_Proveidor;
-            entitat.Id_Entitat = _rowProveidor.Id_Entitat;
-            entitat.TipusEntitat = (short)FunctionsMimezo.TipusEntitat.Proveidor;
-            entitat.RadPaneGroup = this.RadPaneGroup;
-            entitat.BtEliminar.IsEnabled = true;
+            // The editor is built and opened through the Dispatcher, on the UI thread. It reads
+            // _rowProveidor, which a later click on the UI thread can overwrite.
             this.Dispatcher.BeginInvoke(
                                 new Action(() =>
                                 { 
+                                    entitat = new TelleZo.Editors.Entitats.Entitat();
+                                    entitat.Id = _rowProveidor.Id_Proveidor;
+                                    entitat.Id_Entitat = _rowProveidor.Id_Entitat;
+                                    entitat.TipusEntitat = (short)FunctionsMimezo.TipusEntitat.Proveidor;
+                                    entitat.RadPaneGroup = this.RadPaneGroup;
+                                    entitat.BtEliminar.IsEnabled = true;
                                     entitat.EditarEntitat();
                                     // The busy indicator is cleared only after the editor opens,
                                     // so an exception in EditarEntitat leaves it set.
