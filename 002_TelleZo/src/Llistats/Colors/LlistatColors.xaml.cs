@@ -299,7 +299,15 @@ namespace TelleZo.Llistats.Colors
             if (txtSearchText.Text.Trim().Length == 0)
                 return true;
 
-            System.Text.RegularExpressions.Regex regEx = new System.Text.RegularExpressions.Regex(txtSearchText.Text.Trim().ToUpper());
+            System.Text.RegularExpressions.Regex regEx;
+            try
+            {
+                regEx = new System.Text.RegularExpressions.Regex(txtSearchText.Text.Trim().ToUpper());
+            }
+            catch (ArgumentException)
+            {
+                regEx = new System.Text.RegularExpressions.Regex(System.Text.RegularExpressions.Regex.Escape(txtSearchText.Text.Trim().ToUpper()));
+            }
 
 
 
