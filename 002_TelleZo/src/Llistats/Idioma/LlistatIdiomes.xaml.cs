@@ -144,8 +144,7 @@ namespace TelleZo.Llistats.Idioma
 
         private void Search()
         {
-            // When the manager's table is empty nothing is rebound, so the grid keeps whatever it
-            // showed before.
+            // When the manager's table is empty the grid is cleared.
             if (_gestorIdiomes.DataSet.Idiomes.Rows.Count > 0)
             {
                 // Rows marked Deleted are skipped because reading their fields throws. The same
@@ -170,6 +169,12 @@ namespace TelleZo.Llistats.Idioma
                     RadGridIdiomes.ItemsSource = null;
                     RadGridIdiomes.Rebind();
                 }
+            }
+            else
+            {
+                RadGridIdiomes.DataContext = null;
+                RadGridIdiomes.ItemsSource = null;
+                RadGridIdiomes.Rebind();
             }
         }
 
