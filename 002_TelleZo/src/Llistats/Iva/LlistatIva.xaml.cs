@@ -186,8 +186,7 @@ namespace TelleZo.Llistats.Iva
 
         private void Search()
         {
-            // When the loaded table has no rows at all, the grid is left bound to whatever it
-            // showed before.
+            // When the loaded table has no rows at all, the grid is cleared.
             if (GestorIva.DataSet.TipusIva.Rows.Count > 0)
             {
                 // Rows marked Deleted are excluded, and a row is kept only if the search text
@@ -212,6 +211,12 @@ namespace TelleZo.Llistats.Iva
                     RadGridIva.ItemsSource = null;
                     RadGridIva.Rebind();
                 }
+            }
+            else
+            {
+                RadGridIva.DataContext = null;
+                RadGridIva.ItemsSource = null;
+                RadGridIva.Rebind();
             }
         }
 
