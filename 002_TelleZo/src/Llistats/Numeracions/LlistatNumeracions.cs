@@ -176,8 +176,7 @@ namespace TelleZo.Llistats.Numeracions {
 
             DSNumeracions dsNumeracions = (DSNumeracions)_gestorNumeracions.DataSet;
 
-            // When the loaded table has no rows at all, the grid keeps whatever source it had
-            // before.
+            // When the loaded table has no rows at all, the grid is cleared.
             if (dsNumeracions.Numeracions.Rows.Count > 0) {
 
                 // Rows marked Deleted are left out here and below, so they never reach the grid.
@@ -204,6 +203,10 @@ namespace TelleZo.Llistats.Numeracions {
                     RadGridNumeracions.Rebind();
                 }
 
+            } else {
+                this.RadGridNumeracions.DataContext = null;
+                this.RadGridNumeracions.ItemsSource = null;
+                RadGridNumeracions.Rebind();
             }
         }
 
