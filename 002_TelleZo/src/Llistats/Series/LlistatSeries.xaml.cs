@@ -250,7 +250,7 @@ namespace TelleZo.Llistats.Series
             // Filters in memory over the last loaded data; typing in the search box never queries
             // the database.
             DSSeries dataSet = (DSSeries)_gestorSeries.DataSet;
-            // With no rows loaded the grid is left untouched, so it keeps whatever it last showed.
+            // With no rows loaded the grid is cleared.
             if (dataSet.Series.Rows.Count > 0)
             {
                 // Rows marked Deleted are skipped, because reading their fields would throw.
@@ -278,6 +278,12 @@ namespace TelleZo.Llistats.Series
                     RadGridSeries.ItemsSource = null;
                     RadGridSeries.Rebind();
                 }
+            }
+            else
+            {
+                RadGridSeries.DataContext = null;
+                RadGridSeries.ItemsSource = null;
+                RadGridSeries.Rebind();
             }
         }
 
