@@ -155,7 +155,9 @@ namespace TelleZo.Llistats.Tarifes
         {
             // When a delete fails or is refused, the grid is left as it was. The warning is shown
             // separately through the dispatcher.
-            if (this._arguments == "Loading" || (_arguments == "Deleting" && _saved))
+            if (e.Error != null)
+                MessageBox.Show(e.Error.Message);
+            else if (this._arguments == "Loading" || (_arguments == "Deleting" && _saved))
             {
                 // After a load or a successful delete, an active search is reapplied so the grid
                 // keeps showing the filtered view.
