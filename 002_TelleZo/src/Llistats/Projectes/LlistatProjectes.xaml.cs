@@ -127,7 +127,9 @@ namespace TelleZo.Llistats.Projectes
         private void _backgroundWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
             // A failed or declined delete leaves _saved false, so the grid stays as it was.
-            if (_arguments == "Loading" || (_arguments == "Deleting" && _saved))
+            if (e.Error != null)
+                MessageBox.Show(e.Error.Message);
+            else if (_arguments == "Loading" || (_arguments == "Deleting" && _saved))
             {
                 // If there is search text, the filter is applied again instead of showing every
                 // row.
