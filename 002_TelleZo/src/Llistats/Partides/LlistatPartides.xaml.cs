@@ -73,7 +73,9 @@ namespace TelleZo.Llistats.Partides
         {
             // After a delete, the list is refreshed only when Save returned true; after a load, it
             // is always refreshed.
-            if (_arguments == "Loading" || (_arguments == "Deleting" && _saved!=false))
+            if (e.Error != null)
+                MessageBox.Show(e.Error.Message);
+            else if (_arguments == "Loading" || (_arguments == "Deleting" && _saved!=false))
             {
                 // If the background fill has not marked the manager as Loaded, the fill is
                 // repeated here on the UI thread.
