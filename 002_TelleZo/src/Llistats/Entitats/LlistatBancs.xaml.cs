@@ -146,7 +146,9 @@ namespace TelleZo.Llistats.Entitats
         {
             // Refill the grid only after a load or a successful delete. A failed or refused delete
             // leaves the current rows in place, but the busy indicator is always cleared below.
-            if (arguments == "Loading" || (arguments == "Deleting" && _saved))
+            if (e.Error != null)
+                MessageBox.Show(e.Error.Message);
+            else if (arguments == "Loading" || (arguments == "Deleting" && _saved))
             {
                 // A pending search filter is reapplied after reloading, so the grid keeps showing
                 // only matching rows.
