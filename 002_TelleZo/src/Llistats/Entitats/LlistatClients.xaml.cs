@@ -169,7 +169,9 @@ namespace TelleZo.Llistats.Entitats
         /// </summary>
         private void _backgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (_arguments == "Loading" || (_arguments == "Deleting" && _saved))
+            if (e.Error != null)
+                MessageBox.Show(e.Error.Message);
+            else if (_arguments == "Loading" || (_arguments == "Deleting" && _saved))
             {
                 // A non-empty search box is reapplied to the freshly loaded data so the visible
                 // filter survives a reload.
