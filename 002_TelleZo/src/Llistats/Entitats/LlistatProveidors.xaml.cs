@@ -187,7 +187,9 @@ namespace TelleZo.Llistats.Entitats
         {
             // After a failed or refused delete the grid is not rebound, but the busy indicator is
             // cleared in every case.
-            if (_arguments == "Loading" || (_arguments == "Deleting" && _saved))
+            if (e.Error != null)
+                MessageBox.Show(e.Error.Message);
+            else if (_arguments == "Loading" || (_arguments == "Deleting" && _saved))
             {
                 // With search text present, rebinding goes through Search so that a reload keeps
                 // the current filter.
