@@ -181,7 +181,9 @@ namespace TelleZo.Llistats.Entitats
             // "Editing" never reaches here because editing runs on its own thread, and a delete
             // that did not save leaves the grid as it was so the current rows and filter stay on
             // screen.
-            if (((_arguments == "Loading") || (_arguments == "Deleting" && _saved)))
+            if (e.Error != null)
+                MessageBox.Show(e.Error.Message);
+            else if (((_arguments == "Loading") || (_arguments == "Deleting" && _saved)))
             {
                 // With text in the search box, the reload is shown through the same filter instead
                 // of the whole list.
