@@ -158,7 +158,9 @@ namespace TelleZo.Llistats.Series
         {
             // A failed or refused delete leaves the grid as it is; only a load or a saved delete
             // rebuilds it.
-            if (_arguments == "Loading" || (_arguments == "Deleting" && _saved))
+            if (e.Error != null)
+                MessageBox.Show(e.Error.Message);
+            else if (_arguments == "Loading" || (_arguments == "Deleting" && _saved))
             {
                 // Covers the case where the load did not fill the data, so Search has rows to
                 // filter.
