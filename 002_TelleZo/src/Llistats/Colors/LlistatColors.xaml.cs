@@ -89,7 +89,9 @@ namespace TelleZo.Llistats.Colors
 
         void _backgroundWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
-            if (_arguments == "Loading" || (_arguments == "Deleting" && _saved))
+            if (e.Error != null)
+                MessageBox.Show(e.Error.Message);
+            else if (_arguments == "Loading" || (_arguments == "Deleting" && _saved))
             {
                 if (txtSearchText.Text.Length > 0 && RowBuscar.Height.Value > 0)
                 {
