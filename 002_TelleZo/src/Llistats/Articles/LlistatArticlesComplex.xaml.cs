@@ -108,7 +108,9 @@ namespace TelleZo.Llistats.Articles
             // && binds tighter than ||, so this reads Loading or (Deleting and saved). A failed
             // delete or an add/edit run leaves the grid as it is and only clears the busy
             // indicator.
-            if (arguments == "Loading" || arguments == "Deleting" && _saved)
+            if (e.Error != null)
+                MessageBox.Show(e.Error.Message);
+            else if (arguments == "Loading" || arguments == "Deleting" && _saved)
             {
                 if (txtSearchText.Text.Length > 0)
                     this.Search();
