@@ -187,7 +187,9 @@ namespace TelleZo.Llistats.Articles
         {
             // A delete refreshes the list only when the save succeeded. A refused or failed delete
             // leaves the grid as it was.
-            if (_arguments == "Loading" || (_arguments == "Deleting" && _saved))
+            if (e.Error != null)
+                MessageBox.Show(e.Error.Message);
+            else if (_arguments == "Loading" || (_arguments == "Deleting" && _saved))
             {
                 // Reloads the cache here when the worker did not already load it.
                 if (!_gestorArticles.Loaded)
