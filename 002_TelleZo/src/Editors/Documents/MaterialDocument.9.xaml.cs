@@ -394,9 +394,7 @@ namespace TelleZo.Editors.Documents
                         //Junquillo Izquierdo
                         
                         pol_jun_Z = new global::TelleZo.Desing.Poligono();
-                        // The left bead's polygon type is Hoja, not Junquillo, although it is
-                        // placed in the bead collection.
-                        pol_jun_Z.TipoPoligono = global::TelleZo.Desing.TipoPoligono.Hoja;
+                        pol_jun_Z.TipoPoligono = global::TelleZo.Desing.TipoPoligono.Junquillo;
                         pol_jun_Z.TipoPosicion = global::TelleZo.Desing.TipoPosition.Izquierda;
                         pol_jun_Z.Profundidad = AnguloJun;
                         pol_jun_Z.AnguloB = pol_jun_Z.Profundidad;
@@ -492,10 +490,8 @@ namespace TelleZo.Editors.Documents
                     pol_jun_I.Name = "JunquilloS_2";
                     c_pol_jun.Add(pol_jun_I);
 
-                    // As in the sash loop, the left bead is typed Hoja while it is stored among
-                    // the beads.
                     pol_jun_1 = new global::TelleZo.Desing.Poligono();
-                    pol_jun_1.TipoPoligono = global::TelleZo.Desing.TipoPoligono.Hoja;
+                    pol_jun_1.TipoPoligono = global::TelleZo.Desing.TipoPoligono.Junquillo;
                     pol_jun_1.TipoPosicion = global::TelleZo.Desing.TipoPosition.Izquierda;
                     pol_jun_1.Profundidad = AnguloJun;
                     pol_jun_1.AnguloB = pol_jun_1.Profundidad;
