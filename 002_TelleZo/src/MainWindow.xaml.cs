@@ -318,11 +318,13 @@ namespace TelleZo
             set
             {
                 // The value must not be null, because Save is called on it. The image is
-                // re-encoded in its own format into a memory stream so WPF can show it.
+                // re-encoded in its own format, or PNG when that format has no encoder, into a
+                // memory stream so WPF can show it.
                 _imagen = value;
                 _imageContainer = new System.Windows.Controls.Image();
                 System.IO.MemoryStream mt = new System.IO.MemoryStream();
-                _imagen.Save(mt, _imagen.RawFormat);
+                System.Drawing.Imaging.ImageFormat format = System.Array.Exists(System.Drawing.Imaging.ImageCodecInfo.GetImageEncoders(), c => c.FormatID == _imagen.RawFormat.Guid) ? _imagen.RawFormat : System.Drawing.Imaging.ImageFormat.Png;
+                _imagen.Save(mt, format);
                 System.Windows.Media.Imaging.BitmapImage bt = new System.Windows.Media.Imaging.BitmapImage();
                 // Rewind after writing. Otherwise BitmapImage would start reading at the end of
                 // the stream and get no data.
