@@ -33,6 +33,8 @@ namespace TelleZo.Tests.Articles
 
             gestor.FilaTraduccio.Traduccio = "Finestra corredissa";
             Assert.True(gestor.Save());
+            gestor.fillByParameters(id, "en-GB", "Articles", "");
+            Assert.Null(gestor.FilaTraduccio);
             gestor.fillByIdiomaTaulaCamp("ca-ES", "Articles", "");
             Assert.Contains(((DSTraduccions)gestor.DataSet).Articles, a => a.Id_Article == id);
             Assert.Equal("Finestra corredissa", ((DSTraduccions)gestor.DataSet).Traduccions.Single(t => t.Id_Element == id).Traduccio);
