@@ -199,7 +199,7 @@ namespace Sys.CoreGestor.BLL.Traduccions
         
         public void fillByParameters(long id, string idioma, string taula, string camp)
         {
-            _dsTraduccions.Clear();
+            ClearDataSet();
             _loaded = false;
 
             if (taula == "Articles")
@@ -239,7 +239,7 @@ namespace Sys.CoreGestor.BLL.Traduccions
             }
 
             // Loaded only when exactly one translation matches. With none or several,
-            // _filaTraduccio stays null from ClearDataSet or keeps an earlier row.
+            // _filaTraduccio stays null from ClearDataSet.
             if (_dsTraduccions.Traduccions.Count == 1)
             {
                 _loaded = true;
@@ -267,8 +267,8 @@ namespace Sys.CoreGestor.BLL.Traduccions
 
         public void fillByIdiomaTaulaCamp(string idioma, string taula, string camp)
         {
-            // Only the DataSet is cleared here. The cached Fila* rows are not reset.
-            _dsTraduccions.Clear();
+            // The cached Fila* rows are reset together with the DataSet.
+            ClearDataSet();
 
             if (taula == "Articles")
             {

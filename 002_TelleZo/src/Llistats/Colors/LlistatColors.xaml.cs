@@ -89,7 +89,9 @@ namespace TelleZo.Llistats.Colors
 
         void _backgroundWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
-            if (_arguments == "Loading" || (_arguments == "Deleting" && _saved))
+            if (e.Error != null)
+                MessageBox.Show(e.Error.Message);
+            else if (_arguments == "Loading" || (_arguments == "Deleting" && _saved))
             {
                 if (txtSearchText.Text.Length > 0 && RowBuscar.Height.Value > 0)
                 {
@@ -299,7 +301,15 @@ namespace TelleZo.Llistats.Colors
             if (txtSearchText.Text.Trim().Length == 0)
                 return true;
 
-            System.Text.RegularExpressions.Regex regEx = new System.Text.RegularExpressions.Regex(txtSearchText.Text.Trim().ToUpper());
+            System.Text.RegularExpressions.Regex regEx;
+            try
+            {
+                regEx = new System.Text.RegularExpressions.Regex(txtSearchText.Text.Trim().ToUpper());
+            }
+            catch (ArgumentException)
+            {
+                regEx = new System.Text.RegularExpressions.Regex(System.Text.RegularExpressions.Regex.Escape(txtSearchText.Text.Trim().ToUpper()));
+            }
 
 
 

@@ -186,8 +186,7 @@ namespace TelleZo.Llistats.Iva
 
         private void Search()
         {
-            // When the loaded table has no rows at all, the grid is left bound to whatever it
-            // showed before.
+            // When the loaded table has no rows at all, the grid is cleared.
             if (GestorIva.DataSet.TipusIva.Rows.Count > 0)
             {
                 // Rows marked Deleted are excluded, and a row is kept only if the search text
@@ -212,6 +211,12 @@ namespace TelleZo.Llistats.Iva
                     RadGridIva.ItemsSource = null;
                     RadGridIva.Rebind();
                 }
+            }
+            else
+            {
+                RadGridIva.DataContext = null;
+                RadGridIva.ItemsSource = null;
+                RadGridIva.Rebind();
             }
         }
 
@@ -340,8 +345,16 @@ namespace TelleZo.Llistats.Iva
 
             // The typed text is used as a regular expression pattern, so characters like '.', '*'
             // or '(' act as regex syntax and not as literal text.
-            System.Text.RegularExpressions.Regex SearchTextRegEx =
-                new System.Text.RegularExpressions.Regex(txtSearchText.Text.Trim().ToUpper());
+            // A text that is not a valid pattern is matched literally.
+            System.Text.RegularExpressions.Regex SearchTextRegEx;
+            try
+            {
+                SearchTextRegEx = new System.Text.RegularExpressions.Regex(txtSearchText.Text.Trim().ToUpper());
+            }
+            catch (System.ArgumentException)
+            {
+                SearchTextRegEx = new System.Text.RegularExpressions.Regex(System.Text.RegularExpressions.Regex.Escape(txtSearchText.Text.Trim().ToUpper()));
+            }
 
             foreach (Telerik.Windows.Controls.GridViewColumn c in RadGridIva.Columns)
             {

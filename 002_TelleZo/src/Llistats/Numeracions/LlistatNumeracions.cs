@@ -176,8 +176,7 @@ namespace TelleZo.Llistats.Numeracions {
 
             DSNumeracions dsNumeracions = (DSNumeracions)_gestorNumeracions.DataSet;
 
-            // When the loaded table has no rows at all, the grid keeps whatever source it had
-            // before.
+            // When the loaded table has no rows at all, the grid is cleared.
             if (dsNumeracions.Numeracions.Rows.Count > 0) {
 
                 // Rows marked Deleted are left out here and below, so they never reach the grid.
@@ -204,6 +203,10 @@ namespace TelleZo.Llistats.Numeracions {
                     RadGridNumeracions.Rebind();
                 }
 
+            } else {
+                this.RadGridNumeracions.DataContext = null;
+                this.RadGridNumeracions.ItemsSource = null;
+                RadGridNumeracions.Rebind();
             }
         }
 
@@ -253,7 +256,12 @@ namespace TelleZo.Llistats.Numeracions {
 
             // The search text is used as a regular expression, and both pattern and cell text are
             // upper-cased so the match ignores case; "AB" matches a cell holding "xab1".
-            System.Text.RegularExpressions.Regex RxRegex = new System.Text.RegularExpressions.Regex(txtSearchText.Text.Trim().ToUpper());
+            System.Text.RegularExpressions.Regex RxRegex;
+            try {
+                RxRegex = new System.Text.RegularExpressions.Regex(txtSearchText.Text.Trim().ToUpper());
+            } catch (ArgumentException) {
+                RxRegex = new System.Text.RegularExpressions.Regex(System.Text.RegularExpressions.Regex.Escape(txtSearchText.Text.Trim().ToUpper()));
+            }
 
             // Only grid columns whose UniqueName is also a column of the table are searched, so a
             // display-only column never takes part in the filter.

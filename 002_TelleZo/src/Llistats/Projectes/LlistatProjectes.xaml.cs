@@ -127,7 +127,9 @@ namespace TelleZo.Llistats.Projectes
         private void _backgroundWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
             // A failed or declined delete leaves _saved false, so the grid stays as it was.
-            if (_arguments == "Loading" || (_arguments == "Deleting" && _saved))
+            if (e.Error != null)
+                MessageBox.Show(e.Error.Message);
+            else if (_arguments == "Loading" || (_arguments == "Deleting" && _saved))
             {
                 // If there is search text, the filter is applied again instead of showing every
                 // row.
@@ -411,9 +413,17 @@ namespace TelleZo.Llistats.Projectes
                 return true;
 
             // The trimmed search text is used as a regular expression, not as a literal. Both the
-            // pattern and the values are upper-cased, so "pro" matches "Projecte". Characters such
-            // as "(" can make the pattern fail to build.
-            Regex regex = new Regex(txtSearchText.Text.Trim().ToUpper());
+            // pattern and the values are upper-cased, so "pro" matches "Projecte". Text that is not
+            // a valid pattern, such as "(", is matched literally instead.
+            Regex regex;
+            try
+            {
+                regex = new Regex(txtSearchText.Text.Trim().ToUpper());
+            }
+            catch (ArgumentException)
+            {
+                regex = new Regex(Regex.Escape(txtSearchText.Text.Trim().ToUpper()));
+            }
             foreach (Telerik.Windows.Controls.GridViewColumn gridViewDataColumn in this.RadGridProjectes.Columns)
             {
                 // DBNull values become "" through ToString. A date column matches against its

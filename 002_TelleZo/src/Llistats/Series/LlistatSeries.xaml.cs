@@ -158,7 +158,9 @@ namespace TelleZo.Llistats.Series
         {
             // A failed or refused delete leaves the grid as it is; only a load or a saved delete
             // rebuilds it.
-            if (_arguments == "Loading" || (_arguments == "Deleting" && _saved))
+            if (e.Error != null)
+                MessageBox.Show(e.Error.Message);
+            else if (_arguments == "Loading" || (_arguments == "Deleting" && _saved))
             {
                 // Covers the case where the load did not fill the data, so Search has rows to
                 // filter.
@@ -250,7 +252,7 @@ namespace TelleZo.Llistats.Series
             // Filters in memory over the last loaded data; typing in the search box never queries
             // the database.
             DSSeries dataSet = (DSSeries)_gestorSeries.DataSet;
-            // With no rows loaded the grid is left untouched, so it keeps whatever it last showed.
+            // With no rows loaded the grid is cleared.
             if (dataSet.Series.Rows.Count > 0)
             {
                 // Rows marked Deleted are skipped, because reading their fields would throw.
@@ -278,6 +280,12 @@ namespace TelleZo.Llistats.Series
                     RadGridSeries.ItemsSource = null;
                     RadGridSeries.Rebind();
                 }
+            }
+            else
+            {
+                RadGridSeries.DataContext = null;
+                RadGridSeries.ItemsSource = null;
+                RadGridSeries.Rebind();
             }
         }
 
@@ -367,9 +375,18 @@ namespace TelleZo.Llistats.Series
             }
             else
             {
-                // The text is used as a regular expression, not a literal; both sides are
-                // upper-cased so matching ignores case, e.g. "fac" finds "FACTURA".
-                Regex regex = new Regex(txtSearchText.Text.Trim().ToUpper());
+                // The text is used as a regular expression, or as a literal when it is not a
+                // valid pattern; both sides are upper-cased so matching ignores case, e.g. "fac"
+                // finds "FACTURA".
+                Regex regex;
+                try
+                {
+                    regex = new Regex(txtSearchText.Text.Trim().ToUpper());
+                }
+                catch (ArgumentException)
+                {
+                    regex = new Regex(Regex.Escape(txtSearchText.Text.Trim().ToUpper()));
+                }
                 foreach (GridViewColumn column in RadGridSeries.Columns)
                 {
                     if (column.UniqueName != null && column.UniqueName.Length > 0)
