@@ -886,7 +886,7 @@ namespace TelleZo.Editors.Documents {
 
         /// <summary>
         /// A searching control told which column of its bound row it writes and which table,
-        /// id and description of its browse set it looks in (the sets Documents.2 to .5 give it);
+        /// id and description of its browse set it looks in (the sets the Documents.DataContext* pieces give it);
         /// its browse grid shows the description.
         /// </summary>
         private static SearchingControl CreateSearch(string idBinding, string table, string id, string description) {
