@@ -588,7 +588,7 @@ namespace TelleZo.Editors.Entitats
 
         /// <summary>
         /// Binds each data field to its column in the row its DataContext gets (the entity, the client,
-        /// supplier, sales rep or bank, or the default address: Entitat.4 and Entitat.5). Read through
+        /// supplier, sales rep or bank, or the default address: Entitat.Inicialitzar and Entitat.Finalitzar). Read through
         /// the row's indexer, so an empty column shows empty.
         /// </summary>
         private void EnllacarCamps()
@@ -678,7 +678,7 @@ namespace TelleZo.Editors.Entitats
         /// </summary>
         private void DissenyClient()
         {
-            // What each searching control binds and browses (the tables the gestors fill in Entitat.5).
+            // What each searching control binds and browses (the tables the gestors fill in Entitat.Finalitzar).
             ConfigurarCerca(searchingControlTarifaClient, "Id_Tarifa", "Tarifes", "Id_Tarifa", "Nom");
             ConfigurarCerca(searchingControlPagamentClient, "Id_FormaPagament", "FormesPagaments", "Id_FormaPagament", "NomFormaPagament");
             ConfigurarCerca(searchingControlComercial1Client, "Id_Comercial1", "ComercialsVista", "Id_Comercial", "NomFiscal");
