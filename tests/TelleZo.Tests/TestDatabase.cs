@@ -22,7 +22,7 @@ namespace TelleZo.Tests
         {
             if (!_created)
             {
-                string script = Path.Combine(Root(), "003_SysCoreGestorDAL", "sql", "setup.sh");
+                string script = Path.Combine(Root(), "SysCoreGestorDAL", "sql", "setup.sh");
                 ProcessStartInfo start = new ProcessStartInfo("bash", "\"" + script + "\"")
                 {
                     UseShellExecute = false,

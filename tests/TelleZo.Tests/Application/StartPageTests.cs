@@ -17,7 +17,7 @@ namespace TelleZo.Tests.Application
         [Fact]
         public void StartPageIsFoundFromTheApplicationDefinition()
         {
-            XElement definition = XElement.Load(Path.Combine(TestDatabase.Root(), "002_TelleZo", "src", "App.xaml"));
+            XElement definition = XElement.Load(Path.Combine(TestDatabase.Root(), "TelleZo", "src", "App.xaml"));
             string appClass = (string)definition.Attribute(XName.Get("Class", "http://schemas.microsoft.com/winfx/2006/xaml"));
             // A BAML string is its length, then its characters: the application definition's BAML names its x:Class.
             byte[] classRecord = new[] { (byte)appClass.Length }.Concat(Encoding.UTF8.GetBytes(appClass)).ToArray();
