@@ -33,7 +33,7 @@ namespace Sys.CoreGestor.BLL.Articles
                 gestorTarifa.fillTarifa(id.Value);
                 if (!gestorTarifa.Loaded) break;
                 tarifes.Add(gestorTarifa.FilaTarifa);
-                id = gestorTarifa.FilaTarifa.Cost || gestorTarifa.FilaTarifa.IsId_TarifaPareNull() ? (int?)null : gestorTarifa.FilaTarifa.Id_TarifaPare;
+                id = gestorTarifa.FilaTarifa.Cost || gestorTarifa.FilaTarifa.IsId_TarifaPareNull() ? null : gestorTarifa.FilaTarifa.Id_TarifaPare;
             }
             if (tarifes.Count == 0 || !tarifes.Last().Cost)
             {

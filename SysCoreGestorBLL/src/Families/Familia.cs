@@ -189,7 +189,7 @@ namespace Sys.CoreGestor.BLL.Families
                         if (pare == null) break;
                         foreach (string columna in ColumnesHeretables)
                             if (_filaFamilia.IsNull(columna) && !pare.IsNull(columna)) _filaFamilia[columna] = pare[columna];
-                        idPare = pare.IsId_FamiliaPareNull() ? (long?)null : pare.Id_FamiliaPare;
+                        idPare = pare.IsId_FamiliaPareNull() ? null : pare.Id_FamiliaPare;
                     }
                 }
                 _filaFamilia.AcceptChanges();

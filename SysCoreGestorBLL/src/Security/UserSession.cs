@@ -109,7 +109,7 @@ namespace Sys.CoreGestor.BLL.Security
                             CoreSettings.instance().ConnectionString = _currentUserGestor.FilaEmpresa.GetEmpresesConfRows()[0].CadenaConexion; 
                         else throw new Exception("La cadena de conexión no esta definida correctamente en la empresa");
 
-                        if (!((DSEmpreses)_currentUserGestor.DataSet).PermisosGrups[0].Locking)
+                        if (!_currentUserGestor.DataSet.PermisosGrups[0].Locking)
                         {
                             _currentUserGestor.FilaUsuari.Logined = true;
                             _currentUserGestor.Save();
@@ -169,10 +169,10 @@ namespace Sys.CoreGestor.BLL.Security
                 using (Documents.Document documentBLL = new Sys.CoreGestor.BLL.Documents.Document())
                 {
                     documentBLL.fillDocumentsByUsuariBloqueig(_currentUserGestor.FilaUsuari.Id_UsuariEmpresa);
-                    DSDocuments ds = (DSDocuments)documentBLL.DataSet;
+                    DSDocuments ds = documentBLL.DataSet;
                     for (int i = 0; i < ds.Documents.Rows.Count; i++)
                     {
-                        ((DSDocuments)documentBLL.DataSet).Documents[i].Id_UsuariBloqueig = -1;
+                        documentBLL.DataSet.Documents[i].Id_UsuariBloqueig = -1;
                     }                    
                     documentBLL.Save();
                 }

@@ -204,7 +204,7 @@ namespace Sys.CoreGestor.BLL.Traduccions
 
             if (taula == "Articles")
             {
-                _taArticles.FillByArticle(_dsTraduccions.Articles, (long)id);
+                _taArticles.FillByArticle(_dsTraduccions.Articles, id);
                 if (_dsTraduccions.Articles.Count == 1)
                     _filaArticle = _dsTraduccions.Articles[0];
                 _taTraduccions.FillByParameters(_dsTraduccions.Traduccions, id, idioma, "Articles", "DescripcioPressupost");
