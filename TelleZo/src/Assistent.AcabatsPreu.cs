@@ -65,7 +65,7 @@ namespace TelleZo
                         // supplier count.
                         var arrayRelacioPrC = (from rgcp in dsProveidor.RelacioGrupColorProveidorColor
                                                join pgc in dsProveidor.ProveidorsGrupsColors on rgcp.Id_ProveidorsGrupsColors equals pgc.Id_ProveidorsGrupsColors
-                                               join at in ((DSFamiliesArticles)art.DataSet).Taules on new { c = pgc.Id_GrupColors, p = pgc.Id_Proveidor } equals new { c = at.Id_GrupColors, p = at.Id_Proveidor }
+                                               join at in art.DataSet.Taules on new { c = pgc.Id_GrupColors, p = pgc.Id_Proveidor } equals new { c = at.Id_GrupColors, p = at.Id_Proveidor }
                                                where (rgcp.RowState != DataRowState.Deleted)
                                && (rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == item.Id_Proveidor)
                                && (rgcp.Id_Color == item.Id_Color)
@@ -77,7 +77,7 @@ namespace TelleZo
                             idGrupColorsAssociatProveidor = arrayRelacioPrC.First().ProveidorsGrupsColorsRow.Id_GrupColors;
                         }
                         //comprobem que l'article tin un preu especific definit  per el proveidor
-                        var arrayAt = (from at in ((DSFamiliesArticles)art.DataSet).Taules
+                        var arrayAt = (from at in art.DataSet.Taules
                                        where (at.RowState != DataRowState.Deleted)
                                        && !at.IsId_SerieNull()
                                        && at.Id_Serie == IdSerie
@@ -85,7 +85,7 @@ namespace TelleZo
                         //comprobem si a l'article existeix un preu per el color i el proveidor seleccionat que no tenga serie:
                         if (arrayAt.Length == 0)
                         {
-                            arrayAt = (from at in ((DSFamiliesArticles)art.DataSet).Taules
+                            arrayAt = (from at in art.DataSet.Taules
                                        where (at.RowState != DataRowState.Deleted)
                                        select at).ToArray();
                             // With no row for the current series, the first live row's series is
@@ -108,7 +108,7 @@ namespace TelleZo
                             //comprobem si a l'article existeix un preu per el color i el proveidor seleccionat que tinga serie configurada
                             arrayRelacioPrC = (from rgcp in dsProveidor.RelacioGrupColorProveidorColor
                                                join pgc in dsProveidor.ProveidorsGrupsColors on rgcp.Id_ProveidorsGrupsColors equals pgc.Id_ProveidorsGrupsColors
-                                               join at in ((DSFamiliesArticles)art.DataSet).ArticlesTarifes on new { c = pgc.Id_GrupColors, p = pgc.Id_Proveidor } equals new { c = at.Id_GrupColors, p = at.Id_Proveidor }
+                                               join at in art.DataSet.ArticlesTarifes on new { c = pgc.Id_GrupColors, p = pgc.Id_Proveidor } equals new { c = at.Id_GrupColors, p = at.Id_Proveidor }
                                                where (rgcp.RowState != DataRowState.Deleted)
                                && (rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == item.Id_Proveidor)
                                && (rgcp.Id_Color == item.Id_Color)
@@ -121,7 +121,7 @@ namespace TelleZo
                             //comprobem si a l'article existeix un preu per el color i el proveidor seleccionat que no tenga serie
                             arrayRelacioPrC = (from rgcp in dsProveidor.RelacioGrupColorProveidorColor
                                                join pgc in dsProveidor.ProveidorsGrupsColors on rgcp.Id_ProveidorsGrupsColors equals pgc.Id_ProveidorsGrupsColors
-                                               join at in ((DSFamiliesArticles)art.DataSet).ArticlesTarifes on new { c = pgc.Id_GrupColors, p = pgc.Id_Proveidor } equals new { c = at.Id_GrupColors, p = at.Id_Proveidor }
+                                               join at in art.DataSet.ArticlesTarifes on new { c = pgc.Id_GrupColors, p = pgc.Id_Proveidor } equals new { c = at.Id_GrupColors, p = at.Id_Proveidor }
                                                where (rgcp.RowState != DataRowState.Deleted)
                                && (rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == item.Id_Proveidor)
                                && (rgcp.Id_Color == item.Id_Color)
@@ -133,7 +133,7 @@ namespace TelleZo
                             idGrupColorsAssociatProveidor = arrayRelacioPrC.First().ProveidorsGrupsColorsRow.Id_GrupColors;
                         }
                         //comprobem que l'article tin un preu especific definit  per el proveidor
-                        var arrayAt = (from at in ((DSFamiliesArticles)art.DataSet).ArticlesTarifes
+                        var arrayAt = (from at in art.DataSet.ArticlesTarifes
                                        where at.RowState != DataRowState.Deleted
                                        && !at.IsId_SerieNull()
                                        && at.Id_Serie == IdSerie
@@ -144,7 +144,7 @@ namespace TelleZo
                         {
                             // Same fallback as the Acabats branch, but limited to the line's
                             // supplier: its first live tariff row sets the series or clears it.
-                            arrayAt = (from at in ((DSFamiliesArticles)art.DataSet).ArticlesTarifes
+                            arrayAt = (from at in art.DataSet.ArticlesTarifes
                                        where (at.RowState != DataRowState.Deleted)
                                        && (at.Id_Proveidor == item.Id_Proveidor)
                                        select at).ToArray();

@@ -70,9 +70,9 @@ namespace TelleZo
                                               on color.Id_Color equals rgcp.Id_Color
                                               join pgc in gestorProveidor.ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>()
                                               on rgcp.Id_ProveidorsGrupsColors equals pgc.Id_ProveidorsGrupsColors
-                                              join t in ((DSFamiliesArticles)article.DataSet).Taules.Cast<DSFamiliesArticles.TaulesRow>()
+                                              join t in article.DataSet.Taules.Cast<DSFamiliesArticles.TaulesRow>()
                                               on new { pgc.Id_Proveidor, pgc.Id_GrupColors } equals new { t.Id_Proveidor, t.Id_GrupColors }
-                                              join ap in ((DSFamiliesArticles)article.DataSet).ArticlesProveidors.Cast<DSFamiliesArticles.ArticlesProveidorsRow>()
+                                              join ap in article.DataSet.ArticlesProveidors.Cast<DSFamiliesArticles.ArticlesProveidorsRow>()
                                               on new { t.Id_Proveidor, t.Id_Article } equals new { ap.Id_Proveidor, ap.Id_Article }
                                               where color.RowState != DataRowState.Deleted && rgcp.RowState != DataRowState.Deleted &&
                                               pgc.Id_Proveidor == item.Id_Proveidor &&
@@ -87,9 +87,9 @@ namespace TelleZo
                                               on color.Id_Color equals rgcp.Id_Color
                                               join pgc in gestorProveidor.ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>()
                                               on rgcp.Id_ProveidorsGrupsColors equals pgc.Id_ProveidorsGrupsColors
-                                              join t in ((DSFamiliesArticles)article.DataSet).ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>()
+                                              join t in article.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>()
                                               on new { pgc.Id_Proveidor, pgc.Id_GrupColors } equals new { t.Id_Proveidor, t.Id_GrupColors }
-                                              join ap in ((DSFamiliesArticles)article.DataSet).ArticlesProveidors.Cast<DSFamiliesArticles.ArticlesProveidorsRow>()
+                                              join ap in article.DataSet.ArticlesProveidors.Cast<DSFamiliesArticles.ArticlesProveidorsRow>()
                                               on new { t.Id_Proveidor, t.Id_Article } equals new { ap.Id_Proveidor, ap.Id_Article }
                                               where color.RowState != DataRowState.Deleted && rgcp.RowState != DataRowState.Deleted &&
                                               pgc.Id_Proveidor == item.Id_Proveidor &&
@@ -125,9 +125,9 @@ namespace TelleZo
                                                   on color.Id_Color equals rgcp.Id_Color
                                                   join pgc in gestorProveidor.ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>()
                                                   on rgcp.Id_ProveidorsGrupsColors equals pgc.Id_ProveidorsGrupsColors
-                                                  join t in ((DSFamiliesArticles)article.DataSet).Taules.Cast<DSFamiliesArticles.TaulesRow>()
+                                                  join t in article.DataSet.Taules.Cast<DSFamiliesArticles.TaulesRow>()
                                                   on new { pgc.Id_Proveidor, pgc.Id_GrupColors } equals new { t.Id_Proveidor, t.Id_GrupColors }
-                                                  join ap in ((DSFamiliesArticles)article.DataSet).ArticlesProveidors.Cast<DSFamiliesArticles.ArticlesProveidorsRow>()
+                                                  join ap in article.DataSet.ArticlesProveidors.Cast<DSFamiliesArticles.ArticlesProveidorsRow>()
                                                   on new { t.Id_Proveidor, t.Id_Article } equals new { ap.Id_Proveidor, ap.Id_Article }
                                                   where color.RowState != DataRowState.Deleted && rgcp.RowState != DataRowState.Deleted &&
                                                    pgc.Id_Proveidor == item.Id_Proveidor &&
@@ -141,9 +141,9 @@ namespace TelleZo
                                                   on color.Id_Color equals rgcp.Id_Color
                                                   join pgc in gestorProveidor.ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>()
                                                   on rgcp.Id_ProveidorsGrupsColors equals pgc.Id_ProveidorsGrupsColors
-                                                  join t in ((DSFamiliesArticles)article.DataSet).ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>()
+                                                  join t in article.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>()
                                                   on new { pgc.Id_Proveidor, pgc.Id_GrupColors } equals new { t.Id_Proveidor, t.Id_GrupColors }
-                                                  join ap in ((DSFamiliesArticles)article.DataSet).ArticlesProveidors.Cast<DSFamiliesArticles.ArticlesProveidorsRow>()
+                                                  join ap in article.DataSet.ArticlesProveidors.Cast<DSFamiliesArticles.ArticlesProveidorsRow>()
                                                   on new { t.Id_Proveidor, t.Id_Article } equals new { ap.Id_Proveidor, ap.Id_Article }
                                                   where color.RowState != DataRowState.Deleted && rgcp.RowState != DataRowState.Deleted &&
                                                    pgc.Id_Proveidor == item.Id_Proveidor &&

@@ -86,7 +86,7 @@ namespace TelleZo
                 // Deleted rows are skipped before matching. First throws when the chosen Id_Color
                 // has no live row in dsColors, so the colour list and the data set must stay in
                 // step.
-                filaColor = ((DSColors.ColorsDataTable)this.dsColors.Colors).Cast<DSColors.ColorsRow>().Where(c => ((System.Data.DataRow)c).RowState != DataRowState.Deleted).Where(c => c.Id_Color == IdColor).ToArray().First();
+                filaColor = dsColors.Colors.Cast<DSColors.ColorsRow>().Where(c => c.RowState != DataRowState.Deleted).Where(c => c.Id_Color == IdColor).ToArray().First();
             }
             // White is the fill whenever the colour row is missing or has no RGB.
             Color fondoget = fond;

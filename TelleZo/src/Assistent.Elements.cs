@@ -209,7 +209,7 @@ namespace TelleZo
             using (var article = new Article())
             {
                 article.fillArticle(item.Id_Article, false);
-                DSFamiliesArticles.ArticlesProveidorsRow[] rows = ((DSFamiliesArticles)article.DataSet).ArticlesProveidors
+                DSFamiliesArticles.ArticlesProveidorsRow[] rows = article.DataSet.ArticlesProveidors
                     .Where(ap => ap.RowState != DataRowState.Deleted && ap.Id_Article == item.Id_Article).ToArray();
                 if (searchingControlProveidor.SelectedItem != null && rows.Any(ap => ap.Id_Proveidor == (long)searchingControlProveidor.SelectedItem))
                     id_proveidor = (long)searchingControlProveidor.SelectedItem;
@@ -245,7 +245,7 @@ namespace TelleZo
                 using (var article = new Article())
                 {
                     article.fillArticle(item.Id_Article, false);
-                    DSFamiliesArticles ds = (DSFamiliesArticles)article.DataSet;
+                    DSFamiliesArticles ds = article.DataSet;
                     DSFamiliesArticles.ArticleProveidorSerieRow[] rows = (from ap in ds.ArticlesProveidors
                                                                           join aps in ds.ArticleProveidorSerie on ap.Id_ArticleProveidor equals aps.Id_ArticleProveidor
                                                                           where ap.RowState != DataRowState.Deleted && aps.RowState != DataRowState.Deleted &&
@@ -287,7 +287,7 @@ namespace TelleZo
             {
                 article.fillArticle(itemMaterial.Id_Article, false);
                 DSEntitats.ProveidorsVistaRow[] proveidors = (from proveidor in gestorProveidors.DataSet.ProveidorsVista
-                                                              join ap in ((DSFamiliesArticles)article.DataSet).ArticlesProveidors on proveidor.Id_Proveidor equals ap.Id_Proveidor
+                                                              join ap in article.DataSet.ArticlesProveidors on proveidor.Id_Proveidor equals ap.Id_Proveidor
                                                               where proveidor.RowState != DataRowState.Deleted && ap.RowState != DataRowState.Deleted
                                                               select proveidor).ToArray();
                 DSEntitats dsProveidors = new DSEntitats();
@@ -337,7 +337,7 @@ namespace TelleZo
                 if (series.Length > 0)
                     ds.Merge(series);
                 searchingControlSerie.BrowseDataSet = ds;
-                searchingControlSerie.RowBinding = _IsArticleComplex ? (DataRow)_rowArticleComplex : _lineaDocument;
+                searchingControlSerie.RowBinding = _IsArticleComplex ? _rowArticleComplex : _lineaDocument;
                 searchingControlSerie.ReBinding();
                 searchingControlSerie.IsEnabled = series.Length > 0;
             }
@@ -360,7 +360,7 @@ namespace TelleZo
             int id_color = (int)searchingControlColor.SelectedItem;
             DSEntitats.RelacioGrupColorProveidorColorRow[] rows = gestorProveidors.getProveidor(_idProveidorAnt).RelacioGrupColorProveidorColor
                 .Where(rgcp => rgcp.RowState != DataRowState.Deleted && rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == _idProveidorAnt && rgcp.Id_Color == id_color).ToArray();
-            _idGrupColors = rows.Length > 0 ? rows[0].ProveidorsGrupsColorsRow.Id_GrupColors : (int?)null;
+            _idGrupColors = rows.Length > 0 ? rows[0].ProveidorsGrupsColorsRow.Id_GrupColors : null;
             BtnContinuar.IsEnabled = true;
         }
 

@@ -38,10 +38,10 @@ namespace TelleZo
                         if (itemMaterial.TipoCalculo == Sys.CoreGestor.BLL.Articles.Article.TipoCalculo.escuadrat_por_superficie)
                         {
                             // Only live rows that carry a series can be joined to the series list.
-                            var taules = ((Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticles)article.DataSet).Taules.Cast<Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticles.TaulesRow>().Where(tarifa => tarifa.RowState != DataRowState.Deleted && tarifa.IsId_SerieNull() == false).ToArray();
+                            var taules = article.DataSet.Taules.Cast<Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticles.TaulesRow>().Where(tarifa => tarifa.RowState != DataRowState.Deleted && tarifa.IsId_SerieNull() == false).ToArray();
                             if(taules.Length != 0)
                             {
-                                taulaSeries = ((Sys.CoreGestor.DAL.Series.DSSeries)gestorSeries.DataSet).Series
+                                taulaSeries = gestorSeries.DataSet.Series
                                     .Cast<Sys.CoreGestor.DAL.Series.DSSeries.SeriesRow>()
                                     .Join(taules,
                                         serie => serie.Id_Serie,
@@ -54,10 +54,10 @@ namespace TelleZo
                         }
                         else
                         {
-                            var articlesTarifas = ((Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticles)article.DataSet).ArticlesTarifes.Cast<Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticles.ArticlesTarifesRow>().Where(tarifa => tarifa.RowState != DataRowState.Deleted && tarifa.IsId_SerieNull() == false).ToArray();
+                            var articlesTarifas = article.DataSet.ArticlesTarifes.Cast<Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticles.ArticlesTarifesRow>().Where(tarifa => tarifa.RowState != DataRowState.Deleted && tarifa.IsId_SerieNull() == false).ToArray();
                             if(articlesTarifas.Length != 0)
                             {
-                                taulaSeries = ((Sys.CoreGestor.DAL.Series.DSSeries)gestorSeries.DataSet).Series
+                                taulaSeries = gestorSeries.DataSet.Series
                                     .Cast<Sys.CoreGestor.DAL.Series.DSSeries.SeriesRow>()
                                     .Join(articlesTarifas.Cast<Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticles.ArticlesTarifesRow>(),
                                         serie => serie.Id_Serie,

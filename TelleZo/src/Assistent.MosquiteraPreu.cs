@@ -83,7 +83,7 @@ public partial class Assistent : Window
                                 rgcp,
                                 pgc
                             }).Join(
-                            from t in ((DSFamiliesArticles)a.DataSet).Taules.Cast<DSFamiliesArticles.TaulesRow>()
+                            from t in a.DataSet.Taules.Cast<DSFamiliesArticles.TaulesRow>()
                             select new
                             {
                                 t
@@ -114,13 +114,13 @@ public partial class Assistent : Window
                         // supplier; if none, the first table of the supplier whatever its series.
                         // If that table has no series, or the supplier has no tables, IdSerie ends
                         // up null.
-                        var espTaulaMosquitera = (from at in ((DSFamiliesArticles)a.DataSet).Taules.Cast<DSFamiliesArticles.TaulesRow>()
+                        var espTaulaMosquitera = (from at in a.DataSet.Taules.Cast<DSFamiliesArticles.TaulesRow>()
                             where at.RowState != DataRowState.Deleted && !at.IsId_SerieNull() &&
                                   at.Id_Serie == IdSerie && at.Id_Proveidor == item.Id_Proveidor
                             select at).ToArray();
                         if (espTaulaMosquitera.Length == 0)
                         {
-                            espTaulaMosquitera = (from at in ((DSFamiliesArticles)a.DataSet).Taules.Cast<DSFamiliesArticles.TaulesRow>()
+                            espTaulaMosquitera = (from at in a.DataSet.Taules.Cast<DSFamiliesArticles.TaulesRow>()
                                 where at.RowState != DataRowState.Deleted && at.Id_Proveidor == item.Id_Proveidor
                                 select at).ToArray();
                             // First() follows the row order of the table, so with several tables
@@ -154,7 +154,7 @@ public partial class Assistent : Window
                                         rgcp,
                                         pgc
                                     }).Join(
-                                    from at in ((DSFamiliesArticles)a.DataSet).ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>()
+                                    from at in a.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>()
                                     select new
                                     {
                                         at
@@ -182,13 +182,13 @@ public partial class Assistent : Window
 
                             // In this branch IdSerie equals item.Id_Serie, so this looks for a
                             // tariff of the line's own series before falling back.
-                            var espTaula = (from at in ((DSFamiliesArticles)a.DataSet).ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>()
+                            var espTaula = (from at in a.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>()
                                 where at.RowState != DataRowState.Deleted && !at.IsId_SerieNull() &&
                                       at.Id_Serie == IdSerie && at.Id_Proveidor == item.Id_Proveidor
                                 select at).ToArray();
                             if (espTaula.Length == 0)
                             {
-                                espTaula = (from at in ((DSFamiliesArticles)a.DataSet).ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>()
+                                espTaula = (from at in a.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>()
                                     where at.RowState != DataRowState.Deleted && at.Id_Proveidor == item.Id_Proveidor
                                     select at).ToArray();
                                 if (espTaula.Length > 0 && !espTaula.First().IsId_SerieNull())
@@ -213,7 +213,7 @@ public partial class Assistent : Window
                                         rgcp,
                                         pgc
                                     }).Join(
-                                    from at in ((DSFamiliesArticles)a.DataSet).ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>()
+                                    from at in a.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>()
                                     select new
                                     {
                                         at
@@ -243,13 +243,13 @@ public partial class Assistent : Window
                             // selector or is null. A null IdSerie never equals a non-null
                             // Id_Serie, so in that case it always falls through to the
                             // supplier-wide lookup below.
-                            var espTaula = (from at in ((DSFamiliesArticles)a.DataSet).ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>()
+                            var espTaula = (from at in a.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>()
                                 where at.RowState != DataRowState.Deleted && !at.IsId_SerieNull() &&
                                       at.Id_Serie == IdSerie && at.Id_Proveidor == item.Id_Proveidor
                                 select at).ToArray();
                             if (espTaula.Length == 0)
                             {
-                                espTaula = (from at in ((DSFamiliesArticles)a.DataSet).ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>()
+                                espTaula = (from at in a.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>()
                                     where at.RowState != DataRowState.Deleted && at.Id_Proveidor == item.Id_Proveidor
                                     select at).ToArray();
                                 if (espTaula.Length > 0 && !espTaula.First().IsId_SerieNull())

@@ -83,7 +83,7 @@ namespace TelleZo
                                 // When several rows match, the first one wins.
                                 var result = dsProveidor.RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>()
                                     .Join(dsProveidor.ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>(), rgcp => rgcp.Id_ProveidorsGrupsColors, pgc => pgc.Id_ProveidorsGrupsColors, (rgcp, pgc) => new { rgcp, pgc })
-                                    .Join(((DSFamiliesArticles)dsArticle.DataSet).Taules.Cast<DSFamiliesArticles.TaulesRow>(), a => new { a.pgc.Id_GrupColors, a.pgc.Id_Proveidor }, t => new { t.Id_GrupColors, t.Id_Proveidor }, (a, t) => new { a, t })
+                                    .Join(dsArticle.DataSet.Taules.Cast<DSFamiliesArticles.TaulesRow>(), a => new { a.pgc.Id_GrupColors, a.pgc.Id_Proveidor }, t => new { t.Id_GrupColors, t.Id_Proveidor }, (a, t) => new { a, t })
                                     .Where(a => a.a.rgcp.RowState != System.Data.DataRowState.Deleted && a.a.rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == item.Id_Proveidor.Value && !a.t.IsId_SerieNull() && a.t.Id_Serie == item.Id_Serie && a.a.rgcp.Id_Color == item.Id_Color.Value)
                                     .Select(a => a.a.rgcp);
                                 DSEntitats.RelacioGrupColorProveidorColorRow[] resultados = result.ToArray();
@@ -98,12 +98,12 @@ namespace TelleZo
                             // Area-priced (square metre of light) articles read the Taules table.
                             // The first attempt needs an exact series and supplier match; rows
                             // with a null series never match here.
-                            DSFamiliesArticles.TaulesRow[] tarifes = ((DSFamiliesArticles)dsArticle.DataSet).Taules.Cast<DSFamiliesArticles.TaulesRow>().Where(at => at.RowState != System.Data.DataRowState.Deleted && !at.IsId_SerieNull() && at.Id_Serie == IdSerie && at.Id_Proveidor == item.Id_Proveidor.Value).ToArray();
+                            DSFamiliesArticles.TaulesRow[] tarifes = dsArticle.DataSet.Taules.Cast<DSFamiliesArticles.TaulesRow>().Where(at => at.RowState != System.Data.DataRowState.Deleted && !at.IsId_SerieNull() && at.Id_Serie == IdSerie && at.Id_Proveidor == item.Id_Proveidor.Value).ToArray();
                             if (tarifes.Length == 0)
                             {
                                 // Second attempt: any row for this supplier, adopting the series
                                 // of the first row found, or no series if that row has none.
-                                tarifes = ((DSFamiliesArticles)dsArticle.DataSet).Taules.Cast<DSFamiliesArticles.TaulesRow>().Where(at => at.RowState != System.Data.DataRowState.Deleted && at.Id_Proveidor == item.Id_Proveidor.Value).ToArray();
+                                tarifes = dsArticle.DataSet.Taules.Cast<DSFamiliesArticles.TaulesRow>().Where(at => at.RowState != System.Data.DataRowState.Deleted && at.Id_Proveidor == item.Id_Proveidor.Value).ToArray();
                                 if (tarifes.Length != 0)
                                 {
                                     if (tarifes.Length != 0 && !tarifes.First().IsId_SerieNull())
@@ -117,7 +117,7 @@ namespace TelleZo
                                     // supplier and series are taken only when the first row has a
                                     // series; otherwise IdSerie becomes null and Id_ProveidorPreus
                                     // keeps its earlier value.
-                                    tarifes = ((DSFamiliesArticles)dsArticle.DataSet).Taules.Cast<DSFamiliesArticles.TaulesRow>().Where(at => at.RowState != System.Data.DataRowState.Deleted).ToArray();
+                                    tarifes = dsArticle.DataSet.Taules.Cast<DSFamiliesArticles.TaulesRow>().Where(at => at.RowState != System.Data.DataRowState.Deleted).ToArray();
                                     if (tarifes.Length != 0 && !tarifes.First().IsId_SerieNull())
                                     {
                                         Id_ProveidorPreus = tarifes.First().Id_Proveidor;
@@ -141,7 +141,7 @@ namespace TelleZo
                                 {
                                     resultados = dsProveidor.RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>()
                                         .Join(dsProveidor.ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>(), rgcp => rgcp.Id_ProveidorsGrupsColors, pgc => pgc.Id_ProveidorsGrupsColors, (rgcp, pgc) => new { rgcp, pgc })
-                                        .Join(((DSFamiliesArticles)dsArticle.DataSet).ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>(), a => new { a.pgc.Id_GrupColors, a.pgc.Id_Proveidor }, at => new { at.Id_GrupColors, at.Id_Proveidor }, (a, at) => new { a, at })
+                                        .Join(dsArticle.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>(), a => new { a.pgc.Id_GrupColors, a.pgc.Id_Proveidor }, at => new { at.Id_GrupColors, at.Id_Proveidor }, (a, at) => new { a, at })
                                         .Where(a => a.a.rgcp.RowState != System.Data.DataRowState.Deleted && a.a.rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == item.Id_Proveidor.Value && a.a.rgcp.Id_Color == item.Id_Color.Value && !a.at.IsId_SerieNull() && a.at.Id_Serie == item.Id_Serie)
                                         .Select(a => a.a.rgcp)
                                         .ToArray();
@@ -153,7 +153,7 @@ namespace TelleZo
                                 {
                                     resultados = dsProveidor.RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>()
                                        .Join(dsProveidor.ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>(), rgcp => rgcp.Id_ProveidorsGrupsColors, pgc => pgc.Id_ProveidorsGrupsColors, (rgcp, pgc) => new { rgcp, pgc })
-                                       .Join(((DSFamiliesArticles)dsArticle.DataSet).ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>(), a => new { a.pgc.Id_GrupColors, a.pgc.Id_Proveidor }, at => new { at.Id_GrupColors, at.Id_Proveidor }, (a, at) => new { a, at })
+                                       .Join(dsArticle.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>(), a => new { a.pgc.Id_GrupColors, a.pgc.Id_Proveidor }, at => new { at.Id_GrupColors, at.Id_Proveidor }, (a, at) => new { a, at })
                                        .Where(a => a.a.rgcp.RowState != System.Data.DataRowState.Deleted && a.a.rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == item.Id_Proveidor.Value && a.a.rgcp.Id_Color == item.Id_Color.Value && a.at.IsId_SerieNull())
                                        .Select(a => a.a.rgcp)
                                        .ToArray();
@@ -163,10 +163,10 @@ namespace TelleZo
                             {
                                 Id_GrupColors = resultados.First().ProveidorsGrupsColorsRow.Id_GrupColors;
                             }
-                            DSFamiliesArticles.ArticlesTarifesRow[] tarifes = ((DSFamiliesArticles)dsArticle.DataSet).ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>().Where(at => at.RowState != System.Data.DataRowState.Deleted && !at.IsId_SerieNull() && at.Id_Serie == IdSerie && at.Id_Proveidor == item.Id_Proveidor.Value).ToArray();
+                            DSFamiliesArticles.ArticlesTarifesRow[] tarifes = dsArticle.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>().Where(at => at.RowState != System.Data.DataRowState.Deleted && !at.IsId_SerieNull() && at.Id_Serie == IdSerie && at.Id_Proveidor == item.Id_Proveidor.Value).ToArray();
                             if (tarifes.Length == 0)
                             {
-                                tarifes = ((DSFamiliesArticles)dsArticle.DataSet).ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>().Where(at => at.RowState != System.Data.DataRowState.Deleted && at.Id_Proveidor == item.Id_Proveidor.Value && at.Id_Proveidor == item.Id_Proveidor.Value).ToArray();
+                                tarifes = dsArticle.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>().Where(at => at.RowState != System.Data.DataRowState.Deleted && at.Id_Proveidor == item.Id_Proveidor.Value && at.Id_Proveidor == item.Id_Proveidor.Value).ToArray();
                                 if (tarifes.Length != 0)
                                 {
                                     if (!tarifes.First().IsId_SerieNull())
@@ -179,7 +179,7 @@ namespace TelleZo
                                     // Same last-resort search as the area branch, except that when
                                     // no tariff rows exist at all the price supplier is also
                                     // cleared.
-                                    tarifes = ((DSFamiliesArticles)dsArticle.DataSet).ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>().Where(at => at.RowState != System.Data.DataRowState.Deleted).ToArray();
+                                    tarifes = dsArticle.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>().Where(at => at.RowState != System.Data.DataRowState.Deleted).ToArray();
                                     if (tarifes.Length != 0)
                                     {
                                         if (!tarifes.First().IsId_SerieNull())

@@ -97,7 +97,7 @@ namespace TelleZo
             // once per matching tariff row, so it can occur more than once here.
             var arti = _auxMosquiteres.DataSet.Articles.Cast<DSFamiliesArticles.ArticlesRow>() //Filtra articles
                        .Join(_auxMosquiteres.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>(), art => art.Id_Article, arttarif => arttarif.Id_Article, (art, arttarif) => new { art })
-                       .Where(a => ((DataRow)a.art).RowState != DataRowState.Deleted && a.art.Id_TipusMaterial == (int)Classificacions.TipusMaterial.Mosquitera)
+                       .Where(a => a.art.RowState != DataRowState.Deleted && a.art.Id_TipusMaterial == (int)Classificacions.TipusMaterial.Mosquitera)
                        .Select(a => a.art)
                        .ToArray();
 
@@ -105,7 +105,7 @@ namespace TelleZo
             // in both this array and the tariff array.
             var artiWhitTable = _auxMosquiteres.DataSet.Articles.Cast<DSFamiliesArticles.ArticlesRow>() //Filtra articles
                                .Join(_auxMosquiteres.DataSet.Taules.Cast<DSFamiliesArticles.TaulesRow>(), art => art.Id_Article, arttarif => arttarif.Id_Article, (art, arttarif) => new { art })
-                               .Where(a => ((DataRow)a.art).RowState != DataRowState.Deleted && a.art.Id_TipusMaterial == (int)Classificacions.TipusMaterial.Mosquitera)
+                               .Where(a => a.art.RowState != DataRowState.Deleted && a.art.Id_TipusMaterial == (int)Classificacions.TipusMaterial.Mosquitera)
                                .Select(a => a.art)
                                .ToArray();
 

@@ -272,7 +272,7 @@ namespace TelleZo
                     // parsed height and width. These values may differ from what is stored on the
                     // item.
                     var resultPreu = _calculPreuAgent.getPreuArticle(item.Id_Article, taxId, proveidorId, _Id_Client,
-                        serieId, idgrupcolor, (decimal?)altValue, (decimal?)ampleValue);
+                        serieId, idgrupcolor, altValue, ampleValue);
                     item.PreuCost = resultPreu.PreuCost;
                     item.PreuVenda = resultPreu.PreuVenda;
                     item.Id_Client = _Id_Client;

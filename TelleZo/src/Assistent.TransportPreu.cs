@@ -65,7 +65,7 @@ namespace TelleZo
                         dtRelacioGrupoColorProveidor = (from rgcp in dsEntitats.RelacioGrupColorProveidorColor
                                                         join pgc in dsEntitats.ProveidorsGrupsColors on rgcp.Id_ProveidorsGrupsColors equals pgc.Id_ProveidorsGrupsColors into joinGrupoColorProveidor
                                                         from pgc in joinGrupoColorProveidor
-                                                        join t in ((DSFamiliesArticles)article.DataSet).Taules on new { pgc.Id_GrupColors, pgc.Id_Proveidor } equals new { t.Id_GrupColors, t.Id_Proveidor } into joinTablaGrupoColor
+                                                        join t in article.DataSet.Taules on new { pgc.Id_GrupColors, pgc.Id_Proveidor } equals new { t.Id_GrupColors, t.Id_Proveidor } into joinTablaGrupoColor
                                                         from t in joinTablaGrupoColor
                                                         where
                                                             rgcp.RowState != DataRowState.Deleted &&
@@ -83,7 +83,7 @@ namespace TelleZo
                         // First looks for tables of this supplier in the resolved series. A null
                         // IdSerie matches nothing here, because rows with a null series are
                         // excluded.
-                        dtTarifesArticleComplex = (from at in ((DSFamiliesArticles)article.DataSet).Taules
+                        dtTarifesArticleComplex = (from at in article.DataSet.Taules
                                                    where
                                                        at.RowState != DataRowState.Deleted &&
                                                        !at.IsId_SerieNull() &&
@@ -96,7 +96,7 @@ namespace TelleZo
                             // no rows, the series is cleared. For example, with no table for
                             // series 7 and a first supplier row with series 3, the line moves to
                             // series 3.
-                            dtTarifesArticleComplex = (from at in ((DSFamiliesArticles)article.DataSet).Taules
+                            dtTarifesArticleComplex = (from at in article.DataSet.Taules
                                                        where
                                                             at.RowState != DataRowState.Deleted &&
                                                             at.Id_Proveidor == item.Id_Proveidor
@@ -122,7 +122,7 @@ namespace TelleZo
                             dtRelacioGrupoColorProveidor = (from rgcp in dsEntitats.RelacioGrupColorProveidorColor
                                                             join pgc in dsEntitats.ProveidorsGrupsColors on rgcp.Id_ProveidorsGrupsColors equals pgc.Id_ProveidorsGrupsColors into joinGrupoColorProveidor
                                                             from pgc in joinGrupoColorProveidor
-                                                            join at in ((DSFamiliesArticles)article.DataSet).ArticlesTarifes on new { pgc.Id_GrupColors, pgc.Id_Proveidor } equals new { at.Id_GrupColors, at.Id_Proveidor } into joinTablaGrupoColor
+                                                            join at in article.DataSet.ArticlesTarifes on new { pgc.Id_GrupColors, pgc.Id_Proveidor } equals new { at.Id_GrupColors, at.Id_Proveidor } into joinTablaGrupoColor
                                                             from at in joinTablaGrupoColor
                                                             where
                                                                 rgcp.RowState != DataRowState.Deleted &&
@@ -138,7 +138,7 @@ namespace TelleZo
                             dtRelacioGrupoColorProveidor = (from rgcp in dsEntitats.RelacioGrupColorProveidorColor
                                                             join pgc in dsEntitats.ProveidorsGrupsColors on rgcp.Id_ProveidorsGrupsColors equals pgc.Id_ProveidorsGrupsColors into joinGrupoColorProveidor
                                                             from pgc in joinGrupoColorProveidor
-                                                            join at in ((DSFamiliesArticles)article.DataSet).ArticlesTarifes on new { pgc.Id_GrupColors, pgc.Id_Proveidor } equals new { at.Id_GrupColors, at.Id_Proveidor } into joinTablaGrupoColor
+                                                            join at in article.DataSet.ArticlesTarifes on new { pgc.Id_GrupColors, pgc.Id_Proveidor } equals new { at.Id_GrupColors, at.Id_Proveidor } into joinTablaGrupoColor
                                                             from at in joinTablaGrupoColor
                                                             where
                                                                 rgcp.RowState != DataRowState.Deleted &&
@@ -156,7 +156,7 @@ namespace TelleZo
                         DSFamiliesArticles.ArticlesTarifesRow[] dtTarifesArticle;
                         // Same series lookup and fallback as for complex articles, but over
                         // ArticlesTarifes instead of Taules.
-                        dtTarifesArticle = (from at in ((DSFamiliesArticles)article.DataSet).ArticlesTarifes
+                        dtTarifesArticle = (from at in article.DataSet.ArticlesTarifes
                                             where
                                                 at.RowState != DataRowState.Deleted &&
                                                 !at.IsId_SerieNull() &&
@@ -164,7 +164,7 @@ namespace TelleZo
                                             select at).ToArray();
                         if (dtTarifesArticle.Length == 0)
                         {
-                            dtTarifesArticle = (from at in ((DSFamiliesArticles)article.DataSet).ArticlesTarifes
+                            dtTarifesArticle = (from at in article.DataSet.ArticlesTarifes
                                                 where
                                                     at.RowState != DataRowState.Deleted &&
                                                     at.Id_Proveidor == item.Id_Proveidor

@@ -54,8 +54,8 @@ namespace TelleZo {
                     // article. The first match wins. When nothing matches it is null and no
                     // deductions are applied. The casts expect a supplier and an article to be
                     // selected as well as a series.
-                    SerieProveidor = ((DSFamiliesArticles)gestorArticles.DataSet).ArticleProveidorSerie.Cast<DSFamiliesArticles.ArticleProveidorSerieRow>().Join(
-                            ((DSFamiliesArticles)gestorArticles.DataSet).ArticlesProveidors.Cast<DSFamiliesArticles.ArticlesProveidorsRow>(),
+                    SerieProveidor = gestorArticles.DataSet.ArticleProveidorSerie.Cast<DSFamiliesArticles.ArticleProveidorSerieRow>().Join(
+                            gestorArticles.DataSet.ArticlesProveidors.Cast<DSFamiliesArticles.ArticlesProveidorsRow>(),
                             art => art.Id_ArticleProveidor,
                             prov => prov.Id_ArticleProveidor,
                             (art, prov) => new { art, prov }).Where(a => a.prov.Id_Proveidor == (long)searchingControlProveidor.SelectedItem && a.art.Id_Serie == (int)searchingControlSerie.SelectedItem
@@ -117,7 +117,7 @@ namespace TelleZo {
                                                         rgcp => rgcp.Id_ProveidorsGrupsColors,
                                                         pgc => pgc.Id_ProveidorsGrupsColors,
                                                         (rgcp, pgc) => new { rgcp, pgc }).Join(
-                                            ((DSFamiliesArticles)gestorArticles.DataSet).Taules.Cast<DSFamiliesArticles.TaulesRow>(),
+                                            gestorArticles.DataSet.Taules.Cast<DSFamiliesArticles.TaulesRow>(),
                                                         a => new { a.pgc.Id_GrupColors, a.pgc.Id_Proveidor },
                                                         t => new { t.Id_GrupColors, t.Id_Proveidor },
                                                         (a, t) => new { a, t }).Where(a => a.a.rgcp.RowState != DataRowState.Deleted && a.a.rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == item.Id_Proveidor.Value
@@ -133,13 +133,13 @@ namespace TelleZo {
                             // match, then any row of that supplier, then any row at all. In the
                             // last two steps the series of the first row is taken, or null when
                             // that row has none.
-                            DSFamiliesArticles.TaulesRow[] drSerieT = ((DSFamiliesArticles)gestorArticles.DataSet).Taules.Cast<DSFamiliesArticles.TaulesRow>().Where(at => at.RowState != DataRowState.Deleted &&
+                            DSFamiliesArticles.TaulesRow[] drSerieT = gestorArticles.DataSet.Taules.Cast<DSFamiliesArticles.TaulesRow>().Where(at => at.RowState != DataRowState.Deleted &&
                                                             !at.IsId_SerieNull() && at.Id_Serie == IdSerie && at.Id_Proveidor == item.Id_Proveidor).ToArray();
                             // No row matches the series for this supplier, so the search widens.
                             if (drSerieT.Length == 0)
                             {
                                 //si no agafa el que trobi pel proveidor (qualsevol)
-                                drSerieT = ((DSFamiliesArticles)gestorArticles.DataSet).Taules.Where(at => at.RowState != DataRowState.Deleted && at.Id_Proveidor == item.Id_Proveidor).ToArray();
+                                drSerieT = gestorArticles.DataSet.Taules.Where(at => at.RowState != DataRowState.Deleted && at.Id_Proveidor == item.Id_Proveidor).ToArray();
                                 if (drSerieT.Length != 0)
                                 {
                                     if (drSerieT.Length != 0 && !drSerieT.First().IsId_SerieNull())
@@ -149,7 +149,7 @@ namespace TelleZo {
                                 }
                                 else
                                 {
-                                    drSerieT = ((DSFamiliesArticles)gestorArticles.DataSet).Taules.Where(at => at.RowState != DataRowState.Deleted).ToArray();
+                                    drSerieT = gestorArticles.DataSet.Taules.Where(at => at.RowState != DataRowState.Deleted).ToArray();
                                     if (drSerieT.Length != 0 && !drSerieT.First().IsId_SerieNull())
                                         IdSerie = drSerieT.First().Id_Serie;
                                     else
@@ -171,7 +171,7 @@ namespace TelleZo {
                                                         rgcp => rgcp.Id_ProveidorsGrupsColors,
                                                         pgc => pgc.Id_ProveidorsGrupsColors,
                                                         (rgcp, pgc) => new { rgcp, pgc }).Join(
-                                            ((DSFamiliesArticles)gestorArticles.DataSet).ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>(),
+                                            gestorArticles.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>(),
                                                         a => new { a.pgc.Id_GrupColors, a.pgc.Id_Proveidor },
                                                         at => new { at.Id_GrupColors, at.Id_Proveidor },
                                                         (a, at) => new { a, at }).Where(a => a.a.rgcp.RowState != DataRowState.Deleted && a.a.rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == item.Id_Proveidor.Value
@@ -184,7 +184,7 @@ namespace TelleZo {
                                                         rgcp => rgcp.Id_ProveidorsGrupsColors,
                                                         pgc => pgc.Id_ProveidorsGrupsColors,
                                                         (rgcp, pgc) => new { rgcp, pgc }).Join(
-                                            ((DSFamiliesArticles)gestorArticles.DataSet).ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>(),
+                                            gestorArticles.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>(),
                                                         a => new { a.pgc.Id_GrupColors, a.pgc.Id_Proveidor },
                                                         at => new { at.Id_GrupColors, at.Id_Proveidor },
                                                         (a, at) => new { a, at }).Where(a => a.a.rgcp.RowState != DataRowState.Deleted && a.a.rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == item.Id_Proveidor.Value
@@ -198,13 +198,13 @@ namespace TelleZo {
                                 IdGrupColorsProv = rgrupcolor.First().ProveidorsGrupsColorsRow.Id_GrupColors;
                             }
 
-                            DSFamiliesArticles.ArticlesTarifesRow[] drSerieT = ((DSFamiliesArticles)gestorArticles.DataSet).ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>().Where(at => at.RowState != DataRowState.Deleted &&
+                            DSFamiliesArticles.ArticlesTarifesRow[] drSerieT = gestorArticles.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>().Where(at => at.RowState != DataRowState.Deleted &&
                                                             !at.IsId_SerieNull() && at.Id_Serie == IdSerie && at.Id_Proveidor == item.Id_Proveidor).ToArray();
                             // The fallback order is the same as for Taules: supplier rows first,
                             // then any row.
                             if (drSerieT.Length == 0)
                             {
-                                drSerieT = ((DSFamiliesArticles)gestorArticles.DataSet).ArticlesTarifes.Where(at => at.RowState != DataRowState.Deleted && at.Id_Proveidor == item.Id_Proveidor &&
+                                drSerieT = gestorArticles.DataSet.ArticlesTarifes.Where(at => at.RowState != DataRowState.Deleted && at.Id_Proveidor == item.Id_Proveidor &&
                                     at.Id_Proveidor == item.Id_Proveidor).ToArray();
                                 if (drSerieT.Length != 0)
                                     if (!drSerieT.First().IsId_SerieNull())
@@ -213,7 +213,7 @@ namespace TelleZo {
                                         IdSerie = null;
                                 else
                                 {
-                                    drSerieT = ((DSFamiliesArticles)gestorArticles.DataSet).ArticlesTarifes.Where(at => at.RowState != DataRowState.Deleted).ToArray();
+                                    drSerieT = gestorArticles.DataSet.ArticlesTarifes.Where(at => at.RowState != DataRowState.Deleted).ToArray();
                                     if (drSerieT.Length != 0)
                                     {
                                         if (!drSerieT.First().IsId_SerieNull())
@@ -241,11 +241,11 @@ namespace TelleZo {
                     gestorArticles.fillPreus(item.Id_Article);
                     if (item.TipoCalculo == Article.TipoCalculo.Porte)
                     {
-                        DSFamiliesArticles.TaulesRow[] drs = ((DSFamiliesArticles)gestorArticles.DataSet).Taules.Where(at => at.RowState != DataRowState.Deleted && !at.IsId_SerieNull() && at.Id_Serie == IdSerie && at.Id_Proveidor == item.Id_Proveidor).ToArray();
+                        DSFamiliesArticles.TaulesRow[] drs = gestorArticles.DataSet.Taules.Where(at => at.RowState != DataRowState.Deleted && !at.IsId_SerieNull() && at.Id_Serie == IdSerie && at.Id_Proveidor == item.Id_Proveidor).ToArray();
                         if (drs.Length == 0)
                         {
                             //si no agafa el que trobi pel proveidor (qualsevol)
-                            drs = ((DSFamiliesArticles)gestorArticles.DataSet).Taules.Where(at => at.RowState != DataRowState.Deleted && at.Id_Proveidor == item.Id_Proveidor).ToArray();
+                            drs = gestorArticles.DataSet.Taules.Where(at => at.RowState != DataRowState.Deleted && at.Id_Proveidor == item.Id_Proveidor).ToArray();
 
                             if (drs.Length != 0 && !drs.First().IsId_SerieNull())
                                 IdSerie = drs.First().Id_Serie;
@@ -255,10 +255,10 @@ namespace TelleZo {
                     }
                     else
                     {
-                        DSFamiliesArticles.ArticlesTarifesRow[] drs = ((DSFamiliesArticles)gestorArticles.DataSet).ArticlesTarifes.Where(at => at.RowState != DataRowState.Deleted && !at.IsId_SerieNull() && at.Id_Serie == IdSerie && at.Id_Proveidor == item.Id_Proveidor).ToArray();
+                        DSFamiliesArticles.ArticlesTarifesRow[] drs = gestorArticles.DataSet.ArticlesTarifes.Where(at => at.RowState != DataRowState.Deleted && !at.IsId_SerieNull() && at.Id_Serie == IdSerie && at.Id_Proveidor == item.Id_Proveidor).ToArray();
                         if (drs.Length == 0)
                         {
-                            drs = ((DSFamiliesArticles)gestorArticles.DataSet).ArticlesTarifes.Where(at => at.RowState != DataRowState.Deleted && at.Id_Proveidor == item.Id_Proveidor).ToArray();
+                            drs = gestorArticles.DataSet.ArticlesTarifes.Where(at => at.RowState != DataRowState.Deleted && at.Id_Proveidor == item.Id_Proveidor).ToArray();
 
                             if (drs.Length != 0 && !drs.First().IsId_SerieNull())
                                 IdSerie = drs.First().Id_Serie;

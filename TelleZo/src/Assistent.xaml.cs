@@ -43,7 +43,7 @@ namespace TelleZo
 
                 // Reading a field of a deleted DataRow throws, so such rows must be skipped before
                 // any mapping.
-                if((DataRowState) row.RowState == DataRowState.Deleted)
+                if(row.RowState == DataRowState.Deleted)
                     continue;
                 
                 var gestorArticle = new Article();

@@ -738,7 +738,7 @@ namespace TelleZo
         {
             // Once the update notice is shown, later ticks skip the version check. The label is read on
             // the UI thread, which owns it.
-            if (!(bool)this.Dispatcher.Invoke(new Func<bool>(() => this.MimezoRibbonPrincipal.lbUpdate.IsVisible)))
+            if (!this.Dispatcher.Invoke(new Func<bool>(() => this.MimezoRibbonPrincipal.lbUpdate.IsVisible)))
             {
                 //new version of mimezo
                 if (VersionHelper.CheckForNewVersion())

@@ -276,7 +276,7 @@ namespace Telerik.Windows.Controls.GridView
             GridViewRow row = new GridViewRow(e.Row.Item);
             GridViewCell cell = new GridViewCell(ColumnOf(e.Column), row);
             CurrentCell = cell;
-            Dispatcher.BeginInvoke(new Action(() => CellEditEnded(this, new GridViewCellEditEndedEventArgs(cell, e.EditingElement as FrameworkElement))));
+            Dispatcher.BeginInvoke(new Action(() => CellEditEnded(this, new GridViewCellEditEndedEventArgs(cell, e.EditingElement))));
         }
 
         private void Grid_RowEditEnding(object sender, DataGridRowEditEndingEventArgs e)

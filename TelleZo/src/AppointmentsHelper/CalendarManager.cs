@@ -48,7 +48,7 @@ namespace TelleZo.AppointmentsHelper
         {
             Usuari usuaris = new Usuari(Sys.CoreControls.CoreSettings.instance().AdministrationConnectionString);
             usuaris.fillUsuarisByEmpresa(UserSession.instance().CurrentUserGestor.FilaUsuari.Id_Empresa);
-            return ((DSEmpreses)usuaris.DataSet).UsuarisEmpreses
+            return usuaris.DataSet.UsuarisEmpreses
                 .Select(u => new Resource(u.Id_UsuariEmpresa.ToString(), Usuaris) { DisplayName = u.Login }).ToList();
         }
 
@@ -142,7 +142,7 @@ namespace TelleZo.AppointmentsHelper
         {
             Resource avis = appointment.Resources.FirstOrDefault(r => r.ResourceType == Avisos);
             int minuts;
-            return avis != null && Int32.TryParse(avis.ResourceName, out minuts) && minuts > 0 ? minuts : (int?)null;
+            return avis != null && Int32.TryParse(avis.ResourceName, out minuts) && minuts > 0 ? minuts : null;
         }
     }
 }

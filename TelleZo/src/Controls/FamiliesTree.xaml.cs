@@ -152,7 +152,7 @@ namespace TelleZo.Controls
             //Fill all families
             _gestorFamilias.fillAllFamilies();
 
-            using (Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticles ds = (Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticles)_gestorFamilias.DataSet)
+            using (Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticles ds = _gestorFamilias.DataSet)
             {
                 // With no families, the existing tree items, selection and text are left
                 // untouched.

@@ -122,12 +122,12 @@ namespace TelleZo.Llistats
                 // Deletion is allowed only when the total of articles using this family plus
                 // sub-families whose parent is this family is zero. Rows marked Deleted are
                 // skipped because their fields cannot be read.
-                int existFamilyRelated = (from rowFamilia in (gestorArticle.DataSet as DSFamiliesArticles).Articles.Cast<DSFamiliesArticles.ArticlesRow>()
+                int existFamilyRelated = (from rowFamilia in gestorArticle.DataSet.Articles.Cast<DSFamiliesArticles.ArticlesRow>()
                                                where rowFamilia.RowState != DataRowState.Deleted &&
                                                rowFamilia.Id_Familia == _rowFamilies.Id_Familia
                                                select rowFamilia).Count();
 
-                existFamilyRelated += (from rowFam in (gestorFamilia.DataSet as DSFamiliesArticles).FamiliesVista.Cast<DSFamiliesArticles.FamiliesVistaRow>()
+                existFamilyRelated += (from rowFam in gestorFamilia.DataSet.FamiliesVista.Cast<DSFamiliesArticles.FamiliesVistaRow>()
                                        where rowFam.RowState != DataRowState.Deleted &&
                                        !rowFam.IsId_FamiliaPareNull() &&
                                        rowFam.Id_FamiliaPare == _rowFamilies.Id_Familia
@@ -148,23 +148,23 @@ namespace TelleZo.Llistats
                     {
                         // DoWork runs off the UI thread, so the dialog is queued to the control's
                         // dispatcher.
-                        Dispatcher.BeginInvoke((Action)(() =>
+                        Dispatcher.BeginInvoke(() =>
                             {
                                 Notificacio notificacio = new Notificacio(Notificacio.TipusMissatge.Advertencia, TelleZo.Resources.idiomas.idiomas.mb_familiesllistat_1, TelleZo.Resources.idiomas.idiomas.mb_eliminacion_registro, Application.Current.MainWindow, "");
                                 notificacio.ShowDialog();
-                                notificacio.Dispose(); 
-                            })
+                                notificacio.Dispose();
+                            }
                         );
                     }                
                 }                
                 else
                 {
-                    Dispatcher.BeginInvoke((Action)(() =>
+                    Dispatcher.BeginInvoke(() =>
                         {
                             Notificacio notificacio = new Notificacio(Notificacio.TipusMissatge.Advertencia, TelleZo.Resources.idiomas.idiomas.mb_familiesllistat_2, TelleZo.Resources.idiomas.idiomas.mb_eliminacion_registro, Application.Current.MainWindow, "");
                             notificacio.ShowDialog();
-                            notificacio.Dispose(); 
-                        })
+                            notificacio.Dispose();
+                        }
                     );
                 }
 
@@ -192,7 +192,7 @@ namespace TelleZo.Llistats
                     Search();
                 else
                 {
-                    DSFamiliesArticles.LlistaFamiliesRow[] rows = (from rowFamilia in (_gestorFamilies.DataSet as DSFamiliesArticles).LlistaFamilies.Cast<DSFamiliesArticles.LlistaFamiliesRow>()
+                    DSFamiliesArticles.LlistaFamiliesRow[] rows = (from rowFamilia in _gestorFamilies.DataSet.LlistaFamilies.Cast<DSFamiliesArticles.LlistaFamiliesRow>()
                                          where rowFamilia.RowState != System.Data.DataRowState.Deleted
                                          select rowFamilia).ToArray<DSFamiliesArticles.LlistaFamiliesRow>();
 
@@ -283,16 +283,16 @@ namespace TelleZo.Llistats
         private void Search()
         {
             // With an empty source table nothing is rebound and the grid keeps its current rows.
-            if ((_gestorFamilies.DataSet as DSFamiliesArticles).LlistaFamilies.Rows.Count > 0)
+            if (_gestorFamilies.DataSet.LlistaFamilies.Rows.Count > 0)
             {
-                int existFams = (from row in (_gestorFamilies.DataSet as DSFamiliesArticles).LlistaFamilies.Cast<DSFamiliesArticles.LlistaFamiliesRow>()
+                int existFams = (from row in _gestorFamilies.DataSet.LlistaFamilies.Cast<DSFamiliesArticles.LlistaFamiliesRow>()
                                                where row.RowState != System.Data.DataRowState.Deleted &&
                                                HasColumnsMatches(row)
                                                select row).Count();
                 
                 if (existFams > 0)
                 {
-                    DSFamiliesArticles.LlistaFamiliesRow[] rows = (from row in (_gestorFamilies.DataSet as DSFamiliesArticles).LlistaFamilies.Cast<DSFamiliesArticles.LlistaFamiliesRow>()
+                    DSFamiliesArticles.LlistaFamiliesRow[] rows = (from row in _gestorFamilies.DataSet.LlistaFamilies.Cast<DSFamiliesArticles.LlistaFamiliesRow>()
                                               where row.RowState != System.Data.DataRowState.Deleted &&
                                               HasColumnsMatches(row)
                                               select row).ToArray<DSFamiliesArticles.LlistaFamiliesRow>();

@@ -78,7 +78,7 @@ namespace TelleZo.Llistats
                         if (RadGrid.FilterDescriptors.Count == 0)
                             options.Items = RadGrid.ItemsSource as IEnumerable;
                         else
-                            options.Items = RadGrid.Items as IEnumerable;
+                            options.Items = RadGrid.Items;
 
                         options.Format = formatInfo;
                         options.ShowColumnHeaders = true;

@@ -55,7 +55,7 @@ namespace TelleZo.Editors.Articles {
 
                 // Deleted rows are skipped because reading their columns throws and Merge would
                 // carry them over as deletions.
-                var rowsUsuari = ((DSEmpreses)gestor.DataSet).UsuarisEmpreses.Cast<DSEmpreses.UsuarisEmpresesRow>().Where(rowUsuari => rowUsuari.RowState != System.Data.DataRowState.Deleted).ToArray();
+                var rowsUsuari = gestor.DataSet.UsuarisEmpreses.Cast<DSEmpreses.UsuarisEmpresesRow>().Where(rowUsuari => rowUsuari.RowState != System.Data.DataRowState.Deleted).ToArray();
 
                 using (var dsUsuaris = new DSEmpreses()) {
                     // Constraints are off because only one table's rows are merged into a full
@@ -76,7 +76,7 @@ namespace TelleZo.Editors.Articles {
             using (Proveidor gestor = new Proveidor()) {
                 gestor.fillAllProveidorsNom();
 
-                var rowsProveidor = ((DSEntitats)gestor.DataSet).ProveidorsVista.Cast<DSEntitats.ProveidorsVistaRow>().Where(rowUsuari => rowUsuari.RowState != System.Data.DataRowState.Deleted).ToArray();
+                var rowsProveidor = gestor.DataSet.ProveidorsVista.Cast<DSEntitats.ProveidorsVistaRow>().Where(rowUsuari => rowUsuari.RowState != System.Data.DataRowState.Deleted).ToArray();
 
                 using (var dsProveidors = new DSEntitats()) {
                     dsProveidors.EnforceConstraints = false;
@@ -91,7 +91,7 @@ namespace TelleZo.Editors.Articles {
             using (Serie gestor = new Serie()) {
                 gestor.fillAllSeries();
 
-                var rowsSerie = ((DSSeries)gestor.DataSet).Series.Cast<DSSeries.SeriesRow>().Where(rowSerie => rowSerie.RowState != System.Data.DataRowState.Deleted).ToArray();
+                var rowsSerie = gestor.DataSet.Series.Cast<DSSeries.SeriesRow>().Where(rowSerie => rowSerie.RowState != System.Data.DataRowState.Deleted).ToArray();
 
                 using (var dsSeries = new DSSeries()) {
                     dsSeries.EnforceConstraints = false;
@@ -106,7 +106,7 @@ namespace TelleZo.Editors.Articles {
             using (Tarifa gestor = new Tarifa()) {
                 gestor.fillAllTarifes();
 
-                var rowsTarifa = ((DSTarifes)gestor.DataSet).Tarifes.Cast<DSTarifes.TarifesRow>().Where(rowUsuari => rowUsuari.RowState != System.Data.DataRowState.Deleted).ToArray();
+                var rowsTarifa = gestor.DataSet.Tarifes.Cast<DSTarifes.TarifesRow>().Where(rowUsuari => rowUsuari.RowState != System.Data.DataRowState.Deleted).ToArray();
 
                 using (var dsTarifes = new DSTarifes()) {
                     dsTarifes.EnforceConstraints = false;
@@ -121,7 +121,7 @@ namespace TelleZo.Editors.Articles {
             using (GrupColors gestor = new GrupColors()) {
                 gestor.fillAllGrupColors();
 
-                var rowsGrupColors = ((DSGrupColors)gestor.DataSet).GrupColors.Cast<DSGrupColors.GrupColorsRow>().Where(rowGrupColor => rowGrupColor.RowState != System.Data.DataRowState.Deleted).ToArray();
+                var rowsGrupColors = gestor.DataSet.GrupColors.Cast<DSGrupColors.GrupColorsRow>().Where(rowGrupColor => rowGrupColor.RowState != System.Data.DataRowState.Deleted).ToArray();
 
                 using (var dsGrupColors = new DSGrupColors()) {
                     dsGrupColors.EnforceConstraints = false;
@@ -141,7 +141,7 @@ namespace TelleZo.Editors.Articles {
         /// match gives an empty grid.
         /// </summary>
         private void InicialitzarAuditoria() {
-            var rowsAuditoria = ((DSAuditoria)_gestorAuditoria.DataSet).Auditoria.Cast<DSAuditoria.AuditoriaRow>().Where(rowAuditoria => rowAuditoria.RowState != System.Data.DataRowState.Deleted && rowAuditoria.TipusEvent == _tipusEvent && !rowAuditoria.IsId_ArticleNull() && rowAuditoria.Id_Article == _id_Article).ToArray();
+            var rowsAuditoria = _gestorAuditoria.DataSet.Auditoria.Cast<DSAuditoria.AuditoriaRow>().Where(rowAuditoria => rowAuditoria.RowState != System.Data.DataRowState.Deleted && rowAuditoria.TipusEvent == _tipusEvent && !rowAuditoria.IsId_ArticleNull() && rowAuditoria.Id_Article == _id_Article).ToArray();
 
             using (var dsAuditoria = new DSAuditoria()) {
                 dsAuditoria.EnforceConstraints = false;

@@ -80,7 +80,7 @@ namespace TelleZo.Editors.Articles
 
 			_gestorArticles		= gestorArticles;
 
-			_dsSeries			= (DSFamiliesArticles)_gestorArticles.DataSet;
+			_dsSeries			= _gestorArticles.DataSet;
 
 			_editingRow			= row;
 
@@ -141,7 +141,7 @@ namespace TelleZo.Editors.Articles
 
 			ColSerie.DataContext	= serie;
 
-			ColSerie.ItemsSource	= ((DSSeries)serie.DataSet).Series;
+			ColSerie.ItemsSource	= serie.DataSet.Series;
 
 
 			ColAltoMax.IsVisible				= true;
@@ -305,7 +305,7 @@ namespace TelleZo.Editors.Articles
                             // The filter is built from the numeric Id_Serie, so it needs no
                             // quoting. It searches every supplier's series in the dataset, deleted
                             // rows included.
-                            var results = (DSFamiliesArticles.ArticleProveidorSerieRow[])((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie.Select("Predeterminat = 1 AND Id_Serie <> " + rowEditing.Id_Serie);
+                            var results = (DSFamiliesArticles.ArticleProveidorSerieRow[])_gestorArticles.DataSet.ArticleProveidorSerie.Select("Predeterminat = 1 AND Id_Serie <> " + rowEditing.Id_Serie);
 
                             if (results.Count() > 0)
                                 results[0].Predeterminat = false;
@@ -315,7 +315,7 @@ namespace TelleZo.Editors.Articles
                             // If no other row is marked as default, the new series becomes the
                             // default, so the first series added for material type 1 is always the
                             // default.
-                            var results = (DSFamiliesArticles.ArticleProveidorSerieRow[])((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie.Select("Predeterminat = 1 AND Id_Serie <> " + rowEditing.Id_Serie);
+                            var results = (DSFamiliesArticles.ArticleProveidorSerieRow[])_gestorArticles.DataSet.ArticleProveidorSerie.Select("Predeterminat = 1 AND Id_Serie <> " + rowEditing.Id_Serie);
 
                             if (results.Count() == 0)
                                 rowEditing.Predeterminat = true;
@@ -541,42 +541,42 @@ namespace TelleZo.Editors.Articles
 
                         // Only the plain line tables check Id_Article for null. The Content tables
                         // compare it directly.
-                        numRegistres = numRegistres + (from rowDoc in ((DSDocuments)gestPressupost.DataSet).PressupostosVendaLinies.Cast<DSDocuments.PressupostosVendaLiniesRow>()
+                        numRegistres = numRegistres + (from rowDoc in gestPressupost.DataSet.PressupostosVendaLinies.Cast<DSDocuments.PressupostosVendaLiniesRow>()
                                                         where rowDoc.RowState != DataRowState.Deleted
                                                               && !rowDoc.IsId_ArticleNull() && rowDoc.Id_Article == _gestorArticles.FilaArticle.Id_Article
                                                               && !rowDoc.IsId_ProveidorNull() && rowDoc.Id_Proveidor == (long)searchingControlProveidor.SelectedItem
                                                               && !rowDoc.IsId_SerieNull() && rowDoc.Id_Serie == rowDeleting.Id_Serie
                                                         select rowDoc).Count();
 
-                        numRegistres = numRegistres + (from rowDoc in ((DSDocuments)gestPressupost.DataSet).PressupostosVendaLiniesContent.Cast<DSDocuments.PressupostosVendaLiniesContentRow>()
+                        numRegistres = numRegistres + (from rowDoc in gestPressupost.DataSet.PressupostosVendaLiniesContent.Cast<DSDocuments.PressupostosVendaLiniesContentRow>()
                                                        where rowDoc.RowState != DataRowState.Deleted
                                                              && rowDoc.Id_Article == _gestorArticles.FilaArticle.Id_Article
                                                              && !rowDoc.IsId_ProveidorNull() && rowDoc.Id_Proveidor == (long)searchingControlProveidor.SelectedItem
                                                              && !rowDoc.IsId_SerieNull() && rowDoc.Id_Serie == rowDeleting.Id_Serie
                                                        select rowDoc).Count();
 
-                        numRegistres = numRegistres + (from rowDoc in ((DSDocuments)gestAlbara.DataSet).AlbaransVendaLinies.Cast<DSDocuments.AlbaransVendaLiniesRow>()
+                        numRegistres = numRegistres + (from rowDoc in gestAlbara.DataSet.AlbaransVendaLinies.Cast<DSDocuments.AlbaransVendaLiniesRow>()
                                                        where rowDoc.RowState != DataRowState.Deleted
                                                              && !rowDoc.IsId_ArticleNull() && rowDoc.Id_Article == _gestorArticles.FilaArticle.Id_Article
                                                              && !rowDoc.IsId_ProveidorNull() && rowDoc.Id_Proveidor == (long)searchingControlProveidor.SelectedItem
                                                              && !rowDoc.IsId_SerieNull() && rowDoc.Id_Serie == rowDeleting.Id_Serie
                                                        select rowDoc).Count();
 
-                        numRegistres = numRegistres + (from rowDoc in ((DSDocuments)gestAlbara.DataSet).AlbaransVendaLiniesContent.Cast<DSDocuments.AlbaransVendaLiniesContentRow>()
+                        numRegistres = numRegistres + (from rowDoc in gestAlbara.DataSet.AlbaransVendaLiniesContent.Cast<DSDocuments.AlbaransVendaLiniesContentRow>()
                                                        where rowDoc.RowState != DataRowState.Deleted
                                                              && rowDoc.Id_Article == _gestorArticles.FilaArticle.Id_Article
                                                              && !rowDoc.IsId_ProveidorNull() && rowDoc.Id_Proveidor == (long)searchingControlProveidor.SelectedItem
                                                              && !rowDoc.IsId_SerieNull() && rowDoc.Id_Serie == rowDeleting.Id_Serie
                                                        select rowDoc).Count();
 
-                        numRegistres = numRegistres + (from rowDoc in ((DSDocuments)gestFactura.DataSet).FacturesVendaLinies.Cast<DSDocuments.FacturesVendaLiniesRow>()
+                        numRegistres = numRegistres + (from rowDoc in gestFactura.DataSet.FacturesVendaLinies.Cast<DSDocuments.FacturesVendaLiniesRow>()
                                                        where rowDoc.RowState != DataRowState.Deleted
                                                              && !rowDoc.IsId_ArticleNull() && rowDoc.Id_Article == _gestorArticles.FilaArticle.Id_Article
                                                              && !rowDoc.IsId_ProveidorNull() && rowDoc.Id_Proveidor == (long)searchingControlProveidor.SelectedItem
                                                              && !rowDoc.IsId_SerieNull() && rowDoc.Id_Serie == rowDeleting.Id_Serie
                                                        select rowDoc).Count();
 
-                        numRegistres = numRegistres + (from rowDoc in ((DSDocuments)gestFactura.DataSet).FacturesVendaLiniesContent.Cast<DSDocuments.FacturesVendaLiniesContentRow>()
+                        numRegistres = numRegistres + (from rowDoc in gestFactura.DataSet.FacturesVendaLiniesContent.Cast<DSDocuments.FacturesVendaLiniesContentRow>()
                                                        where rowDoc.RowState != DataRowState.Deleted
                                                              && rowDoc.Id_Article == _gestorArticles.FilaArticle.Id_Article
                                                              && !rowDoc.IsId_ProveidorNull() && rowDoc.Id_Proveidor == (long)searchingControlProveidor.SelectedItem
@@ -591,7 +591,7 @@ namespace TelleZo.Editors.Articles
                             // limited to this supplier, and the flag is moved before the delete.
                             if (rowDeleting.Predeterminat)
                             {
-                                var results = (DSFamiliesArticles.ArticleProveidorSerieRow[])((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie.Select("Id_Serie <> " + rowDeleting.Id_Serie + " AND Predeterminat = 0");
+                                var results = (DSFamiliesArticles.ArticleProveidorSerieRow[])_gestorArticles.DataSet.ArticleProveidorSerie.Select("Id_Serie <> " + rowDeleting.Id_Serie + " AND Predeterminat = 0");
 
                                 if (results.Count() > 0)
                                     results[0].Predeterminat = true;

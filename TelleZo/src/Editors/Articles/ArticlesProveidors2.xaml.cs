@@ -37,7 +37,7 @@ namespace TelleZo.Editors.Articles
             InitializeComponent();
 
             _gestorArticles = gestorArticles;
-            _dsArticles = (DSFamiliesArticles)_gestorArticles.DataSet;
+            _dsArticles = _gestorArticles.DataSet;
             _visible = _visibleFields;
             _editingRow = row;
             _modifing = modifing;
@@ -103,7 +103,7 @@ namespace TelleZo.Editors.Articles
                     // Only the first new link becomes default when the article has none: once it
                     // is added, later iterations find it with PerDefecte = 1. Select sees rows
                     // added earlier in this loop, so multi-selection yields exactly one default.
-                    DSFamiliesArticles.ArticlesProveidorsRow[] existenciesPerdefecteRow = (DSFamiliesArticles.ArticlesProveidorsRow[])((DSFamiliesArticles)_gestorArticles.DataSet).ArticlesProveidors.Select("Id_Article = " + _editingRow.Id_Article + " AND PerDefecte = 1");
+                    DSFamiliesArticles.ArticlesProveidorsRow[] existenciesPerdefecteRow = (DSFamiliesArticles.ArticlesProveidorsRow[])_gestorArticles.DataSet.ArticlesProveidors.Select("Id_Article = " + _editingRow.Id_Article + " AND PerDefecte = 1");
                     if (existenciesPerdefecteRow.Count() == 0) _editingRow.PerDefecte = true;
                     var proveidorsArticle = _dsArticles.ArticlesProveidors.Cast<DSFamiliesArticles.ArticlesProveidorsRow>().Where(
                         artprov => artprov.RowState != DataRowState.Deleted &&
@@ -125,7 +125,7 @@ namespace TelleZo.Editors.Articles
         {
             // RejectChanges acts on the whole ArticlesProveidors table, not only on the row being
             // edited.
-            if (_modifing && _canRejectChanges) ((DSFamiliesArticles)_gestorArticles.DataSet).ArticlesProveidors.RejectChanges();
+            if (_modifing && _canRejectChanges) _gestorArticles.DataSet.ArticlesProveidors.RejectChanges();
 
             if (_modifing && !IsValidForm())
             {
@@ -160,21 +160,21 @@ namespace TelleZo.Editors.Articles
         private void Search()
         {
             // With no suppliers loaded, nothing is rebound and the grid keeps whatever it showed.
-            if (((DSEntitats)_gestorProveidors.DataSet).ProveidorsVista.Rows.Count > 0)
+            if (_gestorProveidors.DataSet.ProveidorsVista.Rows.Count > 0)
             {
                 // Suppliers already linked to this article (ignoring deleted links) are left out
                 // of the list, so only unlinked suppliers can be picked.
-                List<long> idsProveidors = ((DSFamiliesArticles)_gestorArticles.DataSet).ArticlesProveidors.Cast<DSFamiliesArticles.ArticlesProveidorsRow>().Where(
+                List<long> idsProveidors = _gestorArticles.DataSet.ArticlesProveidors.Cast<DSFamiliesArticles.ArticlesProveidorsRow>().Where(
                         arts => arts.RowState != DataRowState.Deleted && arts.Id_Article == _editingRow.Id_Article).Select(arts => arts.Id_Proveidor).ToList();
 
-                int count = ((DSEntitats)_gestorProveidors.DataSet).ProveidorsVista.Cast<DSEntitats.ProveidorsVistaRow>().
+                int count = _gestorProveidors.DataSet.ProveidorsVista.Cast<DSEntitats.ProveidorsVistaRow>().
                 Where(row =>
                     row.RowState != DataRowState.Deleted &&
                     !idsProveidors.Contains(row.Id_Proveidor) &&
                     (HasColumnsMatches(row))).Count();
                 if (count > 0)
                 {
-                    DSEntitats.ProveidorsVistaRow[] rows = ((DSEntitats)_gestorProveidors.DataSet).ProveidorsVista.Cast<DSEntitats.ProveidorsVistaRow>().
+                    DSEntitats.ProveidorsVistaRow[] rows = _gestorProveidors.DataSet.ProveidorsVista.Cast<DSEntitats.ProveidorsVistaRow>().
                     Where(row =>
                         row.RowState != DataRowState.Deleted &&
                         !idsProveidors.Contains(row.Id_Proveidor) &&

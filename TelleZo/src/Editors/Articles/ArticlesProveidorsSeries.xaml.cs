@@ -448,7 +448,7 @@ namespace TelleZo.Editors.Articles
                 tb.HorizontalAlignment = HorizontalAlignment.Center;
 
                 tb.Text = idiomas.no_hay_imagen_disponible;
-                tb.Foreground = (SolidColorBrush)Brushes.White;
+                tb.Foreground = Brushes.White;
                 tb.FontSize = 12;
                 tb.FontWeight = FontWeights.Bold;
 
@@ -468,7 +468,7 @@ namespace TelleZo.Editors.Articles
             tb.HorizontalAlignment = HorizontalAlignment.Center;
 
             tb.Text = idiomas.no_hay_imagen_disponible;
-            tb.Foreground = (SolidColorBrush)Brushes.White;
+            tb.Foreground = Brushes.White;
             tb.FontSize = 12;
             tb.FontWeight = FontWeights.Bold;
 

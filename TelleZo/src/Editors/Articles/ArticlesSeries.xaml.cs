@@ -40,7 +40,7 @@ namespace TelleZo.Editors.Articles
         {
             InitializeComponent();
             _gestorArticles = gestorArticles;
-            _dsArticles = (DSFamiliesArticles)this._gestorArticles.DataSet;
+            _dsArticles = _gestorArticles.DataSet;
             this._editingRow = row;
             _modifing = modifing;
             // Appends the article's reference to the static title text from the XAML, so the title
@@ -144,17 +144,17 @@ namespace TelleZo.Editors.Articles
 
         private void Search()
         {
-            if (((DSSeries)_gestorSeries.DataSet).Series.Rows.Count > 0)
+            if (_gestorSeries.DataSet.Series.Rows.Count > 0)
             {
                 // Series already linked to this supplier article, not counting deleted rows, are
                 // excluded from the list, so the grid only offers series that are not yet linked.
-                List<int> idsSeries = ((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie.Cast<DSFamiliesArticles.ArticleProveidorSerieRow>().Where(arts => arts.RowState != DataRowState.Deleted && arts.Id_ArticleProveidor == _editingRow.Id_ArticleProveidor).Select(arts => arts.Id_Serie).ToList();
+                List<int> idsSeries = _gestorArticles.DataSet.ArticleProveidorSerie.Cast<DSFamiliesArticles.ArticleProveidorSerieRow>().Where(arts => arts.RowState != DataRowState.Deleted && arts.Id_ArticleProveidor == _editingRow.Id_ArticleProveidor).Select(arts => arts.Id_Serie).ToList();
                 // This query is run twice, once to count and once to fetch, so the grid is bound
                 // only when at least one row matches.
-                int count = (from row in ((DSSeries)_gestorSeries.DataSet).Series.Cast<DSSeries.SeriesRow>() where row.RowState != DataRowState.Deleted && !idsSeries.Contains(row.Id_Serie) && HasColumnsMatches(row) select row).Count();
+                int count = (from row in _gestorSeries.DataSet.Series.Cast<DSSeries.SeriesRow>() where row.RowState != DataRowState.Deleted && !idsSeries.Contains(row.Id_Serie) && HasColumnsMatches(row) select row).Count();
                 if (count > 0)
                 {
-                    object[] objResult = (from row in ((DSSeries)_gestorSeries.DataSet).Series.Cast<DSSeries.SeriesRow>() where row.RowState != DataRowState.Deleted && !idsSeries.Contains(row.Id_Serie) && HasColumnsMatches(row) select row).ToArray();
+                    object[] objResult = (from row in _gestorSeries.DataSet.Series.Cast<DSSeries.SeriesRow>() where row.RowState != DataRowState.Deleted && !idsSeries.Contains(row.Id_Serie) && HasColumnsMatches(row) select row).ToArray();
 
                     // The matching rows are merged into a separate DSSeries, so the grid never
                     // binds to the rows of the full series table.

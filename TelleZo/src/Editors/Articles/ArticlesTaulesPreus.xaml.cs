@@ -157,22 +157,22 @@ namespace TelleZo.Editors.Articles
             if(_arguments=="Modifing Table")
             { 
                 // Canvi de preu a tota la taula
-                if (((DSFamiliesArticles)_gestorArticles.DataSet).Taules.Where(t => t.RowState != DataRowState.Deleted).Count() > 0)
+                if (_gestorArticles.DataSet.Taules.Where(t => t.RowState != DataRowState.Deleted).Count() > 0)
                 {
                     DSFamiliesArticles.TaulesValorsTarifesRow[] rowValorsTarifes = null;
                     // Rows and columns of this table define the cell grid; each cell is looked up
                     // for the edited tariff.
-                    DSFamiliesArticles.TaulesFilesRow[] RowsFiles = ((DSFamiliesArticles)_gestorArticles.DataSet).TaulesFiles.Cast<DSFamiliesArticles.TaulesFilesRow>()
+                    DSFamiliesArticles.TaulesFilesRow[] RowsFiles = _gestorArticles.DataSet.TaulesFiles.Cast<DSFamiliesArticles.TaulesFilesRow>()
                                                        .Where(fila => fila.RowState != DataRowState.Deleted &&
                                                                       fila.Id_Taula == _editingRow.Id_Taula).ToArray();
                     foreach (DSFamiliesArticles.TaulesFilesRow RowFiles in RowsFiles)
                     {
-                        DSFamiliesArticles.TaulesColumnesRow[] RowsColumns = ((DSFamiliesArticles)_gestorArticles.DataSet).TaulesColumnes.Cast<DSFamiliesArticles.TaulesColumnesRow>()
+                        DSFamiliesArticles.TaulesColumnesRow[] RowsColumns = _gestorArticles.DataSet.TaulesColumnes.Cast<DSFamiliesArticles.TaulesColumnesRow>()
                                                                             .Where(fila => fila.RowState != DataRowState.Deleted &&
                                                                                             fila.Id_Taula == _editingRow.Id_Taula).ToArray();
                         foreach (DSFamiliesArticles.TaulesColumnesRow RowColumns in RowsColumns)
                         {
-                            rowValorsTarifes = ((DSFamiliesArticles)_gestorArticles.DataSet).TaulesValorsTarifes.Cast<DSFamiliesArticles.TaulesValorsTarifesRow>()
+                            rowValorsTarifes = _gestorArticles.DataSet.TaulesValorsTarifes.Cast<DSFamiliesArticles.TaulesValorsTarifesRow>()
                                                 .Where(row => row.RowState != DataRowState.Deleted &&
                                                                 row.Id_Fila == RowFiles.Id_Fila &&
                                                                 row.Id_Columna == RowColumns.Id_Columna &&
@@ -202,20 +202,20 @@ namespace TelleZo.Editors.Articles
             else if (_arguments == "Modifing Table Fixe")
             {
                 // Canvi de preu a tota la taula
-                if (((DSFamiliesArticles)_gestorArticles.DataSet).Taules.Where(t => t.RowState != DataRowState.Deleted).Count() > 0)
+                if (_gestorArticles.DataSet.Taules.Where(t => t.RowState != DataRowState.Deleted).Count() > 0)
                 {
                     DSFamiliesArticles.TaulesValorsTarifesRow[] rowValorsTarifes = null;
-                    DSFamiliesArticles.TaulesFilesRow[] RowsFiles = ((DSFamiliesArticles)_gestorArticles.DataSet).TaulesFiles.Cast<DSFamiliesArticles.TaulesFilesRow>()
+                    DSFamiliesArticles.TaulesFilesRow[] RowsFiles = _gestorArticles.DataSet.TaulesFiles.Cast<DSFamiliesArticles.TaulesFilesRow>()
                                                        .Where(fila => fila.RowState != DataRowState.Deleted &&
                                                                       fila.Id_Taula == _editingRow.Id_Taula).ToArray();
                     foreach (DSFamiliesArticles.TaulesFilesRow RowFiles in RowsFiles)
                     {
-                        DSFamiliesArticles.TaulesColumnesRow[] RowsColumns = ((DSFamiliesArticles)_gestorArticles.DataSet).TaulesColumnes.Cast<DSFamiliesArticles.TaulesColumnesRow>()
+                        DSFamiliesArticles.TaulesColumnesRow[] RowsColumns = _gestorArticles.DataSet.TaulesColumnes.Cast<DSFamiliesArticles.TaulesColumnesRow>()
                                                                             .Where(fila => fila.RowState != DataRowState.Deleted &&
                                                                                             fila.Id_Taula == _editingRow.Id_Taula).ToArray();
                         foreach (DSFamiliesArticles.TaulesColumnesRow RowColumns in RowsColumns)
                         {
-                            rowValorsTarifes = ((DSFamiliesArticles)_gestorArticles.DataSet).TaulesValorsTarifes.Cast<DSFamiliesArticles.TaulesValorsTarifesRow>()
+                            rowValorsTarifes = _gestorArticles.DataSet.TaulesValorsTarifes.Cast<DSFamiliesArticles.TaulesValorsTarifesRow>()
                                                 .Where(row => row.RowState != DataRowState.Deleted &&
                                                                 row.Id_Fila == RowFiles.Id_Fila &&
                                                                 row.Id_Columna == RowColumns.Id_Columna &&
@@ -239,20 +239,20 @@ namespace TelleZo.Editors.Articles
             }
             else if (_arguments == "Canceling Changes")
             {
-                if (((DSFamiliesArticles)_gestorArticles.DataSet).Taules.Where(t => t.RowState != DataRowState.Deleted).Count() > 0)
+                if (_gestorArticles.DataSet.Taules.Where(t => t.RowState != DataRowState.Deleted).Count() > 0)
                 {
                     DSFamiliesArticles.TaulesValorsTarifesRow[] rowValorsTarifes = null;
-                    DSFamiliesArticles.TaulesFilesRow[] RowsFiles = ((DSFamiliesArticles)_gestorArticles.DataSet).TaulesFiles.Cast<DSFamiliesArticles.TaulesFilesRow>()
+                    DSFamiliesArticles.TaulesFilesRow[] RowsFiles = _gestorArticles.DataSet.TaulesFiles.Cast<DSFamiliesArticles.TaulesFilesRow>()
                                                        .Where(fila => fila.RowState != DataRowState.Deleted &&
                                                                       fila.Id_Taula == _editingRow.Id_Taula).ToArray();
                     foreach (DSFamiliesArticles.TaulesFilesRow RowFiles in RowsFiles)
                     {
-                        DSFamiliesArticles.TaulesColumnesRow[] RowsColumns = ((DSFamiliesArticles)_gestorArticles.DataSet).TaulesColumnes.Cast<DSFamiliesArticles.TaulesColumnesRow>()
+                        DSFamiliesArticles.TaulesColumnesRow[] RowsColumns = _gestorArticles.DataSet.TaulesColumnes.Cast<DSFamiliesArticles.TaulesColumnesRow>()
                                                                             .Where(fila => fila.RowState != DataRowState.Deleted &&
                                                                                             fila.Id_Taula == _editingRow.Id_Taula).ToArray();
                         foreach (DSFamiliesArticles.TaulesColumnesRow RowColumns in RowsColumns)
                         {
-                            rowValorsTarifes = ((DSFamiliesArticles)_gestorArticles.DataSet).TaulesValorsTarifes.Cast<DSFamiliesArticles.TaulesValorsTarifesRow>()
+                            rowValorsTarifes = _gestorArticles.DataSet.TaulesValorsTarifes.Cast<DSFamiliesArticles.TaulesValorsTarifesRow>()
                                                 .Where(row => row.RowState != DataRowState.Deleted &&
                                                                 row.Id_Fila == RowFiles.Id_Fila &&
                                                                 row.Id_Columna == RowColumns.Id_Columna &&
@@ -302,19 +302,19 @@ namespace TelleZo.Editors.Articles
         {
             _gestorTarifes.fillAllTarifes();
             //default tarifa a Cost
-            List<DSTarifes.TarifesRow> tarifaCosts = ((DSTarifes)_gestorTarifes.DataSet).Tarifes.Cast<DSTarifes.TarifesRow>().Where(tarifa => tarifa.RowState != DataRowState.Deleted && tarifa.Cost).ToList();
+            List<DSTarifes.TarifesRow> tarifaCosts = _gestorTarifes.DataSet.Tarifes.Cast<DSTarifes.TarifesRow>().Where(tarifa => tarifa.RowState != DataRowState.Deleted && tarifa.Cost).ToList();
             if (tarifaCosts.Count > 0)
                 _id_Tarifa = tarifaCosts.First().Id_Tarifa;
             // Without any supplier linked to the article there is nothing to price; the user is
             // warned and supplier and file import are disabled.
-            if (((DSFamiliesArticles)_gestorArticles.DataSet).ArticlesProveidors.Any(ap => ap.RowState != DataRowState.Deleted && ap.Id_Article == _editingRow.Id_Article))
+            if (_gestorArticles.DataSet.ArticlesProveidors.Any(ap => ap.RowState != DataRowState.Deleted && ap.Id_Article == _editingRow.Id_Article))
             {
                 _gestorProveidors.fillAllProveidors();
 
                 // Only suppliers linked to this article are offered; CopyToDataTable throws if the
                 // join yields no rows.
-                var Proveidor = (from proveidor in ((DSEntitats)_gestorProveidors.DataSet).ProveidorsVista.Cast<DSEntitats.ProveidorsVistaRow>()
-                                 join articleproveidors in ((DSFamiliesArticles)_gestorArticles.DataSet).ArticlesProveidors.Where(r => r.RowState != DataRowState.Deleted) on proveidor.Id_Proveidor equals articleproveidors.Id_Proveidor
+                var Proveidor = (from proveidor in _gestorProveidors.DataSet.ProveidorsVista.Cast<DSEntitats.ProveidorsVistaRow>()
+                                 join articleproveidors in _gestorArticles.DataSet.ArticlesProveidors.Where(r => r.RowState != DataRowState.Deleted) on proveidor.Id_Proveidor equals articleproveidors.Id_Proveidor
                                  where proveidor.RowState != DataRowState.Deleted && articleproveidors.RowState != DataRowState.Deleted && articleproveidors.Id_Article == _editingRow.Id_Article
                                  select proveidor).CopyToDataTable();
                 searchingControlProveidor.Owner = this;
@@ -557,15 +557,15 @@ namespace TelleZo.Editors.Articles
                 {
                     // Takes the first link for this supplier; an article with no link for it would
                     // fail here.
-                    DSFamiliesArticles.ArticlesProveidorsRow[] artprov = (DSFamiliesArticles.ArticlesProveidorsRow[])((DSFamiliesArticles)_gestorArticles.DataSet).ArticlesProveidors.Select("Id_Proveidor = " + _editingRow.Id_Proveidor);
+                    DSFamiliesArticles.ArticlesProveidorsRow[] artprov = (DSFamiliesArticles.ArticlesProveidorsRow[])_gestorArticles.DataSet.ArticlesProveidors.Select("Id_Proveidor = " + _editingRow.Id_Proveidor);
                     // Series are offered only when the supplier has series linked for this
                     // article; otherwise saving is blocked.
-                    if (((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie.Where(t => t.RowState != DataRowState.Deleted && t.Id_ArticleProveidor == artprov[0].Id_ArticleProveidor).Count() > 0)
+                    if (_gestorArticles.DataSet.ArticleProveidorSerie.Where(t => t.RowState != DataRowState.Deleted && t.Id_ArticleProveidor == artprov[0].Id_ArticleProveidor).Count() > 0)
                     {
                         _gestorSeries.fillAllSeries();
-                        var Serie = (from serie in ((DSSeries)_gestorSeries.DataSet).Series.Cast<DSSeries.SeriesRow>()
-                                     join articleproveidorserie in ((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie on serie.Id_Serie equals articleproveidorserie.Id_Serie
-                                     join articleproveidors in ((DSFamiliesArticles)_gestorArticles.DataSet).ArticlesProveidors on articleproveidorserie.Id_ArticleProveidor equals articleproveidors.Id_ArticleProveidor
+                        var Serie = (from serie in _gestorSeries.DataSet.Series.Cast<DSSeries.SeriesRow>()
+                                     join articleproveidorserie in _gestorArticles.DataSet.ArticleProveidorSerie on serie.Id_Serie equals articleproveidorserie.Id_Serie
+                                     join articleproveidors in _gestorArticles.DataSet.ArticlesProveidors on articleproveidorserie.Id_ArticleProveidor equals articleproveidors.Id_ArticleProveidor
                                      where serie.RowState != DataRowState.Deleted && articleproveidorserie.RowState != DataRowState.Deleted && articleproveidors.RowState != DataRowState.Deleted && articleproveidors.Id_Proveidor == _editingRow.Id_Proveidor
                                      select serie).CopyToDataTable();
                         searchingControlSerie.Owner = this;
@@ -601,14 +601,14 @@ namespace TelleZo.Editors.Articles
         {
             if (_editingRow.Id_Serie > 0)
             {
-                if (((DSEntitats)_gestorProveidors.DataSet).ProveidorsGrupsColors.Count > 0)
+                if (_gestorProveidors.DataSet.ProveidorsGrupsColors.Count > 0)
                 {
                     _gestorGrupColors.fillAllGrupColors();
                     if(_gestorGrupColors.Loaded)
                     { 
-                    var grupcolors = (from grupcolor in ((DSGrupColors)_gestorGrupColors.DataSet).GrupColors.Cast<DSGrupColors.GrupColorsRow>()
-                                      join proveidorgrup in ((DSEntitats)_gestorProveidors.DataSet).ProveidorsGrupsColors on grupcolor.Id_GrupColors equals proveidorgrup.Id_GrupColors
-                                      where grupcolor.RowState != DataRowState.Deleted && proveidorgrup.RowState != DataRowState.Deleted && !((DSFamiliesArticles)_gestorArticles.DataSet).Taules.Where(taula => taula.RowState != DataRowState.Deleted).Select(taula => new { taula.Id_GrupColors, taula.Id_Proveidor, taula.Id_Serie }).Contains(new { Id_GrupColors = grupcolor.Id_GrupColors, Id_Proveidor = _editingRow.Id_Proveidor, Id_Serie = _editingRow.Id_Serie })
+                    var grupcolors = (from grupcolor in _gestorGrupColors.DataSet.GrupColors.Cast<DSGrupColors.GrupColorsRow>()
+                                      join proveidorgrup in _gestorProveidors.DataSet.ProveidorsGrupsColors on grupcolor.Id_GrupColors equals proveidorgrup.Id_GrupColors
+                                      where grupcolor.RowState != DataRowState.Deleted && proveidorgrup.RowState != DataRowState.Deleted && !_gestorArticles.DataSet.Taules.Where(taula => taula.RowState != DataRowState.Deleted).Select(taula => new { taula.Id_GrupColors, taula.Id_Proveidor, taula.Id_Serie }).Contains(new { Id_GrupColors = grupcolor.Id_GrupColors, Id_Proveidor = _editingRow.Id_Proveidor, Id_Serie = _editingRow.Id_Serie })
                                       select grupcolor).ToArray();
                     DataSet ds = new DataSet();
                     if (grupcolors.Length != 0)
@@ -652,9 +652,9 @@ namespace TelleZo.Editors.Articles
         /// </summary>
         private void searchingControlColor_ValueChanged(SearchingControl sender, System.EventArgs e)
         {
-            var grupcolors = (from grupcolor in ((DSGrupColors)_gestorGrupColors.DataSet).GrupColors.Cast<DSGrupColors.GrupColorsRow>()
-                              join proveidorgrup in ((DSEntitats)_gestorProveidors.DataSet).ProveidorsGrupsColors on grupcolor.Id_GrupColors equals proveidorgrup.Id_GrupColors
-                              where grupcolor.RowState != DataRowState.Deleted && proveidorgrup.RowState != DataRowState.Deleted && ((DSFamiliesArticles)_gestorArticles.DataSet).Taules.Where(taula => taula.RowState != DataRowState.Deleted && taula.IsId_GrupColorBaseNull() && taula.Id_Proveidor == (long)(searchingControlProveidor.SelectedItem) && taula.Id_Serie == (int)(searchingControlSerie.SelectedItem)).Select(taula => taula.Id_GrupColors).Contains(grupcolor.Id_GrupColors)
+            var grupcolors = (from grupcolor in _gestorGrupColors.DataSet.GrupColors.Cast<DSGrupColors.GrupColorsRow>()
+                              join proveidorgrup in _gestorProveidors.DataSet.ProveidorsGrupsColors on grupcolor.Id_GrupColors equals proveidorgrup.Id_GrupColors
+                              where grupcolor.RowState != DataRowState.Deleted && proveidorgrup.RowState != DataRowState.Deleted && _gestorArticles.DataSet.Taules.Where(taula => taula.RowState != DataRowState.Deleted && taula.IsId_GrupColorBaseNull() && taula.Id_Proveidor == (long)(searchingControlProveidor.SelectedItem) && taula.Id_Serie == (int)(searchingControlSerie.SelectedItem)).Select(taula => taula.Id_GrupColors).Contains(grupcolor.Id_GrupColors)
                               select grupcolor).ToArray();
             if (grupcolors.Length != 0)
             {
@@ -715,20 +715,20 @@ namespace TelleZo.Editors.Articles
         /// </summary>
         private void CancelarTaulaPreus()
         {
-            if (((DSFamiliesArticles)_gestorArticles.DataSet).Taules.Where(t => t.RowState != DataRowState.Deleted).Count() > 0)
+            if (_gestorArticles.DataSet.Taules.Where(t => t.RowState != DataRowState.Deleted).Count() > 0)
             {
                 DSFamiliesArticles.TaulesValorsTarifesRow[] rowValorsTarifes = null;
-                DSFamiliesArticles.TaulesFilesRow[] RowsFiles = ((DSFamiliesArticles)_gestorArticles.DataSet).TaulesFiles.Cast<DSFamiliesArticles.TaulesFilesRow>()
+                DSFamiliesArticles.TaulesFilesRow[] RowsFiles = _gestorArticles.DataSet.TaulesFiles.Cast<DSFamiliesArticles.TaulesFilesRow>()
                                                    .Where(fila => fila.RowState != DataRowState.Deleted &&
                                                                   fila.Id_Taula == _editingRow.Id_Taula).ToArray();
                 foreach (DSFamiliesArticles.TaulesFilesRow RowFiles in RowsFiles)
                 {
-                    DSFamiliesArticles.TaulesColumnesRow[] RowsColumns = ((DSFamiliesArticles)_gestorArticles.DataSet).TaulesColumnes.Cast<DSFamiliesArticles.TaulesColumnesRow>()
+                    DSFamiliesArticles.TaulesColumnesRow[] RowsColumns = _gestorArticles.DataSet.TaulesColumnes.Cast<DSFamiliesArticles.TaulesColumnesRow>()
                                                                         .Where(fila => fila.RowState != DataRowState.Deleted &&
                                                                                         fila.Id_Taula == _editingRow.Id_Taula).ToArray();
                     foreach (DSFamiliesArticles.TaulesColumnesRow RowColumns in RowsColumns)
                     {
-                        rowValorsTarifes = ((DSFamiliesArticles)_gestorArticles.DataSet).TaulesValorsTarifes.Cast<DSFamiliesArticles.TaulesValorsTarifesRow>()
+                        rowValorsTarifes = _gestorArticles.DataSet.TaulesValorsTarifes.Cast<DSFamiliesArticles.TaulesValorsTarifesRow>()
                                             .Where(row => row.RowState != DataRowState.Deleted &&
                                                             row.Id_Fila == RowFiles.Id_Fila &&
                                                             row.Id_Columna == RowColumns.Id_Columna &&

@@ -80,49 +80,49 @@ namespace TelleZo.Editors.Articles
                 // all are bound before the owning object is disposed.
                 GrpClrs.fillAllGrupColors();
                 ColGrupColors.DataContext = GrpClrs;
-                ColGrupColors.ItemsSource = ((Sys.CoreGestor.DAL.Colors.DSGrupColors)GrpClrs.DataSet).GrupColors;
+                ColGrupColors.ItemsSource = GrpClrs.DataSet.GrupColors;
 
                 ColGrupColorsBase.DataContext = GrpClrs;
-                ColGrupColorsBase.ItemsSource = ((Sys.CoreGestor.DAL.Colors.DSGrupColors)GrpClrs.DataSet).GrupColors;
+                ColGrupColorsBase.ItemsSource = GrpClrs.DataSet.GrupColors;
 
                 ColGrupColors2.DataContext = GrpClrs;
-                ColGrupColors2.ItemsSource = ((Sys.CoreGestor.DAL.Colors.DSGrupColors)GrpClrs.DataSet).GrupColors;
+                ColGrupColors2.ItemsSource = GrpClrs.DataSet.GrupColors;
 
                 Id_GrupColorBase.DataContext = GrpClrs;
-                Id_GrupColorBase.ItemsSource = ((Sys.CoreGestor.DAL.Colors.DSGrupColors)GrpClrs.DataSet).GrupColors;
+                Id_GrupColorBase.ItemsSource = GrpClrs.DataSet.GrupColors;
             }
                         
             using (Tarifa Trfs = new Tarifa())
             {
                 Trfs.fillAllTarifes();
                 ColTarifa.DataContext = Trfs;
-                ColTarifa.ItemsSource = ((Sys.CoreGestor.DAL.Tarifes.DSTarifes)Trfs.DataSet).Tarifes;
+                ColTarifa.ItemsSource = Trfs.DataSet.Tarifes;
 
                 Id_Tarifa.DataContext = Trfs;
-                Id_Tarifa.ItemsSource = ((Sys.CoreGestor.DAL.Tarifes.DSTarifes)Trfs.DataSet).Tarifes;
+                Id_Tarifa.ItemsSource = Trfs.DataSet.Tarifes;
             }
             
             using (Proveidor Prvd = new Proveidor())
             {
                 Prvd.fillAllProveidorsNom();
                 ColProveidor.DataContext = Prvd;
-                ColProveidor.ItemsSource = ((Sys.CoreGestor.DAL.Entitats.DSEntitats)Prvd.DataSet).ProveidorsVista;
+                ColProveidor.ItemsSource = Prvd.DataSet.ProveidorsVista;
 
                 ColProveedor.DataContext = Prvd;
-                ColProveedor.ItemsSource = ((Sys.CoreGestor.DAL.Entitats.DSEntitats)Prvd.DataSet).ProveidorsVista;
+                ColProveedor.ItemsSource = Prvd.DataSet.ProveidorsVista;
 
                 Id_Proveidor.DataContext = Prvd;
-                Id_Proveidor.ItemsSource = ((Sys.CoreGestor.DAL.Entitats.DSEntitats)Prvd.DataSet).ProveidorsVista;
+                Id_Proveidor.ItemsSource = Prvd.DataSet.ProveidorsVista;
             }
           
             using (Serie Sr = new Serie())
             {
                 Sr.fillAllSeries();
                 ColSerie.DataContext = Sr;
-                ColSerie.ItemsSource = ((Sys.CoreGestor.DAL.Series.DSSeries)Sr.DataSet).Series;
+                ColSerie.ItemsSource = Sr.DataSet.Series;
 
                 Id_Serie.DataContext = Sr;
-                Id_Serie.ItemsSource = ((Sys.CoreGestor.DAL.Series.DSSeries)Sr.DataSet).Series;
+                Id_Serie.ItemsSource = Sr.DataSet.Series;
             }
         }
 
@@ -502,7 +502,7 @@ namespace TelleZo.Editors.Articles
             // Only rows of the current article that are not marked Deleted are copied; reading
             // fields of a Deleted DataRow throws, so the state filter must stay before the Id
             // comparison.
-            DSFamiliesArticles.ArticlesTarifesRow[] rows = ((DSFamiliesArticles)(_gestorArticles.DataSet)).ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>().Where(arttar => arttar.RowState != System.Data.DataRowState.Deleted && arttar.Id_Article == _gestorArticles.FilaArticle.Id_Article).ToArray<DSFamiliesArticles.ArticlesTarifesRow>();
+            DSFamiliesArticles.ArticlesTarifesRow[] rows = _gestorArticles.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>().Where(arttar => arttar.RowState != System.Data.DataRowState.Deleted && arttar.Id_Article == _gestorArticles.FilaArticle.Id_Article).ToArray<DSFamiliesArticles.ArticlesTarifesRow>();
             using (DSFamiliesArticles ds = new DSFamiliesArticles())
             {
                 // The grid is bound to a merged copy, not to the article's own table, so edits

@@ -95,7 +95,7 @@ namespace TelleZo.Editors.Articles
                 todasSeries.fillAllSeries();
                 // The table is taken from the loader's DataSet and assigned before the loader is
                 // disposed further down.
-                colSerie.ItemsSource = ((Sys.CoreGestor.DAL.Series.DSSeries)todasSeries.DataSet).Series;
+                colSerie.ItemsSource = todasSeries.DataSet.Series;
                 colSerie.DisplayMemberPath = "Nom";
                 colSerie.SelectedValueMemberPath = "Id_Serie";
                 colSerie.Width = 150;

@@ -67,8 +67,8 @@ namespace TelleZo.Editors.Articles
                     // per a temas de obtenir el preu també es filta pel mateix article ja que la serie pot estar duplicada en varis articles del mateix proveidor
                     // tant els rows com les consutles s'han de llançar amb el Cast per a poder poder treballar amb el Any i no donar error al convertir a Oracle
 
-                    var query = ((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie.Cast<DSFamiliesArticles.ArticleProveidorSerieRow>().Where(r => r.RowState != System.Data.DataRowState.Deleted)
-                        .Join(((DSFamiliesArticles)_gestorArticles.DataSet).ArticlesProveidors.Cast<DSFamiliesArticles.ArticlesProveidorsRow>().Where(r => r.RowState != System.Data.DataRowState.Deleted)
+                    var query = _gestorArticles.DataSet.ArticleProveidorSerie.Cast<DSFamiliesArticles.ArticleProveidorSerieRow>().Where(r => r.RowState != System.Data.DataRowState.Deleted)
+                        .Join(_gestorArticles.DataSet.ArticlesProveidors.Cast<DSFamiliesArticles.ArticlesProveidorsRow>().Where(r => r.RowState != System.Data.DataRowState.Deleted)
                               ,(rowSerie => rowSerie.Id_ArticleProveidor)
                               ,(rowProv => rowProv.Id_ArticleProveidor)
                               , (rowSerie, rowProv) => new { rowSerie, rowProv }
@@ -101,39 +101,39 @@ namespace TelleZo.Editors.Articles
                             rowEditing.Predeterminat = true;
                         }
                     }
-                    
 
-                    ((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().AltMaxim = rowEditing.AltMaxim;
 
-                    ((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().AltMinim = rowEditing.AltMinim;
+                    _gestorArticles.DataSet.ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().AltMaxim = rowEditing.AltMaxim;
 
-                    ((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().AmpleMaxim = rowEditing.AmpleMaxim;
+                    _gestorArticles.DataSet.ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().AltMinim = rowEditing.AltMinim;
 
-                    ((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().AmpleMinim = rowEditing.AmpleMinim;
+                    _gestorArticles.DataSet.ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().AmpleMaxim = rowEditing.AmpleMaxim;
+
+                    _gestorArticles.DataSet.ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().AmpleMinim = rowEditing.AmpleMinim;
 
                     // A null billing minimum is left as it was in the data set rather than being
                     // written as null.
                     if (!rowEditing.IsMinimAFacturarNull())
-                        ((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().MinimAFacturar = rowEditing.MinimAFacturar;
+                        _gestorArticles.DataSet.ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().MinimAFacturar = rowEditing.MinimAFacturar;
 
                     // A dialog without a drawing clears the stored image, so closing with no model
                     // removes any previous drawing.
                     if (articlesProveidorsSeries.XmlModel != null)
-                        ((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().Imatge = articlesProveidorsSeries.XmlModel.OuterXml;
+                        _gestorArticles.DataSet.ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().Imatge = articlesProveidorsSeries.XmlModel.OuterXml;
                     else
-                        ((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().SetImatgeNull();
+                        _gestorArticles.DataSet.ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().SetImatgeNull();
 
                     // Discounts, glass limits and the default flag are written back only for
                     // material type 1; for other types the default decided above stays only on the
                     // edited row.
                     if (_gestorArticles.FilaArticle.Id_TipusMaterial == 1)
                     {
-                        ((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().DescompteAlt = rowEditing.DescompteAlt;
-                        ((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().DescompteAmple = rowEditing.DescompteAmple;
-                        ((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().Predeterminat = rowEditing.Predeterminat;
+                        _gestorArticles.DataSet.ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().DescompteAlt = rowEditing.DescompteAlt;
+                        _gestorArticles.DataSet.ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().DescompteAmple = rowEditing.DescompteAmple;
+                        _gestorArticles.DataSet.ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().Predeterminat = rowEditing.Predeterminat;
 
-                        ((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().VidreMaxim = rowEditing.VidreMaxim;
-                        ((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().VidreMinim = rowEditing.VidreMinim;
+                        _gestorArticles.DataSet.ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().VidreMaxim = rowEditing.VidreMaxim;
+                        _gestorArticles.DataSet.ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().VidreMinim = rowEditing.VidreMinim;
                     }
                 }
                 // Disposal happens after all values are read from the dialog, since XmlModel is

@@ -38,13 +38,13 @@ namespace TelleZo.Editors.Articles
             bGestorProveidors.fillAllProveidors();
             // Deleted rows are filtered out of every table, since reading their fields would throw
             // on a deleted DataRow.
-            var colors = ((DSColors)bGestor.DataSet).Colors.Cast<DSColors.ColorsRow>().Where(rowColors => rowColors.RowState != System.Data.DataRowState.Deleted).ToArray(); //Color
-            var proveidorsGrupsColors = ((DSEntitats)bGestorProveidors.DataSet).RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>().Where(rowRGCPC => rowRGCPC.RowState != System.Data.DataRowState.Deleted).ToArray();
-            var proveidorGrupColor = ((DSEntitats)bGestorProveidors.DataSet).ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>().Where(rowPGC => rowPGC.RowState != System.Data.DataRowState.Deleted).ToArray();
-            var proveidors = ((DSEntitats)bGestorProveidors.DataSet).ProveidorsVista.Cast<DSEntitats.ProveidorsVistaRow>().Where(rowProveidors => rowProveidors.RowState != System.Data.DataRowState.Deleted).ToArray();
+            var colors = bGestor.DataSet.Colors.Cast<DSColors.ColorsRow>().Where(rowColors => rowColors.RowState != System.Data.DataRowState.Deleted).ToArray(); //Color
+            var proveidorsGrupsColors = bGestorProveidors.DataSet.RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>().Where(rowRGCPC => rowRGCPC.RowState != System.Data.DataRowState.Deleted).ToArray();
+            var proveidorGrupColor = bGestorProveidors.DataSet.ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>().Where(rowPGC => rowPGC.RowState != System.Data.DataRowState.Deleted).ToArray();
+            var proveidors = bGestorProveidors.DataSet.ProveidorsVista.Cast<DSEntitats.ProveidorsVistaRow>().Where(rowProveidors => rowProveidors.RowState != System.Data.DataRowState.Deleted).ToArray();
             // Tariffs come from the article's own dataset, so only this article's tariffs produce
             // child rows.
-            var tarifes = ((DSFamiliesArticles)_gestorArticles.DataSet).ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>().Where(rowTarifa => rowTarifa.RowState != System.Data.DataRowState.Deleted).ToArray();
+            var tarifes = _gestorArticles.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>().Where(rowTarifa => rowTarifa.RowState != System.Data.DataRowState.Deleted).ToArray();
 
             //Relació de totes les taules
             var consulta = from c in colors

@@ -31,23 +31,23 @@ namespace TelleZo.Editors.Articles
             ctlProveidors.fillAllProveidors();
 
             //taules origen (colors)
-            DSColors.ColorsRow[] colors = ((DSColors)ctlColors.DataSet).Colors.Cast<DSColors.ColorsRow>()
+            DSColors.ColorsRow[] colors = ctlColors.DataSet.Colors.Cast<DSColors.ColorsRow>()
                 .Where(rowColors => rowColors.RowState != System.Data.DataRowState.Deleted)
                 .ToArray();
             // Deleted rows are filtered out of every source table so that the joins never read a
             // deleted row's fields.
-            DSEntitats.RelacioGrupColorProveidorColorRow[] relacions = ((DSEntitats)ctlProveidors.DataSet).RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>()
+            DSEntitats.RelacioGrupColorProveidorColorRow[] relacions = ctlProveidors.DataSet.RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>()
                 .Where(rowRGCPC => rowRGCPC.RowState != System.Data.DataRowState.Deleted)
                 .ToArray();
-            DSEntitats.ProveidorsGrupsColorsRow[] grupsColors = ((DSEntitats)ctlProveidors.DataSet).ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>()
+            DSEntitats.ProveidorsGrupsColorsRow[] grupsColors = ctlProveidors.DataSet.ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>()
                 .Where(rowPGC => rowPGC.RowState != System.Data.DataRowState.Deleted)
                 .ToArray();
-            DSEntitats.ProveidorsVistaRow[] proveidors = ((DSEntitats)ctlProveidors.DataSet).ProveidorsVista.Cast<DSEntitats.ProveidorsVistaRow>()
+            DSEntitats.ProveidorsVistaRow[] proveidors = ctlProveidors.DataSet.ProveidorsVista.Cast<DSEntitats.ProveidorsVistaRow>()
                 .Where(rowProveidors => rowProveidors.RowState != System.Data.DataRowState.Deleted)
                 .ToArray();
             // The price tables come from the form's own articles data, not a freshly loaded one,
             // so unsaved table changes are reflected.
-            DSFamiliesArticles.TaulesRow[] taules = ((DSFamiliesArticles)_gestorArticles.DataSet).Taules.Cast<DSFamiliesArticles.TaulesRow>()
+            DSFamiliesArticles.TaulesRow[] taules = _gestorArticles.DataSet.Taules.Cast<DSFamiliesArticles.TaulesRow>()
                 .Where(rowTarifa => rowTarifa.RowState != System.Data.DataRowState.Deleted)
                 .ToArray();
             // Inner joins throughout: a colour shows under a price table only if it has a group

@@ -50,7 +50,7 @@ namespace TelleZo.Editors.Articles
             {
                 // The price grid is rebuilt only when at least one table row is not deleted.
                 // Otherwise the grid keeps whatever columns and items it already had.
-                if (((DSFamiliesArticles)this._gestorArticles.DataSet).Taules.Where(t => t.RowState != DataRowState.Deleted).Count() > 0)
+                if (_gestorArticles.DataSet.Taules.Where(t => t.RowState != DataRowState.Deleted).Count() > 0)
                 {
                     // The old columns are cleared first, so loading the table again does not add a
                     // second set of columns.
@@ -78,7 +78,7 @@ namespace TelleZo.Editors.Articles
                     string colUniqueName;
                     int i = 1;
                     //PER CADA COLUMN CREO UN DATAGRIDCOLUMN AMB EL NOM DE LA COLUMNA
-                    DSFamiliesArticles.TaulesColumnesRow[] queryColumns = ((DSFamiliesArticles)this._gestorArticles.DataSet).TaulesColumnes.Cast<DSFamiliesArticles.TaulesColumnesRow>().Where(fila => (fila.RowState != DataRowState.Deleted) && fila.Id_Taula == _loadedId_Taula).OrderBy(x => x.Columna).ToArray();
+                    DSFamiliesArticles.TaulesColumnesRow[] queryColumns = _gestorArticles.DataSet.TaulesColumnes.Cast<DSFamiliesArticles.TaulesColumnesRow>().Where(fila => (fila.RowState != DataRowState.Deleted) && fila.Id_Taula == _loadedId_Taula).OrderBy(x => x.Columna).ToArray();
                     foreach (DSFamiliesArticles.TaulesColumnesRow RowColumns in queryColumns)
                     {
                         GridViewMaskedTextBoxColumn column = new GridViewMaskedTextBoxColumn();
@@ -102,7 +102,7 @@ namespace TelleZo.Editors.Articles
                     }
 
                     //PER CADA FILA MIRO EL REGISTRE DE VALORESTAULES QUE PERTANYI AL VALOR COLUMNA I VALORFILA CORRESPONENTS I AFEGEIXO VALORPRECIO CORRESPONENT A LA FILA ACTUAL
-                    DSFamiliesArticles.TaulesFilesRow[] queryFiles = ((DSFamiliesArticles)this._gestorArticles.DataSet).TaulesFiles.Cast<DSFamiliesArticles.TaulesFilesRow>().Where(fila => (fila.RowState != DataRowState.Deleted) && fila.Id_Taula == _loadedId_Taula).OrderBy(x => x.Fila).ToArray();
+                    DSFamiliesArticles.TaulesFilesRow[] queryFiles = _gestorArticles.DataSet.TaulesFiles.Cast<DSFamiliesArticles.TaulesFilesRow>().Where(fila => (fila.RowState != DataRowState.Deleted) && fila.Id_Taula == _loadedId_Taula).OrderBy(x => x.Fila).ToArray();
                     foreach (DSFamiliesArticles.TaulesFilesRow RowFiles in queryFiles)
                     {
                         Row = dtValues.NewRow();
@@ -113,7 +113,7 @@ namespace TelleZo.Editors.Articles
                             // tariff, ordering by Id_TaulaValorTarifa and taking the last one
                             // shows the value with the highest id. Cells with no matching value
                             // stay DBNull and show empty.
-                            rowValueTarifaArray = ((DSFamiliesArticles)this._gestorArticles.DataSet).TaulesValorsTarifes.Cast<DSFamiliesArticles.TaulesValorsTarifesRow>().Where(row => (row.RowState != DataRowState.Deleted) && row.Id_Fila == RowFiles.Id_Fila && row.Id_Columna == RowColumns.Id_Columna && row.Id_Tarifa == _loadedId_Tarifa).OrderBy(x => x.Id_TaulaValorTarifa).ToArray();
+                            rowValueTarifaArray = _gestorArticles.DataSet.TaulesValorsTarifes.Cast<DSFamiliesArticles.TaulesValorsTarifesRow>().Where(row => (row.RowState != DataRowState.Deleted) && row.Id_Fila == RowFiles.Id_Fila && row.Id_Columna == RowColumns.Id_Columna && row.Id_Tarifa == _loadedId_Tarifa).OrderBy(x => x.Id_TaulaValorTarifa).ToArray();
                             if (rowValueTarifaArray.Length > 0)
                                 Row[countTable] = rowValueTarifaArray[rowValueTarifaArray.Length - 1].PreuProveidor;
                             countTable++;
@@ -146,7 +146,7 @@ namespace TelleZo.Editors.Articles
                 // false before the assistant opens.
                 this.Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    _asist = new Assistent((DSFamiliesArticles)this._gestorArticles.DataSet, this._gestorArticles.FilaArticle.Id_Article);
+                    _asist = new Assistent(_gestorArticles.DataSet, this._gestorArticles.FilaArticle.Id_Article);
                     _asist.LbPresupuesto.Visibility = Visibility.Hidden;
                     _asist.LbNumero.Visibility = Visibility.Hidden;
                     _asist.LbClient.Visibility = Visibility.Hidden;
@@ -358,7 +358,7 @@ namespace TelleZo.Editors.Articles
             using (Partida rel = new Partida())
             {
                 rel.fillAllPartidas();
-                CmbPartida.ItemsSource = ((DSPartidas)rel.DataSet).Partidas;
+                CmbPartida.ItemsSource = rel.DataSet.Partidas;
                 CmbPartida.DisplayMemberPath = "NomPartida";
                 CmbPartida.SelectedValuePath = "Id_Partida";
             }
@@ -449,7 +449,7 @@ namespace TelleZo.Editors.Articles
                 {
                     // Once tables or tariffs exist, the material type and calculation type are
                     // locked, so they cannot drift from the prices already stored.
-                    if(((DSFamiliesArticles)this._gestorArticles.DataSet).Taules.Count > 0)
+                    if(_gestorArticles.DataSet.Taules.Count > 0)
                     {
                         this.CmbTipusMaterial.IsEnabled = false;
                         this.CmbTipusCalcul.IsEnabled = false;
@@ -459,7 +459,7 @@ namespace TelleZo.Editors.Articles
                 }
                 else
                 {
-                    if (((DSFamiliesArticles)this._gestorArticles.DataSet).ArticlesTarifes.Count > 0)
+                    if (_gestorArticles.DataSet.ArticlesTarifes.Count > 0)
                     {
                         this.CmbTipusMaterial.IsEnabled = false;
                         this.CmbTipusCalcul.IsEnabled = false;
@@ -484,7 +484,7 @@ namespace TelleZo.Editors.Articles
             relation.FieldNames.Add(new FieldDescriptorNamePair("Id_ArticleProveidor", "Id_ArticleProveidor"));
             //Creem el indexador amb els camps del datarow
             IQueryable<DSFamiliesArticles.ArticleProveidorSerieRow> rowsArticleProveidorSerie =
-                ((DSFamiliesArticles)this._gestorArticles.DataSet).ArticleProveidorSerie.Cast<DSFamiliesArticles.ArticleProveidorSerieRow>().Where(
+                _gestorArticles.DataSet.ArticleProveidorSerie.Cast<DSFamiliesArticles.ArticleProveidorSerieRow>().Where(
                     rowArtProv => (rowArtProv.RowState != DataRowState.Deleted)).AsQueryable();
             //Creo nova taula definition i li indico les dades relacio
             GridViewTableDefinition newChildTableArticleProveidorSerie = new GridViewTableDefinition

@@ -38,7 +38,7 @@ namespace TelleZo.Editors.Colors
         {
             InitializeComponent();
             _gestorProveidors = GestorProveidors;
-            _dsEntitatsProveidors = (DSEntitats)_gestorProveidors.DataSet;
+            _dsEntitatsProveidors = _gestorProveidors.DataSet;
             // First() throws when the id names no live group row of the current supplier, so the
             // caller must pass an existing, non-deleted Id_ProveidorsGrupsColors.
             _currentGrupProveidor = _gestorProveidors.FilaProveidor.GetProveidorsGrupsColorsRows().Where(prc => (prc.RowState != System.Data.DataRowState.Deleted) && (prc.Id_ProveidorsGrupsColors == Id_ProveidorsGrupsColors)).First();
@@ -124,11 +124,11 @@ namespace TelleZo.Editors.Colors
         {
             // If the colour table is empty, the search does nothing and the grid keeps what it
             // showed.
-            if (((DSColors)this._gestorColors.DataSet).Colors.Rows.Count > 0)
+            if (_gestorColors.DataSet.Colors.Rows.Count > 0)
             {
                 // Deleted rows are skipped before the filter runs, because reading a deleted
                 // DataRow's values throws.
-                var colors = ((DSColors)this._gestorColors.DataSet).Colors.Cast<DSColors.ColorsRow>().Where(row => (row.RowState != System.Data.DataRowState.Deleted) && HasColumnsMatches(row)).ToArray();
+                var colors = _gestorColors.DataSet.Colors.Cast<DSColors.ColorsRow>().Where(row => (row.RowState != System.Data.DataRowState.Deleted) && HasColumnsMatches(row)).ToArray();
                 if (colors.Length > 0)
                 {
                     using (DSColors dsFiltered = new DSColors())
@@ -162,7 +162,7 @@ namespace TelleZo.Editors.Colors
             // the search, no Rebind is called here.
             this.txtSearchText.Text = "";
             this.RadGridColors.DataContext = this._gestorColors;
-            this.RadGridColors.ItemsSource = ((DSColors)this._gestorColors.DataSet).Colors;
+            this.RadGridColors.ItemsSource = _gestorColors.DataSet.Colors;
         }
         #endregion
 
@@ -175,7 +175,7 @@ namespace TelleZo.Editors.Colors
 
             // The grid shows a copy holding only the non-deleted colours, built the same way as
             // the search results.
-            var colors = ((DSColors)this._gestorColors.DataSet).Colors.Cast<DSColors.ColorsRow>().Where(row => row.RowState != System.Data.DataRowState.Deleted).ToArray();
+            var colors = _gestorColors.DataSet.Colors.Cast<DSColors.ColorsRow>().Where(row => row.RowState != System.Data.DataRowState.Deleted).ToArray();
             using (DSColors dsColors = new DSColors())
             {
                 dsColors.Merge(colors);

@@ -318,9 +318,9 @@ namespace TelleZo.Editors.Documents
                     // For a new client, the proposed code is built from the first client-card
                     // series. Letters and Numeros are prefixed when not null. For example, "C" +
                     // "00041" gives "C00041".
-                    if (((DSNumeracions)_gestorNumeracions.DataSet).Numeracions.Where(t => t.RowState != System.Data.DataRowState.Deleted).Count() > 0)
+                    if (_gestorNumeracions.DataSet.Numeracions.Where(t => t.RowState != System.Data.DataRowState.Deleted).Count() > 0)
                     {
-                        DSNumeracions.NumeracionsRow[] Rows = ((DSNumeracions)_gestorNumeracions.DataSet).Numeracions.Cast<DSNumeracions.NumeracionsRow>().Where(rownum => rownum.RowState != System.Data.DataRowState.Deleted && rownum.TipusDocument == (int)Numeracio.TipusNumeracio.Client).ToArray<DSNumeracions.NumeracionsRow>();
+                        DSNumeracions.NumeracionsRow[] Rows = _gestorNumeracions.DataSet.Numeracions.Cast<DSNumeracions.NumeracionsRow>().Where(rownum => rownum.RowState != System.Data.DataRowState.Deleted && rownum.TipusDocument == (int)Numeracio.TipusNumeracio.Client).ToArray<DSNumeracions.NumeracionsRow>();
 					    if (Rows.Length > 0)
 						    _gestorNumeracions.fillNumeracio(Rows[0].Id_Numeracio);
 					    if (_gestorNumeracions.Loaded)
@@ -339,11 +339,11 @@ namespace TelleZo.Editors.Documents
 				gestorTarifes.fillAllTarifes();
 				if (gestorTarifes.Loaded)
 				{
-                    if (((Sys.CoreGestor.DAL.Tarifes.DSTarifes)gestorTarifes.DataSet).Tarifes.Where(t => t.RowState != System.Data.DataRowState.Deleted).Count() > 0)
+                    if (gestorTarifes.DataSet.Tarifes.Where(t => t.RowState != System.Data.DataRowState.Deleted).Count() > 0)
 					{
                         // Only rates with Cost false are offered. They are copied into a new
                         // DSTarifes, so the browse list holds just those rows.
-                        Sys.CoreGestor.DAL.Tarifes.DSTarifes.TarifesRow[] rowTarifas = ((Sys.CoreGestor.DAL.Tarifes.DSTarifes)gestorTarifes.DataSet).Tarifes.Cast<Sys.CoreGestor.DAL.Tarifes.DSTarifes.TarifesRow>().Where(rowtarifa => rowtarifa.RowState != System.Data.DataRowState.Deleted && !rowtarifa.Cost).ToArray();
+                        Sys.CoreGestor.DAL.Tarifes.DSTarifes.TarifesRow[] rowTarifas = gestorTarifes.DataSet.Tarifes.Cast<Sys.CoreGestor.DAL.Tarifes.DSTarifes.TarifesRow>().Where(rowtarifa => rowtarifa.RowState != System.Data.DataRowState.Deleted && !rowtarifa.Cost).ToArray();
 						Sys.CoreGestor.DAL.Tarifes.DSTarifes DSTarifes = new Sys.CoreGestor.DAL.Tarifes.DSTarifes();
 						DSTarifes.Merge(rowTarifas);
 						searchingControlTarifaClient.Owner = this;

@@ -53,60 +53,60 @@ namespace TelleZo.Editors.Documents
                 // Each field is copied only when the edited row holds a non-null value. A field
                 // left null in the dialog therefore keeps whatever the table row already had.
                 if (!_editingRowPressupost.IsAltNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Alt = _editingRowPressupost.Alt;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Alt = _editingRowPressupost.Alt;
                 // Alternativa and Aprobad exist only on quote lines; the delivery-note copy has no
                 // counterpart for them.
                 if (!_editingRowPressupost.IsAlternativaNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Alternativa = _editingRowPressupost.Alternativa;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Alternativa = _editingRowPressupost.Alternativa;
                 if (!_editingRowPressupost.IsAmpleNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Ample = _editingRowPressupost.Ample;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Ample = _editingRowPressupost.Ample;
                 if (!_editingRowPressupost.IsAprobadNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Aprobad = _editingRowPressupost.Aprobad;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Aprobad = _editingRowPressupost.Aprobad;
                 if (!_editingRowPressupost.IsDescompteNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Descompte = _editingRowPressupost.Descompte;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Descompte = _editingRowPressupost.Descompte;
                 if (!_editingRowPressupost.IsDescripcioNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Descripcio = _editingRowPressupost.Descripcio;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Descripcio = _editingRowPressupost.Descripcio;
                 if (!_editingRowPressupost.IsId_ArticleNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Id_Article = _editingRowPressupost.Id_Article;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Id_Article = _editingRowPressupost.Id_Article;
                 if (!_editingRowPressupost.IsId_ColorNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Id_Color = _editingRowPressupost.Id_Color;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Id_Color = _editingRowPressupost.Id_Color;
                 if (!_editingRowPressupost.IsId_ProveidorNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Id_Proveidor = _editingRowPressupost.Id_Proveidor;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Id_Proveidor = _editingRowPressupost.Id_Proveidor;
                 if (!_editingRowPressupost.IsId_SerieNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Id_Serie = _editingRowPressupost.Id_Serie;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Id_Serie = _editingRowPressupost.Id_Serie;
                 if (!_editingRowPressupost.IsImagenSourceNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).ImagenSource = _editingRowPressupost.ImagenSource;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).ImagenSource = _editingRowPressupost.ImagenSource;
                 if (!_editingRowPressupost.IsImatgeNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Imatge = _editingRowPressupost.Imatge;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Imatge = _editingRowPressupost.Imatge;
                 if (!_editingRowPressupost.IsImportCostOriginalNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).ImportCostOriginal = _editingRowPressupost.ImportCostOriginal;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).ImportCostOriginal = _editingRowPressupost.ImportCostOriginal;
                 if (!_editingRowPressupost.IsImportDescompteNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).ImportDescompte = _editingRowPressupost.ImportDescompte;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).ImportDescompte = _editingRowPressupost.ImportDescompte;
                 if (!_editingRowPressupost.IsImportIvaNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).ImportIva = _editingRowPressupost.ImportIva;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).ImportIva = _editingRowPressupost.ImportIva;
                 if (!_editingRowPressupost.IsImportLiniaNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).ImportLinia = _editingRowPressupost.ImportLinia;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).ImportLinia = _editingRowPressupost.ImportLinia;
                 if (!_editingRowPressupost.IsImportModelNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).ImportModel = _editingRowPressupost.ImportModel;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).ImportModel = _editingRowPressupost.ImportModel;
                 if (!_editingRowPressupost.IsImportModelOriginalNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).ImportModelOriginal = _editingRowPressupost.ImportModelOriginal;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).ImportModelOriginal = _editingRowPressupost.ImportModelOriginal;
                 if (!_editingRowPressupost.IsImportUnitariNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).ImportUnitari = _editingRowPressupost.ImportUnitari;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).ImportUnitari = _editingRowPressupost.ImportUnitari;
                 if (!_editingRowPressupost.IsImportUnitariOriginalNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).ImportUnitariOriginal = _editingRowPressupost.ImportUnitariOriginal;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).ImportUnitariOriginal = _editingRowPressupost.ImportUnitariOriginal;
                 if (!_editingRowPressupost.IsIvaPercentatgeNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).IvaPercentatge = _editingRowPressupost.IvaPercentatge;
-                ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Posicio = _editingRowPressupost.Posicio;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).IvaPercentatge = _editingRowPressupost.IvaPercentatge;
+                _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Posicio = _editingRowPressupost.Posicio;
                 // Posicio, on the line above, is copied without a null check here, unlike the
                 // delivery-note version. Every other quote field is guarded.
                 if (!_editingRowPressupost.IsQuantitatNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Quantitat = _editingRowPressupost.Quantitat;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Quantitat = _editingRowPressupost.Quantitat;
                 if (!_editingRowPressupost.IsReferenciaArticleNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).ReferenciaArticle = _editingRowPressupost.ReferenciaArticle;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).ReferenciaArticle = _editingRowPressupost.ReferenciaArticle;
                 if (!_editingRowPressupost.IsUbicacioNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Ubicacio = _editingRowPressupost.Ubicacio;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Ubicacio = _editingRowPressupost.Ubicacio;
                 if (!_editingRowPressupost.IsWizardNull())
-                    ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Wizard = _editingRowPressupost.Wizard;
+                    _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).Wizard = _editingRowPressupost.Wizard;
 
                 // Drawings, line list and totals are refreshed only after all fields have been
                 // copied, so each of them reads the updated row.
@@ -164,54 +164,54 @@ namespace TelleZo.Editors.Documents
                 // A null field on the edited row is skipped, so clearing a value in the dialog
                 // does not clear it in the table.
                 if (!_editingRowAlbara.IsAltNull())
-                    ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Alt = _editingRowAlbara.Alt;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Alt = _editingRowAlbara.Alt;
                 if (!_editingRowAlbara.IsAmpleNull())
-                    ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Ample = _editingRowAlbara.Ample;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Ample = _editingRowAlbara.Ample;
                 if (!_editingRowAlbara.IsDescompteNull())
-                    ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Descompte = _editingRowAlbara.Descompte;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Descompte = _editingRowAlbara.Descompte;
                 if (!_editingRowAlbara.IsDescripcioNull())
-                    ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Descripcio = _editingRowAlbara.Descripcio;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Descripcio = _editingRowAlbara.Descripcio;
                 if (!_editingRowAlbara.IsId_ArticleNull())
-                    ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Id_Article = _editingRowAlbara.Id_Article;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Id_Article = _editingRowAlbara.Id_Article;
                 if (!_editingRowAlbara.IsId_ColorNull())
-                    ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Id_Color = _editingRowAlbara.Id_Color;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Id_Color = _editingRowAlbara.Id_Color;
                 if (!_editingRowAlbara.IsId_ProveidorNull())
-                    ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Id_Proveidor = _editingRowAlbara.Id_Proveidor;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Id_Proveidor = _editingRowAlbara.Id_Proveidor;
                 if (!_editingRowAlbara.IsId_SerieNull())
-                    ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Id_Serie = _editingRowAlbara.Id_Serie;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Id_Serie = _editingRowAlbara.Id_Serie;
                 if (!_editingRowAlbara.IsImagenSourceNull())
-                    ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).ImagenSource = _editingRowAlbara.ImagenSource;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).ImagenSource = _editingRowAlbara.ImagenSource;
                 if (!_editingRowAlbara.IsImatgeNull())
-                    ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Imatge = _editingRowAlbara.Imatge;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Imatge = _editingRowAlbara.Imatge;
                 if (!_editingRowAlbara.IsImportCostOriginalNull())
-                    ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).ImportCostOriginal = _editingRowAlbara.ImportCostOriginal;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).ImportCostOriginal = _editingRowAlbara.ImportCostOriginal;
                 if (!_editingRowAlbara.IsImportDescompteNull())
-                    ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).ImportDescompte = _editingRowAlbara.ImportDescompte;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).ImportDescompte = _editingRowAlbara.ImportDescompte;
                 if (!_editingRowAlbara.IsImportIvaNull())
-                    ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).ImportIva = _editingRowAlbara.ImportIva;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).ImportIva = _editingRowAlbara.ImportIva;
                 if (!_editingRowAlbara.IsImportLiniaNull())
-                    ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).ImportLinia = _editingRowAlbara.ImportLinia;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).ImportLinia = _editingRowAlbara.ImportLinia;
                 if (!_editingRowAlbara.IsImportModelNull())
-                    ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).ImportModel = _editingRowAlbara.ImportModel;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).ImportModel = _editingRowAlbara.ImportModel;
                 if (!_editingRowAlbara.IsImportModelOriginalNull())
-                    ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).ImportModelOriginal = _editingRowAlbara.ImportModelOriginal;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).ImportModelOriginal = _editingRowAlbara.ImportModelOriginal;
                 if (!_editingRowAlbara.IsImportUnitariNull())
-                    ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).ImportUnitari = _editingRowAlbara.ImportUnitari;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).ImportUnitari = _editingRowAlbara.ImportUnitari;
                 if (!_editingRowAlbara.IsImportUnitariOriginalNull())
-                    ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).ImportUnitariOriginal = _editingRowAlbara.ImportUnitariOriginal;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).ImportUnitariOriginal = _editingRowAlbara.ImportUnitariOriginal;
                 if (!_editingRowAlbara.IsIvaPercentatgeNull())
-                    ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).IvaPercentatge = _editingRowAlbara.IvaPercentatge;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).IvaPercentatge = _editingRowAlbara.IvaPercentatge;
                 // On delivery notes Posicio is null-checked like every other field.
                 if (!_editingRowAlbara.IsPosicioNull())
-                    ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Posicio = _editingRowAlbara.Posicio;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Posicio = _editingRowAlbara.Posicio;
                 if (!_editingRowAlbara.IsQuantitatNull())
-                    ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Quantitat = _editingRowAlbara.Quantitat;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Quantitat = _editingRowAlbara.Quantitat;
                 if (!_editingRowAlbara.IsReferenciaArticleNull())
-                    ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).ReferenciaArticle = _editingRowAlbara.ReferenciaArticle;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).ReferenciaArticle = _editingRowAlbara.ReferenciaArticle;
                 if (!_editingRowAlbara.IsUbicacioNull())
-                    ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Ubicacio = _editingRowAlbara.Ubicacio;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Ubicacio = _editingRowAlbara.Ubicacio;
                 if (!_editingRowAlbara.IsWizardNull())
-                    ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Wizard = _editingRowAlbara.Wizard;
+                    _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).Wizard = _editingRowAlbara.Wizard;
 
                 // Refreshing happens after the copy so the drawings, list and totals reflect the
                 // new values.

@@ -125,7 +125,7 @@ namespace TelleZo.Editors.Documents
                 // The assistant works on the whole quote DataSet and on the line's id, so its
                 // changes land directly in the rows of PressupostosVendaLinies rather than in a
                 // separate copy.
-                this._asist = new TelleZo.Assistent(this._gestorPressupost.DataSet, Document.TipusDocument.Pressupost, this._gestorPressupost.FilaPressupost.Id_PressupostVenda, (Int64)this._editingRowPressupost.Id_PressupostVendaLinia, Id_Tarifa, Id_Persona);
+                this._asist = new TelleZo.Assistent(this._gestorPressupost.DataSet, Document.TipusDocument.Pressupost, this._gestorPressupost.FilaPressupost.Id_PressupostVenda, _editingRowPressupost.Id_PressupostVendaLinia, Id_Tarifa, Id_Persona);
                 // The quote button is hidden because the assistant is editing an existing line
                 // here, not building a new quote.
                 this._asist.BtnPressupost.Visibility = System.Windows.Visibility.Hidden;

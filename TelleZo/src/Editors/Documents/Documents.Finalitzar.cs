@@ -455,15 +455,15 @@ namespace TelleZo.Editors.Documents
             {
                 // _idLinia holds the selected line's id, or -1 when nothing is selected.
                 this._idLinia = row.Id_PressupostVendaLinia;
-                if (!row.IsDescripcioNull()) TxtDescripcion.Text = (String)row.Descripcio;
+                if (!row.IsDescripcioNull()) TxtDescripcion.Text = row.Descripcio;
                 // The unit price is shown after the line discount, with DescompteLinia used as a
                 // fraction. For example, 100 with 0.15 gives 100 × (1 − 0.15) = 85, shown in
                 // currency format.
-                if (!row.IsImportUnitariNull()) LbPrecioUt.Text = TelleZo.Resources.idiomas.idiomas.precio_unitario + ": " + ((Decimal)(row.ImportUnitari * (1 - row.DescompteLinia))).ToString("c");
-                if (!row.IsQuantitatNull()) LbCantidad.Text = TelleZo.Resources.idiomas.idiomas.cantidad + ": " + ((Decimal)row.Quantitat).ToString("f0");
+                if (!row.IsImportUnitariNull()) LbPrecioUt.Text = TelleZo.Resources.idiomas.idiomas.precio_unitario + ": " + (row.ImportUnitari * (1 - row.DescompteLinia)).ToString("c");
+                if (!row.IsQuantitatNull()) LbCantidad.Text = TelleZo.Resources.idiomas.idiomas.cantidad + ": " + row.Quantitat.ToString("f0");
                 // Both null checks guard this line, but it shows the stored ImportLinia and does
                 // not multiply quantity by price here.
-                if (!row.IsQuantitatNull() && !row.IsImportUnitariNull()) LbTotal.Text = TelleZo.Resources.idiomas.idiomas.total_concepto + ": " + ((Decimal)row.ImportLinia).ToString("c");
+                if (!row.IsQuantitatNull() && !row.IsImportUnitariNull()) LbTotal.Text = TelleZo.Resources.idiomas.idiomas.total_concepto + ": " + row.ImportLinia.ToString("c");
                 try
                 {
 

@@ -37,71 +37,71 @@ namespace TelleZo.Editors.Documents
         {
             // Only the line-discount column triggers a recalculation; edits to any other cell are
             // left to the grid's own row commit.
-            if (((FrameworkContentElement)e.Cell.Column).Name == "ColDtoLinea")
+            if (e.Cell.Column.Name == "ColDtoLinea")
             {
                 switch (TipusDocument)
                 {
                     // Types 1 and 2 both use the quote manager and its line table, so the order
                     // branch repeats the quote branch exactly.
-                    case 1: _editingRowPressupost = (DSDocuments.PressupostosVendaLiniesRow)((Telerik.Windows.Controls.GridView.GridViewCellBase)((Telerik.Windows.Controls.GridView.GridViewDataControl)RadGridLinies).CurrentCell).ParentRow.Item;
+                    case 1: _editingRowPressupost = (DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.CurrentCell.ParentRow.Item;
                         // A cleared mask box gives a null Value; the line is then left untouched
                         // and no totals are refreshed. Parsing the text form with decimal.Parse
                         // follows the current culture, so the box must produce text in that
                         // culture's decimal format.
                         if (((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value != null)
                         {
-                            ((DSDocuments.PressupostosVendaLiniesRow)((Telerik.Windows.Controls.RadRowItem)((Telerik.Windows.Controls.GridView.GridViewCellBase)((Telerik.Windows.Controls.GridView.GridViewDataControl)RadGridLinies).CurrentCell).ParentRow).Item).DescompteLinia = decimal.Parse(((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value.ToString());
-                            ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).DescompteLinia = decimal.Parse(((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value.ToString());
+                            ((DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.CurrentCell.ParentRow.Item).DescompteLinia = decimal.Parse(((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value.ToString());
+                            _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).DescompteLinia = decimal.Parse(((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value.ToString());
                             // The discount is a fraction, not a percentage: the amount is unit
                             // price × (1 − discount) × quantity. For example 12.50 × (1 − 0.10) ×
                             // 3 = 33.75. A discount above 1 gives a negative amount.
                             _editingRowPressupost.DescompteLinia = decimal.Parse(((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value.ToString());
 
-                            ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).ImportLinia = Math.Round(_editingRowPressupost.ImportUnitari * (1 - _editingRowPressupost.DescompteLinia) * _editingRowPressupost.Quantitat, 2);
-                            ((DSDocuments.PressupostosVendaLiniesRow)((Telerik.Windows.Controls.RadRowItem)((Telerik.Windows.Controls.GridView.GridViewCellBase)((Telerik.Windows.Controls.GridView.GridViewDataControl)RadGridLinies).CurrentCell).ParentRow).Item).ImportLinia = Math.Round(_editingRowPressupost.ImportUnitari * (1 - _editingRowPressupost.DescompteLinia) * _editingRowPressupost.Quantitat, 2);
+                            _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).ImportLinia = Math.Round(_editingRowPressupost.ImportUnitari * (1 - _editingRowPressupost.DescompteLinia) * _editingRowPressupost.Quantitat, 2);
+                            ((DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.CurrentCell.ParentRow.Item).ImportLinia = Math.Round(_editingRowPressupost.ImportUnitari * (1 - _editingRowPressupost.DescompteLinia) * _editingRowPressupost.Quantitat, 2);
                             // Totals are refreshed with the modified-price flag on, but the base
                             // is not rebuilt, because only one line changed.
                             ValueChanged(false, true);
                         }
                         break;
                     // Same steps as for type 1, on the same quote tables.
-                    case 2: _editingRowPressupost = (DSDocuments.PressupostosVendaLiniesRow)((Telerik.Windows.Controls.GridView.GridViewCellBase)((Telerik.Windows.Controls.GridView.GridViewDataControl)RadGridLinies).CurrentCell).ParentRow.Item;
+                    case 2: _editingRowPressupost = (DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.CurrentCell.ParentRow.Item;
                         if (((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value != null)
                         {
-                            ((DSDocuments.PressupostosVendaLiniesRow)((Telerik.Windows.Controls.RadRowItem)((Telerik.Windows.Controls.GridView.GridViewCellBase)((Telerik.Windows.Controls.GridView.GridViewDataControl)RadGridLinies).CurrentCell).ParentRow).Item).DescompteLinia = decimal.Parse(((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value.ToString());
-                            ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).DescompteLinia = decimal.Parse(((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value.ToString());
+                            ((DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.CurrentCell.ParentRow.Item).DescompteLinia = decimal.Parse(((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value.ToString());
+                            _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).DescompteLinia = decimal.Parse(((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value.ToString());
                             _editingRowPressupost.DescompteLinia = decimal.Parse(((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value.ToString());
 
-                            ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).ImportLinia = Math.Round(_editingRowPressupost.ImportUnitari * (1 - _editingRowPressupost.DescompteLinia) * _editingRowPressupost.Quantitat, 2);
-                            ((DSDocuments.PressupostosVendaLiniesRow)((Telerik.Windows.Controls.RadRowItem)((Telerik.Windows.Controls.GridView.GridViewCellBase)((Telerik.Windows.Controls.GridView.GridViewDataControl)RadGridLinies).CurrentCell).ParentRow).Item).ImportLinia = Math.Round(_editingRowPressupost.ImportUnitari * (1 - _editingRowPressupost.DescompteLinia) * _editingRowPressupost.Quantitat, 2);
+                            _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(_editingRowPressupost.Id_PressupostVendaLinia).ImportLinia = Math.Round(_editingRowPressupost.ImportUnitari * (1 - _editingRowPressupost.DescompteLinia) * _editingRowPressupost.Quantitat, 2);
+                            ((DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.CurrentCell.ParentRow.Item).ImportLinia = Math.Round(_editingRowPressupost.ImportUnitari * (1 - _editingRowPressupost.DescompteLinia) * _editingRowPressupost.Quantitat, 2);
                             ValueChanged(false, true);
                         }
                         break;
                     // Delivery-note variant; the lookup goes through the delivery-note manager and
                     // its own line id.
-                    case 3: _editingRowAlbara = (DSDocuments.AlbaransVendaLiniesRow)((Telerik.Windows.Controls.GridView.GridViewCellBase)((Telerik.Windows.Controls.GridView.GridViewDataControl)RadGridLinies).CurrentCell).ParentRow.Item;
+                    case 3: _editingRowAlbara = (DSDocuments.AlbaransVendaLiniesRow)RadGridLinies.CurrentCell.ParentRow.Item;
                         if (((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value != null)
                         {
-                            ((DSDocuments.AlbaransVendaLiniesRow)((Telerik.Windows.Controls.RadRowItem)((Telerik.Windows.Controls.GridView.GridViewCellBase)((Telerik.Windows.Controls.GridView.GridViewDataControl)RadGridLinies).CurrentCell).ParentRow).Item).DescompteLinia = decimal.Parse(((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value.ToString());
-                            ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).DescompteLinia = decimal.Parse(((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value.ToString());
+                            ((DSDocuments.AlbaransVendaLiniesRow)RadGridLinies.CurrentCell.ParentRow.Item).DescompteLinia = decimal.Parse(((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value.ToString());
+                            _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).DescompteLinia = decimal.Parse(((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value.ToString());
                             _editingRowAlbara.DescompteLinia = decimal.Parse(((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value.ToString());
 
-                            ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).ImportLinia = Math.Round(_editingRowAlbara.ImportUnitari * (1 - _editingRowAlbara.DescompteLinia) * _editingRowAlbara.Quantitat, 2);
-                            ((DSDocuments.AlbaransVendaLiniesRow)((Telerik.Windows.Controls.RadRowItem)((Telerik.Windows.Controls.GridView.GridViewCellBase)((Telerik.Windows.Controls.GridView.GridViewDataControl)RadGridLinies).CurrentCell).ParentRow).Item).ImportLinia = Math.Round(_editingRowAlbara.ImportUnitari * (1 - _editingRowAlbara.DescompteLinia) * _editingRowAlbara.Quantitat, 2);
+                            _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(_editingRowAlbara.Id_AlbaranVendaLinia).ImportLinia = Math.Round(_editingRowAlbara.ImportUnitari * (1 - _editingRowAlbara.DescompteLinia) * _editingRowAlbara.Quantitat, 2);
+                            ((DSDocuments.AlbaransVendaLiniesRow)RadGridLinies.CurrentCell.ParentRow.Item).ImportLinia = Math.Round(_editingRowAlbara.ImportUnitari * (1 - _editingRowAlbara.DescompteLinia) * _editingRowAlbara.Quantitat, 2);
                             ValueChanged(false, true);
                         }
                         break;
                     // Invoice variant; the lookup goes through the invoice manager and its own
                     // line id.
-                    case 4: _editingRowFactura = (DSDocuments.FacturesVendaLiniesRow)((Telerik.Windows.Controls.GridView.GridViewCellBase)((Telerik.Windows.Controls.GridView.GridViewDataControl)RadGridLinies).CurrentCell).ParentRow.Item;
+                    case 4: _editingRowFactura = (DSDocuments.FacturesVendaLiniesRow)RadGridLinies.CurrentCell.ParentRow.Item;
                         if (((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value != null)
                         {
-                            ((DSDocuments.FacturesVendaLiniesRow)((Telerik.Windows.Controls.RadRowItem)((Telerik.Windows.Controls.GridView.GridViewCellBase)((Telerik.Windows.Controls.GridView.GridViewDataControl)RadGridLinies).CurrentCell).ParentRow).Item).DescompteLinia = decimal.Parse(((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value.ToString());
-                            ((DSDocuments)_gestorFactura.DataSet).FacturesVendaLinies.FindById_FacturaVendaLinia(_editingRowFactura.Id_FacturaVendaLinia).DescompteLinia = decimal.Parse(((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value.ToString());
+                            ((DSDocuments.FacturesVendaLiniesRow)RadGridLinies.CurrentCell.ParentRow.Item).DescompteLinia = decimal.Parse(((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value.ToString());
+                            _gestorFactura.DataSet.FacturesVendaLinies.FindById_FacturaVendaLinia(_editingRowFactura.Id_FacturaVendaLinia).DescompteLinia = decimal.Parse(((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value.ToString());
                             _editingRowFactura.DescompteLinia = decimal.Parse(((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value.ToString());
 
-                            ((DSDocuments)_gestorFactura.DataSet).FacturesVendaLinies.FindById_FacturaVendaLinia(_editingRowFactura.Id_FacturaVendaLinia).ImportLinia = Math.Round(_editingRowFactura.ImportUnitari * (1 - _editingRowFactura.DescompteLinia) * _editingRowFactura.Quantitat, 2);
-                            ((DSDocuments.FacturesVendaLiniesRow)((Telerik.Windows.Controls.RadRowItem)((Telerik.Windows.Controls.GridView.GridViewCellBase)((Telerik.Windows.Controls.GridView.GridViewDataControl)RadGridLinies).CurrentCell).ParentRow).Item).ImportLinia = Math.Round(_editingRowFactura.ImportUnitari * (1 - _editingRowFactura.DescompteLinia) * _editingRowFactura.Quantitat, 2);
+                            _gestorFactura.DataSet.FacturesVendaLinies.FindById_FacturaVendaLinia(_editingRowFactura.Id_FacturaVendaLinia).ImportLinia = Math.Round(_editingRowFactura.ImportUnitari * (1 - _editingRowFactura.DescompteLinia) * _editingRowFactura.Quantitat, 2);
+                            ((DSDocuments.FacturesVendaLiniesRow)RadGridLinies.CurrentCell.ParentRow.Item).ImportLinia = Math.Round(_editingRowFactura.ImportUnitari * (1 - _editingRowFactura.DescompteLinia) * _editingRowFactura.Quantitat, 2);
                             ValueChanged(false, true);
                         }
                         break;

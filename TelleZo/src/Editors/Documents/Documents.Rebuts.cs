@@ -399,11 +399,11 @@ namespace TelleZo.Editors.Documents
             List<DSDocuments.RebutsPagamentsRow> pagaments = new List<DSDocuments.RebutsPagamentsRow>();
             // ToArray takes a snapshot first, because Delete changes the row states that the query
             // filters on while the loop runs.
-            foreach (var rowRebut in ((DSDocuments)_gestorFactura.DataSet).Rebuts.Cast<DSDocuments.RebutsRow>().Where(rowRebut=>rowRebut.RowState != System.Data.DataRowState.Deleted).ToArray())
+            foreach (var rowRebut in _gestorFactura.DataSet.Rebuts.Cast<DSDocuments.RebutsRow>().Where(rowRebut=>rowRebut.RowState != System.Data.DataRowState.Deleted).ToArray())
             {
-                foreach (var rowPagament in ((DSDocuments)_gestorFactura.DataSet).RebutsPagaments.Cast<DSDocuments.RebutsPagamentsRow>().Where(rowPagament => rowPagament.RowState != System.Data.DataRowState.Deleted && rowPagament.Id_Rebut == rowRebut.Id_Rebut).ToArray())
+                foreach (var rowPagament in _gestorFactura.DataSet.RebutsPagaments.Cast<DSDocuments.RebutsPagamentsRow>().Where(rowPagament => rowPagament.RowState != System.Data.DataRowState.Deleted && rowPagament.Id_Rebut == rowRebut.Id_Rebut).ToArray())
                 {
-                    DSDocuments.RebutsPagamentsRow pagament = ((DSDocuments)_gestorFactura.DataSet).RebutsPagaments.NewRebutsPagamentsRow();
+                    DSDocuments.RebutsPagamentsRow pagament = _gestorFactura.DataSet.RebutsPagaments.NewRebutsPagamentsRow();
                     // The payment is copied into a new detached row before the original is
                     // deleted. This copy is what survives to be attached to the regenerated
                     // receipts.
@@ -423,8 +423,8 @@ namespace TelleZo.Editors.Documents
         /// </summary>
         void GenerarRebuts(List<DSDocuments.RebutsPagamentsRow> pagaments = null)
         {
-            var numRebuts = ((DSDocuments)_gestorFactura.DataSet).Rebuts.Cast<DSDocuments.RebutsRow>().Where(rowRebuts => rowRebuts.RowState != System.Data.DataRowState.Deleted && rowRebuts.Id_Document == _gestorFactura.FilaDocument.Id_Document).Count();
-            var importRebuts = ((DSDocuments)_gestorFactura.DataSet).Rebuts.Cast<DSDocuments.RebutsRow>().Where(rowRebuts => rowRebuts.RowState != System.Data.DataRowState.Deleted && rowRebuts.Id_Document == _gestorFactura.FilaDocument.Id_Document).Sum(rebut => rebut.Import);
+            var numRebuts = _gestorFactura.DataSet.Rebuts.Cast<DSDocuments.RebutsRow>().Where(rowRebuts => rowRebuts.RowState != System.Data.DataRowState.Deleted && rowRebuts.Id_Document == _gestorFactura.FilaDocument.Id_Document).Count();
+            var importRebuts = _gestorFactura.DataSet.Rebuts.Cast<DSDocuments.RebutsRow>().Where(rowRebuts => rowRebuts.RowState != System.Data.DataRowState.Deleted && rowRebuts.Id_Document == _gestorFactura.FilaDocument.Id_Document).Sum(rebut => rebut.Import);
             if (numRebuts == 0)
             {
                 // The selected client must be set, because SelectedItem is unboxed to long here.
@@ -443,8 +443,8 @@ namespace TelleZo.Editors.Documents
                 {
                     // Every restored payment is attached to the first receipt of this document
                     // that is not deleted, whatever receipt it belonged to before.
-                    pagament.Id_Rebut = ((DSDocuments)_gestorFactura.DataSet).Rebuts.FirstOrDefault(g => (g.RowState != System.Data.DataRowState.Deleted) && g.Id_Document == _gestorFactura.FilaDocument.Id_Document).Id_Rebut;
-                    ((DSDocuments)_gestorFactura.DataSet).RebutsPagaments.AddRebutsPagamentsRow(pagament);
+                    pagament.Id_Rebut = _gestorFactura.DataSet.Rebuts.FirstOrDefault(g => (g.RowState != System.Data.DataRowState.Deleted) && g.Id_Document == _gestorFactura.FilaDocument.Id_Document).Id_Rebut;
+                    _gestorFactura.DataSet.RebutsPagaments.AddRebutsPagamentsRow(pagament);
                 }
             }
         }
@@ -475,11 +475,11 @@ namespace TelleZo.Editors.Documents
             for (int i = 0; i < RadGridLinies.SelectedItems.Count; i++)
             {
                 DSDocuments.PressupostosVendaLiniesRow Linia = (DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.SelectedItems[i];
-                DSDocuments.PressupostosVendaLiniesContentRow[] contents = ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLiniesContent.Cast<DSDocuments.PressupostosVendaLiniesContentRow>().Where(rowContent => rowContent.RowState != System.Data.DataRowState.Deleted && rowContent.Id_PressupostVendaLinia == Linia.Id_PressupostVendaLinia).ToArray();
+                DSDocuments.PressupostosVendaLiniesContentRow[] contents = _gestorPressupost.DataSet.PressupostosVendaLiniesContent.Cast<DSDocuments.PressupostosVendaLiniesContentRow>().Where(rowContent => rowContent.RowState != System.Data.DataRowState.Deleted && rowContent.Id_PressupostVendaLinia == Linia.Id_PressupostVendaLinia).ToArray();
                 // Content rows are deleted before their line, so no content is left pointing at a
                 // deleted line.
                 foreach (var content in contents) content.Delete();
-                ((DSDocuments)_gestorPressupost.DataSet).PressupostosVendaLinies.FindById_PressupostVendaLinia(Linia.Id_PressupostVendaLinia).Delete();
+                _gestorPressupost.DataSet.PressupostosVendaLinies.FindById_PressupostVendaLinia(Linia.Id_PressupostVendaLinia).Delete();
             }
         }
         /// <summary>
@@ -490,10 +490,10 @@ namespace TelleZo.Editors.Documents
             for (int i = 0; i < RadGridLinies.SelectedItems.Count; i++)
             {
                 DSDocuments.AlbaransVendaLiniesRow Linia = (DSDocuments.AlbaransVendaLiniesRow)RadGridLinies.SelectedItems[i];
-                DSDocuments.AlbaransVendaLiniesContentRow[] contents = ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLiniesContent.Cast<DSDocuments.AlbaransVendaLiniesContentRow>().Where(rowContent => rowContent.RowState != System.Data.DataRowState.Deleted && rowContent.Id_AlbaranVendaLinia == Linia.Id_AlbaranVendaLinia).ToArray();
+                DSDocuments.AlbaransVendaLiniesContentRow[] contents = _gestorAlbara.DataSet.AlbaransVendaLiniesContent.Cast<DSDocuments.AlbaransVendaLiniesContentRow>().Where(rowContent => rowContent.RowState != System.Data.DataRowState.Deleted && rowContent.Id_AlbaranVendaLinia == Linia.Id_AlbaranVendaLinia).ToArray();
                 // Content rows go first, in the same order as for quote lines.
                 foreach (var content in contents) content.Delete();
-                ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies.FindById_AlbaranVendaLinia(Linia.Id_AlbaranVendaLinia).Delete();
+                _gestorAlbara.DataSet.AlbaransVendaLinies.FindById_AlbaranVendaLinia(Linia.Id_AlbaranVendaLinia).Delete();
             }
         }
         #endregion

@@ -47,7 +47,7 @@ namespace TelleZo.Editors.Documents
             //
             //  calculem la importacio del document a modificar 
             //
-            lliurat = ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies
+            lliurat = _gestorAlbara.DataSet.AlbaransVendaLinies
                 .Cast<DSDocuments.AlbaransVendaLiniesRow>()
                 .Where(rowalb => rowalb.RowState != DataRowState.Deleted && !rowalb.IsImportLiniaNull())
                 .Sum(m => m.ImportUnitari * m.Quantitat);
@@ -66,7 +66,7 @@ namespace TelleZo.Editors.Documents
 
             // The line-level discount is the gross minus the line amounts. For example, a gross of
             // 200 with lines summing to 180 gives 20, shown as 10%.
-            lliurat = ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies
+            lliurat = _gestorAlbara.DataSet.AlbaransVendaLinies
                 .Cast<DSDocuments.AlbaransVendaLiniesRow>()
                 .Where(rowalb => rowalb.RowState != DataRowState.Deleted && !rowalb.IsImportLiniaNull())
                 .Sum(m => m.ImportUnitari * m.Quantitat - m.ImportLinia);
@@ -93,7 +93,7 @@ namespace TelleZo.Editors.Documents
                 LbDescuentos2.Visibility = Visibility.Visible;
             }
 
-            lliurat = ((DSDocuments)_gestorAlbara.DataSet).AlbaransVendaLinies
+            lliurat = _gestorAlbara.DataSet.AlbaransVendaLinies
                 .Cast<DSDocuments.AlbaransVendaLiniesRow>()
                 .Where(rowalb => rowalb.RowState != DataRowState.Deleted && !rowalb.IsImportLiniaNull())
                 .Sum(m => m.ImportLinia);
@@ -278,7 +278,7 @@ namespace TelleZo.Editors.Documents
             //
             //  calculem la importacio del document a modificar 
             //
-            facturat = ((DSDocuments)_gestorFactura.DataSet).FacturesVendaLinies
+            facturat = _gestorFactura.DataSet.FacturesVendaLinies
                 .Cast<DSDocuments.FacturesVendaLiniesRow>()
                 .Where(rowfac => rowfac.RowState != DataRowState.Deleted && !rowfac.IsImportLiniaNull())
                 .Sum(m => m.ImportUnitari * m.Quantitat);
@@ -296,7 +296,7 @@ namespace TelleZo.Editors.Documents
             decimal auxPrimerImportBase = facturat;
 
             // Example: a gross of 200 and lines totalling 180 gives a line discount of 20 (10%).
-            facturat = ((DSDocuments)_gestorFactura.DataSet).FacturesVendaLinies
+            facturat = _gestorFactura.DataSet.FacturesVendaLinies
                 .Cast<DSDocuments.FacturesVendaLiniesRow>()
                 .Where(rowalb => rowalb.RowState != DataRowState.Deleted && !rowalb.IsImportLiniaNull())
                 .Sum(m => m.ImportUnitari * m.Quantitat - m.ImportLinia);
@@ -319,7 +319,7 @@ namespace TelleZo.Editors.Documents
                 LbDescuentos2.Visibility = Visibility.Visible;
             }
 
-            facturat = ((DSDocuments)_gestorFactura.DataSet).FacturesVendaLinies
+            facturat = _gestorFactura.DataSet.FacturesVendaLinies
                 .Cast<DSDocuments.FacturesVendaLiniesRow>()
                 .Where(rowalb => rowalb.RowState != DataRowState.Deleted && !rowalb.IsImportLiniaNull())
                 .Sum(m => m.ImportLinia);

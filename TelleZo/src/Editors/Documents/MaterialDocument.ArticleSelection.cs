@@ -76,16 +76,16 @@ namespace TelleZo.Editors.Documents {
                     // for this article are kept, and a supplier with several rate rows appears
                     // once per row.
                     if (_gestorArticles.FilaArticle.Id_TipusCalcul==2) {
-                        array = ((DSEntitats)_gestorProveidors.DataSet).ProveidorsVista.Cast<DSEntitats.ProveidorsVistaRow>()
-                           .Join(((DSFamiliesArticles)_gestorArticles.DataSet).Taules,
+                        array = _gestorProveidors.DataSet.ProveidorsVista.Cast<DSEntitats.ProveidorsVistaRow>()
+                           .Join(_gestorArticles.DataSet.Taules,
                             proveidor => proveidor.Id_Proveidor,
                             tarifa => tarifa.Id_Proveidor,
                             (proveidor, tarifa) => new { proveidor, tarifa })
                            .Where(a => a.proveidor.RowState != System.Data.DataRowState.Deleted && a.tarifa.RowState !=  System.Data.DataRowState.Deleted && a.tarifa.Id_Article == _id_Article)
                            .Select(a => a.proveidor).ToArray();
                     } else {
-                        array = ((DSEntitats)_gestorProveidors.DataSet).ProveidorsVista.Cast<DSEntitats.ProveidorsVistaRow>()
-                           .Join(((DSFamiliesArticles)_gestorArticles.DataSet).ArticlesTarifes,
+                        array = _gestorProveidors.DataSet.ProveidorsVista.Cast<DSEntitats.ProveidorsVistaRow>()
+                           .Join(_gestorArticles.DataSet.ArticlesTarifes,
                             proveidor => proveidor.Id_Proveidor,
                             tarifa => tarifa.Id_Proveidor,
                             (proveidor, tarifa) => new { proveidor, tarifa })
@@ -128,7 +128,7 @@ namespace TelleZo.Editors.Documents {
                     // image is used as the model and the article's image only supplies the
                     // dimensions.
                     if (_gestorArticles.FilaArticle.Id_TipusMaterial == 1) {
-                        var rwSerie = ((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie.Where(x => x.RowState != System.Data.DataRowState.Deleted && x.Predeterminat == true);
+                        var rwSerie = _gestorArticles.DataSet.ArticleProveidorSerie.Where(x => x.RowState != System.Data.DataRowState.Deleted && x.Predeterminat == true);
                         if (rwSerie.Count() > 0) {
                             // The ArticleProveidorSerie lookup is not filtered by article, so it
                             // depends on _gestorArticles.DataSet holding only the rows loaded by
@@ -233,7 +233,7 @@ namespace TelleZo.Editors.Documents {
                             // through Id_ArticleProveidor. The supplier handler is called directly
                             // with a null event argument.
                             _lineaDocument["Id_Serie"] = rwSerie.First().Id_Serie;
-                            var rwProveidors = ((DSFamiliesArticles)_gestorArticles.DataSet).ArticlesProveidors.Where(x => x.RowState != System.Data.DataRowState.Deleted && x.Id_ArticleProveidor == rwSerie.First().Id_ArticleProveidor);
+                            var rwProveidors = _gestorArticles.DataSet.ArticlesProveidors.Where(x => x.RowState != System.Data.DataRowState.Deleted && x.Id_ArticleProveidor == rwSerie.First().Id_ArticleProveidor);
                             if (rwProveidors.Count() > 0) {
                                 _lineaDocument["Id_Proveidor"] = rwProveidors.First().Id_Proveidor;
                                 searchingControlProveidor.RowBinding = _lineaDocument;
@@ -254,7 +254,7 @@ namespace TelleZo.Editors.Documents {
 
 
                             // With no default series, the supplier marked PerDefecte is used.
-                            var rw = ((DSFamiliesArticles)_gestorArticles.DataSet).ArticlesProveidors.Where(x => x.RowState != System.Data.DataRowState.Deleted && x.PerDefecte == true);
+                            var rw = _gestorArticles.DataSet.ArticlesProveidors.Where(x => x.RowState != System.Data.DataRowState.Deleted && x.PerDefecte == true);
                             if (rw.Count() > 0) {
                                 _lineaDocument["Id_Proveidor"] = rw.First().Id_Proveidor;
                                 searchingControlProveidor.RowBinding = _lineaDocument;
@@ -272,11 +272,11 @@ namespace TelleZo.Editors.Documents {
                         // set above, for example by the single-supplier shortcut. Unlike the type
                         // 1 path, this also updates _id_Serie and _id_Proveidor.
                         if (_lineaDocument["Id_Proveidor"] == DBNull.Value) {
-                            var rwSerie = ((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie.Where(x => x.RowState != System.Data.DataRowState.Deleted && x.Predeterminat == true);
+                            var rwSerie = _gestorArticles.DataSet.ArticleProveidorSerie.Where(x => x.RowState != System.Data.DataRowState.Deleted && x.Predeterminat == true);
                             if (rwSerie.Count() > 0) {
                                 _lineaDocument["Id_Serie"] = rwSerie.First().Id_Serie;
                                 _id_Serie = rwSerie.First().Id_Serie;
-                                var rwProveidors = ((DSFamiliesArticles)_gestorArticles.DataSet).ArticlesProveidors.Where(x => x.RowState != System.Data.DataRowState.Deleted && x.Id_ArticleProveidor == rwSerie.First().Id_ArticleProveidor);
+                                var rwProveidors = _gestorArticles.DataSet.ArticlesProveidors.Where(x => x.RowState != System.Data.DataRowState.Deleted && x.Id_ArticleProveidor == rwSerie.First().Id_ArticleProveidor);
                                 if (rwProveidors.Count() > 0) {
                                     _lineaDocument["Id_Proveidor"] = rwProveidors.First().Id_Proveidor;
                                     _id_Proveidor = rwProveidors.First().Id_Proveidor;
@@ -285,7 +285,7 @@ namespace TelleZo.Editors.Documents {
                                     searchingControlProveidor_ValueChanged(searchingControlProveidor, null);
                                 }
                             } else {
-                                var rw = ((DSFamiliesArticles)_gestorArticles.DataSet).ArticlesProveidors.Where(x => x.RowState != System.Data.DataRowState.Deleted && x.PerDefecte == true);
+                                var rw = _gestorArticles.DataSet.ArticlesProveidors.Where(x => x.RowState != System.Data.DataRowState.Deleted && x.PerDefecte == true);
                                 if (rw.Count() > 0) {
                                     _lineaDocument["Id_Proveidor"] = rw.First().Id_Proveidor;
                                     _id_Proveidor = rw.First().Id_Proveidor;

@@ -597,8 +597,8 @@ namespace TelleZo.Editors.Documents
                             // First() throws if the article has no ArticleProveidorSerie row for
                             // the chosen provider and series. The casts require SelectedItem to
                             // box a long for the provider and an int for the series.
-                            var index = (from articleProveidorSerie in ((DSFamiliesArticles)_gestorArticles.DataSet).ArticleProveidorSerie.Cast<DSFamiliesArticles.ArticleProveidorSerieRow>()
-                                         join articleProveidor in ((DSFamiliesArticles)_gestorArticles.DataSet).ArticlesProveidors.Cast<DSFamiliesArticles.ArticlesProveidorsRow>() on articleProveidorSerie.Id_ArticleProveidor equals articleProveidor.Id_ArticleProveidor
+                            var index = (from articleProveidorSerie in _gestorArticles.DataSet.ArticleProveidorSerie.Cast<DSFamiliesArticles.ArticleProveidorSerieRow>()
+                                         join articleProveidor in _gestorArticles.DataSet.ArticlesProveidors.Cast<DSFamiliesArticles.ArticlesProveidorsRow>() on articleProveidorSerie.Id_ArticleProveidor equals articleProveidor.Id_ArticleProveidor
                                          where articleProveidorSerie.RowState != DataRowState.Deleted && articleProveidor.RowState != DataRowState.Deleted && articleProveidor.Id_Proveidor == (long)searchingControlProveidor.SelectedItem && articleProveidorSerie.Id_Serie == (int)searchingControlSerie.SelectedItem
                                          select new { serie = articleProveidorSerie, prov = articleProveidor })
                                          .Select(a => a.serie).First();

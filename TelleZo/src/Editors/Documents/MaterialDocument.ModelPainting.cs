@@ -478,10 +478,10 @@ namespace TelleZo.Editors.Documents
         {
             if (IdFamilia > 0)
             {
-                if (((DSFamiliesArticles) auxArticles.DataSet).Articles.Count > 0)
+                if (auxArticles.DataSet.Articles.Count > 0)
                 {
                     var TotDataTree =
-                        (from row in ((DSFamiliesArticles) auxArticles.DataSet).Articles.Cast<DSFamiliesArticles.ArticlesRow>()
+                        (from row in auxArticles.DataSet.Articles.Cast<DSFamiliesArticles.ArticlesRow>()
                             where ((row.RowState != DataRowState.Deleted) &&
                                    ((IdFamilia == 0) || childs.Contains(row.Id_Familia)))
                             select row).ToArray();
@@ -491,14 +491,14 @@ namespace TelleZo.Editors.Documents
                     // clears the set instead.
                     if (TotDataTree.Length > 0)
                     {
-                        var auxDt = (from row in ((DSFamiliesArticles) auxArticles.DataSet).Articles.Cast<DSFamiliesArticles.ArticlesRow>()
+                        var auxDt = (from row in auxArticles.DataSet.Articles.Cast<DSFamiliesArticles.ArticlesRow>()
                             where ((row.RowState != DataRowState.Deleted) &&
                                    ((IdFamilia == 0) || childs.Contains(row.Id_Familia)))
                             select row).CopyToDataTable();
                         // The data set is cleared before the merge so that it holds only the
                         // filtered rows.
                         auxArticles.DataSet.Clear();
-                        ((DSFamiliesArticles) auxArticles.DataSet).Articles.Merge(auxDt);
+                        auxArticles.DataSet.Articles.Merge(auxDt);
                     }
                     else
                     {
@@ -511,7 +511,7 @@ namespace TelleZo.Editors.Documents
                     {
                         selectorFamilia.IdBindingName = "Id_Familia";
                         selectorFamilia.RowBinding = _gestorArticles.FilaArticle;
-                        searchingControlArticle.BrowseDataSet = (DSFamiliesArticles) auxArticles.DataSet;
+                        searchingControlArticle.BrowseDataSet = auxArticles.DataSet;
                         searchingControlArticle.RowBinding = _lineaDocument;
 
                         searchingControlArticle.ReBinding();

@@ -68,7 +68,7 @@ namespace TelleZo.Editors.Documents
 
             // Deleted rows are excluded, and only series of the requested document type are kept
             // for the search list.
-            var query = from c in ((Sys.CoreGestor.DAL.Numeracions.DSNumeracions)gestorNumeracio.DataSet).Numeracions.Cast<Sys.CoreGestor.DAL.Numeracions.DSNumeracions.NumeracionsRow>()
+            var query = from c in gestorNumeracio.DataSet.Numeracions.Cast<Sys.CoreGestor.DAL.Numeracions.DSNumeracions.NumeracionsRow>()
                         where c.RowState != System.Data.DataRowState.Deleted && c.TipusDocument == tipusDocument
                         select c;
 

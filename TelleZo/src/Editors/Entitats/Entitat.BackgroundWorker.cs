@@ -180,9 +180,9 @@ namespace TelleZo.Editors.Entitats
                         PressupostVenda gestorPressupostos = new PressupostVenda();
                         gestorPressupostos.fillPressupostosClient(_gestorClients.FilaClient.Id_Client);
 
-                        int NRegistres = ((DSDocuments)gestorAlbarans.DataSet).AlbaransVendaVista.Cast<DSDocuments.AlbaransVendaVistaRow>().Where(rowAlb => rowAlb.RowState != DataRowState.Deleted && rowAlb.Id_Client == _gestorClients.FilaClient.Id_Client).Count();
-                        NRegistres += ((DSDocuments)gestorPressupostos.DataSet).PressupostosVendaVista.Cast<DSDocuments.PressupostosVendaVistaRow>().Where(rowPre => rowPre.RowState != DataRowState.Deleted && rowPre.Id_Client == _gestorClients.FilaClient.Id_Client).Count();
-                        NRegistres += ((DSDocuments)gestorFactures.DataSet).FacturesVendaVista.Cast<DSDocuments.FacturesVendaVistaRow>().Where(rowFac => rowFac.RowState != DataRowState.Deleted && rowFac.Id_Client == _gestorClients.FilaClient.Id_Client).Count();
+                        int NRegistres = gestorAlbarans.DataSet.AlbaransVendaVista.Cast<DSDocuments.AlbaransVendaVistaRow>().Where(rowAlb => rowAlb.RowState != DataRowState.Deleted && rowAlb.Id_Client == _gestorClients.FilaClient.Id_Client).Count();
+                        NRegistres += gestorPressupostos.DataSet.PressupostosVendaVista.Cast<DSDocuments.PressupostosVendaVistaRow>().Where(rowPre => rowPre.RowState != DataRowState.Deleted && rowPre.Id_Client == _gestorClients.FilaClient.Id_Client).Count();
+                        NRegistres += gestorFactures.DataSet.FacturesVendaVista.Cast<DSDocuments.FacturesVendaVistaRow>().Where(rowFac => rowFac.RowState != DataRowState.Deleted && rowFac.Id_Client == _gestorClients.FilaClient.Id_Client).Count();
 
                         // The row is removed only through Delete followed by Save. If the save
                         // fails, the warning reports that the entity is still in use elsewhere.
@@ -235,10 +235,10 @@ namespace TelleZo.Editors.Entitats
 
                         // The article-supplier links also count as usage, not only purchase
                         // documents.
-                        int NRegistres2 = ((DSFamiliesArticles)gestorArticles.DataSet).ArticlesProveidors.Cast<DSFamiliesArticles.ArticlesProveidorsRow>().Where(rowPro => rowPro.RowState != DataRowState.Deleted && rowPro.Id_Proveidor == _gestorProveidors.FilaProveidor.Id_Proveidor).Count();
-                        NRegistres2 += ((DSDocuments)gestorAlbaransProveidor.DataSet).AlbaransCompraVista.Cast<DSDocuments.AlbaransCompraVistaRow>().Where(rowAlb => rowAlb.RowState != DataRowState.Deleted && rowAlb.Id_Proveidor == _gestorProveidors.FilaProveidor.Id_Proveidor).Count();
-                        NRegistres2 += ((DSDocuments)gestorComandesProveidor.DataSet).ComandesCompraVista.Cast<DSDocuments.ComandesCompraVistaRow>().Where(rowCom => rowCom.RowState != DataRowState.Deleted && rowCom.Id_Proveidor == _gestorProveidors.FilaProveidor.Id_Proveidor).Count();
-                        NRegistres2 += ((DSDocuments)gestorFacturesProveidor.DataSet).FacturesCompraVista.Cast<DSDocuments.FacturesCompraVistaRow>().Where(rowFac => rowFac.RowState != DataRowState.Deleted && rowFac.Id_Proveidor == _gestorProveidors.FilaProveidor.Id_Proveidor).Count();
+                        int NRegistres2 = gestorArticles.DataSet.ArticlesProveidors.Cast<DSFamiliesArticles.ArticlesProveidorsRow>().Where(rowPro => rowPro.RowState != DataRowState.Deleted && rowPro.Id_Proveidor == _gestorProveidors.FilaProveidor.Id_Proveidor).Count();
+                        NRegistres2 += gestorAlbaransProveidor.DataSet.AlbaransCompraVista.Cast<DSDocuments.AlbaransCompraVistaRow>().Where(rowAlb => rowAlb.RowState != DataRowState.Deleted && rowAlb.Id_Proveidor == _gestorProveidors.FilaProveidor.Id_Proveidor).Count();
+                        NRegistres2 += gestorComandesProveidor.DataSet.ComandesCompraVista.Cast<DSDocuments.ComandesCompraVistaRow>().Where(rowCom => rowCom.RowState != DataRowState.Deleted && rowCom.Id_Proveidor == _gestorProveidors.FilaProveidor.Id_Proveidor).Count();
+                        NRegistres2 += gestorFacturesProveidor.DataSet.FacturesCompraVista.Cast<DSDocuments.FacturesCompraVistaRow>().Where(rowFac => rowFac.RowState != DataRowState.Deleted && rowFac.Id_Proveidor == _gestorProveidors.FilaProveidor.Id_Proveidor).Count();
 
                         if (NRegistres2 == 0)
                         {
@@ -281,9 +281,9 @@ namespace TelleZo.Editors.Entitats
                         PressupostVenda gestorPressupostoComercials = new PressupostVenda();
                         gestorPressupostoComercials.fillPressupostosComercial(_gestorComercials.FilaComercial.Id_Comercial);
 
-                        int NRegistres3 = ((DSDocuments)gestorAlbaransComercials.DataSet).AlbaransVendaVista.Cast<DSDocuments.AlbaransVendaVistaRow>().Where(rowAlb => rowAlb.RowState != DataRowState.Deleted).Count();
-                        NRegistres3 += ((DSDocuments)gestorPressupostoComercials.DataSet).PressupostosVendaVista.Cast<DSDocuments.PressupostosVendaVistaRow>().Where(rowPre => rowPre.RowState != DataRowState.Deleted).Count();
-                        NRegistres3 += ((DSDocuments)gestorFacturesComercials.DataSet).FacturesVendaVista.Cast<DSDocuments.FacturesVendaVistaRow>().Where(rowFac => rowFac.RowState != DataRowState.Deleted).Count();
+                        int NRegistres3 = gestorAlbaransComercials.DataSet.AlbaransVendaVista.Cast<DSDocuments.AlbaransVendaVistaRow>().Where(rowAlb => rowAlb.RowState != DataRowState.Deleted).Count();
+                        NRegistres3 += gestorPressupostoComercials.DataSet.PressupostosVendaVista.Cast<DSDocuments.PressupostosVendaVistaRow>().Where(rowPre => rowPre.RowState != DataRowState.Deleted).Count();
+                        NRegistres3 += gestorFacturesComercials.DataSet.FacturesVendaVista.Cast<DSDocuments.FacturesVendaVistaRow>().Where(rowFac => rowFac.RowState != DataRowState.Deleted).Count();
 
                         if (NRegistres3 == 0)
                         {

@@ -28,7 +28,7 @@ namespace TelleZo.Editors.Entitats
                 case 0:
                     // Deleted rows are left out because reading a field of a deleted DataRow
                     // throws, and the grid would try to read every row it shows.
-                    var rowsBancsClients = ((DSEntitats)_gestorClients.DataSet).BancsEntitats.Cast<DSEntitats.BancsEntitatsRow>().Where(banc => banc.RowState != System.Data.DataRowState.Deleted).ToArray();
+                    var rowsBancsClients = _gestorClients.DataSet.BancsEntitats.Cast<DSEntitats.BancsEntitatsRow>().Where(banc => banc.RowState != System.Data.DataRowState.Deleted).ToArray();
                     var dsEntitatsBancs = new DSEntitats();
                     // Merge copies the rows into a fresh DSEntitats, so the grid is bound to a
                     // separate set holding only the rows that are not deleted, not to the gestor's
@@ -38,14 +38,14 @@ namespace TelleZo.Editors.Entitats
                     this.RadGridBancs.ItemsSource = dsEntitatsBancs.BancsEntitats;
                     break;
                 case 1:
-                    var rowsBancsProveidors = ((DSEntitats)_gestorProveidors.DataSet).BancsEntitats.Cast<DSEntitats.BancsEntitatsRow>().Where(banc => banc.RowState != System.Data.DataRowState.Deleted).ToArray();
+                    var rowsBancsProveidors = _gestorProveidors.DataSet.BancsEntitats.Cast<DSEntitats.BancsEntitatsRow>().Where(banc => banc.RowState != System.Data.DataRowState.Deleted).ToArray();
                     var dsProveidorsBancs = new DSEntitats();
                     dsProveidorsBancs.Merge(rowsBancsProveidors);
                     this.RadGridBancs.DataContext = dsProveidorsBancs;
                     this.RadGridBancs.ItemsSource = dsProveidorsBancs.BancsEntitats;
                     break;
                 case 3:
-                    var rowsBancs = ((DSEntitats)_gestorBancs.DataSet).BancsEntitats.Cast<DSEntitats.BancsEntitatsRow>().Where(banc => banc.RowState != System.Data.DataRowState.Deleted).ToArray();
+                    var rowsBancs = _gestorBancs.DataSet.BancsEntitats.Cast<DSEntitats.BancsEntitatsRow>().Where(banc => banc.RowState != System.Data.DataRowState.Deleted).ToArray();
                     var dsBancs = new DSEntitats();
                     dsBancs.Merge(rowsBancs);
                     this.RadGridBancs.DataContext = dsBancs;
@@ -66,7 +66,7 @@ namespace TelleZo.Editors.Entitats
             // supplier are shown without any colour filter.
             if(CmbColors.SelectedIndex < 0)
             {
-                var rows = ((DSEntitats)_gestorProveidors.DataSet).LlistaProveidorsGrupsColors.Cast<DSEntitats.LlistaProveidorsGrupsColorsRow>().Where(prov => prov.RowState != System.Data.DataRowState.Deleted && prov.Id_Proveidor == _gestorProveidors.FilaProveidor.Id_Proveidor).ToArray();
+                var rows = _gestorProveidors.DataSet.LlistaProveidorsGrupsColors.Cast<DSEntitats.LlistaProveidorsGrupsColorsRow>().Where(prov => prov.RowState != System.Data.DataRowState.Deleted && prov.Id_Proveidor == _gestorProveidors.FilaProveidor.Id_Proveidor).ToArray();
                 using (var ds = new DSEntitats())
                 {
                     ds.Merge(rows);
@@ -80,13 +80,13 @@ namespace TelleZo.Editors.Entitats
                 // This first checks whether any live relation row links a colour group to the
                 // chosen colour. When there are none, the grid is cleared below instead of being
                 // bound to an empty set.
-                var count = ((DSEntitats)_gestorProveidors.DataSet).RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>().Where(rowColor => rowColor.RowState != System.Data.DataRowState.Deleted && rowColor.Id_Color == (int)CmbColors.SelectedValue).Count();
+                var count = _gestorProveidors.DataSet.RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>().Where(rowColor => rowColor.RowState != System.Data.DataRowState.Deleted && rowColor.Id_Color == (int)CmbColors.SelectedValue).Count();
                 if (count>0)
                 {
                     // The join gives one pair per relation row, and both sides must be live rows.
                     // A group linked to the chosen colour more than once would appear once for
                     // each link.
-                    var rows = ((DSEntitats)_gestorProveidors.DataSet).LlistaProveidorsGrupsColors.Cast<DSEntitats.LlistaProveidorsGrupsColorsRow>().Join(((DSEntitats)_gestorProveidors.DataSet).RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>(), row => row.Id_ProveidorsGrupsColors, rowColor => rowColor.Id_ProveidorsGrupsColors, (row, rowColor) => new { row, rowColor })
+                    var rows = _gestorProveidors.DataSet.LlistaProveidorsGrupsColors.Cast<DSEntitats.LlistaProveidorsGrupsColorsRow>().Join(_gestorProveidors.DataSet.RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>(), row => row.Id_ProveidorsGrupsColors, rowColor => rowColor.Id_ProveidorsGrupsColors, (row, rowColor) => new { row, rowColor })
                     .Where(a => a.row.RowState != System.Data.DataRowState.Deleted && a.rowColor.RowState != System.Data.DataRowState.Deleted && a.rowColor.Id_Color == (int)CmbColors.SelectedValue)
                     .Select(a => a.row)
                     .ToArray();
@@ -312,7 +312,7 @@ namespace TelleZo.Editors.Entitats
             DSEntitats.LlistaProveidorsGrupsColorsRow rowLlista = RadGridGrupColors.SelectedItem as DSEntitats.LlistaProveidorsGrupsColorsRow;
             if (rowLlista == null) return;
 
-            DSEntitats ds = (DSEntitats)_gestorProveidors.DataSet;
+            DSEntitats ds = _gestorProveidors.DataSet;
             DSEntitats.ProveidorsGrupsColorsRow grup = ds.ProveidorsGrupsColors.FindById_ProveidorsGrupsColors(rowLlista.Id_ProveidorsGrupsColors);
             if (grup != null)
             {

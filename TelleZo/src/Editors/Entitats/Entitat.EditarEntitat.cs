@@ -119,17 +119,17 @@ namespace TelleZo.Editors.Entitats
             using (Tarifa tarifa = new Tarifa())
             {
                 tarifa.fillAllTarifes();
-                PresId_Tarifa.ItemsSource = ((DSTarifes)tarifa.DataSet).Tarifes;
+                PresId_Tarifa.ItemsSource = tarifa.DataSet.Tarifes;
                 // "Nom" and "Id_Tarifa" must match the column names of the Tarifes table.
                 // Otherwise the combo shows no text, or stores no value in the row.
                 PresId_Tarifa.DisplayMemberPath = "Nom";
                 PresId_Tarifa.SelectedValueMemberPath = "Id_Tarifa";
 
-                PedId_Tarifa.ItemsSource = ((DSTarifes)tarifa.DataSet).Tarifes;
+                PedId_Tarifa.ItemsSource = tarifa.DataSet.Tarifes;
                 PedId_Tarifa.DisplayMemberPath = "Nom";
                 PedId_Tarifa.SelectedValueMemberPath = "Id_Tarifa";
 
-                AlbId_Tarifa.ItemsSource = ((DSTarifes)tarifa.DataSet).Tarifes;
+                AlbId_Tarifa.ItemsSource = tarifa.DataSet.Tarifes;
                 AlbId_Tarifa.DisplayMemberPath = "Nom";
                 AlbId_Tarifa.SelectedValueMemberPath = "Id_Tarifa";
             }
@@ -138,17 +138,17 @@ namespace TelleZo.Editors.Entitats
             using (FormaPagament formaPagament = new FormaPagament())
             {
                 formaPagament.fillAllFormesPagaments();
-                PresId_FormaPagament.ItemsSource = ((DSFormesPagaments)formaPagament.DataSet).FormesPagaments;
+                PresId_FormaPagament.ItemsSource = formaPagament.DataSet.FormesPagaments;
                 // "NomFormaPagament" and "Id_FormaPagament" must match the FormesPagaments table
                 // columns. The selected value is the id that gets written to the document row.
                 PresId_FormaPagament.DisplayMemberPath = "NomFormaPagament";
                 PresId_FormaPagament.SelectedValueMemberPath = "Id_FormaPagament";
 
-                PedId_FormaPagament.ItemsSource = ((DSFormesPagaments)formaPagament.DataSet).FormesPagaments;
+                PedId_FormaPagament.ItemsSource = formaPagament.DataSet.FormesPagaments;
                 PedId_FormaPagament.DisplayMemberPath = "NomFormaPagament";
                 PedId_FormaPagament.SelectedValueMemberPath = "Id_FormaPagament";
 
-                AlbId_FormaPagament.ItemsSource = ((DSFormesPagaments)formaPagament.DataSet).FormesPagaments;
+                AlbId_FormaPagament.ItemsSource = formaPagament.DataSet.FormesPagaments;
                 AlbId_FormaPagament.DisplayMemberPath = "NomFormaPagament";
                 AlbId_FormaPagament.SelectedValueMemberPath = "Id_FormaPagament";
             }

@@ -283,7 +283,7 @@ namespace TelleZo.Editors.Entitats
             switch (_tipusentitat)
             {
                 case 0:
-                    var _newRow = ((DSEntitats)_gestorClients.DataSet).BancsEntitats.NewBancsEntitatsRow();
+                    var _newRow = _gestorClients.DataSet.BancsEntitats.NewBancsEntitatsRow();
                     // A first account starts out as the default before the dialog opens. This is
                     // only the initial value; the final default is decided again after the dialog
                     // returns.
@@ -332,7 +332,7 @@ namespace TelleZo.Editors.Entitats
                         else
                             _newRow.PerDefecte = true;
 
-                        ((DSEntitats)_gestorClients.DataSet).BancsEntitats.AddBancsEntitatsRow(_newRow);
+                        _gestorClients.DataSet.BancsEntitats.AddBancsEntitatsRow(_newRow);
                         // The grid is refreshed only when a row was added. After a cancel there is
                         // nothing new to show.
                         RefreshBancs();
@@ -345,7 +345,7 @@ namespace TelleZo.Editors.Entitats
                 case 1:
                     // Supplier branch: the same steps as the client branch, run against the
                     // supplier DataSet.
-                    var _newRow1 = ((DSEntitats)_gestorProveidors.DataSet).BancsEntitats.NewBancsEntitatsRow();
+                    var _newRow1 = _gestorProveidors.DataSet.BancsEntitats.NewBancsEntitatsRow();
                     if (_gestorProveidors.FilaEntitat.GetBancsEntitatsRows().Length == 0)
                         _newRow1.PerDefecte = true;
                     else
@@ -373,7 +373,7 @@ namespace TelleZo.Editors.Entitats
                         else
                             _newRow1.PerDefecte = true;
 
-                        ((DSEntitats)_gestorProveidors.DataSet).BancsEntitats.AddBancsEntitatsRow(_newRow1);
+                        _gestorProveidors.DataSet.BancsEntitats.AddBancsEntitatsRow(_newRow1);
                         RefreshBancs();
                     }
 
@@ -384,7 +384,7 @@ namespace TelleZo.Editors.Entitats
                 case 2:
                     // Sales agent branch: the same steps as the client branch, run against the
                     // sales agent DataSet.
-                    var _newRow2 = ((DSEntitats)_gestorComercials.DataSet).BancsEntitats.NewBancsEntitatsRow();
+                    var _newRow2 = _gestorComercials.DataSet.BancsEntitats.NewBancsEntitatsRow();
                     if (_gestorComercials.FilaEntitat.GetBancsEntitatsRows().Length == 0)
                         _newRow2.PerDefecte = true;
                     else
@@ -413,7 +413,7 @@ namespace TelleZo.Editors.Entitats
                         else
                             _newRow2.PerDefecte = true;
 
-                        ((DSEntitats)_gestorComercials.DataSet).BancsEntitats.AddBancsEntitatsRow(_newRow2);
+                        _gestorComercials.DataSet.BancsEntitats.AddBancsEntitatsRow(_newRow2);
                         RefreshBancs();
                     }
 
@@ -424,7 +424,7 @@ namespace TelleZo.Editors.Entitats
                 case 3:
                     // Bank branch: the same steps as the client branch, run against the bank
                     // DataSet.
-                    var _newRow3 = ((DSEntitats)_gestorBancs.DataSet).BancsEntitats.NewBancsEntitatsRow();
+                    var _newRow3 = _gestorBancs.DataSet.BancsEntitats.NewBancsEntitatsRow();
                     if (_gestorBancs.FilaEntitat.GetBancsEntitatsRows().Length == 0)
                         _newRow3.PerDefecte = true;
                     else
@@ -453,7 +453,7 @@ namespace TelleZo.Editors.Entitats
                         else
                             _newRow3.PerDefecte = true;
 
-                        ((DSEntitats)_gestorBancs.DataSet).BancsEntitats.AddBancsEntitatsRow(_newRow3);
+                        _gestorBancs.DataSet.BancsEntitats.AddBancsEntitatsRow(_newRow3);
                         RefreshBancs();
                     }
 

@@ -349,15 +349,15 @@ namespace TelleZo.Editors.Entitats
             {
                 // The colour list is filled only when the supplier has colour relation rows.
                 // Otherwise CmbColors keeps whatever ItemsSource it had.
-                if (((DSEntitats) _gestorProveidors.DataSet).RelacioGrupColorProveidorColor.Rows.Count > 0)
+                if (_gestorProveidors.DataSet.RelacioGrupColorProveidorColor.Rows.Count > 0)
                 {
                     colors.fillAllColor();
 
                     // Rows marked Deleted are left out on both sides, because reading the fields
                     // of a deleted DataRow throws.
-                    DSColors.ColorsRow[] rows1 = ((DSColors) colors.DataSet).Colors.Cast<DSColors.ColorsRow>().Where(rowColor => rowColor.RowState != DataRowState.Deleted)
+                    DSColors.ColorsRow[] rows1 = colors.DataSet.Colors.Cast<DSColors.ColorsRow>().Where(rowColor => rowColor.RowState != DataRowState.Deleted)
                             .ToArray();
-                    DSEntitats.RelacioGrupColorProveidorColorRow[] rows2 = ((DSEntitats) _gestorProveidors.DataSet).RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>()
+                    DSEntitats.RelacioGrupColorProveidorColorRow[] rows2 = _gestorProveidors.DataSet.RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>()
                             .Where(rowProveidorColor => rowProveidorColor.RowState != DataRowState.Deleted)
                             .ToArray();
 

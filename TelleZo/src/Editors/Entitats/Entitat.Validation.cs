@@ -255,11 +255,11 @@ namespace TelleZo.Editors.Entitats
         private bool IsValidGrupColors()
         {
             //Comprovem el dataset en memòria, no el que hi ha a la BD
-            List<long> llistaColors = ((DSEntitats)_gestorProveidors.DataSet).RelacioGrupColorProveidorColor.Where(rowColor => rowColor.RowState != DataRowState.Deleted).Select(rowColor => rowColor.Id_ProveidorsGrupsColors).ToList();
+            List<long> llistaColors = _gestorProveidors.DataSet.RelacioGrupColorProveidorColor.Where(rowColor => rowColor.RowState != DataRowState.Deleted).Select(rowColor => rowColor.Id_ProveidorsGrupsColors).ToList();
             // Counts live groups that have no live colour row. For example, groups 1, 2 and 3 with
             // colour rows pointing to 1 and 3 give num = 1, so validation fails because of group
             // 2.
-            int num = ((DSEntitats)_gestorProveidors.DataSet).ProveidorsGrupsColors.Where(rowGrup => rowGrup.RowState != DataRowState.Deleted && !llistaColors.Contains(rowGrup.Id_ProveidorsGrupsColors)).ToArray().Count();
+            int num = _gestorProveidors.DataSet.ProveidorsGrupsColors.Where(rowGrup => rowGrup.RowState != DataRowState.Deleted && !llistaColors.Contains(rowGrup.Id_ProveidorsGrupsColors)).ToArray().Count();
 
             return num == 0;
         }

@@ -39,7 +39,7 @@ namespace TelleZo.Editors.Entitats
         public ProveidorsGrupsColors(ref Sys.CoreGestor.BLL.Proveidors.Proveidor gestorProveidors)
         {            
             InitializeComponent();
-            _dsProveidorsGrupsColors = (DSEntitats)gestorProveidors.DataSet;            
+            _dsProveidorsGrupsColors = gestorProveidors.DataSet;            
             _idProveidor = gestorProveidors.FilaProveidor.Id_Proveidor;
             InitGestorsAndControls();
         }
@@ -58,12 +58,12 @@ namespace TelleZo.Editors.Entitats
                 DataTable dataModify = _dsProveidorsGrupsColors.ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>().Where(provcolor => provcolor.RowState != DataRowState.Deleted && provcolor.Id_Proveidor == _idProveidor).CopyToDataTable();
                 // When the supplier already has as many links as there are live groups, or no
                 // groups exist, the grid is not rebound and keeps its previous source.
-                if (((DataTable)dataModify).Rows.Count != ((Sys.CoreGestor.DAL.Colors.DSGrupColors)_gestorGrupColors.DataSet).GrupColors.Count(t => t.RowState != DataRowState.Deleted) &&
-                    ((Sys.CoreGestor.DAL.Colors.DSGrupColors)_gestorGrupColors.DataSet).GrupColors.Count(t => t.RowState != DataRowState.Deleted) > 0)
+                if (dataModify.Rows.Count != _gestorGrupColors.DataSet.GrupColors.Count(t => t.RowState != DataRowState.Deleted) &&
+                    _gestorGrupColors.DataSet.GrupColors.Count(t => t.RowState != DataRowState.Deleted) > 0)
                 {
                     // Live groups whose Id_GrupColors is not among this supplier's live links. For
                     // example, with groups 1, 2 and 3 and link 2, this leaves 1 and 3.
-                    var rowsHas = ((Sys.CoreGestor.DAL.Colors.DSGrupColors)_gestorGrupColors.DataSet).GrupColors.Cast<Sys.CoreGestor.DAL.Colors.DSGrupColors.GrupColorsRow>()
+                    var rowsHas = _gestorGrupColors.DataSet.GrupColors.Cast<Sys.CoreGestor.DAL.Colors.DSGrupColors.GrupColorsRow>()
                         .Where(rowColor => rowColor.RowState != DataRowState.Deleted &&
                                         !_dsProveidorsGrupsColors.ProveidorsGrupsColors.Where(provcolor => provcolor.RowState != DataRowState.Deleted && provcolor.Id_Proveidor == _idProveidor)
                                             .Select(provcolor => provcolor.Id_GrupColors).Contains(rowColor.Id_GrupColors)).ToArray();
@@ -85,7 +85,7 @@ namespace TelleZo.Editors.Entitats
             {
                 #region
                 // Same binding as above, but every live group is listed.
-                var rows = ((Sys.CoreGestor.DAL.Colors.DSGrupColors)_gestorGrupColors.DataSet).GrupColors.Cast<Sys.CoreGestor.DAL.Colors.DSGrupColors.GrupColorsRow>()
+                var rows = _gestorGrupColors.DataSet.GrupColors.Cast<Sys.CoreGestor.DAL.Colors.DSGrupColors.GrupColorsRow>()
                                         .Where(rowColor => rowColor.RowState != DataRowState.Deleted).ToArray();
                 using (Sys.CoreGestor.DAL.Colors.DSGrupColors dsGrupColors = new Sys.CoreGestor.DAL.Colors.DSGrupColors())
                 {
@@ -187,12 +187,12 @@ namespace TelleZo.Editors.Entitats
             {
                 #region
                 DSEntitats.ProveidorsGrupsColorsRow[] dataModify = _dsProveidorsGrupsColors.ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>().Where(provcolor => provcolor.RowState != DataRowState.Deleted && provcolor.Id_Proveidor == _idProveidor).ToArray();
-                if (dataModify.Length != ((Sys.CoreGestor.DAL.Colors.DSGrupColors)_gestorGrupColors.DataSet).GrupColors.Count(t => t.RowState != DataRowState.Deleted) &&
-                    ((Sys.CoreGestor.DAL.Colors.DSGrupColors)_gestorGrupColors.DataSet).GrupColors.Count(t => t.RowState != DataRowState.Deleted) > 0)
+                if (dataModify.Length != _gestorGrupColors.DataSet.GrupColors.Count(t => t.RowState != DataRowState.Deleted) &&
+                    _gestorGrupColors.DataSet.GrupColors.Count(t => t.RowState != DataRowState.Deleted) > 0)
                 {
                     // Excludes groups already linked to this supplier and keeps those matching the
                     // search text.
-                    var rowsHas = ((Sys.CoreGestor.DAL.Colors.DSGrupColors)_gestorGrupColors.DataSet).GrupColors.Cast<Sys.CoreGestor.DAL.Colors.DSGrupColors.GrupColorsRow>()
+                    var rowsHas = _gestorGrupColors.DataSet.GrupColors.Cast<Sys.CoreGestor.DAL.Colors.DSGrupColors.GrupColorsRow>()
                         .Where(rowColor => rowColor.RowState != DataRowState.Deleted &&
                                         !_dsProveidorsGrupsColors.ProveidorsGrupsColors.Where(provcolor => provcolor.RowState != DataRowState.Deleted && provcolor.Id_Proveidor == _idProveidor)
                                             .Select(provcolor => provcolor.Id_GrupColors).Contains(rowColor.Id_GrupColors) && HasColumnsMatches(rowColor)).ToArray();
@@ -211,7 +211,7 @@ namespace TelleZo.Editors.Entitats
             else
             {
                 #region
-                var rows = ((Sys.CoreGestor.DAL.Colors.DSGrupColors)_gestorGrupColors.DataSet).GrupColors.Cast<Sys.CoreGestor.DAL.Colors.DSGrupColors.GrupColorsRow>()
+                var rows = _gestorGrupColors.DataSet.GrupColors.Cast<Sys.CoreGestor.DAL.Colors.DSGrupColors.GrupColorsRow>()
                                         .Where(rowColor => rowColor.RowState != DataRowState.Deleted && HasColumnsMatches(rowColor)).ToArray();
                 using (Sys.CoreGestor.DAL.Colors.DSGrupColors dsGrupColors = new Sys.CoreGestor.DAL.Colors.DSGrupColors())
                 {
@@ -237,10 +237,10 @@ namespace TelleZo.Editors.Entitats
             {
                 #region
                 DSEntitats.ProveidorsGrupsColorsRow[] dataModify = _dsProveidorsGrupsColors.ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>().Where(provcolor => provcolor.RowState != DataRowState.Deleted && provcolor.Id_Proveidor == _idProveidor).ToArray();
-                if (dataModify.Length != ((Sys.CoreGestor.DAL.Colors.DSGrupColors)_gestorGrupColors.DataSet).GrupColors.Count(t => t.RowState != DataRowState.Deleted) &&
-                    ((Sys.CoreGestor.DAL.Colors.DSGrupColors)_gestorGrupColors.DataSet).GrupColors.Count(t => t.RowState != DataRowState.Deleted) > 0)
+                if (dataModify.Length != _gestorGrupColors.DataSet.GrupColors.Count(t => t.RowState != DataRowState.Deleted) &&
+                    _gestorGrupColors.DataSet.GrupColors.Count(t => t.RowState != DataRowState.Deleted) > 0)
                 {
-                    var rowsHas = ((Sys.CoreGestor.DAL.Colors.DSGrupColors)_gestorGrupColors.DataSet).GrupColors.Cast<Sys.CoreGestor.DAL.Colors.DSGrupColors.GrupColorsRow>()
+                    var rowsHas = _gestorGrupColors.DataSet.GrupColors.Cast<Sys.CoreGestor.DAL.Colors.DSGrupColors.GrupColorsRow>()
                         .Where(rowColor => rowColor.RowState != DataRowState.Deleted &&
                                         !_dsProveidorsGrupsColors.ProveidorsGrupsColors.Where(provcolor => provcolor.RowState != DataRowState.Deleted && provcolor.Id_Proveidor == _idProveidor)
                                             .Select(provcolor => provcolor.Id_GrupColors).Contains(rowColor.Id_GrupColors)).ToArray();
@@ -259,7 +259,7 @@ namespace TelleZo.Editors.Entitats
             else
             {
                 #region
-                var rows = ((Sys.CoreGestor.DAL.Colors.DSGrupColors)_gestorGrupColors.DataSet).GrupColors.Cast<Sys.CoreGestor.DAL.Colors.DSGrupColors.GrupColorsRow>()
+                var rows = _gestorGrupColors.DataSet.GrupColors.Cast<Sys.CoreGestor.DAL.Colors.DSGrupColors.GrupColorsRow>()
                                         .Where(rowColor => rowColor.RowState != DataRowState.Deleted).ToArray();
                 using (Sys.CoreGestor.DAL.Colors.DSGrupColors dsGrupColors = new Sys.CoreGestor.DAL.Colors.DSGrupColors())
                 {

@@ -170,7 +170,7 @@ namespace TelleZo.Editors.Entitats
 
             this.gestorProveidors = GestorProveidors;
             // assignem els DataSets i taules protegides     
-            _dsEntitatsProveidors = (DSEntitats)gestorProveidors.DataSet;
+            _dsEntitatsProveidors = gestorProveidors.DataSet;
 
             // First() throws if the supplier row has no undeleted colour group with this id, so
             // callers must pass an id that exists in the supplier's loaded ProveidorsGrupsColors
@@ -226,7 +226,7 @@ namespace TelleZo.Editors.Entitats
 
             // The inner join drops any relation row whose Id_Color is not in the colour table
             // loaded by fillAllColor, so such colours never appear in the grid.
-            var taulaRelacioGrupColorsProveidoraColor = (from rowColors in ((DSColors)gestorColors.DataSet).Colors.Cast<DSColors.ColorsRow>()
+            var taulaRelacioGrupColorsProveidoraColor = (from rowColors in gestorColors.DataSet.Colors.Cast<DSColors.ColorsRow>()
                                                          join rgpc in taulaRelacioGrupColorsProveidoraColorCAST.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>()
                                                          on rowColors.Id_Color equals rgpc.Id_Color
                                                          select new { rowColors, rgpc } into a
@@ -296,37 +296,37 @@ namespace TelleZo.Editors.Entitats
                     // A colour counts as used if any undeleted line with a non-null Id_Color
                     // matches it, across the lines and line contents of quotes, delivery notes and
                     // invoices. The six counts are added, and only a total of zero allows removal.
-                    int colorsPresents = (from rowPre in ((DSDocuments)gestorPressupostos.DataSet).PressupostosVendaLinies.Cast<DSDocuments.PressupostosVendaLiniesRow>()
+                    int colorsPresents = (from rowPre in gestorPressupostos.DataSet.PressupostosVendaLinies.Cast<DSDocuments.PressupostosVendaLiniesRow>()
                                           where rowPre.RowState != System.Data.DataRowState.Deleted &&
                                                 !rowPre.IsId_ColorNull() &&
                                                 rowPre.Id_Color == rowEdit.Id_Color
                                           select rowPre).Count();
 
-                    colorsPresents += (from rowPre in ((DSDocuments)gestorPressupostos.DataSet).PressupostosVendaLiniesContent.Cast<DSDocuments.PressupostosVendaLiniesContentRow>()
+                    colorsPresents += (from rowPre in gestorPressupostos.DataSet.PressupostosVendaLiniesContent.Cast<DSDocuments.PressupostosVendaLiniesContentRow>()
                                        where rowPre.RowState != System.Data.DataRowState.Deleted &&
                                              !rowPre.IsId_ColorNull() &&
                                              rowPre.Id_Color == rowEdit.Id_Color
                                        select rowPre).Count();
 
-                    colorsPresents += (from rowAlb in ((DSDocuments)gestorAlbaransVenda.DataSet).AlbaransVendaLinies.Cast<DSDocuments.AlbaransVendaLiniesRow>()
+                    colorsPresents += (from rowAlb in gestorAlbaransVenda.DataSet.AlbaransVendaLinies.Cast<DSDocuments.AlbaransVendaLiniesRow>()
                                        where rowAlb.RowState != System.Data.DataRowState.Deleted &&
                                              !rowAlb.IsId_ColorNull() &&
                                              rowAlb.Id_Color == rowEdit.Id_Color
                                        select rowAlb).Count();
 
-                    colorsPresents += (from rowAlb in ((DSDocuments)gestorAlbaransVenda.DataSet).AlbaransVendaLiniesContent.Cast<DSDocuments.AlbaransVendaLiniesContentRow>()
+                    colorsPresents += (from rowAlb in gestorAlbaransVenda.DataSet.AlbaransVendaLiniesContent.Cast<DSDocuments.AlbaransVendaLiniesContentRow>()
                                        where rowAlb.RowState != System.Data.DataRowState.Deleted &&
                                              !rowAlb.IsId_ColorNull() &&
                                              rowAlb.Id_Color == rowEdit.Id_Color
                                        select rowAlb).Count();
 
-                    colorsPresents += (from rowFac in ((DSDocuments)gestorFacturesVenda.DataSet).FacturesVendaLinies.Cast<DSDocuments.FacturesVendaLiniesRow>()
+                    colorsPresents += (from rowFac in gestorFacturesVenda.DataSet.FacturesVendaLinies.Cast<DSDocuments.FacturesVendaLiniesRow>()
                                        where rowFac.RowState != System.Data.DataRowState.Deleted &&
                                              !rowFac.IsId_ColorNull() &&
                                              rowFac.Id_Color == rowEdit.Id_Color
                                        select rowFac).Count();
 
-                    colorsPresents += (from rowFac in ((DSDocuments)gestorFacturesVenda.DataSet).FacturesVendaLiniesContent.Cast<DSDocuments.FacturesVendaLiniesContentRow>()
+                    colorsPresents += (from rowFac in gestorFacturesVenda.DataSet.FacturesVendaLiniesContent.Cast<DSDocuments.FacturesVendaLiniesContentRow>()
                                        where rowFac.RowState != System.Data.DataRowState.Deleted &&
                                              !rowFac.IsId_ColorNull() &&
                                              rowFac.Id_Color == rowEdit.Id_Color

@@ -50,20 +50,20 @@ namespace TelleZo.Editors.Familias
 
             // Inicialitzem el dataset i els valors del combo box del grid de tarifes.
             ColTarifa.DataContext = gestorTarifas.DataSet;
-            ColTarifa.ItemsSource = ((DSTarifes)gestorTarifas.DataSet).Tarifes;
+            ColTarifa.ItemsSource = gestorTarifas.DataSet.Tarifes;
 
             // Inicialitzem el dataset i els valors del combo box del grid de tarifes i proveidors.
             ColTarifaProv.DataContext = gestorTarifas.DataSet;
-            ColTarifaProv.ItemsSource = ((DSTarifes)gestorTarifas.DataSet).Tarifes;
+            ColTarifaProv.ItemsSource = gestorTarifas.DataSet.Tarifes;
 
             // Inicialitzem el dataset i els valors del combo box del grid de proveidors.
             gestorProveidors.fillAllProveidors();
             ColProveedor.DataContext = gestorProveidors.DataSet;
-            ColProveedor.ItemsSource = ((DSEntitats)gestorProveidors.DataSet).ProveidorsVista;
+            ColProveedor.ItemsSource = gestorProveidors.DataSet.ProveidorsVista;
 
             // Taken before NewFamilia or ChangeFamilia loads data, so it is read again after the
             // branch in case the load gives the manager a different DataSet instance.
-            _dsFamilies = (DSFamiliesArticles)gestorFamilias.DataSet;
+            _dsFamilies = gestorFamilias.DataSet;
 
             if (Id_Familia == -1)
             {
@@ -76,7 +76,7 @@ namespace TelleZo.Editors.Familias
             // Read again here because the rate and supplier grids and the add handlers read
             // FamiliesTarifas and FamiliesProveidores through this field, and must see the loaded
             // dataset.
-            _dsFamilies = (DSFamiliesArticles)gestorFamilias.DataSet;
+            _dsFamilies = gestorFamilias.DataSet;
 
             // Hooked after loading so the edit and delete buttons follow the row count of each
             // grid from then on; they start disabled in the XAML.
@@ -96,7 +96,7 @@ namespace TelleZo.Editors.Familias
         {
             if (gestorFamilias.CreateNewMainObject())
             {
-                _editorFamiliaRow = (DSFamiliesArticles.FamiliesRow)gestorFamilias.FilaFamilia;
+                _editorFamiliaRow = gestorFamilias.FilaFamilia;
                 
                 if (!(Id_FamiliaPare == -1))
                 {
@@ -143,7 +143,7 @@ namespace TelleZo.Editors.Familias
                 // Marks edit mode so the parent list leaves out this family itself.
                 _modifing = true;
                 
-                _editorFamiliaRow = (DSFamiliesArticles.FamiliesRow)gestorFamilias.FilaFamilia;
+                _editorFamiliaRow = gestorFamilias.FilaFamilia;
                 
             }
             else
@@ -162,9 +162,9 @@ namespace TelleZo.Editors.Familias
             // being chosen as its own parent. For example, editing Id_Familia 12 builds the filter
             // "Id_Familia <> 12".
             if (_modifing)
-                dsFamiliesPares.Merge(((DSFamiliesArticles)gestorFamiliasPare.DataSet).FamiliesVista.Select("Id_Familia <> " + _editorFamiliaRow.Id_Familia) as DSFamiliesArticles.FamiliesVistaRow[]);
+                dsFamiliesPares.Merge(gestorFamiliasPare.DataSet.FamiliesVista.Select("Id_Familia <> " + _editorFamiliaRow.Id_Familia) as DSFamiliesArticles.FamiliesVistaRow[]);
             else
-                dsFamiliesPares.Merge(((DSFamiliesArticles)gestorFamiliasPare.DataSet).FamiliesVista);
+                dsFamiliesPares.Merge(gestorFamiliasPare.DataSet.FamiliesVista);
             
             searchingControlParent.Owner = Application.Current.MainWindow;
             searchingControlParent.BrowseDataSet = dsFamiliesPares;
@@ -197,11 +197,11 @@ namespace TelleZo.Editors.Familias
             
             // Rates and suppliers are loaded again here, so the add buttons look at fresh counts.
             gestorTarifas.fillAllTarifes();
-            var dsTarifes = (DSTarifes)gestorTarifas.DataSet;
+            var dsTarifes = gestorTarifas.DataSet;
             BtnAfegirTarifes.IsEnabled = dsTarifes.Tarifes.Count > 0;
 
             gestorProveidors.fillAllProveidors();
-            var dsProveidors = (DSEntitats)gestorProveidors.DataSet;
+            var dsProveidors = gestorProveidors.DataSet;
             // A supplier discount needs at least one rate and one supplier, so the button stays
             // disabled unless both lists have entries.
             BtAfegirProv.IsEnabled = dsTarifes.Tarifes.Count > 0 && dsProveidors.ProveidorsVista.Count > 0;

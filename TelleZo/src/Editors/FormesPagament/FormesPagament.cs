@@ -87,7 +87,7 @@ namespace TelleZo.Editors.FormesPagament {
         }
 
         private void RefrescarTerminis() {
-            RadGridTerminis.ItemsSource = ((DSFormesPagaments)GestorFP.DataSet).FormesPagamentsTerminis;
+            RadGridTerminis.ItemsSource = GestorFP.DataSet.FormesPagamentsTerminis;
             RadGridTerminis.Rebind();
         }
 
@@ -99,7 +99,7 @@ namespace TelleZo.Editors.FormesPagament {
             // The row is only created here, not added. It joins the table after the dialog
             // confirms, so PorcentajeTotalTerminos leaves it out and cancelling leaves nothing
             // behind.
-            _filaTermini = ((DSFormesPagaments)GestorFP.DataSet).FormesPagamentsTerminis.NewFormesPagamentsTerminisRow();
+            _filaTermini = GestorFP.DataSet.FormesPagamentsTerminis.NewFormesPagamentsTerminisRow();
             _filaTermini.Id_FormaPagament = GestorFP.FilaFormaPagament.Id_FormaPagament;
             _filaTermini.TantxCent = decimal.Zero;
             _filaTermini.Dies = 0;
@@ -112,7 +112,7 @@ namespace TelleZo.Editors.FormesPagament {
             finestra.ShowDialog();
             this.IsEnabled = true;
             if (finestra.FormResult) {
-                ((DSFormesPagaments)GestorFP.DataSet).FormesPagamentsTerminis.AddFormesPagamentsTerminisRow(_filaTermini);
+                GestorFP.DataSet.FormesPagamentsTerminis.AddFormesPagamentsTerminisRow(_filaTermini);
                 RefrescarTerminis();
             }
             finestra = null;

@@ -157,7 +157,7 @@ namespace TelleZo.Editors.Numeracions
                 {
                     // Excluding the current Id_Numeracio lets an existing expense-invoice series
                     // be saved again; any other live row of that type blocks the save.
-                    var numerac = ((DSNumeracions)gestorNum.DataSet).Numeracions
+                    var numerac = gestorNum.DataSet.Numeracions
                                      .Cast<DSNumeracions.NumeracionsRow>()
                                      .Where(rowNum => rowNum.Id_Numeracio != gestorNumeracions.FilaNumeracio.Id_Numeracio && rowNum.RowState != DataRowState.Deleted && rowNum.TipusDocument == (short)Numeracio.TipusNumeracio.Fact_Gastos)
                                      .ToArray();
@@ -172,7 +172,7 @@ namespace TelleZo.Editors.Numeracions
                 // Solo puede haber una numeración para ordenes de reparación, por eso se filtra a parte del documento las que tienen <> Id_Numeracio.
                 if ((Numeracio.TipusNumeracio)cmbTipusDocument.SelectedValue == Numeracio.TipusNumeracio.Formularios_Reparacion)
                 {
-                    var numerac = ((DSNumeracions)gestorNum.DataSet).Numeracions
+                    var numerac = gestorNum.DataSet.Numeracions
                                      .Cast<DSNumeracions.NumeracionsRow>()
                                      .Where(rowNum => rowNum.Id_Numeracio != gestorNumeracions.FilaNumeracio.Id_Numeracio && rowNum.RowState != DataRowState.Deleted && rowNum.TipusDocument == (short)Numeracio.TipusNumeracio.Formularios_Reparacion)
                                      .ToArray();

@@ -79,7 +79,7 @@ namespace TelleZo.Editors.Projectes
                 // A new project gets its row from the manager's new main object, and the return
                 // value becomes the loaded flag.
                 EstaCarregat = _gestorProjectes.CreateNewMainObject();
-                this._editorProjecteRow = (DSProjectes.ProjectesRow)_gestorProjectes.FilaProjecte;
+                this._editorProjecteRow = _gestorProjectes.FilaProjecte;
             }
             else
             {
@@ -96,7 +96,7 @@ namespace TelleZo.Editors.Projectes
                 {
                     // The row is kept so that EditarProjecte can build the tab header from its
                     // Nom.
-                    this._editorProjecteRow = (DSProjectes.ProjectesRow)_gestorProjectes.FilaProjecte;
+                    this._editorProjecteRow = _gestorProjectes.FilaProjecte;
                     this.EstaCarregat = true;
                 }
             } // Fin else
@@ -204,19 +204,19 @@ namespace TelleZo.Editors.Projectes
             using (var editorTarifa = new Sys.CoreGestor.BLL.Tarifes.Tarifa())
             {
                 editorTarifa.fillAllTarifes();
-                PresId_Tarifa.ItemsSource = ((Sys.CoreGestor.DAL.Tarifes.DSTarifes)editorTarifa.DataSet).Tarifes;
+                PresId_Tarifa.ItemsSource = editorTarifa.DataSet.Tarifes;
                 PresId_Tarifa.DisplayMemberPath = "Nom";
                 PresId_Tarifa.SelectedValueMemberPath = "Id_Tarifa";
-                PedId_Tarifa.ItemsSource = ((Sys.CoreGestor.DAL.Tarifes.DSTarifes)editorTarifa.DataSet).Tarifes;
+                PedId_Tarifa.ItemsSource = editorTarifa.DataSet.Tarifes;
                 PedId_Tarifa.DisplayMemberPath = "Nom";
                 PedId_Tarifa.SelectedValueMemberPath = "Id_Tarifa";
-                AlbId_Tarifa.ItemsSource = ((Sys.CoreGestor.DAL.Tarifes.DSTarifes)editorTarifa.DataSet).Tarifes;
+                AlbId_Tarifa.ItemsSource = editorTarifa.DataSet.Tarifes;
                 AlbId_Tarifa.DisplayMemberPath = "Nom";
                 AlbId_Tarifa.SelectedValueMemberPath = "Id_Tarifa";
-                FacId_Tarifa.ItemsSource = ((Sys.CoreGestor.DAL.Tarifes.DSTarifes)editorTarifa.DataSet).Tarifes;
+                FacId_Tarifa.ItemsSource = editorTarifa.DataSet.Tarifes;
                 FacId_Tarifa.DisplayMemberPath = "Nom";
                 FacId_Tarifa.SelectedValueMemberPath = "Id_Tarifa";
-                FacId_TarifaPagada.ItemsSource = ((Sys.CoreGestor.DAL.Tarifes.DSTarifes)editorTarifa.DataSet).Tarifes;
+                FacId_TarifaPagada.ItemsSource = editorTarifa.DataSet.Tarifes;
                 FacId_TarifaPagada.DisplayMemberPath = "Nom";
                 FacId_TarifaPagada.SelectedValueMemberPath = "Id_Tarifa";
             }
@@ -225,19 +225,19 @@ namespace TelleZo.Editors.Projectes
             using (var editorFormesPagaments = new Sys.CoreGestor.BLL.FormesPagaments.FormaPagament())
             {
                 editorFormesPagaments.fillAllFormesPagaments();
-                PresId_FormaPagament.ItemsSource = ((Sys.CoreGestor.DAL.FormesPagaments.DSFormesPagaments)editorFormesPagaments.DataSet).FormesPagaments;
+                PresId_FormaPagament.ItemsSource = editorFormesPagaments.DataSet.FormesPagaments;
                 PresId_FormaPagament.DisplayMemberPath = "NomFormaPagament";
                 PresId_FormaPagament.SelectedValueMemberPath = "Id_FormaPagament";
-                PedId_FormaPagament.ItemsSource = ((Sys.CoreGestor.DAL.FormesPagaments.DSFormesPagaments)editorFormesPagaments.DataSet).FormesPagaments;
+                PedId_FormaPagament.ItemsSource = editorFormesPagaments.DataSet.FormesPagaments;
                 PedId_FormaPagament.DisplayMemberPath = "NomFormaPagament";
                 PedId_FormaPagament.SelectedValueMemberPath = "Id_FormaPagament";
-                AlbId_FormaPagament.ItemsSource = ((Sys.CoreGestor.DAL.FormesPagaments.DSFormesPagaments)editorFormesPagaments.DataSet).FormesPagaments;
+                AlbId_FormaPagament.ItemsSource = editorFormesPagaments.DataSet.FormesPagaments;
                 AlbId_FormaPagament.DisplayMemberPath = "NomFormaPagament";
                 AlbId_FormaPagament.SelectedValueMemberPath = "Id_FormaPagament";
-                FacId_FormaPagament.ItemsSource = ((Sys.CoreGestor.DAL.FormesPagaments.DSFormesPagaments)editorFormesPagaments.DataSet).FormesPagaments;
+                FacId_FormaPagament.ItemsSource = editorFormesPagaments.DataSet.FormesPagaments;
                 FacId_FormaPagament.DisplayMemberPath = "NomFormaPagament";
                 FacId_FormaPagament.SelectedValueMemberPath = "Id_FormaPagament";
-                FacId_FormaPagamentPagada.ItemsSource = ((Sys.CoreGestor.DAL.FormesPagaments.DSFormesPagaments)editorFormesPagaments.DataSet).FormesPagaments;
+                FacId_FormaPagamentPagada.ItemsSource = editorFormesPagaments.DataSet.FormesPagaments;
                 FacId_FormaPagamentPagada.DisplayMemberPath = "NomFormaPagament";
                 FacId_FormaPagamentPagada.SelectedValueMemberPath = "Id_FormaPagament";
             }
@@ -268,10 +268,10 @@ namespace TelleZo.Editors.Projectes
                 editorPressupost.FillPressupostosByProjecte(this._gestorProjectes.FilaProjecte.Id_Projecte);
                 // With no rows, both grids keep their previous ItemsSource, and a project with no
                 // documents leaves them empty.
-                if (((DSDocuments)editorPressupost.DataSet).PressupostosVendaVista.Count > 0)
+                if (editorPressupost.DataSet.PressupostosVendaVista.Count > 0)
                 {
                     // Deleted rows are skipped because reading their fields would throw.
-                    var vistes = ((DSDocuments)editorPressupost.DataSet).PressupostosVendaVista.Cast<DSDocuments.PressupostosVendaVistaRow>().Where(pres => pres.RowState != DataRowState.Deleted && pres.IsDataAcceptacioNull()).ToArray();
+                    var vistes = editorPressupost.DataSet.PressupostosVendaVista.Cast<DSDocuments.PressupostosVendaVistaRow>().Where(pres => pres.RowState != DataRowState.Deleted && pres.IsDataAcceptacioNull()).ToArray();
                     var ds = new DSDocuments();
                     // Constraints are turned off because the copied rows come without their
                     // related parent rows, and Merge would otherwise fail on foreign keys.
@@ -283,7 +283,7 @@ namespace TelleZo.Editors.Projectes
                     RadGridPresupuestos.ItemsSource = ds.PressupostosVendaVista;
                     // The complementary filter, with a non-null DataAcceptacio, gives the orders
                     // list. Together the two filters cover every live row exactly once.
-                    vistes = ((DSDocuments)editorPressupost.DataSet).PressupostosVendaVista.Cast<DSDocuments.PressupostosVendaVistaRow>().Where(com => com.RowState != DataRowState.Deleted && !com.IsDataAcceptacioNull()).ToArray();
+                    vistes = editorPressupost.DataSet.PressupostosVendaVista.Cast<DSDocuments.PressupostosVendaVistaRow>().Where(com => com.RowState != DataRowState.Deleted && !com.IsDataAcceptacioNull()).ToArray();
                     ds = new DSDocuments();
                     ds.EnforceConstraints = false;
                     ds.Merge(vistes);
@@ -301,9 +301,9 @@ namespace TelleZo.Editors.Projectes
             using (var editorAlbara = new AlbaraVenda())
             {
                 editorAlbara.FillAlbaransByProjecte(this._gestorProjectes.FilaProjecte.Id_Projecte);
-                if (((DSDocuments)editorAlbara.DataSet).AlbaransVendaVista.Count > 0)
+                if (editorAlbara.DataSet.AlbaransVendaVista.Count > 0)
                 {
-                    var vistes = ((DSDocuments)editorAlbara.DataSet).AlbaransVendaVista.Cast<DSDocuments.AlbaransVendaVistaRow>().Where(albara => albara.RowState != DataRowState.Deleted && albara.IsDataEntregaNull()).ToArray();
+                    var vistes = editorAlbara.DataSet.AlbaransVendaVista.Cast<DSDocuments.AlbaransVendaVistaRow>().Where(albara => albara.RowState != DataRowState.Deleted && albara.IsDataEntregaNull()).ToArray();
                     // The grid keeps its reference to the table after the using block ends.
                     using (var ds = new DSDocuments())
                     {
@@ -324,17 +324,17 @@ namespace TelleZo.Editors.Projectes
             using (var editorFactura = new FacturaVenda())
             {
                 editorFactura.FillFacturesByProjecte(this._gestorProjectes.FilaProjecte.Id_Projecte);
-                if (((DSDocuments)editorFactura.DataSet).FacturesVendaVista.Count > 0)
+                if (editorFactura.DataSet.FacturesVendaVista.Count > 0)
                 {
                     // Facturas pendientes
-                    var vistes = ((DSDocuments)editorFactura.DataSet).FacturesVendaVista.Cast<DSDocuments.FacturesVendaVistaRow>().Where(factura => factura.RowState != DataRowState.Deleted && factura.EstatFactura != 2).ToArray();
+                    var vistes = editorFactura.DataSet.FacturesVendaVista.Cast<DSDocuments.FacturesVendaVistaRow>().Where(factura => factura.RowState != DataRowState.Deleted && factura.EstatFactura != 2).ToArray();
                     var ds = new DSDocuments();
                     ds.EnforceConstraints = false;
                     ds.Merge(vistes);
                     RadGridFactures.DataContext = ds;
                     RadGridFactures.ItemsSource = ds.FacturesVendaVista;
                     // Facturas pagadas
-                    vistes = ((DSDocuments)editorFactura.DataSet).FacturesVendaVista.Cast<DSDocuments.FacturesVendaVistaRow>().Where(factura => factura.RowState != DataRowState.Deleted && factura.EstatFactura == 2).ToArray();
+                    vistes = editorFactura.DataSet.FacturesVendaVista.Cast<DSDocuments.FacturesVendaVistaRow>().Where(factura => factura.RowState != DataRowState.Deleted && factura.EstatFactura == 2).ToArray();
                     ds = new DSDocuments();
                     ds.EnforceConstraints = false;
                     ds.Merge(vistes);
@@ -342,7 +342,7 @@ namespace TelleZo.Editors.Projectes
                     RadGridFacturesPagades.ItemsSource = ds.FacturesVendaVista;
                     ds.Dispose();
                     // Recibos pendientes
-                    var vistesRebuts = ((DSDocuments)editorFactura.DataSet).RebutsVista.Cast<DSDocuments.RebutsVistaRow>().Where(rebut => rebut.RowState != DataRowState.Deleted && rebut.EstatRebut != 2).ToArray();
+                    var vistesRebuts = editorFactura.DataSet.RebutsVista.Cast<DSDocuments.RebutsVistaRow>().Where(rebut => rebut.RowState != DataRowState.Deleted && rebut.EstatRebut != 2).ToArray();
                     using (var dsRebuts = new DSDocuments())
                     {
                         dsRebuts.EnforceConstraints = false;
@@ -356,14 +356,14 @@ namespace TelleZo.Editors.Projectes
                     relationRebuts.FieldNames.Add(new FieldDescriptorNamePair("Id_Rebut", "Id_Rebut"));
                     // The child source is the full RebutsPagaments view of the manager, not a
                     // filtered copy; the relation narrows it per parent row.
-                    var pendentRelation = new GridViewTableDefinition { DataSource = ((DSDocuments)editorFactura.DataSet).RebutsPagaments.DefaultView, Relation = relationRebuts };
+                    var pendentRelation = new GridViewTableDefinition { DataSource = editorFactura.DataSet.RebutsPagaments.DefaultView, Relation = relationRebuts };
                     // Clearing first keeps a reload from stacking duplicate child definitions.
                     this.RadGridRebutsPendents.TableDefinition.ChildTableDefinitions.Clear();
                     this.RadGridRebutsPendents.TableDefinition.ChildTableDefinitions.Add(pendentRelation);
                     //Estando en database en vez de CLR nos ponemos en el grid
                     this.RadGridRebutsPendents.DataLoading += new EventHandler<GridViewDataLoadingEventArgs>(this.RadGridRebutsPendents_DataLoading);
                     // Recibos pagados
-                    var vistesRebutsPagats = ((DSDocuments)editorFactura.DataSet).RebutsVista.Cast<DSDocuments.RebutsVistaRow>().Where(rebut => rebut.RowState != DataRowState.Deleted && rebut.EstatRebut == 2).ToArray();
+                    var vistesRebutsPagats = editorFactura.DataSet.RebutsVista.Cast<DSDocuments.RebutsVistaRow>().Where(rebut => rebut.RowState != DataRowState.Deleted && rebut.EstatRebut == 2).ToArray();
                     using (var dsRebuts = new DSDocuments())
                     {
                         dsRebuts.EnforceConstraints = false;
@@ -997,11 +997,11 @@ namespace TelleZo.Editors.Projectes
                         // Invoice status is derived from the payments of its receipts. Example:
                         // invoice Import 1000 with payments 400+600 gives status 2 (paid); 400
                         // alone gives 1 (partial); no payments give 0 (pending).
-                        var filesPagaments = ((DSDocuments)gestorFactura.DataSet).RebutsPagaments.Cast<DSDocuments.RebutsPagamentsRow>().Where(rowPagament => rowPagament.RowState != DataRowState.Deleted);
+                        var filesPagaments = gestorFactura.DataSet.RebutsPagaments.Cast<DSDocuments.RebutsPagamentsRow>().Where(rowPagament => rowPagament.RowState != DataRowState.Deleted);
                         if (filesPagaments.Count() > 0)
                         {
                             var filesPagamentsRebut = filesPagaments.Where(rowPagament => rowPagament.RowState != DataRowState.Deleted).ToArray();
-                            var filesRebut = ((DSDocuments)gestorFactura.DataSet).Rebuts.Cast<DSDocuments.RebutsRow>().Where(rowRebut => rowRebut.RowState != DataRowState.Deleted).ToArray();
+                            var filesRebut = gestorFactura.DataSet.Rebuts.Cast<DSDocuments.RebutsRow>().Where(rowRebut => rowRebut.RowState != DataRowState.Deleted).ToArray();
                             if (filesPagamentsRebut.Length > 0 && filesRebut.Length > 0)
                             {
                                 // Only payments whose receipt belongs to this invoice, matched on
@@ -1059,8 +1059,8 @@ namespace TelleZo.Editors.Projectes
                 }
                 else
                 {
-                    ((DSDocuments)gestorFactura.DataSet).Rebuts.RejectChanges();
-                    ((DSDocuments)gestorFactura.DataSet).RebutsPagaments.RejectChanges();
+                    gestorFactura.DataSet.Rebuts.RejectChanges();
+                    gestorFactura.DataSet.RebutsPagaments.RejectChanges();
                 }
                 gestorFactura.Dispose();
                 nouEditorRebut = null;

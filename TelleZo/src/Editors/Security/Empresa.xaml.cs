@@ -44,7 +44,7 @@ namespace TelleZo.Editors.Security
             // storage.
             if (Id_Empresa == 0) NewEmpresa();
             else ModEmpresa(Id_Empresa);
-            _dsEmpreses = (DSEmpreses)_gestorEmpreses.DataSet;
+            _dsEmpreses = _gestorEmpreses.DataSet;
             InicialitzarSearching();
             InitGestorsAndControls();
         }
@@ -267,11 +267,11 @@ namespace TelleZo.Editors.Security
                    // one that BtnSave saves.
                    if (VistaEditor.FormResult)
                    {
-                       ((DSEmpreses)_gestorEmpreses.DataSet).UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa).Active = usu.Active;
-                       ((DSEmpreses)_gestorEmpreses.DataSet).UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa).IdiomaAplicacio = usu.IdiomaAplicacio;
-                       ((DSEmpreses)_gestorEmpreses.DataSet).UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa).Login = usu.Login;
-                       ((DSEmpreses)_gestorEmpreses.DataSet).UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa).NomUsuari = usu.NomUsuari;
-                       ((DSEmpreses)_gestorEmpreses.DataSet).UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa).passwd = usu.passwd;
+                    _gestorEmpreses.DataSet.UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa).Active = usu.Active;
+                    _gestorEmpreses.DataSet.UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa).IdiomaAplicacio = usu.IdiomaAplicacio;
+                    _gestorEmpreses.DataSet.UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa).Login = usu.Login;
+                    _gestorEmpreses.DataSet.UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa).NomUsuari = usu.NomUsuari;
+                    _gestorEmpreses.DataSet.UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa).passwd = usu.passwd;
                    }
                    this.IsEnabled = true;
                    RefreshUsuaris();
@@ -296,14 +296,14 @@ namespace TelleZo.Editors.Security
                             // and save do not touch the rows being edited in this window.
                             gestorEmpreses.fillEmpresa(_gestorEmpreses.FilaEmpresa.Id_Empresa);
 
-                            if (((DSEmpreses)gestorEmpreses.DataSet).UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa) != null)
-                               ((DSEmpreses)gestorEmpreses.DataSet).UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa).Delete();
+                            if (gestorEmpreses.DataSet.UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa) != null)
+                            gestorEmpreses.DataSet.UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa).Delete();
                            gestorEmpreses.Save();
                        }
                        // A user not saved yet is not among the loaded users: it is only dropped from the
                        // company data set. A saved one is deleted there too, as already done (no second delete on Save).
                        DSEmpreses.UsuarisEmpresesRow filaUsuari = _dsEmpreses.UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa);
-                       if (((DSEmpreses)_gestorUsuaris.DataSet).UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa) != null) { ((DSEmpreses)_gestorUsuaris.DataSet).UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa).Delete(); filaUsuari.Delete(); filaUsuari.AcceptChanges(); }
+                       if (_gestorUsuaris.DataSet.UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa) != null) { _gestorUsuaris.DataSet.UsuarisEmpreses.FindById_UsuariEmpresa(usu.Id_UsuariEmpresa).Delete(); filaUsuari.Delete(); filaUsuari.AcceptChanges(); }
                        else filaUsuari.Delete();
                        // If this save fails, the user is told that the deletion was cancelled.
                        bool saveResultMsg = _gestorUsuaris.Save();

@@ -75,8 +75,8 @@ namespace TelleZo.Editors.Security
             _gestorGruposSeg.fillAllGrups();
 
             //Ajustar el combo de grups de seguritat
-            ColNom.DataContext = _gestorGruposSeg.DataSet as DSEmpreses;
-            ColNom.ItemsSource = ((DSEmpreses)_gestorGruposSeg.DataSet).Grups;
+            ColNom.DataContext = _gestorGruposSeg.DataSet;
+            ColNom.ItemsSource = _gestorGruposSeg.DataSet.Grups;
 
             //Ajustar binding datacontext de los campos del formulario
             txtNomUsuari.DataContext = _editingUsuari;
@@ -134,7 +134,7 @@ namespace TelleZo.Editors.Security
                         select ug.Id_Grup).ToArray();
 
             DSEmpreses _dsUpdate = new DSEmpreses();
-            DSEmpreses.GrupsRow[] _arrayGrups = ((DSEmpreses)_gestorGruposSeg.DataSet).Grups.Cast<DSEmpreses.GrupsRow>().Where(gr => gr.RowState != DataRowState.Deleted && !(ids.Contains(gr.Id_Grup))).ToArray();
+            DSEmpreses.GrupsRow[] _arrayGrups = _gestorGruposSeg.DataSet.Grups.Cast<DSEmpreses.GrupsRow>().Where(gr => gr.RowState != DataRowState.Deleted && !(ids.Contains(gr.Id_Grup))).ToArray();
             
             if (_arrayGrups.Length > 0)
                 _dsUpdate.Merge(_arrayGrups);

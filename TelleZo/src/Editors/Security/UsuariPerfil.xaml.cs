@@ -33,9 +33,9 @@ namespace TelleZo.Editors.Security
             _gestorInternUsuari.fillUsuari(_editingRow.Id_UsuariEmpresa);
 
             if (_gestorInternUsuari.Loaded 
-                && ((DSEmpreses)_gestorInternUsuari.DataSet).EmpresesUsuarisEntitats.Count == 1)
+                && _gestorInternUsuari.DataSet.EmpresesUsuarisEntitats.Count == 1)
             {
-                _editingEntitatUsuariRow = ((DSEmpreses)_gestorInternUsuari.DataSet).EmpresesUsuarisEntitats[0];
+                _editingEntitatUsuariRow = _gestorInternUsuari.DataSet.EmpresesUsuarisEntitats[0];
             }
 
             InicialitzarSearching();
@@ -96,9 +96,9 @@ namespace TelleZo.Editors.Security
                     //Vinculem amb l'usuari intern i l'entitat escollida si l'usuari no esta vincul·lat amb cap entitat
                     if (_gestorInternUsuari.AssociateEntitatUsuari((long)sender.SelectedItem))
                     {
-                        if (((DSEmpreses)_gestorInternUsuari.DataSet).EmpresesUsuarisEntitats.Count == 1)
+                        if (_gestorInternUsuari.DataSet.EmpresesUsuarisEntitats.Count == 1)
                         {
-                            _editingEntitatUsuariRow = ((DSEmpreses)_gestorInternUsuari.DataSet).EmpresesUsuarisEntitats[0];
+                            _editingEntitatUsuariRow = _gestorInternUsuari.DataSet.EmpresesUsuarisEntitats[0];
                             searchingControlEntitats.Owner = this;
                             searchingControlEntitats.RowBinding = _editingEntitatUsuariRow;
                             searchingControlEntitats.ReBinding();

@@ -48,7 +48,7 @@ namespace TelleZo.Editors.Security
                 return;
             // This must run after NewGrup or ModGrup, so that it takes the DataSet the group row
             // lives in. The permission rows added later go into that same DataSet.
-            _dsEmpreses = (DSEmpreses)_gestorGrups.DataSet;
+            _dsEmpreses = _gestorGrups.DataSet;
             InitGestorsAndControls();
         }
 
@@ -107,7 +107,7 @@ namespace TelleZo.Editors.Security
             ColPermiso.DataContext = _gestorPermisos.DataSet;
             // The combo column shows each permission's Nom for the Id_Permiso stored on the group
             // row, so every permission has to be loaded, not only the ones already assigned.
-            ColPermiso.ItemsSource = ((DSEmpreses)_gestorPermisos.DataSet).Permisos;
+            ColPermiso.ItemsSource = _gestorPermisos.DataSet.Permisos;
 
             RefreshPermisos();
 
@@ -151,7 +151,7 @@ namespace TelleZo.Editors.Security
                  where pg.RowState != DataRowState.Deleted
                  select pg.Id_Permiso).ToArray();
 
-            var query = from pg in ((DSEmpreses)_gestorPermisos.DataSet).Permisos.Cast<DSEmpreses.PermisosRow>()
+            var query = from pg in _gestorPermisos.DataSet.Permisos.Cast<DSEmpreses.PermisosRow>()
                         where pg.RowState != DataRowState.Deleted && !ids.Contains(pg.Id_Permiso)
                         select pg;
 

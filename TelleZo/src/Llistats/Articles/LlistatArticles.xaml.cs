@@ -132,13 +132,13 @@ namespace TelleZo.Llistats.Articles
                     {
                         // DoWork runs on a worker thread, so dialogs are sent to the UI thread
                         // through the Dispatcher.
-                        this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)(() =>
+                        this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, () =>
                         {
                             var notificacio = new Notificacio(Notificacio.TipusMissatge.Advertencia, TelleZo.Resources.idiomas.idiomas.mb_llistatarticles_1, TelleZo.Resources.idiomas.idiomas.mb_eliminacion_registro, Application.Current.MainWindow, "");
                             notificacio.ShowDialog();
                             notificacio.Dispose();
                         }
-                        ));
+                        );
                         // Undoes the pending delete so the manager is not left holding an unsaved
                         // deleted row.
                         gestorDeleteArticle.DataSet.RejectChanges();
@@ -148,26 +148,26 @@ namespace TelleZo.Llistats.Articles
                         // The cache is reloaded on the worker thread, so the completed handler
                         // rebinds without the deleted article.
                         _gestorArticles.fillLlistatArticles();
-                        this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)(() =>
+                        this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, () =>
                         {
                             // Closes any open editor tab for this article. The key "Article" + Id
                             // matches the pane name set when an edit tab is opened.
                             Functions.TancarDocument(RadPaneGroup, "Article" + _rowArticles.Id_Article, "Articles");
                         }
-                        ));
+                        );
                     }
 
                     gestorDeleteArticle.Dispose();
                 }
                 else
                 {
-                    this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)(() =>
+                    this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, () =>
                     {
                         var notificacio = new Notificacio(Notificacio.TipusMissatge.Advertencia, TelleZo.Resources.idiomas.idiomas.mb_llistatarticles_2, TelleZo.Resources.idiomas.idiomas.mb_eliminacion_registro, Application.Current.MainWindow, "");
                         notificacio.ShowDialog();
                         notificacio.Dispose();
                     }
-                    ));
+                    );
                 }
 
                 gestorAlbaraVenda.Dispose();

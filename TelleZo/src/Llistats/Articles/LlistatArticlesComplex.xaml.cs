@@ -121,7 +121,7 @@ namespace TelleZo.Llistats.Articles
                     // Rows marked Deleted still sit in the table. Reading their fields throws, so
                     // they are filtered out before the merge.
                     var rows = from art
-                                   in ((DAL.FamiliesArticles.DSArticlesComplex)this.gestorArticlesComplex.DataSet).ArticlesComplex.Cast<DAL.FamiliesArticles.DSArticlesComplex.ArticlesComplexRow>()
+                                   in gestorArticlesComplex.DataSet.ArticlesComplex.Cast<DAL.FamiliesArticles.DSArticlesComplex.ArticlesComplexRow>()
                                where art.RowState != DataRowState.Deleted
                                select art;
                     DAL.FamiliesArticles.DSArticlesComplex Listado = new DAL.FamiliesArticles.DSArticlesComplex();
@@ -152,7 +152,7 @@ namespace TelleZo.Llistats.Articles
         private void NewArticleComplex()
         {
 
-            _dsArticlesComplex = (DAL.FamiliesArticles.DSArticlesComplex)gestorArticlesComplex.DataSet;
+            _dsArticlesComplex = gestorArticlesComplex.DataSet;
 
             Window owner = null;
             IntPtr ownerHandle = IntPtr.Zero;
@@ -196,7 +196,7 @@ namespace TelleZo.Llistats.Articles
 
                 gestorArticlesComplex.fillAllArticlesComplex();
                 var rows = from art
-                               in ((DAL.FamiliesArticles.DSArticlesComplex)this.gestorArticlesComplex.DataSet).ArticlesComplex.Cast<DAL.FamiliesArticles.DSArticlesComplex.ArticlesComplexRow>()
+                               in gestorArticlesComplex.DataSet.ArticlesComplex.Cast<DAL.FamiliesArticles.DSArticlesComplex.ArticlesComplexRow>()
                            where art.RowState != DataRowState.Deleted
                            select art;
                 DAL.FamiliesArticles.DSArticlesComplex Listado = new DAL.FamiliesArticles.DSArticlesComplex();
@@ -231,7 +231,7 @@ namespace TelleZo.Llistats.Articles
             if (!this.gestorArticlesComplex.Loaded)
                 gestorArticlesComplex.fillArticleComplex(RowArticleComplex.Id_ArticleComplex);
 
-            _dsArticlesComplex = (DAL.FamiliesArticles.DSArticlesComplex)gestorArticlesComplex.DataSet;
+            _dsArticlesComplex = gestorArticlesComplex.DataSet;
             Window owner = null;
             IntPtr ownerHandle = IntPtr.Zero;
             assistent = new Assistent(RowArticleComplex.Id_ArticleComplex, ref _dsArticlesComplex); // ArticlesComplex
@@ -268,7 +268,7 @@ namespace TelleZo.Llistats.Articles
 
                 gestorArticlesComplex.fillAllArticlesComplex();
                 var rows = from art
-                               in ((DAL.FamiliesArticles.DSArticlesComplex)this.gestorArticlesComplex.DataSet).ArticlesComplex.Cast<DAL.FamiliesArticles.DSArticlesComplex.ArticlesComplexRow>()
+                               in gestorArticlesComplex.DataSet.ArticlesComplex.Cast<DAL.FamiliesArticles.DSArticlesComplex.ArticlesComplexRow>()
                            where art.RowState != DataRowState.Deleted
                            select art;
                 DAL.FamiliesArticles.DSArticlesComplex Listado = new DAL.FamiliesArticles.DSArticlesComplex();
@@ -356,18 +356,18 @@ namespace TelleZo.Llistats.Articles
         private void Search()
         {
             // When the table is empty, the grid is left unchanged.
-            if (((DAL.FamiliesArticles.DSArticlesComplex)gestorArticlesComplex.DataSet).ArticlesComplex.Rows.Count > 0)
+            if (gestorArticlesComplex.DataSet.ArticlesComplex.Rows.Count > 0)
             {
                 // The matching rows are counted first only to decide between binding a filtered
                 // copy and clearing the grid. The same query runs again below.
-                int count = (from row in ((DAL.FamiliesArticles.DSArticlesComplex)this.gestorArticlesComplex.DataSet).ArticlesComplex.Cast<DAL.FamiliesArticles.DSArticlesComplex.ArticlesComplexRow>()
+                int count = (from row in gestorArticlesComplex.DataSet.ArticlesComplex.Cast<DAL.FamiliesArticles.DSArticlesComplex.ArticlesComplexRow>()
                              where row.RowState != DataRowState.Deleted && HasColumnsMatches(row)
                              select row).Count();
 
                 if (count > 0)
                 {
 
-                    var rows = from row in ((DAL.FamiliesArticles.DSArticlesComplex)this.gestorArticlesComplex.DataSet).ArticlesComplex.Cast<DAL.FamiliesArticles.DSArticlesComplex.ArticlesComplexRow>()
+                    var rows = from row in gestorArticlesComplex.DataSet.ArticlesComplex.Cast<DAL.FamiliesArticles.DSArticlesComplex.ArticlesComplexRow>()
                                where row.RowState != DataRowState.Deleted && HasColumnsMatches(row)
                                select row;
 
@@ -487,7 +487,7 @@ namespace TelleZo.Llistats.Articles
             columnaProveidor.Header = TelleZo.Resources.idiomas.idiomas.proveedor;
             columnaProveidor.UniqueName = "Id_Proveidor";
             columnaProveidor.SetBinding(System.Windows.Controls.Primitives.Selector.SelectedValueProperty, new System.Windows.Data.Binding("[Id_Proveidor]"));
-            columnaProveidor.ItemsSource = ((Sys.CoreGestor.DAL.Entitats.DSEntitats)gestor.DataSet).ProveidorsVista;
+            columnaProveidor.ItemsSource = gestor.DataSet.ProveidorsVista;
             columnaProveidor.DisplayMemberPath = "NomFiscal";
             columnaProveidor.SelectedValueMemberPath = "Id_Proveidor";
 
@@ -497,7 +497,7 @@ namespace TelleZo.Llistats.Articles
             columnaSerie.Header = TelleZo.Resources.idiomas.idiomas.serie;
             columnaSerie.UniqueName = "Id_Serie";
             columnaSerie.SetBinding(System.Windows.Controls.Primitives.Selector.SelectedValueProperty, new System.Windows.Data.Binding("[Id_Serie]"));
-            columnaSerie.ItemsSource = ((Sys.CoreGestor.DAL.Series.DSSeries)gestorSeries.DataSet).Series;
+            columnaSerie.ItemsSource = gestorSeries.DataSet.Series;
             columnaSerie.DisplayMemberPath = "Nom";
             columnaSerie.SelectedValueMemberPath = "Id_Serie";
 

@@ -45,7 +45,7 @@ namespace TelleZo.Llistats.Colors
                 Sys.CoreGestor.BLL.Proveidors.Proveidor _gestorProveidor = new Sys.CoreGestor.BLL.Proveidors.Proveidor();
                 _gestorProveidor.fillColor(RowColor.Id_Color);
 
-                var countProveidorsIdColor = ((Sys.CoreGestor.DAL.Entitats.DSEntitats)_gestorProveidor.DataSet).RelacioGrupColorProveidorColor.
+                var countProveidorsIdColor = _gestorProveidor.DataSet.RelacioGrupColorProveidorColor.
                                                 Cast<Sys.CoreGestor.DAL.Entitats.DSEntitats.RelacioGrupColorProveidorColorRow>().
                                                 Where(rowCol => rowCol.RowState != System.Data.DataRowState.Deleted &&
                                                 rowCol.Id_Color == RowColor.Id_Color).Count();
@@ -62,25 +62,25 @@ namespace TelleZo.Llistats.Colors
                         _gestorColors.fillAllColor();
                     else
                     {
-                        Dispatcher.BeginInvoke((Action)(() =>
+                        Dispatcher.BeginInvoke(() =>
                         {
                             TelleZo.Controls.Notificacio _notificacio = new TelleZo.Controls.Notificacio(TelleZo.Controls.Notificacio.TipusMissatge.Advertencia
-                                , TelleZo.Resources.idiomas.idiomas.mb_llistatcolors_1, TelleZo.Resources.idiomas.idiomas.mb_llistatcolors_4, Application.Current.MainWindow,"");
+                                , TelleZo.Resources.idiomas.idiomas.mb_llistatcolors_1, TelleZo.Resources.idiomas.idiomas.mb_llistatcolors_4, Application.Current.MainWindow, "");
                             _notificacio.ShowDialog();
                             _notificacio.Dispose();
-                        }), System.Windows.Threading.DispatcherPriority.Normal);
+                        }, System.Windows.Threading.DispatcherPriority.Normal);
                     }
                     _gestorEliminarColor.Dispose();
                 }
                 else
                 {
-                    Dispatcher.BeginInvoke((Action)(() =>
+                    Dispatcher.BeginInvoke(() =>
                     {
                         TelleZo.Controls.Notificacio _notificacio = new TelleZo.Controls.Notificacio(TelleZo.Controls.Notificacio.TipusMissatge.Advertencia
-                            , TelleZo.Resources.idiomas.idiomas.mb_llistatcolors_2, TelleZo.Resources.idiomas.idiomas.mb_llistatcolors_4, Application.Current.MainWindow,"");
+                            , TelleZo.Resources.idiomas.idiomas.mb_llistatcolors_2, TelleZo.Resources.idiomas.idiomas.mb_llistatcolors_4, Application.Current.MainWindow, "");
                         _notificacio.ShowDialog();
                         _notificacio.Dispose();
-                    }), System.Windows.Threading.DispatcherPriority.Normal);
+                    }, System.Windows.Threading.DispatcherPriority.Normal);
                 }
 
                 _gestorProveidor.Dispose();
@@ -99,7 +99,7 @@ namespace TelleZo.Llistats.Colors
                 }
                 else
                 {
-                    var colors = ((Sys.CoreGestor.DAL.Colors.DSColors)_gestorColors.DataSet).Colors.Where(color => color.RowState != System.Data.DataRowState.Deleted).ToArray();
+                    var colors = _gestorColors.DataSet.Colors.Where(color => color.RowState != System.Data.DataRowState.Deleted).ToArray();
                     using (var dsColors = new Sys.CoreGestor.DAL.Colors.DSColors())
                     {
                         dsColors.Merge(colors);
@@ -194,14 +194,14 @@ namespace TelleZo.Llistats.Colors
         }
         private void Search()
         {
-            if (((Sys.CoreGestor.DAL.Colors.DSColors)_gestorColors.DataSet).Colors.Rows.Count > 0)
+            if (_gestorColors.DataSet.Colors.Rows.Count > 0)
             {
-                var filteredColors = ((Sys.CoreGestor.DAL.Colors.DSColors)_gestorColors.DataSet).Colors.Cast<Sys.CoreGestor.DAL.Colors.DSColors.ColorsRow>().Where(row => row.RowState != System.Data.DataRowState.Deleted && HasColumnsMatches(row));
+                var filteredColors = _gestorColors.DataSet.Colors.Cast<Sys.CoreGestor.DAL.Colors.DSColors.ColorsRow>().Where(row => row.RowState != System.Data.DataRowState.Deleted && HasColumnsMatches(row));
 
                 var countColors = filteredColors.Count();
                 if (countColors > 0)
                 {
-                    var colors = ((Sys.CoreGestor.DAL.Colors.DSColors)_gestorColors.DataSet).Colors.Cast<Sys.CoreGestor.DAL.Colors.DSColors.ColorsRow>().Where(row => row.RowState != System.Data.DataRowState.Deleted && HasColumnsMatches(row)).ToArray();
+                    var colors = _gestorColors.DataSet.Colors.Cast<Sys.CoreGestor.DAL.Colors.DSColors.ColorsRow>().Where(row => row.RowState != System.Data.DataRowState.Deleted && HasColumnsMatches(row)).ToArray();
 
                     Sys.CoreGestor.DAL.Colors.DSColors _dsColor = new Sys.CoreGestor.DAL.Colors.DSColors();
                     _dsColor.Merge(colors);

@@ -130,14 +130,14 @@ namespace TelleZo.Llistats.Entitats
                                 // Any open editor tab for this client is closed because its record
                                 // no longer exists. The key "Client" + Id_Client has to match the
                                 // name used when that tab was opened.
-                                this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)delegate()
+                                this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, delegate ()
                                 {
                                     Functions.TancarDocument(RadPaneGroup, "Client" + _rowClient.Id_Client, "Clients");
                                 });
                             }
                             else
                             {
-                                this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)delegate()
+                                this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, delegate ()
                                 {
                                     Notificacio notificacio = new Notificacio(Notificacio.TipusMissatge.Advertencia, idiomas.mb_llistatclients_1 + _rowClient.NomFiscal.ToString() + idiomas.mb_se_esta_utilizando_en_la_aplicacion, idiomas.mb_eliminacion_registro, Application.Current.MainWindow, "");
                                     notificacio.ShowDialog();
@@ -147,7 +147,7 @@ namespace TelleZo.Llistats.Entitats
                         }
                         else
                         {
-                            this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)delegate()
+                            this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, delegate ()
                             {
                                 Notificacio notificacio = new Notificacio(Notificacio.TipusMissatge.Advertencia, idiomas.mb_llistatclients_2, idiomas.mb_eliminacion_registro, Application.Current.MainWindow, "");
                                 notificacio.ShowDialog();
@@ -350,7 +350,7 @@ namespace TelleZo.Llistats.Entitats
         /// </summary>
         private void EditClient()
         {
-            this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)delegate()
+            this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, delegate ()
             {
                 entitat = new Entitat();
                 entitat.Id = _rowClient.Id_Client;

@@ -157,16 +157,16 @@ namespace TelleZo.Llistats.FormesPagament
         #endregion "Eventos"
         private void Search()
         {
-            if (((DSTipusFormaPagament)_gestorTipusFP.DataSet).TipusFormaPagament.Rows.Count > 0)
+            if (_gestorTipusFP.DataSet.TipusFormaPagament.Rows.Count > 0)
             {
                 // Rows marked Deleted are skipped because reading their fields throws. Matches are
                 // merged into a new DSTipusFormaPagament, so the grid shows a filtered copy and
                 // the manager's own table is never rebound.
-                int count = ((DSTipusFormaPagament)_gestorTipusFP.DataSet).TipusFormaPagament.Where(row => row.RowState != System.Data.DataRowState.Deleted && this.HasColumnsMatches(row)).Count();
+                int count = _gestorTipusFP.DataSet.TipusFormaPagament.Where(row => row.RowState != System.Data.DataRowState.Deleted && this.HasColumnsMatches(row)).Count();
 
                 if (count > 0)
                 {
-                    DSTipusFormaPagament.TipusFormaPagamentRow[] arow = ((DSTipusFormaPagament)_gestorTipusFP.DataSet).TipusFormaPagament.Where(row => row.RowState != System.Data.DataRowState.Deleted && this.HasColumnsMatches(row)).ToArray();
+                    DSTipusFormaPagament.TipusFormaPagamentRow[] arow = _gestorTipusFP.DataSet.TipusFormaPagament.Where(row => row.RowState != System.Data.DataRowState.Deleted && this.HasColumnsMatches(row)).ToArray();
 
                     DSTipusFormaPagament dSTipusFormaPagamentsSearch = new DSTipusFormaPagament();
                     dSTipusFormaPagamentsSearch.Merge(arow);

@@ -128,7 +128,7 @@ namespace TelleZo.Llistats.Numeracions {
                         // Counts the documents that point to this series, skipping deleted rows
                         // and documents with no Id_Numeracio; the series is deleted only when the
                         // count is 0.
-                        int numDelete = ((DSDocuments)gestorDocument.DataSet).Documents.Cast<DSDocuments.DocumentsRow>().Where(rowdoc => rowdoc.RowState != DataRowState.Deleted && !rowdoc.IsId_NumeracioNull() && rowdoc.Id_Numeracio == rowNumeracio.Id_Numeracio).Count();
+                        int numDelete = gestorDocument.DataSet.Documents.Cast<DSDocuments.DocumentsRow>().Where(rowdoc => rowdoc.RowState != DataRowState.Deleted && !rowdoc.IsId_NumeracioNull() && rowdoc.Id_Numeracio == rowNumeracio.Id_Numeracio).Count();
                         if (numDelete == 0) {
                             Sys.CoreGestor.BLL.Numeracions.Numeracio gestorNumeracio = new Sys.CoreGestor.BLL.Numeracions.Numeracio();
                             // The row is reloaded into its own gestor so the delete and save touch
@@ -174,7 +174,7 @@ namespace TelleZo.Llistats.Numeracions {
             //2.Actualitzar el DataSource del grid amb el null i rebinf per actualitzar-lo
             //3.Actualitzar el datasource amb el filtre aplicat i rebindeig de nou per actualitzar la graella
 
-            DSNumeracions dsNumeracions = (DSNumeracions)_gestorNumeracions.DataSet;
+            DSNumeracions dsNumeracions = _gestorNumeracions.DataSet;
 
             // When the loaded table has no rows at all, the grid is cleared.
             if (dsNumeracions.Numeracions.Rows.Count > 0) {

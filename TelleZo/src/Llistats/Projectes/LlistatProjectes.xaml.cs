@@ -139,7 +139,7 @@ namespace TelleZo.Llistats.Projectes
                 {
                     // Deleted rows stay in the table until they are accepted, and their fields
                     // cannot be read. They are skipped here both for display and for Merge.
-                    ProjectesRow[] projectesRowArray = ((DSProjectes)_gestorProjectes.DataSet).Projectes.Cast<ProjectesRow>().Where<ProjectesRow>((Func<ProjectesRow, bool>)(projecte => projecte.RowState != DataRowState.Deleted)).ToArray<ProjectesRow>();
+                    ProjectesRow[] projectesRowArray = ((DSProjectes)_gestorProjectes.DataSet).Projectes.Cast<ProjectesRow>().Where<ProjectesRow>(projecte => projecte.RowState != DataRowState.Deleted).ToArray<ProjectesRow>();
                     // The grid keeps a reference to dsProjectes after the using block disposes it.
                     // Disposing a DataSet does not clear its rows, so the bound data remains
                     // readable.
@@ -149,7 +149,7 @@ namespace TelleZo.Llistats.Projectes
                         // new DataSet does not fail on relations or keys that those rows
                         // reference.
                         dsProjectes.EnforceConstraints = false;
-                        dsProjectes.Merge((DataRow[])projectesRowArray);
+                        dsProjectes.Merge(projectesRowArray);
                         this.RadGridProjectes.DataContext = dsProjectes;
                         this.RadGridProjectes.ItemsSource = (System.Collections.IEnumerable)dsProjectes.Projectes;
                         this.RadGridProjectes.Rebind();
@@ -215,7 +215,7 @@ namespace TelleZo.Llistats.Projectes
         {
             // A double-click takes the same path as the Edit button. It does nothing when no row
             // is selected.
-            this.BtnEditar_Click(sender, (RoutedEventArgs)e);
+            this.BtnEditar_Click(sender, e);
         }
 
         private void BtnAfegir_Click(object sender, RoutedEventArgs e)
@@ -282,7 +282,7 @@ namespace TelleZo.Llistats.Projectes
                     // Unlike the unfiltered path, EnforceConstraints is left on here, and this
                     // DataSet is not disposed.
                     DSProjectes dsProjectes = new DSProjectes();
-                    dsProjectes.Merge((DataRow[])projectesRowArray);
+                    dsProjectes.Merge(projectesRowArray);
                     this.RadGridProjectes.DataContext = dsProjectes;
                     this.RadGridProjectes.ItemsSource = (System.Collections.IEnumerable)dsProjectes.Projectes;
                     this.RadGridProjectes.Rebind();
@@ -359,9 +359,9 @@ namespace TelleZo.Llistats.Projectes
             this.RadGridProjectes.AutoGenerateColumns = false;
 
             GridViewDataColumn gridViewDataColumn1 = new GridViewDataColumn();
-            gridViewDataColumn1.Header = (object)idiomas.id_projecte;
+            gridViewDataColumn1.Header = idiomas.id_projecte;
             gridViewDataColumn1.UniqueName = "Id_Projecte";
-            gridViewDataColumn1.SetBinding(System.Windows.Controls.TextBox.TextProperty, (BindingBase)new Binding("[Id_Projecte]"));
+            gridViewDataColumn1.SetBinding(System.Windows.Controls.TextBox.TextProperty, new Binding("[Id_Projecte]"));
             gridViewDataColumn1.IsReadOnly = true;
             gridViewDataColumn1.Width = new GridViewLength(100.0, GridViewLengthUnitType.Star);
             // The id column is hidden, but it is still searched, because HasColumnsMatches goes
@@ -369,29 +369,29 @@ namespace TelleZo.Llistats.Projectes
             gridViewDataColumn1.IsVisible = false;
 
             GridViewDataColumn gridViewDataColumn2 = new GridViewDataColumn();
-            gridViewDataColumn2.Header = (object)idiomas.nombre_proyecto;
+            gridViewDataColumn2.Header = idiomas.nombre_proyecto;
             gridViewDataColumn2.UniqueName = "Nom";
             gridViewDataColumn2.Width = new GridViewLength(100.0, GridViewLengthUnitType.Star);
-            gridViewDataColumn2.SetBinding(System.Windows.Controls.TextBox.TextProperty, (BindingBase)new Binding("[Nom]"));
+            gridViewDataColumn2.SetBinding(System.Windows.Controls.TextBox.TextProperty, new Binding("[Nom]"));
 
             GridViewDataColumn gridViewDataColumn3 = new GridViewDataColumn();
-            gridViewDataColumn3.Header = (object)idiomas.descripcion;
+            gridViewDataColumn3.Header = idiomas.descripcion;
             gridViewDataColumn3.UniqueName = "Descripcio";
             gridViewDataColumn3.Width = new GridViewLength(100.0, GridViewLengthUnitType.Star);
-            gridViewDataColumn3.SetBinding(System.Windows.Controls.TextBox.TextProperty, (BindingBase)new Binding("[Descripcio]"));
+            gridViewDataColumn3.SetBinding(System.Windows.Controls.TextBox.TextProperty, new Binding("[Descripcio]"));
 
             GridViewDateColumn gridViewDataColumn4 = new GridViewDateColumn();
-            gridViewDataColumn4.Header = (object)idiomas.fecha_inicio;
+            gridViewDataColumn4.Header = idiomas.fecha_inicio;
             gridViewDataColumn4.UniqueName = "DataInici";
             gridViewDataColumn4.DataFormatString = "dd/MM/yyyy";
-            gridViewDataColumn4.SetBinding(System.Windows.Controls.TextBox.TextProperty, (BindingBase)new Binding("[DataInici]"));
+            gridViewDataColumn4.SetBinding(System.Windows.Controls.TextBox.TextProperty, new Binding("[DataInici]"));
             gridViewDataColumn4.Width = new GridViewLength(100.0, GridViewLengthUnitType.Star);
 
             GridViewDateColumn gridViewDataColumn5 = new GridViewDateColumn();
-            gridViewDataColumn5.Header = (object)idiomas.fecha_fin;
+            gridViewDataColumn5.Header = idiomas.fecha_fin;
             gridViewDataColumn5.UniqueName = "DataFin";
             gridViewDataColumn5.DataFormatString = "dd/MM/yyyy";
-            gridViewDataColumn5.SetBinding(System.Windows.Controls.TextBox.TextProperty, (BindingBase)new Binding("[DataFin]"));
+            gridViewDataColumn5.SetBinding(System.Windows.Controls.TextBox.TextProperty, new Binding("[DataFin]"));
             gridViewDataColumn5.Width = new GridViewLength(100.0, GridViewLengthUnitType.Star);
 
             this.RadGridProjectes.Columns.Add((Telerik.Windows.Controls.GridViewColumn)gridViewDataColumn1);

@@ -162,14 +162,14 @@ namespace TelleZo.Llistats.Publicitat
         /// </summary>
         private void Search()
         {
-            if (((DSPublicitat)_gestorPublicitat.DataSet).Publicitat.Rows.Count > 0)
+            if (_gestorPublicitat.DataSet.Publicitat.Rows.Count > 0)
             {
                 // Rows marked Deleted but not yet saved are left out, because reading their fields
                 // for the match would throw.
-                int count = ((DSPublicitat)_gestorPublicitat.DataSet).Publicitat.Cast<DSPublicitat.PublicitatRow>().Where(row => row.RowState != DataRowState.Deleted && HasColumnsMatches(row)).Count();
+                int count = _gestorPublicitat.DataSet.Publicitat.Cast<DSPublicitat.PublicitatRow>().Where(row => row.RowState != DataRowState.Deleted && HasColumnsMatches(row)).Count();
                 if (count > 0)
                 {
-                    DSPublicitat.PublicitatRow[] filteredRows = ((DSPublicitat)_gestorPublicitat.DataSet).Publicitat.Cast<DSPublicitat.PublicitatRow>().Where(row => row.RowState != DataRowState.Deleted && HasColumnsMatches(row)).ToArray();
+                    DSPublicitat.PublicitatRow[] filteredRows = _gestorPublicitat.DataSet.Publicitat.Cast<DSPublicitat.PublicitatRow>().Where(row => row.RowState != DataRowState.Deleted && HasColumnsMatches(row)).ToArray();
 
                     // The matching rows are merged into a fresh dataset so the grid binds to a
                     // filtered copy and the gestor's full dataset stays as loaded for later

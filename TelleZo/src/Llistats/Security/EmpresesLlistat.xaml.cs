@@ -147,15 +147,15 @@ namespace TelleZo.Llistats.Security
         private void Search()
         {
             // With an empty table the grid is cleared as well.
-            if (((DSEmpreses)_gestorEmpreses.DataSet).EmpresesVista.Rows.Count > 0)
+            if (_gestorEmpreses.DataSet.EmpresesVista.Rows.Count > 0)
             {
                 // Rows marked Deleted are left out because reading their columns throws; every
                 // filter pass runs HasColumnsMatches, which builds a new Regex, once per row.
-                int num = ((DSEmpreses)_gestorEmpreses.DataSet).EmpresesVista.Cast<DSEmpreses.EmpresesVistaRow>().Where(row => row.RowState != DataRowState.Deleted && HasColumnsMatches(row)).Count<DSEmpreses.EmpresesVistaRow>();
+                int num = _gestorEmpreses.DataSet.EmpresesVista.Cast<DSEmpreses.EmpresesVistaRow>().Where(row => row.RowState != DataRowState.Deleted && HasColumnsMatches(row)).Count<DSEmpreses.EmpresesVistaRow>();
 
                 if (num > 0)
                 {
-                    DSEmpreses.EmpresesVistaRow[] results = (from DSEmpreses.EmpresesVistaRow empresaVista in ((DSEmpreses)_gestorEmpreses.DataSet).EmpresesVista.Cast<DSEmpreses.EmpresesVistaRow>().Where(row => row.RowState != DataRowState.Deleted && HasColumnsMatches(row)) select empresaVista).ToArray();
+                    DSEmpreses.EmpresesVistaRow[] results = (from DSEmpreses.EmpresesVistaRow empresaVista in _gestorEmpreses.DataSet.EmpresesVista.Cast<DSEmpreses.EmpresesVistaRow>().Where(row => row.RowState != DataRowState.Deleted && HasColumnsMatches(row)) select empresaVista).ToArray();
 
                     DSEmpreses ds = new DSEmpreses();
 

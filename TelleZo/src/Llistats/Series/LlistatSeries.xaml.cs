@@ -251,7 +251,7 @@ namespace TelleZo.Llistats.Series
         {
             // Filters in memory over the last loaded data; typing in the search box never queries
             // the database.
-            DSSeries dataSet = (DSSeries)_gestorSeries.DataSet;
+            DSSeries dataSet = _gestorSeries.DataSet;
             // With no rows loaded the grid is cleared.
             if (dataSet.Series.Rows.Count > 0)
             {

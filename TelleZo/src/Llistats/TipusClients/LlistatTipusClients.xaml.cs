@@ -125,12 +125,12 @@ namespace TelleZo.Llistats.TipusClients
                     {
                         // The warning is queued on the dispatcher so it shows after this click
                         // handler has returned.
-                        Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Action)(() =>
+                        Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, () =>
                         {
                             Controls.Notificacio _control = new Controls.Notificacio(Controls.Notificacio.TipusMissatge.Advertencia, TelleZo.Resources.idiomas.idiomas.mb_llistattipusclients_2 + "\r\n" + TelleZo.Resources.idiomas.idiomas.mb_atencion, TelleZo.Resources.idiomas.idiomas.mb_eliminacion_registro, Application.Current.MainWindow, "");
                             _control.ShowDialog();
                             _control.Dispose();
-                        }));
+                        });
                     }
                     _gestor.Dispose();
                 }
@@ -143,15 +143,15 @@ namespace TelleZo.Llistats.TipusClients
         void Search()
         {
             // Miro si hay alguna fila
-            if (((DSTipusClients)_gestorTipusClients.DataSet).TipusClients.Rows.Count > 0)
+            if (_gestorTipusClients.DataSet.TipusClients.Rows.Count > 0)
             {
                 // The same filter runs twice, once to count and once to copy, so the data set is
                 // scanned twice on every search; deleted rows are skipped because reading their
                 // columns throws.
-                int displayedRowsCount = ((DSTipusClients)_gestorTipusClients.DataSet).TipusClients.Cast<DSTipusClients.TipusClientsRow>().Where(row => row.RowState != DataRowState.Deleted && HasColumnsMatches(row)).Count();
+                int displayedRowsCount = _gestorTipusClients.DataSet.TipusClients.Cast<DSTipusClients.TipusClientsRow>().Where(row => row.RowState != DataRowState.Deleted && HasColumnsMatches(row)).Count();
                 if (displayedRowsCount > 0)
                 {
-                    DSTipusClients.TipusClientsRow[] queryResultRows = ((DSTipusClients)_gestorTipusClients.DataSet).TipusClients.Cast<DSTipusClients.TipusClientsRow>().Where(row => row.RowState != DataRowState.Deleted && HasColumnsMatches(row)).ToArray();
+                    DSTipusClients.TipusClientsRow[] queryResultRows = _gestorTipusClients.DataSet.TipusClients.Cast<DSTipusClients.TipusClientsRow>().Where(row => row.RowState != DataRowState.Deleted && HasColumnsMatches(row)).ToArray();
                     // Matching rows are merged into a new data set so the grid never shows the
                     // cached one directly; the grid keeps the table it was given after this block
                     // ends.

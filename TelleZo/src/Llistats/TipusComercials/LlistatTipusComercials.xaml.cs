@@ -167,18 +167,18 @@ namespace TelleZo.Llistats.TipusComercials
         private void Search()
         {
             // When the loaded table has no rows, the grid is cleared.
-            if (((DSTipusComercials)_gestorTipusComercials.DataSet).TipusComercials.Rows.Count > 0)
+            if (_gestorTipusComercials.DataSet.TipusComercials.Rows.Count > 0)
             {
 
                 // Only rows not marked Deleted are counted; a row deleted in this DataSet stays in
                 // the table until the change is accepted, so counting every row would include it.
                 // This first pass serves only to choose between binding a filtered copy and
                 // clearing the grid.
-                int numRows = ((DSTipusComercials)_gestorTipusComercials.DataSet).TipusComercials.Cast<DSTipusComercials.TipusComercialsRow>().Where(row => ((row.RowState != DataRowState.Deleted) && HasColumnsMatches(row))).Count();
+                int numRows = _gestorTipusComercials.DataSet.TipusComercials.Cast<DSTipusComercials.TipusComercialsRow>().Where(row => ((row.RowState != DataRowState.Deleted) && HasColumnsMatches(row))).Count();
 
                 if (numRows > 0)
                 {
-                    DSTipusComercials.TipusComercialsRow[] enumerable = ((DSTipusComercials)_gestorTipusComercials.DataSet).TipusComercials.Cast<DSTipusComercials.TipusComercialsRow>().Where(row => ((row.RowState != DataRowState.Deleted) && HasColumnsMatches(row))).ToArray();
+                    DSTipusComercials.TipusComercialsRow[] enumerable = _gestorTipusComercials.DataSet.TipusComercials.Cast<DSTipusComercials.TipusComercialsRow>().Where(row => ((row.RowState != DataRowState.Deleted) && HasColumnsMatches(row))).ToArray();
 
                     // The matches are merged into a new DSTipusComercials and the grid is bound to
                     // that copy. The grid never points at the DataSet held by

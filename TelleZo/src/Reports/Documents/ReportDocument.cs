@@ -105,7 +105,7 @@ namespace TelleZo.Reports.Documents
 
             _empresa = ReportDades.DadesEmpresa(tipusDocument);
             bool ambPreus = ReportDades.AmbPreus(tipusDocument, valorats);
-            AddHeader(etiquetes.Titol, document.NumeroDocument, document.IsDataDocumentNull() ? (DateTime?)null : document.DataDocument,
+            AddHeader(etiquetes.Titol, document.NumeroDocument, document.IsDataDocumentNull() ? null : document.DataDocument,
                 capcalera.IsNull("Referencia") ? null : etiquetes.Referencia + " " + capcalera["Referencia"]);
             if (ambDades) AddClient(null, capcalera, etiquetes);
             AddLines(linies, etiquetes, ambImatges, ambPreus);
@@ -376,7 +376,7 @@ namespace TelleZo.Reports.Documents
         {
             if (string.IsNullOrEmpty(text)) return;
             if (paragraf.Inlines.Count > 0) paragraf.Inlines.Add(new LineBreak());
-            paragraf.Inlines.Add(negreta ? (Inline)new Bold(new Run(text)) : new Run(text));
+            paragraf.Inlines.Add(negreta ? new Bold(new Run(text)) : new Run(text));
         }
 
         private static string Text(DataRow row, string column)
