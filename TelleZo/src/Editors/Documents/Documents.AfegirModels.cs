@@ -45,7 +45,7 @@ namespace TelleZo.Editors.Documents
         {
             switch (TipusDocument)
             {
-                case 1:         //Presupost Venda
+                case (int)Document.TipusDocument.Pressupost:         //Presupost Venda
                     // IsChecked is a bool?, so "!IsChecked == true" holds only when the box is
                     // explicitly unchecked. A null (indeterminate) box gives !null == null, which
                     // is not true, so the control is disabled.
@@ -67,7 +67,7 @@ namespace TelleZo.Editors.Documents
                     // or indeterminate. It is editable only when the box is explicitly false.
                     RadGridLinies.Columns["DtoLinea"].IsReadOnly = ChkCerrado.IsChecked != false;
                     break;
-                case 2:         //Comanda Venda
+                case (int)Document.TipusDocument.Comanda:         //Comanda Venda
                     BtAfegirMaterial.IsEnabled = !ChkCerradoComanda.IsChecked == true;
                     BtAfegirMat.IsEnabled = !ChkCerradoComanda.IsChecked == true;
                     BtModificar.IsEnabled = !ChkCerrado.IsChecked == true && RadGridLinies.SelectedItems.Count > 0;
@@ -82,7 +82,7 @@ namespace TelleZo.Editors.Documents
                     TxtDescompteA.IsEnabled = !ChkCerradoComanda.IsChecked == true;
                     RadGridLinies.Columns["DtoLinea"].IsReadOnly = ChkCerradoComanda.IsChecked != false;
                     break;
-                case 3:  //Albara Venda
+                case (int)Document.TipusDocument.Albara:  //Albara Venda
                     // Delivery notes ignore any closed or posted flag here: the add and
                     // recalculate buttons are always enabled. The other buttons depend only on the
                     // selection. The amount and discount boxes are not touched in this case.
@@ -94,7 +94,7 @@ namespace TelleZo.Editors.Documents
                     BtRecalcular.IsEnabled = true;
                     BtAplicarDescuento.IsEnabled = RadGridLinies.SelectedItems.Count > 0;
                     break;
-                case 4:  //Factura Venda
+                case (int)Document.TipusDocument.Factura:  //Factura Venda
                     // Invoices are locked by the posted-to-accounting flag (ChkComptabilitzat),
                     // not by a closed flag.
                     BtAfegirMaterial.IsEnabled = !ChkComptabilitzat.IsChecked == true;
@@ -127,7 +127,7 @@ namespace TelleZo.Editors.Documents
                 emp.fillEmpresa(UserSession.instance().CurrentUserGestor.FilaUsuari.Id_Empresa);
                 switch (TipusDocument)
                 {
-                    case 1:     //Presupost
+                    case (int)Document.TipusDocument.Pressupost:     //Presupost
                         // The typed row throws when a null column is read, so check it with the
                         // Is...Null method first.
                         if (!emp.FilaEmpresaConf.IsTextPressupostNull())
@@ -136,21 +136,21 @@ namespace TelleZo.Editors.Documents
                             TxtText.Text = emp.FilaEmpresaConf.TextPressupost;
                         }
                         break;
-                    case 2:     //Comanda
+                    case (int)Document.TipusDocument.Comanda:     //Comanda
                         if (!emp.FilaEmpresaConf.IsTextComandaNull())
                         {
                             _gestorPressupost.FilaDocument.TexteDocument = emp.FilaEmpresaConf.TextComanda;
                             TxtText.Text = emp.FilaEmpresaConf.TextComanda;
                         }
                         break;
-                    case 3:     //Albara
+                    case (int)Document.TipusDocument.Albara:     //Albara
                         if (!emp.FilaEmpresaConf.IsTextAlbaraNull())
                         {
                             _gestorAlbara.FilaDocument.TexteDocument = emp.FilaEmpresaConf.TextAlbara;
                             TxtText.Text = emp.FilaEmpresaConf.TextAlbara;
                         }
                         break;
-                    case 4:     //Factura
+                    case (int)Document.TipusDocument.Factura:     //Factura
                         if (!emp.FilaEmpresaConf.IsTextFacturaNull())
                         {
                             _gestorFactura.FilaDocument.TexteDocument = emp.FilaEmpresaConf.TextFactura;

@@ -8,6 +8,7 @@ using System.Data;
 using Telerik.Windows.Controls;
 
 using System.Threading;
+using Sys.CoreGestor.BLL.Documents;
 
 namespace TelleZo.Editors.Documents
 {
@@ -30,7 +31,7 @@ namespace TelleZo.Editors.Documents
             {
                 switch (TipusDocument)
                 {
-					case 1:
+					case (int)Document.TipusDocument.Pressupost:
                         // Only quotes copy ImportBase into ImportBaseModificat when it is null.
                         // The other document types read ImportBaseModificat as it stands.
                         if (_gestorPressupost.FilaDocument.IsImportBaseModificatNull())
@@ -83,7 +84,7 @@ namespace TelleZo.Editors.Documents
                             }), System.Windows.Threading.DispatcherPriority.Normal);
                         }
                 		break;
-					case 2:
+					case (int)Document.TipusDocument.Comanda:
                         if (_gestorPressupost.FilaDocument.IsRetencioNull())
                             _gestorPressupost.FilaDocument.Retencio = 0;
                         if (_gestorPressupost.FilaDocument.IsDescompte1Null())
@@ -121,7 +122,7 @@ namespace TelleZo.Editors.Documents
                             }), System.Windows.Threading.DispatcherPriority.Normal);
                         }
                         break;
-					case 3:
+					case (int)Document.TipusDocument.Albara:
                         if (_gestorAlbara.FilaDocument.IsRetencioNull())
                             _gestorAlbara.FilaDocument.Retencio = 0;
                         if (_gestorAlbara.FilaDocument.IsDescompte1Null())
@@ -156,7 +157,7 @@ namespace TelleZo.Editors.Documents
                             }), System.Windows.Threading.DispatcherPriority.Normal);
                         }
                         break;
-                    case 4:
+                    case (int)Document.TipusDocument.Factura:
                         // Receipts are generated before the null defaults and the save, so they
                         // see the invoice row as it was before this pass filled it in.
                         GenerarRebuts(null);

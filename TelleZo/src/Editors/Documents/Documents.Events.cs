@@ -7,6 +7,7 @@ using TelleZo.Resources.idiomas;
 using Sys.CoreGestor.BLL.Security;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Scheduler;
+using Sys.CoreGestor.BLL.Documents;
 
 #endregion
 
@@ -26,7 +27,7 @@ namespace TelleZo.Editors.Documents
         private void DeGenerateDocument()
         {
             // Controlar
-            if (_tipusDocument == 2)
+            if (_tipusDocument == (int)Document.TipusDocument.Comanda)
             {
                 MessageBoxResult r = MessageBox.Show(idiomas.mb_documents_17 + Environment.NewLine + idiomas.mb_documents_18, idiomas.mb_atencion, MessageBoxButton.YesNo, MessageBoxImage.Asterisk);
                 if (r == MessageBoxResult.Yes)
@@ -114,14 +115,14 @@ namespace TelleZo.Editors.Documents
             {
                 switch (_tipusDocument)
                 {
-                    case 1:
+                    case (int)Document.TipusDocument.Pressupost:
                         FinalitzarPressupost();
                         // A new, unsaved document (id 0 or less) has a header with no number, so
                         // the tab is looked up by the bare header.
                         if (_id_Document > 0) Functions.TancarDocument(RadPaneGroup, idiomas.Document_Header_Presupuesto + _id_Document, "Presupuestos");
                         else Functions.TancarDocument(RadPaneGroup, idiomas.Document_Header_Presupuesto, "Presupuestos");
                         break;
-                    case 2:
+                    case (int)Document.TipusDocument.Comanda:
                         FinalitzarComanda();
                         if (_id_Document > 0) Functions.TancarDocument(RadPaneGroup, idiomas.Document_Header_Presupuesto + _id_Document, "Presupuestos");
                         else Functions.TancarDocument(RadPaneGroup, idiomas.Document_Header_Presupuesto, "Presupuestos");
@@ -129,12 +130,12 @@ namespace TelleZo.Editors.Documents
                         if (_id_Document > 0) Functions.TancarDocument(RadPaneGroup, idiomas.Document_Header_Pedido + _id_Document, "Pedidos");
                         else Functions.TancarDocument(RadPaneGroup, idiomas.Document_Header_Pedido, "Pedidos");
                         break;
-                    case 3:
+                    case (int)Document.TipusDocument.Albara:
                         FinalitzarAlbara();
                         if (_id_Document > 0) Functions.TancarDocument(RadPaneGroup, idiomas.Document_Header_Albaran + _id_Document, "Albaranes");
                         else Functions.TancarDocument(RadPaneGroup, idiomas.Document_Header_Albaran, "Albaranes");
                         break;
-                    case 4:
+                    case (int)Document.TipusDocument.Factura:
                         FinalitzarFactura();
                         if (_id_Document > 0) Functions.TancarDocument(RadPaneGroup, idiomas.Document_Header_Factura + _id_Document, "Facturas");
                         else Functions.TancarDocument(RadPaneGroup, idiomas.Document_Header_Factura, "Facturas");
@@ -150,24 +151,24 @@ namespace TelleZo.Editors.Documents
                     // Tancar document
                     switch (_tipusDocument)
                     {
-                        case 1:
+                        case (int)Document.TipusDocument.Pressupost:
                             // The property Id_Document is tested here, while the header uses the
                             // field _id_Document. Both are assumed to hold the same id.
                             if (Id_Document > 0) Functions.TancarDocument(RadPaneGroup, idiomas.Document_Header_Presupuesto + _id_Document, "Presupuestos");
                             else Functions.TancarDocument(RadPaneGroup, idiomas.Document_Header_Presupuesto, "Presupuestos");
                             break;
-                        case 2:
+                        case (int)Document.TipusDocument.Comanda:
                             if (Id_Document > 0) Functions.TancarDocument(RadPaneGroup, idiomas.Document_Header_Presupuesto + _id_Document, "Presupuestos");
                             else Functions.TancarDocument(RadPaneGroup, idiomas.Document_Header_Presupuesto, "Presupuestos");
 
                             if (Id_Document > 0) Functions.TancarDocument(RadPaneGroup, idiomas.Document_Header_Pedido + _id_Document, "Pedidos");
                             else Functions.TancarDocument(RadPaneGroup, idiomas.Document_Header_Pedido, "Pedidos");
                             break;
-                        case 3:
+                        case (int)Document.TipusDocument.Albara:
                             if (Id_Document > 0) Functions.TancarDocument(RadPaneGroup, idiomas.Document_Header_Albaran + _id_Document, "Albaranes");
                             else Functions.TancarDocument(RadPaneGroup, idiomas.Document_Header_Albaran, "Albaranes");
                             break;
-                        case 4:
+                        case (int)Document.TipusDocument.Factura:
                             if (Id_Document > 0) Functions.TancarDocument(RadPaneGroup, idiomas.Document_Header_Factura + _id_Document, "Facturas");
                             else Functions.TancarDocument(RadPaneGroup, idiomas.Document_Header_Factura, "Facturas");
                             break;
@@ -210,19 +211,19 @@ namespace TelleZo.Editors.Documents
                 {
                     switch (TipusDocument)
                     {
-                        case 1:
+                        case (int)Document.TipusDocument.Pressupost:
                             RecalcularPressupost(_changinTariff);
                             RefreshBasePressupost(true);
                             break;
-                        case 2:
+                        case (int)Document.TipusDocument.Comanda:
                             RecalcularPressupost(_changinTariff);
                             RefreshBasePressupost(true);
                             break;
-                        case 3:
+                        case (int)Document.TipusDocument.Albara:
                             RecalcularAlbara(_changinTariff);
                             RefreshBaseAlbara(true);
                             break;
-                        case 4:
+                        case (int)Document.TipusDocument.Factura:
                             RecalcularFactura(_changinTariff);
                             RefreshBaseFactura(true);
                             break;
@@ -254,7 +255,7 @@ namespace TelleZo.Editors.Documents
                 {               
                     switch (TipusDocument)
                     {
-                        case 1:
+                        case (int)Document.TipusDocument.Pressupost:
                             // The warning appears only when another user holds the lock: the value
                             // is greater than -1 and differs from the current company user. The
                             // editor is then disabled, but the pane can still be closed.
@@ -278,7 +279,7 @@ namespace TelleZo.Editors.Documents
 
                             RefreshTotalPressupost(false);
                             break;
-                        case 2:
+                        case (int)Document.TipusDocument.Comanda:
                             if (_gestorPressupost != null && _gestorPressupost.FilaDocument.Id_UsuariBloqueig > -1 && _gestorPressupost.FilaDocument.Id_UsuariBloqueig != UserSession.instance().CurrentUserGestor.FilaUsuari.Id_UsuariEmpresa)
                             {
                                 using (var userbloqueig = new Usuari())
@@ -295,7 +296,7 @@ namespace TelleZo.Editors.Documents
 
                             RefreshTotalPressupost(false);
                             break;
-                        case 3:
+                        case (int)Document.TipusDocument.Albara:
                             if (_gestorAlbara != null && _gestorAlbara.FilaDocument.Id_UsuariBloqueig > -1 && _gestorAlbara.FilaDocument.Id_UsuariBloqueig != UserSession.instance().CurrentUserGestor.FilaUsuari.Id_UsuariEmpresa)
                             {
                                 using (var userbloqueig = new Usuari())
@@ -312,7 +313,7 @@ namespace TelleZo.Editors.Documents
 
                             RefreshTotalAlbara(false);
                             break;
-                        case 4:
+                        case (int)Document.TipusDocument.Factura:
                             if (_gestorFactura != null && _gestorFactura.FilaDocument.Id_UsuariBloqueig > -1 && _gestorFactura.FilaDocument.Id_UsuariBloqueig != UserSession.instance().CurrentUserGestor.FilaUsuari.Id_UsuariEmpresa)
                             {
                                 using (var userbloqueig = new Usuari())
@@ -342,7 +343,7 @@ namespace TelleZo.Editors.Documents
 
                         // An invoice is the last document type, so nothing can be generated from
                         // it.
-                        if (TipusDocument == 4)
+                        if (TipusDocument == (int)Document.TipusDocument.Factura)
                             BtGenerar.IsEnabled = false;
                         else
                             BtGenerar.IsEnabled = true;
@@ -354,7 +355,7 @@ namespace TelleZo.Editors.Documents
                         DocumentTancat();
 
                         // Si estem carregant una factura l'hem de bloquejar en modalitat lectura
-                        if (_tipusDocument == 4) BloquejarFactura();
+                        if (_tipusDocument == (int)Document.TipusDocument.Factura) BloquejarFactura();
                     }
                 }               
             }
@@ -375,17 +376,17 @@ namespace TelleZo.Editors.Documents
             {
                 switch (TipusDocument)
                 {
-                    case 1:
+                    case (int)Document.TipusDocument.Pressupost:
                         _gestorPressupost.FilaDocument.DataDocument = TxtDataDocument.SelectedValue.Value;
                         break;
-                    case 2:
+                    case (int)Document.TipusDocument.Comanda:
                         _gestorPressupost.FilaDocument.DataDocument = TxtDataDocument.SelectedValue.Value;
 
                         break;
-                    case 3:
+                    case (int)Document.TipusDocument.Albara:
                         _gestorAlbara.FilaDocument.DataDocument = TxtDataDocument.SelectedValue.Value;
                         break;
-                    case 4:
+                    case (int)Document.TipusDocument.Factura:
                         _gestorFactura.FilaDocument.DataDocument = TxtDataDocument.SelectedValue.Value;
                         break;
                 }
@@ -400,7 +401,7 @@ namespace TelleZo.Editors.Documents
         {
             switch (TipusDocument)
             {
-                case 1:
+                case (int)Document.TipusDocument.Pressupost:
                     if (!_backgroundWorker.IsBusy)
                     {
                         busyIndicator.BusyContent = idiomas.agregando_linea;
@@ -410,7 +411,7 @@ namespace TelleZo.Editors.Documents
                         _backgroundWorker.RunWorkerAsync();
                     }
                     break;
-                case 2:
+                case (int)Document.TipusDocument.Comanda:
                     if (!_backgroundWorker.IsBusy)
                     {
                         busyIndicator.BusyContent = idiomas.agregando_linea;
@@ -419,7 +420,7 @@ namespace TelleZo.Editors.Documents
                         _backgroundWorker.RunWorkerAsync();
                     }
                     break;
-                case 3:
+                case (int)Document.TipusDocument.Albara:
                     if (!_backgroundWorker.IsBusy)
                     {
                         busyIndicator.BusyContent = idiomas.agregando_linea;
@@ -428,7 +429,7 @@ namespace TelleZo.Editors.Documents
                         _backgroundWorker.RunWorkerAsync();
                     }
                     break;
-                case 4:
+                case (int)Document.TipusDocument.Factura:
                     if (!_backgroundWorker.IsBusy)
                     {
                         busyIndicator.BusyContent = idiomas.agregando_linea;
@@ -466,7 +467,7 @@ namespace TelleZo.Editors.Documents
             {
                 switch (TipusDocument)
                 {
-                    case 1:
+                    case (int)Document.TipusDocument.Pressupost:
                         if (RadGridLinies.SelectedItems.Count > 0)
                         {
                             EliminarLiniaPressupost();
@@ -477,7 +478,7 @@ namespace TelleZo.Editors.Documents
                             SelectionChangedPresspost();
                         }
                         break;
-                    case 2:
+                    case (int)Document.TipusDocument.Comanda:
                         if (RadGridLinies.SelectedItems.Count > 0)
                         {
                             // Orders refresh with SelectionChangedPresspost here, while grid
@@ -490,7 +491,7 @@ namespace TelleZo.Editors.Documents
                             SelectionChangedPresspost();
                         }
                         break;
-                    case 3:
+                    case (int)Document.TipusDocument.Albara:
                         if (RadGridLinies.SelectedItems.Count > 0)
                         {
                             EliminarLiniaAlbara();
@@ -501,7 +502,7 @@ namespace TelleZo.Editors.Documents
                             SelectionChangedAlbara();
                         }
                         break;
-                    case 4:
+                    case (int)Document.TipusDocument.Factura:
                         if (RadGridLinies.SelectedItems.Count > 0)
                         {
                             EliminarLiniaFactura();
@@ -524,16 +525,16 @@ namespace TelleZo.Editors.Documents
         {
             switch (TipusDocument)
             {
-                case 1:
+                case (int)Document.TipusDocument.Pressupost:
                     SelectionChangedPresspost();
                     break;
-                case 2:
+                case (int)Document.TipusDocument.Comanda:
                     SelectionChangedComanda();
                     break;
-                case 3:
+                case (int)Document.TipusDocument.Albara:
                     SelectionChangedAlbara();
                     break;
-                case 4:
+                case (int)Document.TipusDocument.Factura:
                     SelectionChangedFactura();
                     break;
             }

@@ -138,7 +138,7 @@ namespace TelleZo.Editors.Documents
             {
                 switch (TipusDocument)
                 {
-                    case 1:
+                    case (int)Document.TipusDocument.Pressupost:
                         idDoc = _gestorPressupost.FilaPressupost.Id_PressupostVenda;
                         tipoObjeto = Sys.CoreGestor.BLL.StoredFiles.StoredFile.eTipoObjeto.PRESSUPOSTVENDA;
                         ficheroAsociado.fillStoredFiles(idDoc, tipoObjeto);
@@ -158,7 +158,7 @@ namespace TelleZo.Editors.Documents
                         }
                         BtNumDocument.Text = "";
                         break;
-                    case 2:
+                    case (int)Document.TipusDocument.Comanda:
                         idDoc = _gestorPressupost.FilaPressupost.Id_PressupostVenda;
                         tipoObjeto = Sys.CoreGestor.BLL.StoredFiles.StoredFile.eTipoObjeto.PRESSUPOSTVENDA;
                         ficheroAsociado.fillStoredFiles(idDoc, tipoObjeto);
@@ -172,7 +172,7 @@ namespace TelleZo.Editors.Documents
                         }
                         BtNumDocument.Text = "";
                         break;
-                    case 3:
+                    case (int)Document.TipusDocument.Albara:
                         idDoc = _gestorAlbara.FilaAlbaran.Id_AlbaranVenda;
                         tipoObjeto = Sys.CoreGestor.BLL.StoredFiles.StoredFile.eTipoObjeto.ALBARANVENDA;
                         ficheroAsociado.fillStoredFiles(idDoc, tipoObjeto);
@@ -186,7 +186,7 @@ namespace TelleZo.Editors.Documents
                         }
                         BtNumDocument.Text = "";
                         break;
-                    case 4:
+                    case (int)Document.TipusDocument.Factura:
                         idDoc = _gestorFactura.FilaFactura.Id_FacturaVenda;
                         tipoObjeto = Sys.CoreGestor.BLL.StoredFiles.StoredFile.eTipoObjeto.FACTURAVENDA;
                         ficheroAsociado.fillStoredFiles(idDoc, tipoObjeto);

@@ -7,6 +7,7 @@ using System.Data;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using Sys.CoreGestor.BLL.Documents;
 
 namespace TelleZo.Editors.Documents
 {
@@ -22,7 +23,7 @@ namespace TelleZo.Editors.Documents
             switch (TipusDocument)
             {
                 //Pressupost
-                case 1:                        
+                case (int)Document.TipusDocument.Pressupost:                        
                     if (MessageBox.Show(TelleZo.Resources.idiomas.idiomas.mb_documents_7 + _gestorPressupost.FilaDocument.NumeroDocument + "?" + Strings.Chr(13) + Strings.Chr(10) + TelleZo.Resources.idiomas.idiomas.mb_el_proceso_no_se_puede_revertir, TelleZo.Resources.idiomas.idiomas.mb_eliminacion_registro, MessageBoxButton.YesNo, MessageBoxImage.Exclamation) == MessageBoxResult.Yes)
                     {                           
                         AlbaraVenda gestorAlbara = new AlbaraVenda();
@@ -76,7 +77,7 @@ namespace TelleZo.Editors.Documents
                     }
                     break;
                 //Comanda
-                case 2:
+                case (int)Document.TipusDocument.Comanda:
                     // An order is kept in the same quote record, so this case uses the quote
                     // manager and the same line check as case 1.
                     if (MessageBox.Show(TelleZo.Resources.idiomas.idiomas.mb_documents_8 + _gestorPressupost.FilaDocument.NumeroDocument + "?" + Strings.Chr(13) + Strings.Chr(10) + TelleZo.Resources.idiomas.idiomas.mb_el_proceso_no_se_puede_revertir, TelleZo.Resources.idiomas.idiomas.mb_eliminacion_registro, MessageBoxButton.YesNo, MessageBoxImage.Exclamation) == MessageBoxResult.Yes)
@@ -114,7 +115,7 @@ namespace TelleZo.Editors.Documents
                     }
                     break;
                 //Albara
-                case 3:
+                case (int)Document.TipusDocument.Albara:
                     if (MessageBox.Show(TelleZo.Resources.idiomas.idiomas.mb_documents_9 + _gestorAlbara.FilaDocument.NumeroDocument + "?" + Strings.Chr(13) + Strings.Chr(10) + TelleZo.Resources.idiomas.idiomas.mb_el_proceso_no_se_puede_revertir, TelleZo.Resources.idiomas.idiomas.mb_eliminacion_registro, MessageBoxButton.YesNo, MessageBoxImage.Exclamation) == MessageBoxResult.Yes)
                     {
                         // A delivery note can only be referenced by invoice lines, so only the
@@ -151,7 +152,7 @@ namespace TelleZo.Editors.Documents
                     }
                     break;
                 //Factura
-                case 4:
+                case (int)Document.TipusDocument.Factura:
                     // An invoice can be deleted only while it has no posting date; once
                     // DataComptabilitzat is set, the delete is refused and the record stays as it
                     // is.
@@ -191,19 +192,19 @@ namespace TelleZo.Editors.Documents
             Sys.CoreGestor.BLL.StoredFiles.StoredFile.eTipoObjeto tipoObjeto =  new Sys.CoreGestor.BLL.StoredFiles.StoredFile.eTipoObjeto();
             switch (TipusDocument)
             {
-                case 1:
+                case (int)Document.TipusDocument.Pressupost:
                     id_document = _gestorPressupost.FilaPressupost.Id_PressupostVenda;
                     tipoObjeto = Sys.CoreGestor.BLL.StoredFiles.StoredFile.eTipoObjeto.PRESSUPOSTO_VENDA;
                     break;
-                case 2:
+                case (int)Document.TipusDocument.Comanda:
                     id_document = _gestorPressupost.FilaPressupost.Id_PressupostVenda;
                     tipoObjeto = Sys.CoreGestor.BLL.StoredFiles.StoredFile.eTipoObjeto.PRESSUPOSTO_VENDA;
                     break;
-                case 3:
+                case (int)Document.TipusDocument.Albara:
                     id_document = _gestorAlbara.FilaAlbaran.Id_AlbaranVenda;
                     tipoObjeto = Sys.CoreGestor.BLL.StoredFiles.StoredFile.eTipoObjeto.ALBARA_VENDA;
                     break;
-                case 4:
+                case (int)Document.TipusDocument.Factura:
                     id_document = _gestorFactura.FilaFactura.Id_FacturaVenda;
                     tipoObjeto = Sys.CoreGestor.BLL.StoredFiles.StoredFile.eTipoObjeto.FACTURA_VENDA;
                     break;
@@ -225,25 +226,25 @@ namespace TelleZo.Editors.Documents
             {
                 switch (TipusDocument)
                 {
-                    case 1:
+                    case (int)Document.TipusDocument.Pressupost:
                         sfile.fillStoredFiles(_gestorPressupost.FilaPressupost.Id_PressupostVenda, Sys.CoreGestor.BLL.StoredFiles.StoredFile.eTipoObjeto.PRESSUPOSTO_VENDA);
                         if (sfile.Count > 0)
                             BtNumDocument.Text = "(" + sfile.Count.ToString() + ")";
                         else BtNumDocument.Text = "";
                         break;
-                    case 2:
+                    case (int)Document.TipusDocument.Comanda:
                         sfile.fillStoredFiles(_gestorPressupost.FilaPressupost.Id_PressupostVenda, Sys.CoreGestor.BLL.StoredFiles.StoredFile.eTipoObjeto.PRESSUPOSTO_VENDA);
                         if (sfile.Count > 0)
                             BtNumDocument.Text = "(" + sfile.Count.ToString() + ")";
                         else BtNumDocument.Text = "";
                         break;
-                    case 3:
+                    case (int)Document.TipusDocument.Albara:
                         sfile.fillStoredFiles(_gestorAlbara.FilaAlbaran.Id_AlbaranVenda, Sys.CoreGestor.BLL.StoredFiles.StoredFile.eTipoObjeto.ALBARA_VENDA);
                         if (sfile.Count > 0)
                             BtNumDocument.Text = "(" + sfile.Count.ToString() + ")";
                         else BtNumDocument.Text = "";
                         break;
-                    case 4:
+                    case (int)Document.TipusDocument.Factura:
                         sfile.fillStoredFiles(_gestorFactura.FilaFactura.Id_FacturaVenda, Sys.CoreGestor.BLL.StoredFiles.StoredFile.eTipoObjeto.FACTURA_VENDA);
                         if (sfile.Count > 0)
                             BtNumDocument.Text = "(" + sfile.Count.ToString() + ")";
@@ -299,7 +300,7 @@ namespace TelleZo.Editors.Documents
             // Type 1 is a quote. Accepting it marks it as accepted and closed and turns this
             // editor into an order (type 2). Any other type opens the GenerarDocument dialog to
             // create the next document.
-            if(_tipusDocument == 1)
+            if(_tipusDocument == (int)Document.TipusDocument.Pressupost)
             {
                 if (MessageBox.Show(TelleZo.Resources.idiomas.idiomas.mb_documents_12 + System.Environment.NewLine + TelleZo.Resources.idiomas.idiomas.mb_documents_13, TelleZo.Resources.idiomas.idiomas.mb_atencion, MessageBoxButton.YesNo, MessageBoxImage.Information) == MessageBoxResult.Yes)
                 {
@@ -385,13 +386,13 @@ namespace TelleZo.Editors.Documents
                         // After converting an order or delivery note, its own tab is closed. The
                         // header is matched with the id when the document has one, and without it
                         // when Id_Document is 0 or less.
-                        if (_tipusDocument == 2)
+                        if (_tipusDocument == (int)Document.TipusDocument.Comanda)
                         {
                             if (Id_Document > 0)
                                 Functions.TancarDocument(RadPaneGroup, TelleZo.Resources.idiomas.idiomas.Document_Header_Pedido + _id_Document, "Pedidos");
                             else Functions.TancarDocument(RadPaneGroup, TelleZo.Resources.idiomas.idiomas.Document_Header_Pedido, "Pedidos");
                         }
-                        else if(_tipusDocument == 3)
+                        else if(_tipusDocument == (int)Document.TipusDocument.Albara)
                         {
                             if (Id_Document > 0)
                                 Functions.TancarDocument(RadPaneGroup, TelleZo.Resources.idiomas.idiomas.Document_Header_Albaran + _id_Document, "Albaranes");

@@ -433,7 +433,7 @@ namespace TelleZo.Editors.Documents
                 _idNumeracioRelacionat = _gestor.FilaDocument.Id_Numeracio;
                 // A related document of type 1 is opened as type 2; every other type is kept as it
                 // is.
-                if (_gestor.FilaDocument.TipusDocument == 1)
+                if (_gestor.FilaDocument.TipusDocument == (int)Document.TipusDocument.Pressupost)
                     _tipusDocumentRelacionat = 2;
                 else
                     _tipusDocumentRelacionat = _gestor.FilaDocument.TipusDocument;

@@ -16,6 +16,7 @@ using Sys.CoreGestor.BLL.Articles;
 using Sys.CoreGestor.BLL.Clients;
 using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.Documents.DSDocumentsTableAdapters;
+using Sys.CoreGestor.BLL.Documents;
 #endregion
 
 namespace TelleZo.Editors.Documents
@@ -43,7 +44,7 @@ namespace TelleZo.Editors.Documents
                 {
                     // Types 1 and 2 both use the quote manager and its line table, so the order
                     // branch repeats the quote branch exactly.
-                    case 1: _editingRowPressupost = (DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.CurrentCell.ParentRow.Item;
+                    case (int)Document.TipusDocument.Pressupost: _editingRowPressupost = (DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.CurrentCell.ParentRow.Item;
                         // A cleared mask box gives a null Value; the line is then left untouched
                         // and no totals are refreshed. Parsing the text form with decimal.Parse
                         // follows the current culture, so the box must produce text in that
@@ -65,7 +66,7 @@ namespace TelleZo.Editors.Documents
                         }
                         break;
                     // Same steps as for type 1, on the same quote tables.
-                    case 2: _editingRowPressupost = (DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.CurrentCell.ParentRow.Item;
+                    case (int)Document.TipusDocument.Comanda: _editingRowPressupost = (DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.CurrentCell.ParentRow.Item;
                         if (((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value != null)
                         {
                             ((DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.CurrentCell.ParentRow.Item).DescompteLinia = decimal.Parse(((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value.ToString());
@@ -79,7 +80,7 @@ namespace TelleZo.Editors.Documents
                         break;
                     // Delivery-note variant; the lookup goes through the delivery-note manager and
                     // its own line id.
-                    case 3: _editingRowAlbara = (DSDocuments.AlbaransVendaLiniesRow)RadGridLinies.CurrentCell.ParentRow.Item;
+                    case (int)Document.TipusDocument.Albara: _editingRowAlbara = (DSDocuments.AlbaransVendaLiniesRow)RadGridLinies.CurrentCell.ParentRow.Item;
                         if (((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value != null)
                         {
                             ((DSDocuments.AlbaransVendaLiniesRow)RadGridLinies.CurrentCell.ParentRow.Item).DescompteLinia = decimal.Parse(((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value.ToString());
@@ -93,7 +94,7 @@ namespace TelleZo.Editors.Documents
                         break;
                     // Invoice variant; the lookup goes through the invoice manager and its own
                     // line id.
-                    case 4: _editingRowFactura = (DSDocuments.FacturesVendaLiniesRow)RadGridLinies.CurrentCell.ParentRow.Item;
+                    case (int)Document.TipusDocument.Factura: _editingRowFactura = (DSDocuments.FacturesVendaLiniesRow)RadGridLinies.CurrentCell.ParentRow.Item;
                         if (((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value != null)
                         {
                             ((DSDocuments.FacturesVendaLiniesRow)RadGridLinies.CurrentCell.ParentRow.Item).DescompteLinia = decimal.Parse(((Telerik.Windows.Controls.RadMaskedTextBox)e.EditingElement).Value.ToString());
@@ -131,7 +132,7 @@ namespace TelleZo.Editors.Documents
             {
                 // A double click on empty space or a header leaves nothing selected, so nothing is
                 // loaded.
-                case 1: if (!Functions.IsEmptyOrNull(RadGridLinies.SelectedItem))
+                case (int)Document.TipusDocument.Pressupost: if (!Functions.IsEmptyOrNull(RadGridLinies.SelectedItem))
                     {
                         _editingRowPressupost = (DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.SelectedItem;
 
@@ -161,7 +162,7 @@ namespace TelleZo.Editors.Documents
                     }
                     break;
                 // Orders reuse the quote row type and the quote job names.
-                case 2: if (!Functions.IsEmptyOrNull(RadGridLinies.SelectedItem))
+                case (int)Document.TipusDocument.Comanda: if (!Functions.IsEmptyOrNull(RadGridLinies.SelectedItem))
                     {
                         _editingRowPressupost = (DSDocuments.PressupostosVendaLiniesRow)RadGridLinies.SelectedItem;
 
@@ -187,7 +188,7 @@ namespace TelleZo.Editors.Documents
                         }
                     }
                     break;
-                case 3: if (!Functions.IsEmptyOrNull(RadGridLinies.SelectedItem))
+                case (int)Document.TipusDocument.Albara: if (!Functions.IsEmptyOrNull(RadGridLinies.SelectedItem))
                     {
                         _editingRowAlbara = (DSDocuments.AlbaransVendaLiniesRow)RadGridLinies.SelectedItem;
 
@@ -213,7 +214,7 @@ namespace TelleZo.Editors.Documents
                         }
                     }
                     break;
-                case 4: if (!Functions.IsEmptyOrNull(RadGridLinies.SelectedItem))
+                case (int)Document.TipusDocument.Factura: if (!Functions.IsEmptyOrNull(RadGridLinies.SelectedItem))
                     {
                         _editingRowFactura = (DSDocuments.FacturesVendaLiniesRow)RadGridLinies.SelectedItem;
 
@@ -267,7 +268,7 @@ namespace TelleZo.Editors.Documents
             // Only types 4 and 7 carry payment receipts. Changing the payment terms throws away
             // the existing receipts and builds new ones; the old list is handed to GenerarRebuts
             // so it can draw on them.
-            if (_tipusDocument == 4 || _tipusDocument == 7)
+            if (_tipusDocument == (int)Document.TipusDocument.Factura || _tipusDocument == (int)Document.TipusDocument.Factura_d_abonament)
             {
                 // The main window stays disabled while the receipts are rebuilt so no other edit
                 // can happen in between; an exception in these two calls would leave it disabled.
@@ -303,19 +304,19 @@ namespace TelleZo.Editors.Documents
             {
                 switch (TipusDocument)
                 {
-                    case 1: client.fillClientSenseImatge(_gestorPressupost.FilaPressupost.Id_Client);
+                    case (int)Document.TipusDocument.Pressupost: client.fillClientSenseImatge(_gestorPressupost.FilaPressupost.Id_Client);
                         EmplenarClientPressupost(client, false);
                         if (!modifClient) RefreshBasePressupost(true);
                         break;
-                    case 2: client.fillClientSenseImatge(_gestorPressupost.FilaPressupost.Id_Client);
+                    case (int)Document.TipusDocument.Comanda: client.fillClientSenseImatge(_gestorPressupost.FilaPressupost.Id_Client);
                         EmplenarClientComanda(client, false);
                         if (!modifClient) RefreshBasePressupost(true);
                         break;
-                    case 3: client.fillClientSenseImatge(_gestorAlbara.FilaAlbaran.Id_Client);
+                    case (int)Document.TipusDocument.Albara: client.fillClientSenseImatge(_gestorAlbara.FilaAlbaran.Id_Client);
                         EmplenarClientAlbara(client, false);
                         if (!modifClient) RefreshBaseAlbara(true);
                         break;
-                    case 4: client.fillClientSenseImatge(_gestorFactura.FilaFactura.Id_Client);
+                    case (int)Document.TipusDocument.Factura: client.fillClientSenseImatge(_gestorFactura.FilaFactura.Id_Client);
                         EmplenarClientFactura(client, false);
                         if (!modifClient) RefreshBaseFactura(true);
                         break;
@@ -347,7 +348,7 @@ namespace TelleZo.Editors.Documents
         {
             switch (TipusDocument)
             {
-                case 1:
+                case (int)Document.TipusDocument.Pressupost:
                     if (!_backgroundWorker.IsBusy)
                     {
                         busyIndicator.BusyContent = TelleZo.Resources.idiomas.idiomas.agregando_linea;
@@ -356,7 +357,7 @@ namespace TelleZo.Editors.Documents
                         _backgroundWorker.RunWorkerAsync();
                     }
                     break;
-                case 2:
+                case (int)Document.TipusDocument.Comanda:
                     if (!_backgroundWorker.IsBusy)
                     {
                         busyIndicator.BusyContent = TelleZo.Resources.idiomas.idiomas.agregando_linea;
@@ -365,7 +366,7 @@ namespace TelleZo.Editors.Documents
                         _backgroundWorker.RunWorkerAsync();
                     }
                     break;
-                case 3:
+                case (int)Document.TipusDocument.Albara:
                     if (!_backgroundWorker.IsBusy)
                     {
                         busyIndicator.BusyContent = TelleZo.Resources.idiomas.idiomas.agregando_linea;
@@ -374,7 +375,7 @@ namespace TelleZo.Editors.Documents
                         _backgroundWorker.RunWorkerAsync();
                     }
                     break;
-                case 4:
+                case (int)Document.TipusDocument.Factura:
                     if (!_backgroundWorker.IsBusy)
                     {
                         busyIndicator.BusyContent = TelleZo.Resources.idiomas.idiomas.agregando_linea;
@@ -459,19 +460,19 @@ namespace TelleZo.Editors.Documents
         {
             switch (TipusDocument)
             {
-                case 1:
+                case (int)Document.TipusDocument.Pressupost:
                     CopiarLiniaPressupost();
                     RefreshTotalPressupost(true);
                     break;
-                case 2:
+                case (int)Document.TipusDocument.Comanda:
                     CopiarLiniaPressupost();
                     RefreshTotalPressupost(true);
                     break;
-                case 3:
+                case (int)Document.TipusDocument.Albara:
                     CopiarLiniaAlbara();
                     RefreshTotalAlbara(true);
                     break;
-                case 4:
+                case (int)Document.TipusDocument.Factura:
                     CopiarLiniaFactura();
                     RefreshTotalFactura(true);
                     break;
@@ -495,16 +496,16 @@ namespace TelleZo.Editors.Documents
         {
             switch (TipusDocument)
             {
-                case 1:
+                case (int)Document.TipusDocument.Pressupost:
                     AplicarDescomptePressupost();
                     break;
-                case 2:
+                case (int)Document.TipusDocument.Comanda:
                     AplicarDescomptePressupost();
                     break;
-                case 3:
+                case (int)Document.TipusDocument.Albara:
                     AplicarDescompteAlbara();
                     break;
-                case 4:
+                case (int)Document.TipusDocument.Factura:
                     AplicarDescompteFactura();
                     break;
             }
@@ -538,16 +539,16 @@ namespace TelleZo.Editors.Documents
                         // RowBinding must point to the open document's header row before
                         // SelectedItem is set, so the selection writes Id_Client into the right
                         // row.
-                        case 1: searchingControlClients.RowBinding = _gestorPressupost.FilaPressupost;
+                        case (int)Document.TipusDocument.Pressupost: searchingControlClients.RowBinding = _gestorPressupost.FilaPressupost;
                             _gestorPressupost.FilaPressupost.Id_Client = crearClient.Id_Client;
                             break;
-                        case 2: searchingControlClients.RowBinding = _gestorPressupost.FilaPressupost;
+                        case (int)Document.TipusDocument.Comanda: searchingControlClients.RowBinding = _gestorPressupost.FilaPressupost;
                             _gestorPressupost.FilaPressupost.Id_Client = crearClient.Id_Client;
                             break;
-                        case 3: searchingControlClients.RowBinding = _gestorAlbara.FilaAlbaran;
+                        case (int)Document.TipusDocument.Albara: searchingControlClients.RowBinding = _gestorAlbara.FilaAlbaran;
                             _gestorAlbara.FilaAlbaran.Id_Client = crearClient.Id_Client;
                             break;
-                        case 4: searchingControlClients.RowBinding = _gestorFactura.FilaFactura;
+                        case (int)Document.TipusDocument.Factura: searchingControlClients.RowBinding = _gestorFactura.FilaFactura;
                             _gestorFactura.FilaFactura.Id_Client = crearClient.Id_Client;
                             break;
                     }
@@ -586,19 +587,19 @@ namespace TelleZo.Editors.Documents
 
                         switch (TipusDocument)
                         {
-                            case 1: searchingControlClients.Owner = Application.Current.MainWindow;
+                            case (int)Document.TipusDocument.Pressupost: searchingControlClients.Owner = Application.Current.MainWindow;
                                 searchingControlClients.RowBinding = _gestorPressupost.FilaPressupost;
                                 _gestorPressupost.FilaPressupost.Id_Client = crearClient.Id_Client;
                                 break;
-                            case 2: searchingControlClients.Owner = Application.Current.MainWindow;
+                            case (int)Document.TipusDocument.Comanda: searchingControlClients.Owner = Application.Current.MainWindow;
                                 searchingControlClients.RowBinding = _gestorPressupost.FilaPressupost;
                                 _gestorPressupost.FilaPressupost.Id_Client = crearClient.Id_Client;
                                 break;
-                            case 3: searchingControlClients.Owner = Application.Current.MainWindow;
+                            case (int)Document.TipusDocument.Albara: searchingControlClients.Owner = Application.Current.MainWindow;
                                 searchingControlClients.RowBinding = _gestorAlbara.FilaAlbaran;
                                 _gestorAlbara.FilaAlbaran.Id_Client = crearClient.Id_Client;
                                 break;
-                            case 4: searchingControlClients.Owner = Application.Current.MainWindow;
+                            case (int)Document.TipusDocument.Factura: searchingControlClients.Owner = Application.Current.MainWindow;
                                 searchingControlClients.RowBinding = _gestorFactura.FilaFactura;
                                 _gestorFactura.FilaFactura.Id_Client = crearClient.Id_Client;
                                 break;
@@ -628,16 +629,16 @@ namespace TelleZo.Editors.Documents
             ModificarEstat();
             switch (TipusDocument)
             {
-                case 1: RefreshTotalPressupost(refrescaPreuModificat);
+                case (int)Document.TipusDocument.Pressupost: RefreshTotalPressupost(refrescaPreuModificat);
                     if (refrescaBase) RefreshBasePressupost(refrescaPreuModificat);
                     break;
-                case 2: RefreshTotalPressupost(refrescaPreuModificat);
+                case (int)Document.TipusDocument.Comanda: RefreshTotalPressupost(refrescaPreuModificat);
                     if (refrescaBase) RefreshBasePressupost(refrescaPreuModificat);
                     break;
-                case 3: RefreshTotalAlbara(refrescaPreuModificat);
+                case (int)Document.TipusDocument.Albara: RefreshTotalAlbara(refrescaPreuModificat);
                     if (refrescaBase) RefreshBaseAlbara(refrescaPreuModificat);
                     break;
-                case 4: RefreshTotalFactura(refrescaPreuModificat);
+                case (int)Document.TipusDocument.Factura: RefreshTotalFactura(refrescaPreuModificat);
                     if (refrescaBase) RefreshBaseFactura(refrescaPreuModificat);
                     break;
             }

@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using Sys.CoreGestor.BLL.Documents.Venda;
 using Sys.CoreGestor.BLL.Security;
 using TelleZo.Resources.idiomas;
+using Sys.CoreGestor.BLL.Documents;
 
 namespace TelleZo.Editors.Documents
 {
@@ -36,7 +37,7 @@ namespace TelleZo.Editors.Documents
             WindowStartupLocation = WindowStartupLocation.CenterOwner;
 
             StackPanel panel = new StackPanel { Orientation = Orientation.Horizontal, Margin = new Thickness(10) };
-            if (tipusDocument == 2) panel.Children.Add(Boto(idiomas.albaran, 3));
+            if (tipusDocument == (int)Document.TipusDocument.Comanda) panel.Children.Add(Boto(idiomas.albaran, 3));
             panel.Children.Add(Boto(idiomas.factura, 4));
             Button cancelar = new Button { Content = idiomas.cancelar, Margin = new Thickness(4), MinWidth = 100, IsCancel = true };
             cancelar.Click += (s, e) => Close();
@@ -78,7 +79,7 @@ namespace TelleZo.Editors.Documents
             {
                 using (FacturaVenda factura = new FacturaVenda())
                 {
-                    creat = _tipusDocument == 3
+                    creat = _tipusDocument == (int)Document.TipusDocument.Albara
                         ? factura.CreateNewFacturaFromAlbaran(_id_Document, id_Usuari, id_Numeracio, numero)
                         : factura.CreateNewFacturaFromComanda(_id_Document, id_Usuari, id_Numeracio, numero);
                     if (creat) id_Nou = factura.FilaDocument.Id_Document;

@@ -21,6 +21,7 @@ using Sys.CoreGestor.DAL.FamiliesArticles;
 
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
+using Sys.CoreGestor.BLL.Documents;
 
 
 #endregion
@@ -389,7 +390,7 @@ namespace TelleZo.Editors.Entitats
                 // invoice. The same number is passed to the Documents editor.
                 switch (_tipusDocument)
                 {
-                    case 1:
+                    case (int)Document.TipusDocument.Pressupost:
                         _numeroDocument = _rowPressupost.NumeroDocument;
                         _idDocument = _rowPressupost.Id_Document;
                         // The editor is built from the row's id, numbering and document number.
@@ -400,21 +401,21 @@ namespace TelleZo.Editors.Entitats
                         _Document.RadPaneGroup = RadPaneGroup;
                         _Document.EditarDocument();
                         break;
-                    case 2:
+                    case (int)Document.TipusDocument.Comanda:
                         _numeroDocument = _rowComanda.NumeroDocument;
                         _idDocument = _rowComanda.Id_Document;
                         _Document = new Editors.Documents.Documents(_rowComanda.Id_Document, 2, _rowComanda.Id_Numeracio, _rowComanda.NumeroDocument);
                         _Document.RadPaneGroup = RadPaneGroup;
                         _Document.EditarDocument();
                         break;
-                    case 3:
+                    case (int)Document.TipusDocument.Albara:
                         _numeroDocument = _rowAlbara.NumeroDocument;
                         _idDocument = _rowAlbara.Id_Document;
                         _Document = new Editors.Documents.Documents(_rowAlbara.Id_Document, 3, _rowAlbara.Id_Numeracio, _rowAlbara.NumeroDocument);
                         _Document.RadPaneGroup = RadPaneGroup;
                         _Document.EditarDocument();
                         break;
-                    case 4:
+                    case (int)Document.TipusDocument.Factura:
                         _numeroDocument = _rowFactura.NumeroDocument;
                         _idDocument = _rowFactura.Id_Document;
                         _Document = new Editors.Documents.Documents(_rowFactura.Id_Document, 4, _rowFactura.Id_Numeracio, _rowFactura.NumeroDocument);

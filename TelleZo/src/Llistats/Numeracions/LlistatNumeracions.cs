@@ -14,6 +14,7 @@ using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.Numeracions;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
+using Sys.CoreGestor.BLL.FactoryObjects;
 
 namespace TelleZo.Llistats.Numeracions {
     /// <summary>
@@ -120,7 +121,7 @@ namespace TelleZo.Llistats.Numeracions {
 
                     // Series with TipusDocument 8 or 9 are never deleted here; the user gets an
                     // error message instead.
-                    if (rowNumeracio.TipusDocument != 8 && rowNumeracio.TipusDocument != 9) {
+                    if (rowNumeracio.TipusDocument != (int)FactoryObjectsDocuments.TipusDocument.CLIENT && rowNumeracio.TipusDocument != (int)FactoryObjectsDocuments.TipusDocument.PROVEIDOR) {
 
                         Sys.CoreGestor.BLL.Documents.Document gestorDocument = new Sys.CoreGestor.BLL.Documents.Document();
                         gestorDocument.fillAllDocuments();

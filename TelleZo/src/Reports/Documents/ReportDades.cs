@@ -6,6 +6,7 @@ using Sys.CoreControls;
 using Sys.CoreGestor.BLL.Security;
 using Sys.CoreGestor.DAL.Empreses;
 using TelleZo.Resources.Reports;
+using Sys.CoreGestor.BLL.Documents;
 
 namespace TelleZo.Reports.Documents
 {
@@ -33,7 +34,7 @@ namespace TelleZo.Reports.Documents
         /// </summary>
         public static bool AmbPreus(int tipusDocument, bool valorats)
         {
-            return tipusDocument != 3 || valorats;
+            return tipusDocument != (int)Document.TipusDocument.Albara || valorats;
         }
 
         /// <summary>The lines that are printed: those not deleted, in their position order.</summary>
@@ -74,7 +75,7 @@ namespace TelleZo.Reports.Documents
                 gestor.fillEmpresa(UserSession.instance().CurrentUserGestor.FilaUsuari.Id_Empresa);
                 if (!gestor.Loaded) return null;
                 DSEmpreses.EmpresesConfRow conf = gestor.FilaEmpresaConf;
-                string columnaText = tipusDocument == 1 ? "TextPressupost" : tipusDocument == 2 ? "TextComanda" : tipusDocument == 3 ? "TextAlbara" : tipusDocument == 4 ? "TextFactura" : null;
+                string columnaText = tipusDocument == (int)Document.TipusDocument.Pressupost ? "TextPressupost" : tipusDocument == (int)Document.TipusDocument.Comanda ? "TextComanda" : tipusDocument == (int)Document.TipusDocument.Albara ? "TextAlbara" : tipusDocument == (int)Document.TipusDocument.Factura ? "TextFactura" : null;
                 return new Empresa
                 {
                     Nom = gestor.FilaEmpresa.NomEmpresa,

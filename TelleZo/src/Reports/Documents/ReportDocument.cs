@@ -16,6 +16,7 @@ using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.Entitats;
 using Telerik.Windows.Controls;
 using TelleZo.Resources.Reports;
+using Sys.CoreGestor.BLL.Documents;
 
 namespace TelleZo.Reports.Documents
 {
@@ -77,19 +78,19 @@ namespace TelleZo.Reports.Documents
             Etiquetes etiquetes;
             switch (tipusDocument)
             {
-                case 3:
+                case (int)Document.TipusDocument.Albara:
                     document = gestorAlbara.FilaDocument;
                     capcalera = gestorAlbara.FilaAlbaran;
                     linies = ReportDades.Linies(gestorAlbara.DataSet.AlbaransVendaLinies);
                     etiquetes = EtiquetesDe(ReportAlbara.ResourceManager, ReportAlbara.Culture, "TitolAlbara");
                     break;
-                case 4:
+                case (int)Document.TipusDocument.Factura:
                     document = gestorFactura.FilaDocument;
                     capcalera = gestorFactura.FilaFactura;
                     linies = ReportDades.Linies(gestorFactura.DataSet.FacturesVendaLinies);
                     etiquetes = EtiquetesDe(ReportFactura.ResourceManager, ReportFactura.Culture, "TitolFactura");
                     break;
-                case 2:
+                case (int)Document.TipusDocument.Comanda:
                     document = gestorPressupost.FilaDocument;
                     capcalera = gestorPressupost.FilaPressupost;
                     linies = ReportDades.Linies(gestorPressupost.DataSet.PressupostosVendaLinies);
@@ -110,7 +111,7 @@ namespace TelleZo.Reports.Documents
             if (ambDades) AddClient(null, capcalera, etiquetes);
             AddLines(linies, etiquetes, ambImatges, ambPreus);
             if (ambPreus) AddTotals(document, linies, etiquetes);
-            if (tipusDocument == 4 && ambPreus)
+            if (tipusDocument == (int)Document.TipusDocument.Factura && ambPreus)
                 foreach (DSDocuments.RebutsRow rebut in gestorFactura.DataSet.Rebuts.Where(r => r.RowState != DataRowState.Deleted).OrderBy(r => r.IsDataVencimentNull() ? DateTime.MinValue : r.DataVenciment))
                     AddLine(ReportFactura.Venciment + (rebut.IsDataVencimentNull() ? "" : rebut.DataVenciment.ToShortDateString()) + "   " + rebut.Import.ToString("N2"));
             if (!document.IsTexteDocumentNull() && document.TexteDocument.Length > 0)
