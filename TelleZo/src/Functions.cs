@@ -368,6 +368,22 @@ namespace TelleZo
         {
             return obj == null || obj.ToString() == "";
         }
+
+        /// <summary>
+        /// The search boxes' pattern: the text as a regular expression, or as literal text when it
+        /// is not a valid pattern (an unbalanced "(", say).
+        /// </summary>
+        public static System.Text.RegularExpressions.Regex SearchRegex(string text)
+        {
+            try
+            {
+                return new System.Text.RegularExpressions.Regex(text);
+            }
+            catch (ArgumentException)
+            {
+                return new System.Text.RegularExpressions.Regex(System.Text.RegularExpressions.Regex.Escape(text));
+            }
+        }
     }
 
     /// <summary>

@@ -234,15 +234,7 @@ namespace TelleZo.Controls
             // The typed text is used as a regular expression; text that is not a valid pattern is
             // matched literally instead; upper-casing both sides makes the match
             // case-insensitive.
-            Regex rex;
-            try
-            {
-                rex = new Regex(this.txtSearchText.Text.Trim().ToUpper());
-            }
-            catch (ArgumentException)
-            {
-                rex = new Regex(Regex.Escape(this.txtSearchText.Text.Trim().ToUpper()));
-            }
+            Regex rex = Functions.SearchRegex(this.txtSearchText.Text.Trim().ToUpper());
             foreach (ColumnDefinitionGrid col in VisibleColums)
             {
                 if ((col.ColumnFieldName != null) && (col.ColumnFieldName.Length > 0))

@@ -213,9 +213,7 @@ namespace TelleZo.Editors.Articles
             // literal, and is matched against the upper-cased value, making the search
             // case-insensitive. Text that is not a valid pattern is matched as a literal
             // instead.
-            Regex _regex;
-            try { _regex = new Regex(txtSearchText.Text.Trim().ToUpper()); }
-            catch (ArgumentException) { _regex = new Regex(Regex.Escape(txtSearchText.Text.Trim().ToUpper())); }
+            Regex _regex = Functions.SearchRegex(txtSearchText.Text.Trim().ToUpper());
             // Only grid columns whose UniqueName is also a column of the row's table are searched;
             // one match in any column is enough.
             foreach (var columns in RadGridProveidors.Columns)

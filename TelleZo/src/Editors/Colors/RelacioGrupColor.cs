@@ -195,9 +195,7 @@ namespace TelleZo.Editors.Colors
             // The trimmed, upper-cased search text is used as a regular expression, so characters
             // such as '.' or '*' act as patterns. Text that is not a valid pattern is matched as a
             // literal instead.
-            Regex rgx;
-            try { rgx = new Regex(this.txtSearchText.Text.Trim().ToUpper()); }
-            catch (ArgumentException) { rgx = new Regex(Regex.Escape(this.txtSearchText.Text.Trim().ToUpper())); }
+            Regex rgx = Functions.SearchRegex(this.txtSearchText.Text.Trim().ToUpper());
 
             // Only grid columns whose UniqueName is also a column of the row's table are searched.
             // Values are upper-cased so the match ignores case.

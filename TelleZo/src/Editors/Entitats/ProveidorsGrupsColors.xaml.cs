@@ -288,15 +288,7 @@ namespace TelleZo.Editors.Entitats
             // is not a valid pattern. Both the pattern and the
             // values are uppercased, so matching ignores case. For example, "bl" becomes "BL" and
             // matches "Blau".
-            System.Text.RegularExpressions.Regex rgx;
-            try
-            {
-                rgx = new System.Text.RegularExpressions.Regex(txtSearchText.Text.Trim().ToUpper());
-            }
-            catch (ArgumentException)
-            {
-                rgx = new System.Text.RegularExpressions.Regex(System.Text.RegularExpressions.Regex.Escape(txtSearchText.Text.Trim().ToUpper()));
-            }
+            System.Text.RegularExpressions.Regex rgx = Functions.SearchRegex(txtSearchText.Text.Trim().ToUpper());
 
             // Only columns declared in the grid are searched, here Id_GrupColors and Nom.
             foreach (Telerik.Windows.Controls.GridViewColumn currentColumn in RadGridGrupColors.Columns)

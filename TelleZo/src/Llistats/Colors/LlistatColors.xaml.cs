@@ -301,15 +301,7 @@ namespace TelleZo.Llistats.Colors
             if (txtSearchText.Text.Trim().Length == 0)
                 return true;
 
-            System.Text.RegularExpressions.Regex regEx;
-            try
-            {
-                regEx = new System.Text.RegularExpressions.Regex(txtSearchText.Text.Trim().ToUpper());
-            }
-            catch (ArgumentException)
-            {
-                regEx = new System.Text.RegularExpressions.Regex(System.Text.RegularExpressions.Regex.Escape(txtSearchText.Text.Trim().ToUpper()));
-            }
+            System.Text.RegularExpressions.Regex regEx = Functions.SearchRegex(txtSearchText.Text.Trim().ToUpper());
 
 
 

@@ -394,15 +394,7 @@ namespace TelleZo.Llistats.Entitats
                 return true;
             // The trimmed, upper-cased search text is used as a regular expression pattern.
             // Matching is case-insensitive because both sides are upper-cased.
-            Regex reg;
-            try
-            {
-                reg = new Regex(txtSearchText.Text.Trim().ToUpper());
-            }
-            catch (ArgumentException)
-            {
-                reg = new Regex(Regex.Escape(txtSearchText.Text.Trim().ToUpper()));
-            }
+            Regex reg = Functions.SearchRegex(txtSearchText.Text.Trim().ToUpper());
             // Every grid column is tested, hidden ones included. A search can therefore match on
             // Id_Entitat or Id_Banc even though those columns are not shown.
             foreach (Telerik.Windows.Controls.GridViewColumn column in RadGridBancs.Columns)

@@ -340,15 +340,7 @@ namespace TelleZo.Llistats.FormesPagament
             if (this.txtSearchText.Text.Trim().Length == 0)
                 return true;
 
-            Regex rg;
-            try
-            {
-                rg = new Regex(this.txtSearchText.Text.Trim().ToUpper());
-            }
-            catch (ArgumentException)
-            {
-                rg = new Regex(Regex.Escape(this.txtSearchText.Text.Trim().ToUpper()));
-            }
+            Regex rg = Functions.SearchRegex(this.txtSearchText.Text.Trim().ToUpper());
 
             foreach (Telerik.Windows.Controls.GridViewColumn column in this.RadGridFP.Columns)
             {

@@ -346,15 +346,7 @@ namespace TelleZo.Llistats.Iva
             // The typed text is used as a regular expression pattern, so characters like '.', '*'
             // or '(' act as regex syntax and not as literal text.
             // A text that is not a valid pattern is matched literally.
-            System.Text.RegularExpressions.Regex SearchTextRegEx;
-            try
-            {
-                SearchTextRegEx = new System.Text.RegularExpressions.Regex(txtSearchText.Text.Trim().ToUpper());
-            }
-            catch (System.ArgumentException)
-            {
-                SearchTextRegEx = new System.Text.RegularExpressions.Regex(System.Text.RegularExpressions.Regex.Escape(txtSearchText.Text.Trim().ToUpper()));
-            }
+            System.Text.RegularExpressions.Regex SearchTextRegEx = Functions.SearchRegex(txtSearchText.Text.Trim().ToUpper());
 
             foreach (Telerik.Windows.Controls.GridViewColumn c in RadGridIva.Columns)
             {

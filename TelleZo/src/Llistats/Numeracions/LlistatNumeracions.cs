@@ -257,12 +257,7 @@ namespace TelleZo.Llistats.Numeracions {
 
             // The search text is used as a regular expression, and both pattern and cell text are
             // upper-cased so the match ignores case; "AB" matches a cell holding "xab1".
-            System.Text.RegularExpressions.Regex RxRegex;
-            try {
-                RxRegex = new System.Text.RegularExpressions.Regex(txtSearchText.Text.Trim().ToUpper());
-            } catch (ArgumentException) {
-                RxRegex = new System.Text.RegularExpressions.Regex(System.Text.RegularExpressions.Regex.Escape(txtSearchText.Text.Trim().ToUpper()));
-            }
+            System.Text.RegularExpressions.Regex RxRegex = Functions.SearchRegex(txtSearchText.Text.Trim().ToUpper());
 
             // Only grid columns whose UniqueName is also a column of the table are searched, so a
             // display-only column never takes part in the filter.

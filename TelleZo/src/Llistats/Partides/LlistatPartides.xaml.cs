@@ -266,15 +266,7 @@ namespace TelleZo.Llistats.Partides
                 // The trimmed, upper-cased search text is used as a regular expression pattern,
                 // not as a literal, so characters such as '.', '*' or '(' act as pattern syntax.
                 // Text that is not a valid pattern is matched as a literal instead.
-                System.Text.RegularExpressions.Regex rgx;
-                try
-                {
-                    rgx = new System.Text.RegularExpressions.Regex(txtSearchText.Text.Trim().ToUpper());
-                }
-                catch (ArgumentException)
-                {
-                    rgx = new System.Text.RegularExpressions.Regex(System.Text.RegularExpressions.Regex.Escape(txtSearchText.Text.Trim().ToUpper()));
-                }
+                System.Text.RegularExpressions.Regex rgx = Functions.SearchRegex(txtSearchText.Text.Trim().ToUpper());
 
                 foreach (Telerik.Windows.Controls.GridViewColumn column in RadGridPartides.Columns)
                 {

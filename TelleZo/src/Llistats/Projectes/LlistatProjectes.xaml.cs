@@ -415,15 +415,7 @@ namespace TelleZo.Llistats.Projectes
             // The trimmed search text is used as a regular expression, not as a literal. Both the
             // pattern and the values are upper-cased, so "pro" matches "Projecte". Text that is not
             // a valid pattern, such as "(", is matched literally instead.
-            Regex regex;
-            try
-            {
-                regex = new Regex(txtSearchText.Text.Trim().ToUpper());
-            }
-            catch (ArgumentException)
-            {
-                regex = new Regex(Regex.Escape(txtSearchText.Text.Trim().ToUpper()));
-            }
+            Regex regex = Functions.SearchRegex(txtSearchText.Text.Trim().ToUpper());
             foreach (Telerik.Windows.Controls.GridViewColumn gridViewDataColumn in this.RadGridProjectes.Columns)
             {
                 // DBNull values become "" through ToString. A date column matches against its

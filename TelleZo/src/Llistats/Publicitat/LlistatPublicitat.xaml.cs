@@ -299,15 +299,7 @@ namespace TelleZo.Llistats.Publicitat
             {
                 // The trimmed, upper-cased search text is used as a regular expression pattern, so
                 // characters like "." or "*" act as pattern syntax rather than literal text.
-                System.Text.RegularExpressions.Regex regex;
-                try
-                {
-                    regex = new System.Text.RegularExpressions.Regex(txtSearchText.Text.Trim().ToUpper());
-                }
-                catch (ArgumentException)
-                {
-                    regex = new System.Text.RegularExpressions.Regex(System.Text.RegularExpressions.Regex.Escape(txtSearchText.Text.Trim().ToUpper()));
-                }
+                System.Text.RegularExpressions.Regex regex = Functions.SearchRegex(txtSearchText.Text.Trim().ToUpper());
 
                 foreach (Telerik.Windows.Controls.GridViewColumn column in RadGridPublicitat.Columns)
                 {

@@ -378,15 +378,7 @@ namespace TelleZo.Llistats.Series
                 // The text is used as a regular expression, or as a literal when it is not a
                 // valid pattern; both sides are upper-cased so matching ignores case, e.g. "fac"
                 // finds "FACTURA".
-                Regex regex;
-                try
-                {
-                    regex = new Regex(txtSearchText.Text.Trim().ToUpper());
-                }
-                catch (ArgumentException)
-                {
-                    regex = new Regex(Regex.Escape(txtSearchText.Text.Trim().ToUpper()));
-                }
+                Regex regex = Functions.SearchRegex(txtSearchText.Text.Trim().ToUpper());
                 foreach (GridViewColumn column in RadGridSeries.Columns)
                 {
                     if (column.UniqueName != null && column.UniqueName.Length > 0)

@@ -445,9 +445,7 @@ namespace TelleZo.Llistats.Tarifes
             // brackets act as pattern syntax rather than literal text. Text that is not a valid
             // pattern, such as an unbalanced bracket, is matched literally instead. Both sides are
             // upper-cased, so matching ignores case without needing RegexOptions.
-            Regex regex;
-            try { regex = new Regex(txtSearchText.Text.Trim().ToUpper()); }
-            catch (ArgumentException) { regex = new Regex(Regex.Escape(txtSearchText.Text.Trim().ToUpper())); }
+            Regex regex = Functions.SearchRegex(txtSearchText.Text.Trim().ToUpper());
             // Only columns shown in the grid are searched, and only those whose UniqueName is also
             // a column of the data row. The first column that matches ends the loop.
             foreach (var column in this.RadGridTarifes.Columns)
