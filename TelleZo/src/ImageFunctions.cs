@@ -17,6 +17,15 @@ namespace TelleZo
         static int newHeight;
 
 
+        /// <summary>
+        /// The format an image is saved in to be read back: its own, or PNG when its own has no
+        /// encoder (an image built in memory).
+        /// </summary>
+        public static System.Drawing.Imaging.ImageFormat SaveFormat(Image image)
+        {
+            return Array.Exists(System.Drawing.Imaging.ImageCodecInfo.GetImageEncoders(), c => c.FormatID == image.RawFormat.Guid) ? image.RawFormat : System.Drawing.Imaging.ImageFormat.Png;
+        }
+
         public static byte[] ResizeImage(String SourceImagePath, Int32 maxWidth, Int32 maxHeight)
         {
             newWidth = 0;

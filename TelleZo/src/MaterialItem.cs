@@ -323,8 +323,7 @@ namespace TelleZo
                 _imagen = value;
                 _imageContainer = new System.Windows.Controls.Image();
                 System.IO.MemoryStream mt = new System.IO.MemoryStream();
-                System.Drawing.Imaging.ImageFormat format = System.Array.Exists(System.Drawing.Imaging.ImageCodecInfo.GetImageEncoders(), c => c.FormatID == _imagen.RawFormat.Guid) ? _imagen.RawFormat : System.Drawing.Imaging.ImageFormat.Png;
-                _imagen.Save(mt, format);
+                _imagen.Save(mt, ImageFunctions.SaveFormat(_imagen));
                 System.Windows.Media.Imaging.BitmapImage bt = new System.Windows.Media.Imaging.BitmapImage();
                 // Rewind after writing. Otherwise BitmapImage would start reading at the end of
                 // the stream and get no data.

@@ -119,8 +119,7 @@ namespace TelleZo.Desing
                     // encoder, so BitmapImage can decode the bytes;
                     // the stream stays open because BitmapImage reads from it when decoding, so it
                     // must not be disposed here.
-                    System.Drawing.Imaging.ImageFormat formatoImagen = System.Drawing.Imaging.ImageCodecInfo.GetImageEncoders().Any(c => c.FormatID == _imagen.RawFormat.Guid) ? _imagen.RawFormat : System.Drawing.Imaging.ImageFormat.Png;
-                    _imagen.Save(msImagen, formatoImagen);
+                    _imagen.Save(msImagen, ImageFunctions.SaveFormat(_imagen));
                     System.Windows.Media.Imaging.BitmapImage cbmpImagen = new System.Windows.Media.Imaging.BitmapImage();
                     // Save leaves the stream at its end; rewinding is needed or BitmapImage would
                     // read nothing.
