@@ -63,7 +63,7 @@ namespace TelleZo
         {
             try
             {
-                Entitat Entitat = new Entitat(-1, -1, 0);
+                Entitat Entitat = new Entitat(-1, -1, (int)FunctionsMimezo.TipusEntitat.Client);
                 if (Entitat.EstaCarregat)
                 {
                     Window finestraP = this;

@@ -73,13 +73,13 @@ namespace TelleZo.Editors.Entitats
             // other value loads no entity.
             switch (_tipusentitat)
             {
-                case 0:
+                case (int)FunctionsMimezo.TipusEntitat.Client:
                     this.gestorClients.fillEntitat(this._editingRow.Id_Entitat);
                     break;
-                case 1:
+                case (int)FunctionsMimezo.TipusEntitat.Proveidor:
                     this.gestorProveidors.fillEntitat(this._editingRow.Id_Entitat);
                     break;
-                case 2:
+                case (int)FunctionsMimezo.TipusEntitat.Comercial:
                     this.gestorComercials.fillEntitat(this._editingRow.Id_Entitat);
                     break;
             }

@@ -29,7 +29,7 @@ namespace TelleZo.Editors.Entitats
             {
                 switch (this._tipusentitat)
                 {
-                    case 0: //Si es Client
+                    case (int)FunctionsMimezo.TipusEntitat.Client: //Si es Client
                         {
                             // Read the default flag before Delete(). Once a row that came from the
                             // database is deleted, its current values can no longer be read, and
@@ -67,7 +67,7 @@ namespace TelleZo.Editors.Entitats
                             // path.
                             gestorRebut.Dispose();
                         } break;
-                    case 1: //Si es proveidor
+                    case (int)FunctionsMimezo.TipusEntitat.Proveidor: //Si es proveidor
                         {
                             // Same rule as for clients: take the flag before deleting, and refuse
                             // if receipts use this link.
@@ -94,7 +94,7 @@ namespace TelleZo.Editors.Entitats
                             }
                             gestorRebut.Dispose();
                         } break;
-                    case 2: //Si es comercial
+                    case (int)FunctionsMimezo.TipusEntitat.Comercial: //Si es comercial
                         // Sales agents are not checked against receipts, so the link is removed at
                         // once.
                         perDefecte = linia.PerDefecte;
@@ -105,7 +105,7 @@ namespace TelleZo.Editors.Entitats
                                 _gestorComercials.FilaEntitat.GetBancsEntitatsRows().Where(banc => banc.RowState != DataRowState.Deleted).Last().PerDefecte = perDefecte;
                         }
                         break;
-                    case 3: //Si es banc
+                    case (int)FunctionsMimezo.TipusEntitat.Banc: //Si es banc
                         // Banks are not checked against receipts either. Only the default flag is
                         // passed on.
                         perDefecte = linia.PerDefecte;
@@ -142,7 +142,7 @@ namespace TelleZo.Editors.Entitats
         {
             switch (_tipusentitat)
             {
-                case 0://Client
+                case (int)FunctionsMimezo.TipusEntitat.Client://Client
                     // The new address row is created but not added to the table until the dialog
                     // is confirmed. Cancelling simply drops it.
                     Sys.CoreGestor.DAL.Entitats.DSEntitats.EntitatDireccioRow _editingAdrecaClient = _gestorClients.DataSet.EntitatDireccio.NewEntitatDireccioRow();
@@ -207,7 +207,7 @@ namespace TelleZo.Editors.Entitats
                     crearDireccio.Dispose();
                     Application.Current.MainWindow.IsEnabled = true;
                     break;
-                case 1://Proveidor
+                case (int)FunctionsMimezo.TipusEntitat.Proveidor://Proveidor
                     // Suppliers follow the same address rules as clients.
                     Sys.CoreGestor.DAL.Entitats.DSEntitats.EntitatDireccioRow _editingAdrecaProveidor = _gestorProveidors.DataSet.EntitatDireccio.NewEntitatDireccioRow();
                     if (_gestorProveidors.FilaEntitat.GetEntitatDireccioRows().Length == 0) _editingAdrecaProveidor.PerDefecte = true;
@@ -255,7 +255,7 @@ namespace TelleZo.Editors.Entitats
                     Application.Current.MainWindow.IsEnabled = true;
                     break;
 
-                case 2://Comercial
+                case (int)FunctionsMimezo.TipusEntitat.Comercial://Comercial
                     // Sales agents follow the same address rules as clients.
                     Sys.CoreGestor.DAL.Entitats.DSEntitats.EntitatDireccioRow _editingAdrecaComercial = _gestorComercials.DataSet.EntitatDireccio.NewEntitatDireccioRow();
                     if (_gestorComercials.FilaEntitat.GetEntitatDireccioRows().Length == 0) _editingAdrecaComercial.PerDefecte = true;
@@ -301,7 +301,7 @@ namespace TelleZo.Editors.Entitats
                     Application.Current.MainWindow.IsEnabled = true;
                     break;
 
-                case 3://Banc
+                case (int)FunctionsMimezo.TipusEntitat.Banc://Banc
                     // Banks follow the same address rules as clients.
                     Sys.CoreGestor.DAL.Entitats.DSEntitats.EntitatDireccioRow _editingAdrecaBanc = _gestorBancs.DataSet.EntitatDireccio.NewEntitatDireccioRow();
                     if (_gestorBancs.FilaEntitat.GetEntitatDireccioRows().Length == 0) _editingAdrecaBanc.PerDefecte = true;

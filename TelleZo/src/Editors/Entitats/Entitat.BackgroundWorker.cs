@@ -43,7 +43,7 @@ namespace TelleZo.Editors.Entitats
             {
                 switch (_tipusentitat)
                 {
-                    case 0:
+                    case (int)FunctionsMimezo.TipusEntitat.Client:
                         // _saved is read later by RunWorkerCompleted to choose the success or
                         // failure message.
                         _saved = _gestorClients.Save();
@@ -98,7 +98,7 @@ namespace TelleZo.Editors.Entitats
                             }), System.Windows.Threading.DispatcherPriority.Normal);
                         }
                         break;
-                    case 1:
+                    case (int)FunctionsMimezo.TipusEntitat.Proveidor:
                         // Suppliers are not checked for Detached before the numbering is advanced,
                         // unlike clients.
                         _saved = _gestorProveidors.Save();
@@ -134,7 +134,7 @@ namespace TelleZo.Editors.Entitats
                         }
                         break;
 
-                    case 2:
+                    case (int)FunctionsMimezo.TipusEntitat.Comercial:
                         // Sales agents and banks do not advance any numbering on save.
                         _saved = _gestorComercials.Save();
                         if (_saved)
@@ -149,7 +149,7 @@ namespace TelleZo.Editors.Entitats
                         }
                         break;
 
-                    case 3:
+                    case (int)FunctionsMimezo.TipusEntitat.Banc:
                         _saved = _gestorBancs.Save();
                         if (_saved)
                         {
@@ -169,7 +169,7 @@ namespace TelleZo.Editors.Entitats
             {
                 switch (_tipusentitat)
                 {
-                    case 0:
+                    case (int)FunctionsMimezo.TipusEntitat.Client:
                         AlbaraVenda gestorAlbarans = new AlbaraVenda();
                         // Each document manager is filled for this client only. The Where filters
                         // below check Id_Client again on the loaded rows.
@@ -219,7 +219,7 @@ namespace TelleZo.Editors.Entitats
                         gestorFactures.Dispose();
                         gestorPressupostos.Dispose();
                         break;
-                    case 1:
+                    case (int)FunctionsMimezo.TipusEntitat.Proveidor:
                         Article gestorArticles = new Article();
                         // The supplier lists load every article-supplier link, delivery note,
                         // order and invoice. Filtering by Id_Proveidor then happens in memory.
@@ -270,7 +270,7 @@ namespace TelleZo.Editors.Entitats
                         gestorComandesProveidor.Dispose();
                         gestorFacturesProveidor.Dispose();
                         break;
-                    case 2:
+                    case (int)FunctionsMimezo.TipusEntitat.Comercial:
                         AlbaraVenda gestorAlbaransComercials = new AlbaraVenda();
                         // Sales agent documents are filled by agent id, so the counts below filter
                         // only on RowState.
@@ -316,7 +316,7 @@ namespace TelleZo.Editors.Entitats
                         gestorPressupostoComercials.Dispose();
 
                         break;
-                    case 3:
+                    case (int)FunctionsMimezo.TipusEntitat.Banc:
 
                         // Banks are deleted with no check for linked documents. Any refusal comes
                         // only from Save failing, which triggers the warning.
@@ -355,25 +355,25 @@ namespace TelleZo.Editors.Entitats
                 RefreshDireccions();
                 switch (_tipusentitat)
                 {
-                    case 0:
+                    case (int)FunctionsMimezo.TipusEntitat.Client:
                         if (_saved)
                             MessageBox.Show(idiomas.mb_entitat_6, idiomas.mb_informacion, MessageBoxButton.OK, MessageBoxImage.Asterisk);
                         else
                             MessageBox.Show(idiomas.mb_entitat_7, idiomas.mb_revise_los_datos_del_formulario, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                         break;
-                    case 1:
+                    case (int)FunctionsMimezo.TipusEntitat.Proveidor:
                         if (_saved)
                             MessageBox.Show(idiomas.mb_entitat_8, idiomas.mb_informacion, MessageBoxButton.OK, MessageBoxImage.Asterisk);
                         else
                             MessageBox.Show(idiomas.mb_entitat_9, idiomas.mb_revise_los_datos_del_formulario, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                         break;
-                    case 2:
+                    case (int)FunctionsMimezo.TipusEntitat.Comercial:
                         if (_saved)
                             MessageBox.Show(idiomas.mb_entitat_10, idiomas.mb_informacion, MessageBoxButton.OK, MessageBoxImage.Asterisk);
                         else
                             MessageBox.Show(idiomas.mb_entitat_11, idiomas.mb_revise_los_datos_del_formulario, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                         break;
-                    case 3:
+                    case (int)FunctionsMimezo.TipusEntitat.Banc:
                         if (_saved)
                             MessageBox.Show(idiomas.mb_entitat_12, idiomas.mb_informacion, MessageBoxButton.OK, MessageBoxImage.Asterisk);
                         else

@@ -25,7 +25,7 @@ namespace TelleZo.Editors.Entitats
             // leaves the grid as it was.
             switch(_tipusentitat)
             {
-                case 0:
+                case (int)FunctionsMimezo.TipusEntitat.Client:
                     // Deleted rows are left out because reading a field of a deleted DataRow
                     // throws, and the grid would try to read every row it shows.
                     var rowsBancsClients = _gestorClients.DataSet.BancsEntitats.Cast<DSEntitats.BancsEntitatsRow>().Where(banc => banc.RowState != System.Data.DataRowState.Deleted).ToArray();
@@ -37,14 +37,14 @@ namespace TelleZo.Editors.Entitats
                     this.RadGridBancs.DataContext = dsEntitatsBancs;
                     this.RadGridBancs.ItemsSource = dsEntitatsBancs.BancsEntitats;
                     break;
-                case 1:
+                case (int)FunctionsMimezo.TipusEntitat.Proveidor:
                     var rowsBancsProveidors = _gestorProveidors.DataSet.BancsEntitats.Cast<DSEntitats.BancsEntitatsRow>().Where(banc => banc.RowState != System.Data.DataRowState.Deleted).ToArray();
                     var dsProveidorsBancs = new DSEntitats();
                     dsProveidorsBancs.Merge(rowsBancsProveidors);
                     this.RadGridBancs.DataContext = dsProveidorsBancs;
                     this.RadGridBancs.ItemsSource = dsProveidorsBancs.BancsEntitats;
                     break;
-                case 3:
+                case (int)FunctionsMimezo.TipusEntitat.Banc:
                     var rowsBancs = _gestorBancs.DataSet.BancsEntitats.Cast<DSEntitats.BancsEntitatsRow>().Where(banc => banc.RowState != System.Data.DataRowState.Deleted).ToArray();
                     var dsBancs = new DSEntitats();
                     dsBancs.Merge(rowsBancs);

@@ -28,7 +28,7 @@ namespace TelleZo.Editors.Entitats
 
             switch (_tipusentitat)
             {
-                case 0:
+                case (int)FunctionsMimezo.TipusEntitat.Client:
                     // The record is loaded before the title is built, because the title reads
                     // NomFiscal from the freshly filled FilaEntitat row.
                     _gestorClients.fillClient(_id);
@@ -39,19 +39,19 @@ namespace TelleZo.Editors.Entitats
                     titol = TelleZo.Resources.idiomas.idiomas.cliente + " " + _gestorClients.FilaEntitat.NomFiscal;
                     tag = "Client";
                     break;
-                case 1:
+                case (int)FunctionsMimezo.TipusEntitat.Proveidor:
                     _gestorProveidors.fillProveidor(_id);
                     aux = Functions.BuscarDocument(RadPaneGroup, "Proveidor" + Id);
                     titol = TelleZo.Resources.idiomas.idiomas.proveedor + " " + _gestorProveidors.FilaEntitat.NomFiscal;
                     tag = "Proveidor";
                     break;
-                case 2:
+                case (int)FunctionsMimezo.TipusEntitat.Comercial:
                     _gestorComercials.fillComercial(_id);
                     aux = Functions.BuscarDocument(RadPaneGroup, "Comercial" + Id);
                     titol = TelleZo.Resources.idiomas.idiomas.comercial + " " + _gestorComercials.FilaEntitat.NomFiscal;
                     tag = "Comercial";
                     break;
-                case 3:
+                case (int)FunctionsMimezo.TipusEntitat.Banc:
                     // Banks are loaded with an int key, so _id is cast here, unlike the other
                     // three entity types.
                     _gestorBancs.fillBanc((int)_id);

@@ -41,7 +41,7 @@ namespace TelleZo.Editors.Entitats
                 // Every case follows the same steps on its own manager.
                 switch (_tipusentitat)
                 {
-                    case 0:
+                    case (int)FunctionsMimezo.TipusEntitat.Client:
                         // Read PerDefecte before Delete(), because ADO.NET throws when a field of
                         // a row marked Deleted is read.
                         perdefecte = rowDireccio.PerDefecte;
@@ -69,7 +69,7 @@ namespace TelleZo.Editors.Entitats
                         }
                         break;
 
-                    case 1:
+                    case (int)FunctionsMimezo.TipusEntitat.Proveidor:
                         perdefecte = rowDireccio.PerDefecte;
                         _gestorProveidors.DataSet.EntitatDireccio.FindById_EntitatDireccio(rowDireccio.Id_EntitatDireccio).Delete();
                         if (_gestorProveidors.FilaEntitat.GetEntitatDireccioRows().Length != 0)
@@ -90,7 +90,7 @@ namespace TelleZo.Editors.Entitats
                         }
                         break;
 
-                    case 2:
+                    case (int)FunctionsMimezo.TipusEntitat.Comercial:
                         perdefecte = rowDireccio.PerDefecte;
                         _gestorComercials.DataSet.EntitatDireccio.FindById_EntitatDireccio(rowDireccio.Id_EntitatDireccio).Delete();
                         if (_gestorComercials.FilaEntitat.GetEntitatDireccioRows().Length != 0)
@@ -111,7 +111,7 @@ namespace TelleZo.Editors.Entitats
                         }
                         break;
 
-                    case 3:
+                    case (int)FunctionsMimezo.TipusEntitat.Banc:
                         perdefecte = rowDireccio.PerDefecte;
                         _gestorBancs.DataSet.EntitatDireccio.FindById_EntitatDireccio(rowDireccio.Id_EntitatDireccio).Delete();
                         if (_gestorBancs.FilaEntitat.GetEntitatDireccioRows().Length != 0)
@@ -147,28 +147,28 @@ namespace TelleZo.Editors.Entitats
 
             switch (_tipusentitat)
             {
-                case 0:
+                case (int)FunctionsMimezo.TipusEntitat.Client:
                     Direccio = TxtDireccioClient.Text;
                     CP = TxtCPClient.Text;
                     Poblacio = TxtPoblacioClient.Text;
                     Provincia = TxtProvinciaClient.Text;
                     break;
 
-                case 1:
+                case (int)FunctionsMimezo.TipusEntitat.Proveidor:
                     Direccio = TxtDireccioProveidor.Text;
                     CP = TxtCPProveidor.Text;
                     Poblacio = TxtPoblacioProveidor.Text;
                     Provincia = TxtProvinciaProveidor.Text;
                     break;
 
-                case 2:
+                case (int)FunctionsMimezo.TipusEntitat.Comercial:
                     Direccio = TxtDireccioComercial.Text;
                     CP = TxtCPComercial.Text;
                     Poblacio = TxtPoblacioComercial.Text;
                     Provincia = TxtProvinciaComercial.Text;
                     break;
 
-                case 3:
+                case (int)FunctionsMimezo.TipusEntitat.Banc:
                     // For banks the four parts stay empty, so the query carries no address.
                     break;
             }
@@ -498,7 +498,7 @@ namespace TelleZo.Editors.Entitats
             pan.CanUserPin = false;
             switch (_tipusentitat)
             {
-                case 0:
+                case (int)FunctionsMimezo.TipusEntitat.Client:
                     pan.Header = TelleZo.Resources.idiomas.idiomas.nuevo_cliente;
                     pan.Name = "Client";
                     Entitat.Nom = "Client";
@@ -509,7 +509,7 @@ namespace TelleZo.Editors.Entitats
                     Entitat.TabEntitats.Items.Remove(Entitat.Google);
                     break;
 
-                case 1:
+                case (int)FunctionsMimezo.TipusEntitat.Proveidor:
                     pan.Header = TelleZo.Resources.idiomas.idiomas.nuevo_proveedor;
                     pan.Name = "Proveidor";
                     Entitat.Nom = "Proveidor";
@@ -526,7 +526,7 @@ namespace TelleZo.Editors.Entitats
                     Entitat.TabEntitats.Items.Remove(Entitat.Google);
                     break;
 
-                case 2:
+                case (int)FunctionsMimezo.TipusEntitat.Comercial:
                     pan.Header = TelleZo.Resources.idiomas.idiomas.nuevo_comercial;
                     pan.Name = "Comercial";
                     Entitat.Nom = "Comercial";
@@ -544,7 +544,7 @@ namespace TelleZo.Editors.Entitats
                     Entitat.TabEntitats.Items.Remove(Entitat.Google);
                     break;
 
-                case 3:
+                case (int)FunctionsMimezo.TipusEntitat.Banc:
                     pan.Header = TelleZo.Resources.idiomas.idiomas.nuevo_banco;
                     pan.Name = "Banc";
                     Entitat.Nom = "Banc";
@@ -580,21 +580,21 @@ namespace TelleZo.Editors.Entitats
             BtSortir.Visibility = Visibility.Hidden;
             switch (_tipusentitat)
             {
-                case 0:
+                case (int)FunctionsMimezo.TipusEntitat.Client:
                     Entitat.Nom = "Client";
                     Entitat.TabEntitats.Items.Remove(Entitat.DadesProveidor);
                     Entitat.TabEntitats.Items.Remove(Entitat.DadesComercial);
                     Entitat.TabEntitats.Items.Remove(Entitat.DadesBanc);
                     break;
 
-                case 1:
+                case (int)FunctionsMimezo.TipusEntitat.Proveidor:
                     Entitat.Nom = "Proveidor";
                     Entitat.TabEntitats.Items.Remove(Entitat.DadesClient);
                     Entitat.TabEntitats.Items.Remove(Entitat.DadesComercial);
                     Entitat.TabEntitats.Items.Remove(Entitat.DadesBanc);
                     break;
 
-                case 2:
+                case (int)FunctionsMimezo.TipusEntitat.Comercial:
                     Entitat.Nom = "Comercial";
                     Entitat.TabEntitats.Items.Remove(Entitat.DadesClient);
                     Entitat.TabEntitats.Items.Remove(Entitat.DadesProveidor);
@@ -604,7 +604,7 @@ namespace TelleZo.Editors.Entitats
                     Entitat.TabEntitats.Items.Remove(Entitat.DadesBanc);
                     break;
 
-                case 3:
+                case (int)FunctionsMimezo.TipusEntitat.Banc:
                     Entitat.Nom = "Banc";
                     Entitat.TabEntitats.Items.Remove(Entitat.DadesClient);
                     Entitat.TabEntitats.Items.Remove(Entitat.DadesProveidor);

@@ -32,22 +32,22 @@ namespace TelleZo.Editors.Entitats
             // stays 0 and the type stays at its default value.
             switch (_tipusentitat)
             {
-                case 0:
+                case (int)FunctionsMimezo.TipusEntitat.Client:
                     _idEnt = _gestorClients.FilaClient.Id_Client;
                     //Añadimos en un tipo en concreto para diferenciar los archivos del resto de entidades donde los objetos tienen el mismo id!!
                     _tipoEntidad = StoredFile.eTipoObjeto.Cliente;
                     break;
-                case 1:
+                case (int)FunctionsMimezo.TipusEntitat.Proveidor:
                     _idEnt = _gestorProveidors.FilaProveidor.Id_Proveidor;
                     //Añadimos en un tipo en concreto para diferenciar los archivos del resto de entidades donde los objetos tienen el mismo id!!
                     _tipoEntidad = StoredFile.eTipoObjeto.Proveidor;
                     break;
-                case 2:
+                case (int)FunctionsMimezo.TipusEntitat.Comercial:
                     _idEnt = _gestorComercials.FilaComercial.Id_Comercial;
                     //Añadimos en un tipo en concreto para diferenciar los archivos del resto de entidades donde los objetos tienen el mismo id!!
                     _tipoEntidad = StoredFile.eTipoObjeto.Comercial;
                     break;
-                case 3:
+                case (int)FunctionsMimezo.TipusEntitat.Banc:
                     _idEnt = _gestorBancs.FilaBanc.Id_Banc;
                     //Añadimos en un tipo en concreto para diferenciar los archivos del resto de entidades donde los objetos tienen el mismo id!!
                     _tipoEntidad = StoredFile.eTipoObjeto.Banco;
@@ -71,7 +71,7 @@ namespace TelleZo.Editors.Entitats
             {
                 switch (_tipusentitat)
                 {
-                    case 0:
+                    case (int)FunctionsMimezo.TipusEntitat.Client:
                         StoredFilesBLL.fillStoredFiles(_gestorClients.FilaClient.Id_Client, StoredFile.eTipoObjeto.Cliente);
                         if (StoredFilesBLL.Count > 0)
                             BtNumDocument.Text = "(" + StoredFilesBLL.Count.ToString() + ")";
@@ -79,7 +79,7 @@ namespace TelleZo.Editors.Entitats
                             BtNumDocument.Text = "";
                         break;
 
-                    case 1:
+                    case (int)FunctionsMimezo.TipusEntitat.Proveidor:
                         StoredFilesBLL.fillStoredFiles(_gestorProveidors.FilaProveidor.Id_Proveidor, StoredFile.eTipoObjeto.Proveidor);
                         if (StoredFilesBLL.Count > 0)
                             BtNumDocument.Text = "(" + StoredFilesBLL.Count.ToString() + ")";
@@ -87,7 +87,7 @@ namespace TelleZo.Editors.Entitats
                             BtNumDocument.Text = "";
                         break;
 
-                    case 2:
+                    case (int)FunctionsMimezo.TipusEntitat.Comercial:
                         StoredFilesBLL.fillStoredFiles(_gestorComercials.FilaComercial.Id_Comercial, StoredFile.eTipoObjeto.Comercial);
                         if (StoredFilesBLL.Count > 0)
                             BtNumDocument.Text = "(" + StoredFilesBLL.Count.ToString() + ")";
@@ -95,7 +95,7 @@ namespace TelleZo.Editors.Entitats
                             BtNumDocument.Text = "";
                         break;
 
-                    case 3:
+                    case (int)FunctionsMimezo.TipusEntitat.Banc:
                         // Id_Banc is converted to long to match the id type used by
                         // fillStoredFiles.
                         StoredFilesBLL.fillStoredFiles(Convert.ToInt64(_gestorBancs.FilaBanc.Id_Banc), StoredFile.eTipoObjeto.Banco);
@@ -115,7 +115,7 @@ namespace TelleZo.Editors.Entitats
             bool _exit = false;
             switch (_tipusentitat)
             {
-                case 0:
+                case (int)FunctionsMimezo.TipusEntitat.Client:
                     _exit = FinalitzarClient();
                     if (_exit)
                     {
@@ -131,7 +131,7 @@ namespace TelleZo.Editors.Entitats
                         System.Windows.MessageBox.Show(idiomas.mb_entitat_36, idiomas.mb_revise_los_datos_del_formulario, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation);
                     break;
 
-                case 1:
+                case (int)FunctionsMimezo.TipusEntitat.Proveidor:
                     _exit = FinalitzarProveidor();
                     if (_exit)
                     {
@@ -145,7 +145,7 @@ namespace TelleZo.Editors.Entitats
                         System.Windows.MessageBox.Show(idiomas.mb_entitat_37, idiomas.mb_revise_los_datos_del_formulario, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation);
                     break;
 
-                case 2:
+                case (int)FunctionsMimezo.TipusEntitat.Comercial:
                     _exit = FinalitzarComercial();
                     if (_exit)
                     {
@@ -159,7 +159,7 @@ namespace TelleZo.Editors.Entitats
                         System.Windows.MessageBox.Show(idiomas.mb_entitat_38, idiomas.mb_revise_los_datos_del_formulario, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation);
                     break;
 
-                case 3:
+                case (int)FunctionsMimezo.TipusEntitat.Banc:
                     _exit = FinalitzarBanc();
                     if (_exit)
                     {
@@ -200,7 +200,7 @@ namespace TelleZo.Editors.Entitats
                 var _selectedImage = new BitmapImage(new Uri(_dlg.FileName));
                 switch (_tipusentitat)
                 {
-                    case 0:
+                    case (int)FunctionsMimezo.TipusEntitat.Client:
                         ImatgeClient.Source = _selectedImage;
                         // Setting _imatgeModificada marks that the photo has changed and needs
                         // saving.
@@ -208,19 +208,19 @@ namespace TelleZo.Editors.Entitats
                         _imatgeModificada = true;
                         break;
 
-                    case 1:
+                    case (int)FunctionsMimezo.TipusEntitat.Proveidor:
                         ImatgeProveidor.Source = _selectedImage;
                         _gestorProveidors.FilaEntitat.Imatge = ImageFunctions.ResizeImage(_dlg.FileName, 500, 500);
                         _imatgeModificada = true;
                         break;
 
-                    case 2:
+                    case (int)FunctionsMimezo.TipusEntitat.Comercial:
                         ImatgeComercial.Source = _selectedImage;
                         _gestorComercials.FilaEntitat.Imatge = ImageFunctions.ResizeImage(_dlg.FileName, 500, 500);
                         _imatgeModificada = true;
                         break;
 
-                    case 3:
+                    case (int)FunctionsMimezo.TipusEntitat.Banc:
                         ImatgeBanc.Source = _selectedImage;
                         _gestorBancs.FilaEntitat.Imatge = ImageFunctions.ResizeImage(_dlg.FileName, 500, 500);
                         _imatgeModificada = true;
@@ -240,25 +240,25 @@ namespace TelleZo.Editors.Entitats
             // the removal is treated as a change just like choosing a new image.
             switch (_tipusentitat)
             {
-                case 0:
+                case (int)FunctionsMimezo.TipusEntitat.Client:
                     ImatgeClient.Source = null;
                     _gestorClients.FilaEntitat.Imatge = null;
                     _imatgeModificada = true;
                     break;
 
-                case 1:
+                case (int)FunctionsMimezo.TipusEntitat.Proveidor:
                     ImatgeProveidor.Source = null;
                     _gestorProveidors.FilaEntitat.Imatge = null;
                     _imatgeModificada = true;
                     break;
 
-                case 2:
+                case (int)FunctionsMimezo.TipusEntitat.Comercial:
                     ImatgeComercial.Source = null;
                     _gestorComercials.FilaEntitat.Imatge = null;
                     _imatgeModificada = true;
                     break;
 
-                case 3:
+                case (int)FunctionsMimezo.TipusEntitat.Banc:
                     ImatgeBanc.Source = null;
                     _gestorBancs.FilaEntitat.Imatge = null;
                     _imatgeModificada = true;
@@ -282,7 +282,7 @@ namespace TelleZo.Editors.Entitats
         {
             switch (_tipusentitat)
             {
-                case 0:
+                case (int)FunctionsMimezo.TipusEntitat.Client:
                     var _newRow = _gestorClients.DataSet.BancsEntitats.NewBancsEntitatsRow();
                     // A first account starts out as the default before the dialog opens. This is
                     // only the initial value; the final default is decided again after the dialog
@@ -342,7 +342,7 @@ namespace TelleZo.Editors.Entitats
                     System.Windows.Application.Current.MainWindow.IsEnabled = true;
                     break;
 
-                case 1:
+                case (int)FunctionsMimezo.TipusEntitat.Proveidor:
                     // Supplier branch: the same steps as the client branch, run against the
                     // supplier DataSet.
                     var _newRow1 = _gestorProveidors.DataSet.BancsEntitats.NewBancsEntitatsRow();
@@ -381,7 +381,7 @@ namespace TelleZo.Editors.Entitats
                     System.Windows.Application.Current.MainWindow.IsEnabled = true;
                     break;
 
-                case 2:
+                case (int)FunctionsMimezo.TipusEntitat.Comercial:
                     // Sales agent branch: the same steps as the client branch, run against the
                     // sales agent DataSet.
                     var _newRow2 = _gestorComercials.DataSet.BancsEntitats.NewBancsEntitatsRow();
@@ -421,7 +421,7 @@ namespace TelleZo.Editors.Entitats
                     System.Windows.Application.Current.MainWindow.IsEnabled = true;
                     break;
 
-                case 3:
+                case (int)FunctionsMimezo.TipusEntitat.Banc:
                     // Bank branch: the same steps as the client branch, run against the bank
                     // DataSet.
                     var _newRow3 = _gestorBancs.DataSet.BancsEntitats.NewBancsEntitatsRow();

@@ -31,7 +31,7 @@ namespace TelleZo.Editors.Entitats
                 if (_editingDireccio != null)
                     switch (_tipusentitat)
                     {
-                        case 0:
+                        case (int)FunctionsMimezo.TipusEntitat.Client:
                             var _editingDireccio0 = new CrearDireccio(_editingDireccio, true, _tipusentitat)
                                                         {Owner = Application.Current.MainWindow, ShowInTaskbar = false};
                             // The main window is disabled while the modal dialog is open and
@@ -135,7 +135,7 @@ namespace TelleZo.Editors.Entitats
                             Application.Current.MainWindow.IsEnabled = true;
                             break;
                         // Same flow as case 0, applied to the _gestorProveidors manager.
-                        case 1:
+                        case (int)FunctionsMimezo.TipusEntitat.Proveidor:
                             var _editingDireccio1 = new CrearDireccio(_editingDireccio, true, _tipusentitat)
                                                         {Owner = Application.Current.MainWindow, ShowInTaskbar = false};
                             Application.Current.MainWindow.IsEnabled = false;
@@ -211,7 +211,7 @@ namespace TelleZo.Editors.Entitats
                             Application.Current.MainWindow.IsEnabled = true;
                             break;
                         // Same flow as case 0, applied to the _gestorComercials manager.
-                        case 2:
+                        case (int)FunctionsMimezo.TipusEntitat.Comercial:
                             var _editingDireccio2 = new CrearDireccio(_editingDireccio, true, _tipusentitat)
                                                         {Owner = Application.Current.MainWindow, ShowInTaskbar = false};
                             Application.Current.MainWindow.IsEnabled = false;
@@ -286,7 +286,7 @@ namespace TelleZo.Editors.Entitats
                             Application.Current.MainWindow.IsEnabled = true;
                             break;
                         // Same flow as case 0, applied to the _gestorBancs manager.
-                        case 3:
+                        case (int)FunctionsMimezo.TipusEntitat.Banc:
                             var _editingDireccio3 = new CrearDireccio(_editingDireccio, true, _tipusentitat)
                                                         {Owner = Application.Current.MainWindow, ShowInTaskbar = false};
                             Application.Current.MainWindow.IsEnabled = false;

@@ -368,7 +368,7 @@ namespace TelleZo.Editors.Entitats
             // agents and banks gestors in that order. Any other value leaves the grid unchanged.
             switch (_tipusentitat)
             {
-                case 0:
+                case (int)FunctionsMimezo.TipusEntitat.Client:
                     // Deleted rows are left out because reading fields of a Deleted DataRow
                     // throws. Added and modified addresses that are not yet saved are still shown.
                     var llistaDireccions = _gestorClients.DataSet.EntitatDireccio.Cast<Sys.CoreGestor.DAL.Entitats.DSEntitats.EntitatDireccioRow>().Where(dir => dir.RowState != System.Data.DataRowState.Deleted).ToArray();
@@ -380,7 +380,7 @@ namespace TelleZo.Editors.Entitats
                         RadGridDireccions.ItemsSource = dingreso.EntitatDireccio;
 
                     break;
-                case 1:
+                case (int)FunctionsMimezo.TipusEntitat.Proveidor:
                         var llistaDireccionsProveidors = _gestorProveidors.DataSet.EntitatDireccio.Cast<Sys.CoreGestor.DAL.Entitats.DSEntitats.EntitatDireccioRow>().Where(dir => dir.RowState != System.Data.DataRowState.Deleted).ToArray();
 
                         dingreso.EnforceConstraints = false;
@@ -390,7 +390,7 @@ namespace TelleZo.Editors.Entitats
                         RadGridDireccions.ItemsSource = dingreso.EntitatDireccio;
 
                     break;
-                case 2:
+                case (int)FunctionsMimezo.TipusEntitat.Comercial:
                         var llistaDireccionsComercials = _gestorComercials.DataSet.EntitatDireccio.Cast<Sys.CoreGestor.DAL.Entitats.DSEntitats.EntitatDireccioRow>().Where(dir => dir.RowState != System.Data.DataRowState.Deleted).ToArray();
 
                         dingreso.EnforceConstraints = false;
@@ -400,7 +400,7 @@ namespace TelleZo.Editors.Entitats
                         RadGridDireccions.ItemsSource = dingreso.EntitatDireccio;
 
                     break;
-                case 3:
+                case (int)FunctionsMimezo.TipusEntitat.Banc:
                         var llistaDireccionsBancs = _gestorBancs.DataSet.EntitatDireccio.Cast<Sys.CoreGestor.DAL.Entitats.DSEntitats.EntitatDireccioRow>().Where(dir => dir.RowState != System.Data.DataRowState.Deleted).ToArray();
 
                         dingreso.EnforceConstraints = false;

@@ -184,7 +184,7 @@ namespace TelleZo.Llistats.Entitats
             similars.Owner = Application.Current.MainWindow;
             similars.ShowDialog();
             if (!similars.GoodClosed) return;
-            TelleZo.Editors.Entitats.Entitat NEntitat = new TelleZo.Editors.Entitats.Entitat(-1, similars.Id_Entitat, 3);
+            TelleZo.Editors.Entitats.Entitat NEntitat = new TelleZo.Editors.Entitats.Entitat(-1, similars.Id_Entitat, (int)FunctionsMimezo.TipusEntitat.Banc);
             if (NEntitat.EstaCarregat)
             {
                 // A record that has not been saved yet cannot be deleted from the editor.
@@ -321,7 +321,7 @@ namespace TelleZo.Llistats.Entitats
                 entitat = new TelleZo.Editors.Entitats.Entitat();
                 entitat.Id = RowBanc.Id_Banc;
                 entitat.Id_Entitat = RowBanc.Id_Entitat;
-                entitat.TipusEntitat = 3;
+                entitat.TipusEntitat = (int)FunctionsMimezo.TipusEntitat.Banc;
                 entitat.RadPaneGroup = RadPaneGroup;
                 entitat.BtEliminar.IsEnabled = true;
                 entitat.EditarEntitat();

@@ -204,7 +204,7 @@ namespace TelleZo.Llistats.Entitats
             similars.Owner = Application.Current.MainWindow;
             similars.ShowDialog();
             if (!similars.GoodClosed) return;
-            Entitat editorEntitat = new Entitat(-1, similars.Id_Entitat, 0);
+            Entitat editorEntitat = new Entitat(-1, similars.Id_Entitat, (int)FunctionsMimezo.TipusEntitat.Client);
             if (editorEntitat.EstaCarregat)
             {
                 editorEntitat.BtEliminar.IsEnabled = false;
@@ -355,7 +355,7 @@ namespace TelleZo.Llistats.Entitats
                 entitat = new Entitat();
                 entitat.Id = _rowClient.Id_Client;
                 entitat.Id_Entitat = _rowClient.Id_Entitat;
-                entitat.TipusEntitat = 0;
+                entitat.TipusEntitat = (int)FunctionsMimezo.TipusEntitat.Client;
                 entitat.RadPaneGroup = RadPaneGroup;
                 entitat.BtEliminar.IsEnabled = true;
                 entitat.EditarEntitat();

@@ -217,7 +217,7 @@ namespace TelleZo.Llistats.Entitats
             similars.Owner = Application.Current.MainWindow;
             similars.ShowDialog();
             if (!similars.GoodClosed) return;
-            Entitat EntitatComercial = new Entitat(-1, similars.Id_Entitat, 2);
+            Entitat EntitatComercial = new Entitat(-1, similars.Id_Entitat, (int)FunctionsMimezo.TipusEntitat.Comercial);
 
             if (EntitatComercial.EstaCarregat)
             {
@@ -388,7 +388,7 @@ namespace TelleZo.Llistats.Entitats
 
                 entitat.Id = _rowComercial.Id_Comercial;
                 entitat.Id_Entitat = _rowComercial.Id_Entitat;
-                entitat.TipusEntitat = 2;
+                entitat.TipusEntitat = (int)FunctionsMimezo.TipusEntitat.Comercial;
                 entitat.RadPaneGroup = RadPaneGroup;
                 // Entitat and its buttons are created and edited on the UI thread through the
                 // Dispatcher.
