@@ -3,6 +3,7 @@ using System.Data;
 using System.Linq;
 using Sys.CoreGestor.BLL.Clients;
 using Sys.CoreGestor.BLL.FormesPagaments;
+using Sys.CoreGestor.Common.Utility;
 using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.DAL.Documents.DSDocumentsTableAdapters;
 using Sys.CoreGestor.DAL.Entitats;
@@ -126,7 +127,7 @@ namespace Sys.CoreGestor.BLL.Documents.Venda
                 _filaFactura = _ds.FacturesVenda.NewFacturesVendaRow();
                 _filaFactura.Id_Document = _filaDocument.Id_Document;
                 _filaFactura.Tancat = false;
-                _filaFactura.EstatFactura = 0;
+                _filaFactura.EstatFactura = (int)Constant.EnumAccions.EstatFactura.Cap;
                 _ds.FacturesVenda.AddFacturesVendaRow(_filaFactura);
                 res = true;
             }

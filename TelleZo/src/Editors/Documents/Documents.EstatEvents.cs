@@ -12,6 +12,7 @@ using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Controls.Scheduler;
 using Sys.CoreGestor.DAL.Projectes;
 using Sys.CoreGestor.DAL.Documents;
+using Sys.CoreGestor.Common.Utility;
 
 namespace TelleZo.Editors.Documents
 {
@@ -362,7 +363,7 @@ namespace TelleZo.Editors.Documents
                     // read the value just chosen.
                     _gestorFactura.FilaFactura.EstatFactura = (int)CmbEstatFactura.SelectedValue;
 
-                    if (_gestorFactura.FilaFactura.EstatFactura == 0)
+                    if (_gestorFactura.FilaFactura.EstatFactura == (int)Constant.EnumAccions.EstatFactura.Cap)
                     {
                         // Rows marked Deleted are filtered out because reading their columns
                         // throws in ADO.NET. The ToArray snapshot keeps the loop independent of
@@ -385,7 +386,7 @@ namespace TelleZo.Editors.Documents
                             }
                         }
                     }
-                    else if (_gestorFactura.FilaFactura.EstatFactura == 2)
+                    else if (_gestorFactura.FilaFactura.EstatFactura == (int)Constant.EnumAccions.EstatFactura.Pagada)
                     {
                         var rebuts = _gestorFactura.DataSet.Rebuts.Cast<DSDocuments.RebutsRow>().Where(rebut => rebut.RowState != DataRowState.Deleted).ToArray();
 

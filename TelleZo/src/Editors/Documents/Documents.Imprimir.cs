@@ -10,6 +10,7 @@ using TelleZo.Editors.Documents;
 using Sys.CoreControls;
 using Sys.CoreGestor.BLL.Documents;
 using Sys.CoreGestor.DAL.Documents;
+using Sys.CoreGestor.Common.Utility;
 using Sys.CoreGestor.XMLClasses;
 using Telerik.Windows.Controls;
 using System.IO;
@@ -78,44 +79,44 @@ namespace TelleZo.Editors.Documents
                                 // gives 2.
                                 if (imPagat == _gestorFactura.FilaDocument.Import)
                                 {
-                                    _gestorFactura.FilaFactura.EstatFactura = 2;
+                                    _gestorFactura.FilaFactura.EstatFactura = (int)Constant.EnumAccions.EstatFactura.Pagada;
                                     // The handler is detached while the combo is set from code so
                                     // that CmbEstatFactura_SelectionChanged does not fire for a
                                     // value the code chose; it must be reattached afterwards or
                                     // later user changes are ignored.
                                     CmbEstatFactura.SelectionChanged -= CmbEstatFactura_SelectionChanged;
-                                    CmbEstatFactura.SelectedValue = 2;
+                                    CmbEstatFactura.SelectedValue = (int)Constant.EnumAccions.EstatFactura.Pagada;
                                     CmbEstatFactura.SelectionChanged += CmbEstatFactura_SelectionChanged;
                                 }
                                 else
                                 {
-                                    _gestorFactura.FilaFactura.EstatFactura = 1;
+                                    _gestorFactura.FilaFactura.EstatFactura = (int)Constant.EnumAccions.EstatFactura.ParcialmentPagada;
                                     CmbEstatFactura.SelectionChanged -= CmbEstatFactura_SelectionChanged;
-                                    CmbEstatFactura.SelectedValue = 1;
+                                    CmbEstatFactura.SelectedValue = (int)Constant.EnumAccions.EstatFactura.ParcialmentPagada;
                                     CmbEstatFactura.SelectionChanged += CmbEstatFactura_SelectionChanged;
                                 }
                             }
                             else if(imPagat == decimal.Zero)
                             {
-                                _gestorFactura.FilaFactura.EstatFactura = 0;
+                                _gestorFactura.FilaFactura.EstatFactura = (int)Constant.EnumAccions.EstatFactura.Cap;
                                 CmbEstatFactura.SelectionChanged -= CmbEstatFactura_SelectionChanged;
-                                CmbEstatFactura.SelectedValue = 0;
+                                CmbEstatFactura.SelectedValue = (int)Constant.EnumAccions.EstatFactura.Cap;
                                 CmbEstatFactura.SelectionChanged += CmbEstatFactura_SelectionChanged;
                             }
                         }
                         else
                         {
-                            _gestorFactura.FilaFactura.EstatFactura = 0;
+                            _gestorFactura.FilaFactura.EstatFactura = (int)Constant.EnumAccions.EstatFactura.Cap;
                             CmbEstatFactura.SelectionChanged -= CmbEstatFactura_SelectionChanged;
-                            CmbEstatFactura.SelectedValue = 0;
+                            CmbEstatFactura.SelectedValue = (int)Constant.EnumAccions.EstatFactura.Cap;
                             CmbEstatFactura.SelectionChanged += CmbEstatFactura_SelectionChanged;
                         }
                     }
                     else
                     {
-                        _gestorFactura.FilaFactura.EstatFactura = 0;
+                        _gestorFactura.FilaFactura.EstatFactura = (int)Constant.EnumAccions.EstatFactura.Cap;
                         CmbEstatFactura.SelectionChanged -= CmbEstatFactura_SelectionChanged;
-                        CmbEstatFactura.SelectedValue = 0;
+                        CmbEstatFactura.SelectedValue = (int)Constant.EnumAccions.EstatFactura.Cap;
                         CmbEstatFactura.SelectionChanged += CmbEstatFactura_SelectionChanged;
                     }
                 }

@@ -6,6 +6,7 @@ using System.Windows.Data;
 using System.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using Sys.CoreGestor.DAL.Documents;
+using Sys.CoreGestor.Common.Utility;
 using TelleZo.Resources.idiomas;
 using Telerik.Windows.Data;
 using Microsoft.Win32;
@@ -118,7 +119,7 @@ namespace TelleZo.Editors.Entitats
                 if (factura.DataSet.LlistaFactures.Count > 0)
                 {
                     //Facturas
-                    var listaFacturas = factura.DataSet.LlistaFactures.Cast<Sys.CoreGestor.DAL.Documents.DSDocuments.LlistaFacturesRow>().Where(factura2 => factura2.RowState != System.Data.DataRowState.Deleted && factura2.Id_Client == _gestorClients.FilaClient.Id_Client && factura2.EstadoFactura != 2).ToArray();
+                    var listaFacturas = factura.DataSet.LlistaFactures.Cast<Sys.CoreGestor.DAL.Documents.DSDocuments.LlistaFacturesRow>().Where(factura2 => factura2.RowState != System.Data.DataRowState.Deleted && factura2.Id_Client == _gestorClients.FilaClient.Id_Client && factura2.EstadoFactura != (int)Constant.EnumAccions.EstatFactura.Pagada).ToArray();
 
                     using (var d = new DSDocuments())
                     {
@@ -130,7 +131,7 @@ namespace TelleZo.Editors.Entitats
                     }
 
                     //FacturasPagadas
-                    listaFacturas = factura.DataSet.LlistaFactures.Cast<Sys.CoreGestor.DAL.Documents.DSDocuments.LlistaFacturesRow>().Where(factura2 => factura2.RowState != System.Data.DataRowState.Deleted && factura2.Id_Client == _gestorClients.FilaClient.Id_Client && factura2.EstadoFactura == 2).ToArray();
+                    listaFacturas = factura.DataSet.LlistaFactures.Cast<Sys.CoreGestor.DAL.Documents.DSDocuments.LlistaFacturesRow>().Where(factura2 => factura2.RowState != System.Data.DataRowState.Deleted && factura2.Id_Client == _gestorClients.FilaClient.Id_Client && factura2.EstadoFactura == (int)Constant.EnumAccions.EstatFactura.Pagada).ToArray();
 
                     using (var d = new DSDocuments())
                     {

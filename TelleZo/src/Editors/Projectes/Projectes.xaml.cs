@@ -13,6 +13,7 @@ using Telerik.Windows.Controls.GridView;
 using Sys.CoreGestor.BLL.Documents.Venda;
 using Sys.CoreGestor.DAL.Documents;
 using Sys.CoreGestor.BLL.StoredFiles;
+using Sys.CoreGestor.Common.Utility;
 
 namespace TelleZo.Editors.Projectes
 {
@@ -327,14 +328,14 @@ namespace TelleZo.Editors.Projectes
                 if (editorFactura.DataSet.FacturesVendaVista.Count > 0)
                 {
                     // Facturas pendientes
-                    var vistes = editorFactura.DataSet.FacturesVendaVista.Cast<DSDocuments.FacturesVendaVistaRow>().Where(factura => factura.RowState != DataRowState.Deleted && factura.EstatFactura != 2).ToArray();
+                    var vistes = editorFactura.DataSet.FacturesVendaVista.Cast<DSDocuments.FacturesVendaVistaRow>().Where(factura => factura.RowState != DataRowState.Deleted && factura.EstatFactura != (int)Constant.EnumAccions.EstatFactura.Pagada).ToArray();
                     var ds = new DSDocuments();
                     ds.EnforceConstraints = false;
                     ds.Merge(vistes);
                     RadGridFactures.DataContext = ds;
                     RadGridFactures.ItemsSource = ds.FacturesVendaVista;
                     // Facturas pagadas
-                    vistes = editorFactura.DataSet.FacturesVendaVista.Cast<DSDocuments.FacturesVendaVistaRow>().Where(factura => factura.RowState != DataRowState.Deleted && factura.EstatFactura == 2).ToArray();
+                    vistes = editorFactura.DataSet.FacturesVendaVista.Cast<DSDocuments.FacturesVendaVistaRow>().Where(factura => factura.RowState != DataRowState.Deleted && factura.EstatFactura == (int)Constant.EnumAccions.EstatFactura.Pagada).ToArray();
                     ds = new DSDocuments();
                     ds.EnforceConstraints = false;
                     ds.Merge(vistes);
@@ -1022,30 +1023,30 @@ namespace TelleZo.Editors.Projectes
                                     if (importPagaments == gestorFactura.FilaDocument.Import)
                                     {
                                         // Factura pagada
-                                        gestorFactura.FilaFactura.EstatFactura = 2;
+                                        gestorFactura.FilaFactura.EstatFactura = (int)Constant.EnumAccions.EstatFactura.Pagada;
                                     }
                                     else
                                     {
                                         // Factura pagada parcialment
-                                        gestorFactura.FilaFactura.EstatFactura = 1;
+                                        gestorFactura.FilaFactura.EstatFactura = (int)Constant.EnumAccions.EstatFactura.ParcialmentPagada;
                                     }
                                 }
                                 else if (importPagaments == 0)
                                 {
                                     // Factura pendent de pagament
-                                    gestorFactura.FilaFactura.EstatFactura = 0;
+                                    gestorFactura.FilaFactura.EstatFactura = (int)Constant.EnumAccions.EstatFactura.Cap;
                                 }
                             }
                             else
                             {
                                 // Factura pendent de pagament
-                                gestorFactura.FilaFactura.EstatFactura = 0;
+                                gestorFactura.FilaFactura.EstatFactura = (int)Constant.EnumAccions.EstatFactura.Cap;
                             }
                         }
                         else
                         {
                             // Factura pendent de pagament (no hi ha recibos)
-                            gestorFactura.FilaFactura.EstatFactura = 0;
+                            gestorFactura.FilaFactura.EstatFactura = (int)Constant.EnumAccions.EstatFactura.Cap;
                         }
 
                         // Por si nos quedamos en este editor
