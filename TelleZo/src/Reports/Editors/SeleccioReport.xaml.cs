@@ -72,19 +72,19 @@ namespace TelleZo.Reports.Editors
                     // adds 2. For example, 2 means images without data.
                     switch (UserSession.instance().CurrentUserGestor.FilaUsuari.ImpressioPressupost)
                     {
-                        case 0:
+                        case (int)Document.ImpressioPressupost.Pdf:
                             ChkImatge.IsChecked = _ambImatges = true;
                             ChkDades.IsChecked = _ambDades = true;
                             break;
-                        case 1:
+                        case (int)Document.ImpressioPressupost.SenseImatges:
                             ChkImatge.IsChecked = _ambImatges = false;
                             ChkDades.IsChecked = _ambDades = true;
                             break;
-                        case 2:
+                        case (int)Document.ImpressioPressupost.SenseDades:
                             ChkImatge.IsChecked = _ambImatges = true;
                             ChkDades.IsChecked = _ambDades = false;
                             break;
-                        case 3:
+                        case (int)Document.ImpressioPressupost.SenseImatgesSenseDades:
                             ChkImatge.IsChecked = _ambImatges = false;
                             ChkDades.IsChecked = _ambDades = false;
                             break;
@@ -115,42 +115,42 @@ namespace TelleZo.Reports.Editors
                     // data.
                     switch (UserSession.instance().CurrentUserGestor.FilaUsuari.ImpressioAlbara)
                     {
-                        case 0:
+                        case (int)Document.ImpressioAlbara.Pdf:
                             ChkImatge.IsChecked = _ambImatges = true;
                             ChkValorat.IsChecked = _valorat = true;
                             ChkDades.IsChecked = _ambDades = true;
                             break;
-                        case 1:
+                        case (int)Document.ImpressioAlbara.NoValorat:
                             ChkImatge.IsChecked = _ambImatges = true;
                             ChkValorat.IsChecked = _valorat = false;
                             ChkDades.IsChecked = _ambDades = true;
                             break;
-                        case 2:
+                        case (int)Document.ImpressioAlbara.SenseImatges:
                             ChkImatge.IsChecked = _ambImatges = false;
                             ChkValorat.IsChecked = _valorat = true;
                             ChkDades.IsChecked = _ambDades = true;
                             break;
-                        case 3:
+                        case (int)Document.ImpressioAlbara.SenseImatgesNoValorat:
                             ChkImatge.IsChecked = _ambImatges = false;
                             ChkValorat.IsChecked = _valorat = false;
                             ChkDades.IsChecked = _ambDades = true;
                             break;
-                        case 4:
+                        case (int)Document.ImpressioAlbara.SenseDades:
                             ChkImatge.IsChecked = _ambImatges = true;
                             ChkValorat.IsChecked = _valorat = true;
                             ChkDades.IsChecked = _ambDades = false;
                             break;
-                        case 5:
+                        case (int)Document.ImpressioAlbara.SenseDadesNoValorat:
                             ChkImatge.IsChecked = _ambImatges = true;
                             ChkValorat.IsChecked = _valorat = false;
                             ChkDades.IsChecked = _ambDades = false;
                             break;
-                        case 6:
+                        case (int)Document.ImpressioAlbara.SenseDadesSenseImatges:
                             ChkImatge.IsChecked = _ambImatges = false;
                             ChkValorat.IsChecked = _valorat = true;
                             ChkDades.IsChecked = _ambDades = false;
                             break;
-                        case 7:
+                        case (int)Document.ImpressioAlbara.SenseDadesSenseImatgesNoValorat:
                             ChkImatge.IsChecked = _ambImatges = false;
                             ChkValorat.IsChecked = _valorat = false;
                             ChkDades.IsChecked = _ambDades = false;
