@@ -26,10 +26,10 @@ namespace TelleZo
         {
             long? IdProveidor = null;
             List<long> idsProveidors = new List<long>();
-            // Finishing materials (type 2) are loaded only when the table is empty, so they are
+            // Finishing materials (Acabats) are loaded only when the table is empty, so they are
             // read from the database once per instance.
             if (_auxAcabats2.DataSet.Articles.Rows.Count == 0)
-                _auxAcabats2.fillArticlesByTipusMaterial(2);
+                _auxAcabats2.fillArticlesByTipusMaterial((int)Article.TipusMaterial.Acabats);
 
             int? IdSerie = null;
             List<long> idsSeries = new List<long>();
@@ -82,12 +82,12 @@ namespace TelleZo
 
             // busquem els que cumpleixin estar a la llista
             acabAnt = _auxAcabats2.DataSet.Articles.Where(art => art.RowState != DataRowState.Deleted
-                                                            && art.Id_TipusMaterial == 2
+                                                            && art.Id_TipusMaterial == (int)Article.TipusMaterial.Acabats
                                                             && idsProveidors.Contains(art.Id_Article)
                                                             && idsSeries.Contains(art.Id_Article)).Select(art => art.Id_Article).ToList();
 
             DSFamiliesArticles.ArticlesRow[] rowsAnt = _auxAcabats2.DataSet.Articles.Where(art => art.RowState != DataRowState.Deleted
-                                                            && art.Id_TipusMaterial == 2
+                                                            && art.Id_TipusMaterial == (int)Article.TipusMaterial.Acabats
                                                             && acabAnt.Contains(art.Id_Article)).ToArray();
             if (rowsAnt.Length > 0)
             {
@@ -96,9 +96,9 @@ namespace TelleZo
 
             // hem d'afegir tots els acabats en cas que no hi estiguin
             DSFamiliesArticles.ArticlesRow[] rowsAdd = _auxAcabats2.DataSet.Articles.Where(art => art.RowState != DataRowState.Deleted
-                                                            && art.Id_TipusMaterial == 2
+                                                            && art.Id_TipusMaterial == (int)Article.TipusMaterial.Acabats
                                                             && !acabAnt.Contains(art.Id_Article)).ToArray();
-            // The result holds every type 2 row, deleted rows excepted, that is not in acabAnt.
+            // The result holds every Acabats row, deleted rows excepted, that is not in acabAnt.
             // When acabAnt is empty, that is all finishing materials.
             if (rowsAdd.Length > 0)
             {

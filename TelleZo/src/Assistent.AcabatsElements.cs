@@ -35,7 +35,7 @@ namespace TelleZo
             {
                 // Articles are loaded only when the table is empty, so reopening the assistant
                 // reuses the rows already loaded, including any local changes to them.
-                _auxAcabats.fillArticlesByTipusMaterial(2);
+                _auxAcabats.fillArticlesByTipusMaterial((int)Sys.CoreGestor.BLL.Articles.Article.TipusMaterial.Acabats);
             }
 
             int? IdSerie = null;
@@ -102,7 +102,7 @@ namespace TelleZo
             // Then fille the dataset with the values of the provider
             var tmpArticles = _auxAcabats.DataSet.Articles.Cast<DSFamiliesArticles.ArticlesRow>().Where(art =>
                                                                                                       art.RowState != DataRowState.Deleted &&
-                                                                                                      art.Id_TipusMaterial == 2 &&
+                                                                                                      art.Id_TipusMaterial == (int)Sys.CoreGestor.BLL.Articles.Article.TipusMaterial.Acabats &&
                                                                                                       ((IdProveidor == null || idsProveidors.Contains(art.Id_Article)) &&
                                                                                                       (IdSerie == null || idsSeries.Contains(art.Id_Article)))).ToArray();
 

@@ -373,9 +373,9 @@ namespace TelleZo
                     item.NomColor = Color.Colors[0].Nom;
             }
 
-            // Only articles of material type 17 carry a serialized model in Imatge. For those, the
+            // Only articles of material type Panel carry a serialized model in Imatge. For those, the
             // interior glass polygon image is shown on the item and kept in _imagenPoligono.
-            if (lineaArt.Id_TipusMaterial == 17)
+            if (lineaArt.Id_TipusMaterial == (int)Sys.CoreGestor.BLL.Articles.Article.TipusMaterial.Panel)
             {
                 try
                 {

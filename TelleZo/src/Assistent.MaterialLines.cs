@@ -92,9 +92,9 @@ namespace TelleZo
                                 // a change.
                                 if ((int)searchingControlSeriesItem.SelectedItem != old_id_serie)
                                 {
-                                    // Type 3 lines keep their colour and prices. Only the series
+                                    // Muntatge lines keep their colour and prices. Only the series
                                     // id and name change.
-                                    if (itemMaterial.IntTipusMaterial == 3)
+                                    if (itemMaterial.IntTipusMaterial == (int)Article.TipusMaterial.Muntatge)
                                     {
                                         itemMaterial.Id_Serie = (int)searchingControlSeriesItem.SelectedItem;
                                         itemMaterial.NomSerie = searchingControlSeriesItem.SelectedDescripcion;
@@ -145,7 +145,7 @@ namespace TelleZo
                 // down. Otherwise the base-price change could never be detected.
                 bool preuBaseCanvi = sender.PreuVenda != sender.PreuBaseVenda;
 
-                if (sender.IntTipusMaterial == 2) // ACABATS
+                if (sender.IntTipusMaterial == (int)Article.TipusMaterial.Acabats) // ACABATS
                 {
                     if (_itemAcabat != null)
                     {
@@ -197,7 +197,7 @@ namespace TelleZo
                     {
                         try
                         {
-                            if (sender.IntTipusMaterial == 1)
+                            if (sender.IntTipusMaterial == (int)Article.TipusMaterial.Model)
                             {
                                 // Only grids holding fewer than two rows are rebound after a
                                 // base-price change. Larger grids show the new value without a
@@ -205,37 +205,37 @@ namespace TelleZo
                                 if (RadGridModel.Items.Count < 2)
                                     RadGridModel.Rebind();
                             }
-                            if (sender.IntTipusMaterial == 7)
+                            if (sender.IntTipusMaterial == (int)Article.TipusMaterial.Mosquitera)
                             {
                                 if (RadGridMosquitera.Items.Count < 2)
                                     RadGridMosquitera.Rebind();
                             }
-                            if (sender.IntTipusMaterial == 3)
+                            if (sender.IntTipusMaterial == (int)Article.TipusMaterial.Muntatge)
                             {
                                 if (RadGridMuntatge.Items.Count < 2)
                                     RadGridMuntatge.Rebind();
                             }
-                            if (sender.IntTipusMaterial == 4 || sender.IntTipusMaterial == 16)
+                            if (sender.IntTipusMaterial == (int)Article.TipusMaterial.Registre || sender.IntTipusMaterial == (int)Article.TipusMaterial.Monobloc)
                             {
                                 if (RadGridPersiana.Items.Count < 2)
                                     RadGridPersiana.Rebind();
                             }
-                            if (sender.IntTipusMaterial == 6)
+                            if (sender.IntTipusMaterial == (int)Article.TipusMaterial.Tapajunts)
                             {
                                 if (RadGridTapajunts.Items.Count < 2)
                                     RadGridTapajunts.Rebind();
                             }
-                            if (sender.IntTipusMaterial == 9)
+                            if (sender.IntTipusMaterial == (int)Article.TipusMaterial.Transport)
                             {
                                 if (RadGridTransport.Items.Count < 2)
                                     RadGridTransport.Rebind();
                             }
-                            if (sender.IntTipusMaterial == 8)
+                            if (sender.IntTipusMaterial == (int)Article.TipusMaterial.Varis)
                             {
                                 if (RadGridVaris.Items.Count < 2)
                                     RadGridVaris.Rebind();
                             }
-                            if (sender.IntTipusMaterial == 5 || sender.IntTipusMaterial == 17)
+                            if (sender.IntTipusMaterial == (int)Article.TipusMaterial.Vidre || sender.IntTipusMaterial == (int)Article.TipusMaterial.Panel)
                             {
                                 if (RadGridVidre.Items.Count < 2)
                                     RadGridVidre.Rebind();

@@ -309,10 +309,10 @@ namespace TelleZo
                                              ser.Id_Serie == (int)searchingControlSerie.SelectedItem
                                          select ser).First<DSFamiliesArticles.ArticleProveidorSerieRow>();
 
-                            // Limits are enforced only for material type 1. Other material types
+                            // Limits are enforced only for material type Model. Other material types
                             // always clear both warnings. As on the document-line path, a null
                             // limit pair is flagged and a pair of zeros means "no limit".
-                            if (this.gestorArticles.FilaArticle.Id_TipusMaterial == 1)
+                            if (this.gestorArticles.FilaArticle.Id_TipusMaterial == (int)Article.TipusMaterial.Model)
                             {
                                 resultAmple = !serie.IsAmpleMinimNull() && !serie.IsAmpleMaximNull() &&
                                     ((serie.AmpleMinim <= 0 && serie.AmpleMaxim <= 0) || (serie.AmpleMaxim >= LocalElFinal && serie.AmpleMinim <= LocalElFinal));

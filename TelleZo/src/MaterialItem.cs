@@ -360,7 +360,7 @@ namespace TelleZo
             _tipusMaterial = Article.TipusMaterial.Nothing;
             // The numeric codes are set directly here rather than derived from the enum values
             // above.
-            _intTipusMaterial = 8;
+            _intTipusMaterial = (short)Article.TipusMaterial.Varis;
             _tipoCalculo = Article.TipoCalculo.Nothing;
             _intTipoCalculo = 1;
             _id_Article = 0;

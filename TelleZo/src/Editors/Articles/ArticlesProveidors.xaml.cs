@@ -148,13 +148,13 @@ namespace TelleZo.Editors.Articles
 			ColAltoMin.IsVisible				= true;
 			ColAnchoMax.IsVisible				= true;
 			ColAnchoMin.IsVisible				= true;
-			// The glass limit, discount and default columns apply only to material type 1. The
+			// The glass limit, discount and default columns apply only to material type Model. The
 			// minimum-to-invoice column shows only for calculation types 3 and 4.
-			ColCristalMax.IsVisible				= _gestorArticles.FilaArticle.Id_TipusMaterial == 1;
-			ColCristalMin.IsVisible				= _gestorArticles.FilaArticle.Id_TipusMaterial == 1;
-			ColDescuentoAlto.IsVisible			= _gestorArticles.FilaArticle.Id_TipusMaterial == 1;
-			ColDescuentoAncho.IsVisible			= _gestorArticles.FilaArticle.Id_TipusMaterial == 1;
-			ColPredeterminada.IsVisible			= _gestorArticles.FilaArticle.Id_TipusMaterial == 1;
+			ColCristalMax.IsVisible				= _gestorArticles.FilaArticle.Id_TipusMaterial == (int)Article.TipusMaterial.Model;
+			ColCristalMin.IsVisible				= _gestorArticles.FilaArticle.Id_TipusMaterial == (int)Article.TipusMaterial.Model;
+			ColDescuentoAlto.IsVisible			= _gestorArticles.FilaArticle.Id_TipusMaterial == (int)Article.TipusMaterial.Model;
+			ColDescuentoAncho.IsVisible			= _gestorArticles.FilaArticle.Id_TipusMaterial == (int)Article.TipusMaterial.Model;
+			ColPredeterminada.IsVisible			= _gestorArticles.FilaArticle.Id_TipusMaterial == (int)Article.TipusMaterial.Model;
             ColId_ArticleProveidorSerie.IsVisible = false;
 			ColMinimoAFacturar.IsVisible		= _gestorArticles.FilaArticle.Id_TipusCalcul == 3 || _gestorArticles.FilaArticle.Id_TipusCalcul == 4;
 			
@@ -274,7 +274,7 @@ namespace TelleZo.Editors.Articles
 			if (_gestorArticles.FilaArticle.IsAltNull() == false)
 				alt				= _gestorArticles.FilaArticle.Alt;
 
-			var formEditing		= new ArticlesProveidorsSeries(rowEditing, false, _gestorArticles.FilaArticle.Id_TipusMaterial == 1, (Article.TipoCalculo)_gestorArticles.FilaArticle.Id_TipusCalcul, ample, alt);
+			var formEditing		= new ArticlesProveidorsSeries(rowEditing, false, _gestorArticles.FilaArticle.Id_TipusMaterial == (int)Article.TipusMaterial.Model, (Article.TipoCalculo)_gestorArticles.FilaArticle.Id_TipusCalcul, ample, alt);
 
 			this.IsEnabled = false;
 
@@ -296,9 +296,9 @@ namespace TelleZo.Editors.Articles
 
                 if (!isExists)
                 {
-                    // The single-default rule applies only to material type 1, the same condition
+                    // The single-default rule applies only to material type Model, the same condition
                     // that shows the default column.
-                    if(_gestorArticles.FilaArticle.Id_TipusMaterial == 1)
+                    if(_gestorArticles.FilaArticle.Id_TipusMaterial == (int)Article.TipusMaterial.Model)
                     {
                         if (rowEditing.Predeterminat)
                         {//Só puede haber una predeterminada
@@ -313,7 +313,7 @@ namespace TelleZo.Editors.Articles
                         else
                         {//si no hay ninguna predeterminada, añade una predeterminada
                             // If no other row is marked as default, the new series becomes the
-                            // default, so the first series added for material type 1 is always the
+                            // default, so the first series added for material type Model is always the
                             // default.
                             var results = (DSFamiliesArticles.ArticleProveidorSerieRow[])_gestorArticles.DataSet.ArticleProveidorSerie.Select("Predeterminat = 1 AND Id_Serie <> " + rowEditing.Id_Serie);
 
@@ -391,7 +391,7 @@ namespace TelleZo.Editors.Articles
 							alt								= (decimal)modelo.Dimensiones.Y;
 						}
 
-						var formEditing		= new ArticlesProveidorsSeries(rowEditing, true, _gestorArticles.FilaArticle.Id_TipusMaterial == 1, (Article.TipoCalculo)_gestorArticles.FilaArticle.Id_TipusCalcul, ample, alt);
+						var formEditing		= new ArticlesProveidorsSeries(rowEditing, true, _gestorArticles.FilaArticle.Id_TipusMaterial == (int)Article.TipusMaterial.Model, (Article.TipoCalculo)_gestorArticles.FilaArticle.Id_TipusCalcul, ample, alt);
 
 						this.IsEnabled = false;
 
@@ -454,7 +454,7 @@ namespace TelleZo.Editors.Articles
                             else
                                 _dsSeries.ArticleProveidorSerie.First(t => t.RowState != DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).SetImatgeNull();
 
-							if (_gestorArticles.FilaArticle.Id_TipusMaterial == 1)
+							if (_gestorArticles.FilaArticle.Id_TipusMaterial == (int)Article.TipusMaterial.Model)
 							{
 								_dsSeries.ArticleProveidorSerie.First(t => t.RowState != DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).DescompteAlt = rowEditing.DescompteAlt;
 								_dsSeries.ArticleProveidorSerie.First(t => t.RowState != DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).DescompteAmple = rowEditing.DescompteAmple;

@@ -173,11 +173,11 @@ namespace TelleZo.Editors.Articles
                 }
             }
 
-            // Material type 1 hides the default column of the price grid; every other type,
+            // Material type Model hides the default column of the price grid; every other type,
             // including an unset one, shows it.
-            ColPerDefecte.IsVisible = _idTipusMaterial != 1;
+            ColPerDefecte.IsVisible = _idTipusMaterial != (int)Article.TipusMaterial.Model;
 
-            if (_idTipusMaterial == 1)
+            if (_idTipusMaterial == (int)Article.TipusMaterial.Model)
             {
                 LbNumFulles.Visibility = Visibility.Hidden;
                 TxtNumFulles.Visibility = Visibility.Hidden;
@@ -189,9 +189,9 @@ namespace TelleZo.Editors.Articles
                 TxtProfunditat.Visibility = Visibility.Hidden;
                 BtCanviarFoto.Text = TelleZo.Resources.idiomas.idiomas.editar_imagen;
             }
-            else if ((_idTipusMaterial == 10) || (_idTipusMaterial == 11) ||
-                (_idTipusMaterial == 12) || (_idTipusMaterial == 13) ||
-                (_idTipusMaterial == 14) || (_idTipusMaterial == 15))
+            else if ((_idTipusMaterial == (int)Article.TipusMaterial.Marco) || (_idTipusMaterial == (int)Article.TipusMaterial.Hoja) ||
+                (_idTipusMaterial == (int)Article.TipusMaterial.Junquillo) || (_idTipusMaterial == (int)Article.TipusMaterial.Poste) ||
+                (_idTipusMaterial == (int)Article.TipusMaterial.Barrotillo) || (_idTipusMaterial == (int)Article.TipusMaterial.Lama))
             {
                 LbAlt.Visibility = Visibility.Visible;
                 TxtAlt.Visibility = Visibility.Visible;
@@ -217,7 +217,7 @@ namespace TelleZo.Editors.Articles
             }
 
             //Espesor Vidrio
-            if (_idTipusMaterial == 5)
+            if (_idTipusMaterial == (int)Article.TipusMaterial.Vidre)
             {
                 LbGruixVidre.Text = TelleZo.Resources.idiomas.idiomas.grueso_vidrio;
                 LbGruixVidre.Visibility = Visibility.Visible;
@@ -225,7 +225,7 @@ namespace TelleZo.Editors.Articles
                 LbKg.Visibility = Visibility.Visible;
                 TxtKg.Visibility = Visibility.Visible;
             }
-            else if (_idTipusMaterial == 17)
+            else if (_idTipusMaterial == (int)Article.TipusMaterial.Panel)
             {
                 LbGruixVidre.Text = TelleZo.Resources.idiomas.idiomas.grueso_panel;
                 LbGruixVidre.Visibility = Visibility.Visible;

@@ -181,9 +181,9 @@ namespace TelleZo.Editors.Articles
                 colVidreMinim.Width = 60;
                 colVidreMinim.IsFilterable = false;
                 colVidreMinim.DataFormatString = "f0";
-                // The glass size limits are shown only when _idTipusMaterial is 1. For any other
+                // The glass size limits are shown only when _idTipusMaterial is Model. For any other
                 // material type, the columns exist but stay hidden.
-                colVidreMinim.IsVisible = (_idTipusMaterial == 1);
+                colVidreMinim.IsVisible = (_idTipusMaterial == (int)Sys.CoreGestor.BLL.Articles.Article.TipusMaterial.Model);
                 gdvDatos.Columns.Add(colVidreMinim);
 
                 GridViewDataColumn colVidreMaxim = new GridViewDataColumn();
@@ -198,7 +198,7 @@ namespace TelleZo.Editors.Articles
                 colVidreMaxim.Width = 60;
                 colVidreMaxim.IsFilterable = false;
                 colVidreMaxim.DataFormatString = "f0";
-                colVidreMaxim.IsVisible = (_idTipusMaterial == 1);
+                colVidreMaxim.IsVisible = (_idTipusMaterial == (int)Sys.CoreGestor.BLL.Articles.Article.TipusMaterial.Model);
                 gdvDatos.Columns.Add(colVidreMaxim);
 
                 // The width and height discounts follow the same material rule as the glass
@@ -215,7 +215,7 @@ namespace TelleZo.Editors.Articles
                 // "f2" always shows two decimals. For example, 12.5 is shown as 12.50.
                 colDescompteAmple.DataFormatString = "f2";
                 colDescompteAmple.IsFilterable = false;
-                colDescompteAmple.IsVisible = (_idTipusMaterial == 1);
+                colDescompteAmple.IsVisible = (_idTipusMaterial == (int)Sys.CoreGestor.BLL.Articles.Article.TipusMaterial.Model);
                 gdvDatos.Columns.Add(colDescompteAmple);
 
                 GridViewDataColumn colDescompteAlt = new GridViewDataColumn();
@@ -229,7 +229,7 @@ namespace TelleZo.Editors.Articles
                 colDescompteAlt.DataMemberBinding = new System.Windows.Data.Binding("[DescompteAlt]") { Mode = System.Windows.Data.BindingMode.OneWay };
                 colDescompteAlt.DataFormatString = "f2";
                 colDescompteAlt.IsFilterable = false;
-                colDescompteAlt.IsVisible = (_idTipusMaterial == 1);
+                colDescompteAlt.IsVisible = (_idTipusMaterial == (int)Sys.CoreGestor.BLL.Articles.Article.TipusMaterial.Model);
                 gdvDatos.Columns.Add(colDescompteAlt);
 
                 // The minimum to invoice is right-aligned with two decimals, like the other

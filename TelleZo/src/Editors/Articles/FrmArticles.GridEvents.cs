@@ -47,10 +47,10 @@ namespace TelleZo.Editors.Articles
                     h = Convert.ToDecimal(model.Dimensiones.Y);
                 }
 
-                // The flag passed is true only for material type 1, the same condition that later
+                // The flag passed is true only for material type Model, the same condition that later
                 // decides whether discounts, glass limits and the default flag are copied back.
                 ArticlesProveidorsSeries articlesProveidorsSeries = new ArticlesProveidorsSeries(rowEditing, true,
-                                                                                                 _gestorArticles.FilaArticle.Id_TipusMaterial == 1
+                                                                                                 _gestorArticles.FilaArticle.Id_TipusMaterial == (int)Sys.CoreGestor.BLL.Articles.Article.TipusMaterial.Model
                                                                                                  , (Sys.CoreGestor.BLL.Articles.Article.TipoCalculo)_gestorArticles.FilaArticle.Id_TipusCalcul, b, h);
                 // The main window is disabled while the modal dialog is open and re-enabled after
                 // it closes, whether or not the user accepted.
@@ -124,9 +124,9 @@ namespace TelleZo.Editors.Articles
                         _gestorArticles.DataSet.ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().SetImatgeNull();
 
                     // Discounts, glass limits and the default flag are written back only for
-                    // material type 1; for other types the default decided above stays only on the
+                    // material type Model; for other types the default decided above stays only on the
                     // edited row.
-                    if (_gestorArticles.FilaArticle.Id_TipusMaterial == 1)
+                    if (_gestorArticles.FilaArticle.Id_TipusMaterial == (int)Sys.CoreGestor.BLL.Articles.Article.TipusMaterial.Model)
                     {
                         _gestorArticles.DataSet.ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().DescompteAlt = rowEditing.DescompteAlt;
                         _gestorArticles.DataSet.ArticleProveidorSerie.Where(t => t.RowState != System.Data.DataRowState.Deleted && t.Id_ArticleProveidorSerie == rowEditing.Id_ArticleProveidorSerie).First().DescompteAmple = rowEditing.DescompteAmple;

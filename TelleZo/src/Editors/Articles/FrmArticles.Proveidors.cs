@@ -42,7 +42,7 @@ namespace TelleZo.Editors.Articles
                 // table. Adding it is left to the dialog, and FormResult reports whether it was
                 // accepted.
                 myNewRow.Id_Article = _gestorArticles.FilaArticle.Id_Article;
-                ArticlesProveidors2 frm = new ArticlesProveidors2(myNewRow, false, _gestorArticles, (_gestorArticles.FilaArticle.Id_TipusMaterial == 1));
+                ArticlesProveidors2 frm = new ArticlesProveidors2(myNewRow, false, _gestorArticles, (_gestorArticles.FilaArticle.Id_TipusMaterial == (int)Article.TipusMaterial.Model));
                 // The main window is disabled around ShowDialog and re-enabled afterwards. If
                 // ShowDialog throws, it stays disabled.
                 Application.Current.MainWindow.IsEnabled = false;

@@ -124,10 +124,10 @@ namespace TelleZo.Editors.Documents {
                         searchingControlProveidor_ValueChanged(sender, e);
                     };
 
-                    // For material type 1 the default series (Predeterminat) takes priority. Its
+                    // For material type Model the default series (Predeterminat) takes priority. Its
                     // image is used as the model and the article's image only supplies the
                     // dimensions.
-                    if (_gestorArticles.FilaArticle.Id_TipusMaterial == 1) {
+                    if (_gestorArticles.FilaArticle.Id_TipusMaterial == (int)Sys.CoreGestor.BLL.Articles.Article.TipusMaterial.Model) {
                         var rwSerie = _gestorArticles.DataSet.ArticleProveidorSerie.Where(x => x.RowState != System.Data.DataRowState.Deleted && x.Predeterminat == true);
                         if (rwSerie.Count() > 0) {
                             // The ArticleProveidorSerie lookup is not filtered by article, so it

@@ -149,8 +149,8 @@ namespace TelleZo.Editors.Documents
                         TxtQuantitat.Visibility = Visibility.Visible;
 
                         // For calculation type 1, width and height are shown only for material
-                        // type 17 articles, and only once the article is loaded.
-                        if (_gestorArticles.Loaded && _gestorArticles.FilaArticle.Id_TipusMaterial == 17)
+                        // type Panel articles, and only once the article is loaded.
+                        if (_gestorArticles.Loaded && _gestorArticles.FilaArticle.Id_TipusMaterial == (int)Article.TipusMaterial.Panel)
                         {
                             LbLargo.Visibility = Visibility.Visible;
                             TxtAmple.Visibility = Visibility.Visible;
