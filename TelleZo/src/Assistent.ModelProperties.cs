@@ -267,7 +267,7 @@ namespace TelleZo
                 if (cmbTipoApertura.SelectedValue != null)
                 {
                     // Model type 0 is repainted without rebuilding the model.
-                    if ((int)cmbTipoModelo.SelectedValue != 0)
+                    if ((int)cmbTipoModelo.SelectedValue != (int)TipoModelo.Imagen)
                         CreateModel();
                     PaintModel(false);
                 }
@@ -294,7 +294,7 @@ namespace TelleZo
                 if (ModeloSupport.getCastTipoModelo(Int32.Parse(cmbTipoModelo.SelectedValue.ToString())).Equals(TipoModelo.Corredera))
                 {
                     _IsLoading = true;
-                    cmbTipoApertura.SelectedValue = 6;
+                    cmbTipoApertura.SelectedValue = (int)TipoApertura.Corredera;
                     // An empty leaf field is treated like a count below two.
                     if (!txtNumFulles.Value.HasValue || !(Int32.Parse(txtNumFulles.Value.Value.ToString().Trim()) > 1))
                     {
@@ -312,7 +312,7 @@ namespace TelleZo
                 if (ModeloSupport.getCastTipoModelo(Int32.Parse(cmbTipoModelo.SelectedValue.ToString())).Equals(TipoModelo.Ventana))
                 {
                     _IsLoading = true;
-                    cmbTipoApertura.SelectedValue = 0;
+                    cmbTipoApertura.SelectedValue = (int)TipoApertura.Practicable;
                     _IsLoading = oldState;
                 }
                 if (ModeloSupport.getCastTipoModelo(Int32.Parse(cmbTipoModelo.SelectedValue.ToString())).Equals(TipoModelo.Corredera) ||
@@ -328,7 +328,7 @@ namespace TelleZo
                     // leaf count with a maximum of 0.
                     _IsLoading = true;
 
-                    cmbTipoApertura.SelectedValue = 8;
+                    cmbTipoApertura.SelectedValue = (int)TipoApertura.Fija;
                     btnDropDownPropDetails.IsEnabled = false;
 
                     txtNumFulles.IsEnabled = false;
@@ -340,7 +340,7 @@ namespace TelleZo
                 {
                     _IsLoading = true;
 
-                    cmbTipoApertura.SelectedValue = 8;
+                    cmbTipoApertura.SelectedValue = (int)TipoApertura.Fija;
                     btnDropDownPropDetails.IsEnabled = false;
                     txtNumFulles.IsEnabled = false;
                     txtNumFulles.Maximum = 0;
@@ -351,7 +351,7 @@ namespace TelleZo
                     _IsLoading = true;
 
                     // This type uses opening 0 and allows 0 to 10 leaves.
-                    cmbTipoApertura.SelectedValue = 0;
+                    cmbTipoApertura.SelectedValue = (int)TipoApertura.Practicable;
                     btnDropDownPropDetails.IsEnabled = true;
 
                     txtNumFulles.Minimum = 0;

@@ -1015,14 +1015,12 @@ namespace TelleZo.Desing
             // below still divides by the scale.
             areaAncho /= _model.ScalaX;
             areaAlto /= _model.ScalaY;
-            // The cast to int ties each case to the declared order of TipoPosition: 0 is top, 1
-            // right, 2 bottom and 3 left. Reordering that enum would silently swap which side each
-            // profile is drawn on. Any other position, such as Interior or Absoluta, falls through
+            // Any other position, such as Interior or Absoluta, falls through
             // to a plain rectangle.
-            switch ((int)poligono.TipoPosicion)
+            switch (poligono.TipoPosicion)
             {
                 //superior
-                case 0:                  
+                case TipoPosition.Superior:                  
                     // The top profile sits on the upper edge of the area. posy is the area centre
                     // plus half its height, minus the profile height. Example: centerY 300, area
                     // 400 canvas units high, profile 50 high at scale 1 gives posy 300 + 200 - 50
@@ -1056,7 +1054,7 @@ namespace TelleZo.Desing
                     break;
 
                 //inferior
-                case 2:                   
+                case TipoPosition.Inferior:                   
                     // The bottom profile starts at the lower value of the area, centerY minus half
                     // the height. This is the mirror of the top case: the cut-backs of A/B and C/D
                     // swap edges, so the mitres point the other way.
@@ -1081,7 +1079,7 @@ namespace TelleZo.Desing
                     break;
 
                 //derecha
-                case 1:
+                case TipoPosition.Derecha:
                     // The right profile's left edge is placed one profile width inside the right
                     // border of the area. Example: centerX 400, area 600 wide, profile 60 at scale
                     // 1 gives posx 400 + 300 - 60 = 640.
@@ -1111,7 +1109,7 @@ namespace TelleZo.Desing
                     break;
 
                 //izquierda
-                case 3:
+                case TipoPosition.Izquierda:
                     // The left profile starts at the left border of the area, so no correction by
                     // its own width is needed here, unlike the right side.
                     posx = centerX - areaAncho / 2; // trasllada una posicion logica a la izquierda
