@@ -199,7 +199,7 @@ namespace TelleZo
                                     }
 
 
-                                    if (materialItem.IntTipoCalculo == 4)
+                                    if (materialItem.IntTipoCalculo == (int)Sys.CoreGestor.BLL.Articles.Article.TipoCalculo.Metros)
                                     {
                                         materialItem.Alt = 1000;
                                         materialItem.Ample = 1000;
@@ -403,7 +403,7 @@ namespace TelleZo
                                 }
 
 
-                                if (materialItem.IntTipoCalculo == 4)
+                                if (materialItem.IntTipoCalculo == (int)Sys.CoreGestor.BLL.Articles.Article.TipoCalculo.Metros)
                                 {
                                     materialItem.Alt = 1000;
                                     materialItem.Ample = 1000;

@@ -100,11 +100,11 @@ namespace TelleZo
                     DSEntitats.ProveidorsVistaRow[] gpx;
 
 
-                    // With calculation type 2, suppliers are taken from the Taules rows. With any
+                    // With calculation type Taula, suppliers are taken from the Taules rows. With any
                     // other type they come from ArticlesTarifes. Only suppliers with a price entry
                     // for this article are offered. A supplier with several tariff rows appears
                     // once per row in gpx.
-                    if (gestorArticles.FilaArticle.Id_TipusCalcul == 2)
+                    if (gestorArticles.FilaArticle.Id_TipusCalcul == (int)Sys.CoreGestor.BLL.Articles.Article.TipoCalculo.Taula)
                     {
                         gpx = (from proveidor in gestorProveidors.DataSet.ProveidorsVista.Cast<DSEntitats.ProveidorsVistaRow>()
                                join tarifa in _docArticlesIntern.Taules on proveidor.Id_Proveidor equals tarifa.Id_Proveidor

@@ -55,10 +55,10 @@ namespace TelleZo
                         article.fillArticle(item.Id_Article, false);
                         DSColors.ColorsRow[] colorSentencia;
 
-                        // Calculation type 2 takes the article's colour groups from Taules. Every
+                        // Calculation type Taula takes the article's colour groups from Taules. Every
                         // other type takes them from ArticlesTarifes. The two queries differ only
                         // in that source table.
-                        if (item.IntTipoCalculo == 2)
+                        if (item.IntTipoCalculo == (int)Article.TipoCalculo.Taula)
                         {
                             // The chosen colour must belong to a colour group of this supplier,
                             // and that group must be linked to this article and series. The
@@ -118,7 +118,7 @@ namespace TelleZo
                             // The selected colour is not valid for this article and series. The
                             // same join is repeated without the colour filter to see whether
                             // exactly one supplier colour is possible.
-                            if (item.IntTipoCalculo == 2)
+                            if (item.IntTipoCalculo == (int)Article.TipoCalculo.Taula)
                             {
                                 colorSentencia = (from color in coloresProveidor.Colors.Cast<DSColors.ColorsRow>()
                                                   join rgcp in gestorProveidor.RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>()

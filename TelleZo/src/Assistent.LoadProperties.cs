@@ -102,9 +102,9 @@ namespace TelleZo
 
                     Article article = new Article();
                     article.fillPreus(gestorArticles.FilaArticle.Id_Article);
-                    // With calculation type 2, colours come from the article's Taules rows for the
+                    // With calculation type Taula, colours come from the article's Taules rows for the
                     // saved supplier and series. Other types use ArticlesTarifes.
-                    if (gestorArticles.FilaArticle.Id_TipusCalcul == 2)
+                    if (gestorArticles.FilaArticle.Id_TipusCalcul == (int)Article.TipoCalculo.Taula)
                     {
                         // The filter uses _idProveidorAnt and _idSeriaAnt. _idSeriaAnt is set only
                         // when the line has a series, so otherwise it keeps whatever value it held

@@ -118,9 +118,9 @@ namespace TelleZo
                     DSColors.ColorsRow[] arrayColumnes = null;
                     var gestorTaules = new Sys.CoreGestor.BLL.Articles.Article();
                     // fillPreus loads the tables used below. Taules is read when Id_TipusCalcul is
-                    // 2, and ArticlesTarifes for every other value.
+                    // Taula, and ArticlesTarifes for every other value.
                     gestorTaules.fillPreus(gestorArticles.FilaArticle.Id_Article);
-                    if (gestorArticles.FilaArticle.Id_TipusCalcul == 2)
+                    if (gestorArticles.FilaArticle.Id_TipusCalcul == (int)Article.TipoCalculo.Taula)
                     {
                         // A colour is offered when it belongs to one of the supplier's colour
                         // groups and that group appears in the article's Taules rows. A colour in

@@ -173,9 +173,9 @@ namespace TelleZo
 
                             }
 
-                            // For finish lines with calculation type 1, the height on the current
+                            // For finish lines with calculation type Directe, the height on the current
                             // finish item is cleared after each change.
-                            if (_itemAcabat.IntTipoCalculo == 1)
+                            if (_itemAcabat.IntTipoCalculo == (int)Article.TipoCalculo.Directe)
                             {
                                 // The handler is detached so that resetting Alt does not re-enter
                                 // this method for the same line.

@@ -109,10 +109,10 @@ namespace TelleZo
                     // Loads the article's price tables (Taules and ArticlesTarifes), which the
                     // colour joins below use to limit colours to groups that have a price.
                     art.fillPreus(gestorArticles.FilaArticle.Id_Article);
-                    // Calculation type 2 prices by table per supplier, series and article, so
+                    // Calculation type Taula prices by table per supplier, series and article, so
                     // colours come from Taules; any other type reads ArticlesTarifes, filtered by
                     // series or by rows without a series.
-                    if (gestorArticles.FilaArticle.Id_TipusCalcul == 2)
+                    if (gestorArticles.FilaArticle.Id_TipusCalcul == (int)Article.TipoCalculo.Taula)
                     {
                         //Busquem quins colors hi ha que pertanyin a un grup de color d'aquest proveidor
                         var queryResultProv = from col in gestorColores.DataSet.Colors.Cast<DSColors.ColorsRow>()
@@ -421,12 +421,12 @@ namespace TelleZo
                     dt = gestorProveidors.getProveidor(_idProveidorAnt);
                     DSColors.ColorsRow[] rowsProv;
                     // This path has no fallback when the supplier has no default colour relation;
-                    // rgcs is used only for calculation type 2.
+                    // rgcs is used only for calculation type Taula.
                     DSEntitats.RelacioGrupColorProveidorColorRow[] rgcs = dt.RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>().Where(rgcp => rgcp.RowState != DataRowState.Deleted && rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == _idProveidorAnt && rgcp.PerDefecte).ToArray();
 
                     Article art = new Article();
                     art.fillPreus(gestorArticles.FilaArticle.Id_Article);
-                    if (gestorArticles.FilaArticle.Id_TipusCalcul == 2)
+                    if (gestorArticles.FilaArticle.Id_TipusCalcul == (int)Article.TipoCalculo.Taula)
                     {
                         //Busquem tots els colors disponibles per aquesta serie
                         var queryResultProv2 = from col in gestorColores.DataSet.Colors.Cast<DSColors.ColorsRow>()

@@ -362,7 +362,7 @@ namespace TelleZo
             // above.
             _intTipusMaterial = (short)Article.TipusMaterial.Varis;
             _tipoCalculo = Article.TipoCalculo.Nothing;
-            _intTipoCalculo = 1;
+            _intTipoCalculo = (int)Article.TipoCalculo.Directe;
             _id_Article = 0;
             _description = string.Empty;
             _referencia = string.Empty;

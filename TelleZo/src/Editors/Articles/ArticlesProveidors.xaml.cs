@@ -149,14 +149,14 @@ namespace TelleZo.Editors.Articles
 			ColAnchoMax.IsVisible				= true;
 			ColAnchoMin.IsVisible				= true;
 			// The glass limit, discount and default columns apply only to material type Model. The
-			// minimum-to-invoice column shows only for calculation types 3 and 4.
+			// minimum-to-invoice column shows only for calculation types Superficie and Metros.
 			ColCristalMax.IsVisible				= _gestorArticles.FilaArticle.Id_TipusMaterial == (int)Article.TipusMaterial.Model;
 			ColCristalMin.IsVisible				= _gestorArticles.FilaArticle.Id_TipusMaterial == (int)Article.TipusMaterial.Model;
 			ColDescuentoAlto.IsVisible			= _gestorArticles.FilaArticle.Id_TipusMaterial == (int)Article.TipusMaterial.Model;
 			ColDescuentoAncho.IsVisible			= _gestorArticles.FilaArticle.Id_TipusMaterial == (int)Article.TipusMaterial.Model;
 			ColPredeterminada.IsVisible			= _gestorArticles.FilaArticle.Id_TipusMaterial == (int)Article.TipusMaterial.Model;
             ColId_ArticleProveidorSerie.IsVisible = false;
-			ColMinimoAFacturar.IsVisible		= _gestorArticles.FilaArticle.Id_TipusCalcul == 3 || _gestorArticles.FilaArticle.Id_TipusCalcul == 4;
+			ColMinimoAFacturar.IsVisible		= _gestorArticles.FilaArticle.Id_TipusCalcul == (int)Article.TipoCalculo.Superficie || _gestorArticles.FilaArticle.Id_TipusCalcul == (int)Article.TipoCalculo.Metros;
 			
 			RefreshSeries();
 
@@ -513,10 +513,10 @@ namespace TelleZo.Editors.Articles
                         // selected.
                         int numRegistres = 0;
 
-                        // Calculation type 2 counts length and quantity tables. Every other type
+                        // Calculation type Taula counts length and quantity tables. Every other type
                         // counts price tariffs, where a null Id_Serie means the tariff is not tied
                         // to a series.
-                        if (_gestorArticles.FilaArticle.Id_TipusCalcul == 2)
+                        if (_gestorArticles.FilaArticle.Id_TipusCalcul == (int)Article.TipoCalculo.Taula)
                         {
                             #region Comprovació per saber si s'està utilitzant el article en taules de longituds i quantitats 
                             numRegistres = (from rowTaula in _dsSeries.Taules.Cast<DSFamiliesArticles.TaulesRow>()

@@ -132,9 +132,9 @@ namespace TelleZo.Editors.Articles
 
             #region prova herencia BPO
 
-            // The fixed increment field is only shown when the article's calculation type is 3;
+            // The fixed increment field is only shown when the article's calculation type is Superficie;
             // for every other type it is collapsed and never filled in by the user.
-            if (_gestorArticles.FilaArticle.Id_TipusCalcul != 3)
+            if (_gestorArticles.FilaArticle.Id_TipusCalcul != (int)Article.TipoCalculo.Superficie)
             {
                 LbIncrementFixe.Visibility = Visibility.Collapsed;
             

@@ -241,11 +241,11 @@ namespace TelleZo.Editors.Articles
                 TxtKg.Visibility = Visibility.Hidden;
             }
 
-            // Calculation types 1, 3 and 4 show the price data tab and hide the price table; any
+            // Calculation types Directe, Superficie and Metros show the price data tab and hide the price table; any
             // other positive type shows the table instead. Hidden panels also get width 0 so they
             // take no space in the layout.
-            if ((_idTipusCalcul == 1)
-                || (_idTipusCalcul == 3) || (_idTipusCalcul == 4))
+            if ((_idTipusCalcul == (int)Article.TipoCalculo.Directe)
+                || (_idTipusCalcul == (int)Article.TipoCalculo.Superficie) || (_idTipusCalcul == (int)Article.TipoCalculo.Metros))
             {
                 DadesProveidors.Visibility = Visibility.Visible;
                 DadesProveidors.Width = DadesPrincipals.Width;

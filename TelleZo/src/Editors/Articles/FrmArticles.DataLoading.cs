@@ -246,9 +246,9 @@ namespace TelleZo.Editors.Articles
                 colMinimAFacturar.DataMemberBinding = new System.Windows.Data.Binding("[MinimAFacturar]") { Mode = System.Windows.Data.BindingMode.OneWay };
                 colMinimAFacturar.DataFormatString = "f2";
                 colMinimAFacturar.IsFilterable = false;
-                // The minimum billing column is shown only for calculation types 3 and 4. For
+                // The minimum billing column is shown only for calculation types Superficie and Metros. For
                 // every other type it stays hidden.
-                colMinimAFacturar.IsVisible = (_idTipusCalcul == 4 || _idTipusCalcul == 3);
+                colMinimAFacturar.IsVisible = (_idTipusCalcul == (int)Sys.CoreGestor.BLL.Articles.Article.TipoCalculo.Metros || _idTipusCalcul == (int)Sys.CoreGestor.BLL.Articles.Article.TipoCalculo.Superficie);
                 gdvDatos.Columns.Add(colMinimAFacturar);
 
                 // Wrapping is set again on the columns of any header cells that already exist. If

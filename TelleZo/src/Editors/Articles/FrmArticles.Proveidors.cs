@@ -53,9 +53,9 @@ namespace TelleZo.Editors.Articles
                 if (frm.FormResult)
                 {
                     RefreshArticlesProveidors(true);
-                    // A new supplier affects pricing. Calculation type 2 refreshes the price
+                    // A new supplier affects pricing. Calculation type Taula refreshes the price
                     // tables and every other type refreshes the per-supplier prices.
-                    if (_gestorArticles.FilaArticle.Id_TipusCalcul == 2) RefreshTaules(false); else RefreshArticlesTarifes(false);
+                    if (_gestorArticles.FilaArticle.Id_TipusCalcul == (int)Article.TipoCalculo.Taula) RefreshTaules(false); else RefreshArticlesTarifes(false);
                 }
                 frm.Dispose();
             }

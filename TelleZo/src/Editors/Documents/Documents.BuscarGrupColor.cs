@@ -42,10 +42,10 @@ namespace TelleZo.Editors.Documents
 
                 Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticles dsArticle = (Sys.CoreGestor.DAL.FamiliesArticles.DSFamiliesArticles)(object)articles.DataSet;
 
-                // Id_TipusCalcul 2 means the article is priced by table, so the colour group is
+                // Id_TipusCalcul Taula means the article is priced by table, so the colour group is
                 // looked up in the Taules rows; any other value uses the ArticlesTarifes rows
                 // instead.
-                if (articles.FilaArticle.Id_TipusCalcul == 2) // si = 2 taula
+                if (articles.FilaArticle.Id_TipusCalcul == (int)Sys.CoreGestor.BLL.Articles.Article.TipoCalculo.Taula)
                 {
                     // A given series matches only rows whose Id_Serie equals it. Rows with no
                     // series are never used as a fallback here, and with no series only rows

@@ -71,11 +71,11 @@ namespace TelleZo.Editors.Documents {
                     }
 
                     DSEntitats.ProveidorsVistaRow[] array = null;
-                    // Calculation type 2 takes its suppliers from Taules; every other type uses
+                    // Calculation type Taula takes its suppliers from Taules; every other type uses
                     // ArticlesTarifes. In both cases only suppliers with a non-deleted rate row
                     // for this article are kept, and a supplier with several rate rows appears
                     // once per row.
-                    if (_gestorArticles.FilaArticle.Id_TipusCalcul==2) {
+                    if (_gestorArticles.FilaArticle.Id_TipusCalcul==(int)Sys.CoreGestor.BLL.Articles.Article.TipoCalculo.Taula) {
                         array = _gestorProveidors.DataSet.ProveidorsVista.Cast<DSEntitats.ProveidorsVistaRow>()
                            .Join(_gestorArticles.DataSet.Taules,
                             proveidor => proveidor.Id_Proveidor,
@@ -299,17 +299,17 @@ namespace TelleZo.Editors.Documents {
                     // The price is looked up last, after the series and supplier are final.
                     BuscarPreu();
                 } else {
-                    // With no article, the type follows the measures: height and width give 3,
-                    // width only gives 4, and neither gives 1. Height without width leaves the
+                    // With no article, the type follows the measures: height and width give Superficie,
+                    // width only gives Metros, and neither gives Directe. Height without width leaves the
                     // type unchanged. The casts expect both cells to hold decimals, never DBNull.
                     if ((decimal)_lineaDocument["Alt"] != 0 && (decimal)_lineaDocument["Ample"] != 0) {
-                        CmbTipusCalcul.SelectedValue = 3;
+                        CmbTipusCalcul.SelectedValue = (int)Sys.CoreGestor.BLL.Articles.Article.TipoCalculo.Superficie;
                     }
                     if ((decimal)_lineaDocument["Alt"] == 0 && (decimal)_lineaDocument["Ample"] != 0) {
-                        CmbTipusCalcul.SelectedValue = 4;
+                        CmbTipusCalcul.SelectedValue = (int)Sys.CoreGestor.BLL.Articles.Article.TipoCalculo.Metros;
                     }
                     if ((decimal)_lineaDocument["Alt"] == 0 && (decimal)_lineaDocument["Ample"] == 0) {
-                        CmbTipusCalcul.SelectedValue = 1;
+                        CmbTipusCalcul.SelectedValue = (int)Sys.CoreGestor.BLL.Articles.Article.TipoCalculo.Directe;
                     }
                 }
             }

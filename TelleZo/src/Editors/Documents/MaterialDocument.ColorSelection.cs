@@ -37,10 +37,10 @@ namespace TelleZo.Editors.Documents
             var proveidor = new DSEntitats();
             proveidor = _gestorProveidors.getProveidor(_id_Proveidor.Value);
             _id_GrupColors = null;
-            // Calculation type 2 takes colour groups from the article's price tables (Taules); any
+            // Calculation type Taula takes colour groups from the article's price tables (Taules); any
             // other type takes them from the article tariffs (ArticlesTarifes). Each branch then
             // matches either the selected series or only rows without a series.
-            if (_gestorArticles.FilaArticle.Id_TipusCalcul == 2)
+            if (_gestorArticles.FilaArticle.Id_TipusCalcul == (int)Sys.CoreGestor.BLL.Articles.Article.TipoCalculo.Taula)
             {
                 if (_id_Serie.HasValue)
                 {

@@ -142,13 +142,13 @@ namespace TelleZo.Editors.Documents
                 // leaves the visibility unchanged.
                 switch (((TipoCalculoItem)CmbTipusCalcul.SelectedItem).Id_TipusCalcul)
                 {
-                    case 1:
+                    case (int)Article.TipoCalculo.Directe:
                         if (TxtQuantitat.Value == null)
                             TxtQuantitat.Value = 1;
                         LbCantidad.Visibility = Visibility.Visible;
                         TxtQuantitat.Visibility = Visibility.Visible;
 
-                        // For calculation type 1, width and height are shown only for material
+                        // For calculation type Directe, width and height are shown only for material
                         // type Panel articles, and only once the article is loaded.
                         if (_gestorArticles.Loaded && _gestorArticles.FilaArticle.Id_TipusMaterial == (int)Article.TipusMaterial.Panel)
                         {
@@ -169,10 +169,10 @@ namespace TelleZo.Editors.Documents
                         TxtPreu.Visibility = Visibility.Visible;
 
                         break;
-                    case 4:
+                    case (int)Article.TipoCalculo.Metros:
                         if (TxtQuantitat.Value == null)
                             TxtQuantitat.Value = 1;
-                        // Type 4 works on length alone: the height is forced to 0, not only when
+                        // Metros works on length alone: the height is forced to 0, not only when
                         // empty, so the price lookup sees no height.
                         TxtAlt.Value = 0;
                         if (TxtAmple.Value == null)
@@ -189,7 +189,7 @@ namespace TelleZo.Editors.Documents
                         TxtPreu.Visibility = Visibility.Visible;
 
                         break;
-                    case 3:
+                    case (int)Article.TipoCalculo.Superficie:
                         if (TxtQuantitat.Value == null)
                             TxtQuantitat.Value = 1;
                         if (TxtAlt.Value == null)
@@ -208,9 +208,9 @@ namespace TelleZo.Editors.Documents
                         TxtPreu.Visibility = Visibility.Visible;
 
                         break;
-                    // Types 2 and 3 set up the form the same way. They differ only in how the
+                    // Taula and Superficie set up the form the same way. They differ only in how the
                     // tariff computes the price.
-                    case 2:
+                    case (int)Article.TipoCalculo.Taula:
                         if (TxtQuantitat.Value == null)
                             TxtQuantitat.Value = 1;
                         if (TxtAlt.Value == null)
@@ -521,28 +521,28 @@ namespace TelleZo.Editors.Documents
                 if (tarifaId > 0)
                 {
                     // The branch follows the article's calculation type, not the combo selection.
-                    // Type 1 always looks up. Type 4 needs a width, and types 2 and 3 need both
+                    // Directe always looks up. Metros needs a width, and Taula and Superficie need both
                     // sizes.
-                    if (_gestorArticles.FilaArticle.Id_TipusCalcul == 1)
+                    if (_gestorArticles.FilaArticle.Id_TipusCalcul == (int)Article.TipoCalculo.Directe)
                     {
                         preu = _calculPreuAgent.getPreuArticle(_id_Article, tarifaId, _id_Proveidor, _id_Client, _id_Serie, _id_GrupColors, _alt, _ample);
 
                     }
-                    else if (_gestorArticles.FilaArticle.Id_TipusCalcul == 4)
+                    else if (_gestorArticles.FilaArticle.Id_TipusCalcul == (int)Article.TipoCalculo.Metros)
                     {
                         if (_ample != null)
                         {
                             preu = _calculPreuAgent.getPreuArticle(_id_Article, tarifaId, _id_Proveidor, _id_Client, _id_Serie, _id_GrupColors, _alt, _ample);
                         }
                     }
-                    else if (_gestorArticles.FilaArticle.Id_TipusCalcul == 3)
+                    else if (_gestorArticles.FilaArticle.Id_TipusCalcul == (int)Article.TipoCalculo.Superficie)
                     {
                         if (_ample != null && _alt != null)
                         {
                             preu = _calculPreuAgent.getPreuArticle(_id_Article, tarifaId, _id_Proveidor, _id_Client, _id_Serie, _id_GrupColors, _alt, _ample);
                         }
                     }
-                    else if (_gestorArticles.FilaArticle.Id_TipusCalcul == 2)
+                    else if (_gestorArticles.FilaArticle.Id_TipusCalcul == (int)Article.TipoCalculo.Taula)
                     {
                         if (_ample != null && _alt != null)
                         {

@@ -114,10 +114,10 @@ namespace TelleZo.Editors.Documents
 
 				    DSColors.ColorsRow[] coloresProveedor = null;
                     // The calculation type chooses which article table gives the colour groups.
-                    // Type 2 (by quantity) uses Taules. Every other type uses ArticlesTarifes.
+                    // Type Taula (by quantity) uses Taules. Every other type uses ArticlesTarifes.
                     // Both joins go colour, relation row, supplier colour group, article row, and
                     // keep only rows of the selected supplier.
-                    if (_gestorArticles.FilaArticle.Id_TipusCalcul == 2) //By Quantity
+                    if (_gestorArticles.FilaArticle.Id_TipusCalcul == (int)Sys.CoreGestor.BLL.Articles.Article.TipoCalculo.Taula) //By Quantity
                         coloresProveedor = _gestorColores.DataSet.Colors.Cast<DSColors.ColorsRow>().Where(col => col.RowState != DataRowState.Deleted)
 							.Join(dsEntitats.RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>().Where(rgcp => rgcp.RowState != DataRowState.Deleted), col => col.Id_Color, rgcp => rgcp.Id_Color, (col, rgcp) => new {col, rgcp})
 							.Join(dsEntitats.ProveidorsGrupsColors.Cast<DSEntitats.ProveidorsGrupsColorsRow>().Where(pgc => pgc.RowState != DataRowState.Deleted), a => a.rgcp.Id_ProveidorsGrupsColors, pgc => pgc.Id_ProveidorsGrupsColors, (a, pgc) => new { lt = a, pgc })

@@ -45,10 +45,10 @@ namespace TelleZo.Editors.Documents
                 {
                     _gestorSeries.fillAllSeries();
                 }
-                // Id_TipusCalcul 2 takes the series from the Taules rows. Every other value takes
+                // Id_TipusCalcul Taula takes the series from the Taules rows. Every other value takes
                 // them from ArticlesTarifes, where a row without a series means the supplier
                 // prices the article without one.
-                if (_gestorArticles.FilaArticle.Id_TipusCalcul == 2)
+                if (_gestorArticles.FilaArticle.Id_TipusCalcul == (int)Sys.CoreGestor.BLL.Articles.Article.TipoCalculo.Taula)
                 {
                     // Only price tables that carry a series and are not deleted can contribute
                     // series here.
@@ -197,10 +197,10 @@ namespace TelleZo.Editors.Documents
                 using (Article art = new Article())
                 {
                     art.fillPreus(_gestorArticles.FilaArticle.Id_Article);
-                    // The outer test is == 2, so the first branch joins colours through Taules
+                    // The outer test is == Taula, so the first branch joins colours through Taules
                     // and the second through ArticlesTarifes. Keep both conditions in step when
                     // changing either one.
-                    if (_gestorArticles.FilaArticle.Id_TipusCalcul == 2)
+                    if (_gestorArticles.FilaArticle.Id_TipusCalcul == (int)Sys.CoreGestor.BLL.Articles.Article.TipoCalculo.Taula)
                     {
                         DSEntitats.RelacioGrupColorProveidorColorRow[] rgcpDefecte = null;
                         // A selected series limits colours to price rows of that series. With no

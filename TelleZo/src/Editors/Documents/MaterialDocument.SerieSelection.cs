@@ -82,7 +82,7 @@ namespace TelleZo.Editors.Documents
                         var preus = article
                             .DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>();
                         //Si el tipus de càlcul és per color llavors obtenim tots els colors registrats
-                        if (_gestorArticles.FilaArticle.Id_TipusCalcul == 2)
+                        if (_gestorArticles.FilaArticle.Id_TipusCalcul == (int)Article.TipoCalculo.Taula)
                         {
                             //carreguem els colors, els que pertanyen a aquest proveidor i a la serie
                             if (!_gestorColores.Loaded) _gestorColores.fillColorByProveidor(_id_Proveidor.Value);
