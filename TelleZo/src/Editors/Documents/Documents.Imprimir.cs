@@ -36,7 +36,7 @@ namespace TelleZo.Editors.Documents
         {
             Editors.Documents.Rebuts _rebuts = new Editors.Documents.Rebuts(_gestorFactura);
 
-            // The main window is disabled while the dialog is open; line 122 enables it again.
+            // The main window is disabled while the dialog is open and enabled again once it closes.
             Application.Current.MainWindow.IsEnabled = false;
             _rebuts.Owner = Application.Current.MainWindow;
             _rebuts.ShowInTaskbar = false;
