@@ -428,9 +428,9 @@ namespace TelleZo.Editors.Articles
         
         private void BtSortir_Click(object sender, RoutedEventArgs e)
         {
-            // Leaving asks to save only when the dataset has pending changes. The save runs
-            // asynchronously, so the document is closed and disposed below without waiting for it
-            // to finish.
+            // Leaving asks to save only when the dataset has pending changes. The save runs in the
+            // background, so the editor is closed when it has finished (RunWorkerCompleted); a save
+            // that does not start leaves the editor open with its changes.
             if (((Sys.CoreGestor.BLL.CoreObject)_gestorArticles).DataSet.HasChanges())
             {
                 _referencia = TxtReferencia.Text;
@@ -441,6 +441,8 @@ namespace TelleZo.Editors.Articles
                 {
                     if (!_backgroundWorker.IsBusy)
                         GuardarArticle();
+                    _sortir = _backgroundWorker.IsBusy && _arguments == "Saving";
+                    return;
                 }
             }
             //Close                        

@@ -45,6 +45,9 @@ namespace TelleZo.Editors.Articles
                     if (!selectorFamilia.SelectedId_Familia.HasValue)
                         MessageBox.Show(TelleZo.Resources.idiomas.idiomas.mb_FrmArticles_8, TelleZo.Resources.idiomas.idiomas.mb_revise_los_datos_del_formulario, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 }
+                // A save started on leaving closes the editor once it has succeeded.
+                if (_sortir && _saved) BtSortir_Click(this, null);
+                _sortir = false;
             }
             else if (_arguments == "Loading Table")
             {

@@ -28,6 +28,8 @@ namespace TelleZo.Editors.Articles
         /// </summary>
         bool _imatgeModificada = false;
         bool _saved;
+        // Set when leaving starts a save: the editor closes once that save has finished.
+        bool _sortir;
         string _arguments;
         long _numeroArticle;
         string _nom;
