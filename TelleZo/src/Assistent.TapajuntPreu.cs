@@ -61,16 +61,16 @@ namespace TelleZo
                 if (proveidorId.HasValue)
                 {
                     // The returned data set is not used afterwards. The supplier data used for
-                    // pricing is loaded again below from item.Id_Proveidor.
+                    // pricing is loaded again below from proveidorId.
                     Sys.CoreGestor.DAL.Entitats.DSEntitats dSEntitats2 = gestorProveidors.getProveidor(proveidorId.Value);
                 }
                 if (!IsArticleComplex) //art manufacturat dins kit
                 {
                     int? idgrupcolor = null;
                     var prov = new Sys.CoreGestor.DAL.Entitats.DSEntitats();
-                    // This reads item.Id_Proveidor.Value, not proveidorId, so the item itself must
-                    // carry a supplier; one chosen only in the search control is not enough here.
-                    prov = gestorProveidors.getProveidor(item.Id_Proveidor.Value);
+                    // The supplier is proveidorId: the item's own, else the one chosen in the
+                    // search control.
+                    prov = gestorProveidors.getProveidor(proveidorId.Value);
                     int taxId;
                     using (var article = new Sys.CoreGestor.BLL.Articles.Article())
                     {
@@ -82,7 +82,7 @@ namespace TelleZo
                         {
                             // This joins the supplier's colour relations to the supplier's colour
                             // groups, then to the price tables that have the same group and
-                            // supplier. The result is the relations matching the item's supplier,
+                            // supplier. The result is the relations matching the resolved supplier,
                             // series and colour. Deleted relation rows are excluded. The colour is
                             // colorId, the item's own or the one selected in the search control.
                             var rgpr = prov.RelacioGrupColorProveidorColor.Cast<DSEntitats.RelacioGrupColorProveidorColorRow>()
@@ -99,7 +99,7 @@ namespace TelleZo
                                     (a, t) => new { a, t })
                                 .Where(
                                     a => a.a.rgcp.RowState != DataRowState.Deleted &&
-                                    a.a.rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == item.Id_Proveidor.Value &&
+                                    a.a.rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == proveidorId.Value &&
                                     !a.t.IsId_SerieNull() && a.t.Id_Serie == item.Id_Serie && a.a.rgcp.Id_Color == colorId)
                                 .Select(a => a.a.rgcp).ToArray();
 
@@ -110,15 +110,15 @@ namespace TelleZo
                                 idgrupcolor = rgpr.First().ProveidorsGrupsColorsRow.Id_GrupColors;
 
                             // First attempt: a price table matching both the resolved series and
-                            // the item's supplier.
+                            // the resolved supplier.
                             var taulesProv = article.DataSet.Taules.Cast<DSFamiliesArticles.TaulesRow>()
                                 .Where(at =>
                                     at.RowState != DataRowState.Deleted &&
                                     !at.IsId_SerieNull() &&
                                     at.Id_Serie == serieId &&
-                                    at.Id_Proveidor == item.Id_Proveidor).ToArray();
+                                    at.Id_Proveidor == proveidorId).ToArray();
 
-                            // Second attempt: any table from the item's supplier, taking its
+                            // Second attempt: any table from the resolved supplier, taking its
                             // series if it has one. Last attempt: any non-deleted table at all,
                             // which can replace both the supplier and the series.
                             if (taulesProv.Length == 0)
@@ -127,7 +127,7 @@ namespace TelleZo
                                     article.DataSet.Taules.Cast<DSFamiliesArticles.TaulesRow>()
                                     .Where(at =>
                                         at.RowState != DataRowState.Deleted &&
-                                        at.Id_Proveidor == item.Id_Proveidor).ToArray();
+                                        at.Id_Proveidor == proveidorId).ToArray();
 
                                 if (taulesProv.Length > 0)
                                 {
@@ -179,7 +179,7 @@ namespace TelleZo
                                          (a, at) => new { a, at })
                                      .Where(
                                          a => a.a.rgcp.RowState != DataRowState.Deleted &&
-                                         a.a.rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == item.Id_Proveidor.Value &&
+                                         a.a.rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == proveidorId.Value &&
                                          a.a.rgcp.Id_Color == colorId && !a.at.IsId_SerieNull() && a.at.Id_Serie == item.Id_Serie.Value)
                                      .Select(a => a.a.rgcp).ToArray();
                             }
@@ -199,7 +199,7 @@ namespace TelleZo
                                          (a, at) => new { a, at })
                                      .Where(
                                          a => a.a.rgcp.RowState != DataRowState.Deleted &&
-                                         a.a.rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == item.Id_Proveidor.Value &&
+                                         a.a.rgcp.ProveidorsGrupsColorsRow.Id_Proveidor == proveidorId.Value &&
                                          a.a.rgcp.Id_Color == colorId && a.at.IsId_SerieNull())
                                      .Select(a => a.a.rgcp).ToArray();
                             }
@@ -215,7 +215,7 @@ namespace TelleZo
                                  .Where(at =>
                                      at.RowState != DataRowState.Deleted && !at.IsId_SerieNull() &&
                                      at.Id_Serie == serieId &&
-                                     (at.Id_Proveidor == item.Id_Proveidor)).ToArray();
+                                     (at.Id_Proveidor == proveidorId)).ToArray();
 
                             if (taulesProv.Length == 0)
                             {
@@ -223,7 +223,7 @@ namespace TelleZo
                                     article.DataSet.ArticlesTarifes.Cast<DSFamiliesArticles.ArticlesTarifesRow>()
                                     .Where(at =>
                                         at.RowState != DataRowState.Deleted &&
-                                        at.Id_Proveidor == item.Id_Proveidor && at.Id_Proveidor == item.Id_Proveidor).ToArray();
+                                        at.Id_Proveidor == proveidorId && at.Id_Proveidor == proveidorId).ToArray();
 
                                 if (taulesProv.Length > 0)
                                 {
