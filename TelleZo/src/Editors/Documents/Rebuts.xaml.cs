@@ -97,6 +97,7 @@ namespace TelleZo.Editors.Documents
             RadGridRebuts.TableDefinition.ChildTableDefinitions.Clear();
             RadGridRebuts.TableDefinition.ChildTableDefinitions.Add(table);
             RadGridRebuts.DataLoading += new EventHandler<GridViewDataLoadingEventArgs>(RadGridRebuts_DataLoading);
+            RadGridRebuts.RowEditEnded += RadGridRebuts_RowEditEnded;
 
             // These stay disabled until a receipt or payment is selected and ComprovarBotons runs.
             BtAddPagament.IsEnabled = false;
@@ -292,6 +293,17 @@ namespace TelleZo.Editors.Documents
             gestorFactures.DataSet.RebutsPagaments.RejectChanges();
             this._loaded = false;
             this.Close();
+        }
+
+        /// <summary>
+        /// The grid shows copies of the receipts, so a due date edited in it is written to the
+        /// receipt of the invoice's DataSet, found by its key.
+        /// </summary>
+        private void RadGridRebuts_RowEditEnded(object sender, GridViewRowEditEndedEventArgs e)
+        {
+            RebutsRow copia = e.Row.Item as RebutsRow;
+            if (e.EditAction == GridViewEditAction.Commit && copia != null)
+                gestorFactures.DataSet.Rebuts.FindById_Rebut(copia.Id_Rebut)["DataVenciment"] = copia["DataVenciment"];
         }
 
         private void RadGridRebuts_SelectionChanged(object sender, SelectionChangeEventArgs e)
