@@ -521,10 +521,11 @@ namespace TelleZo.Llistats.Articles
             bool result = false;
             if (this.txtSearchText.Text.Trim().Length == 0)
                 return true;
-            // The trimmed text is used as a regular expression, not a literal. Upper-casing both
-            // sides makes the match case-insensitive, so "ab" matches "xABy".
+            // The trimmed text is used as a regular expression (as a literal when it is not a
+            // valid one). Upper-casing both sides makes the match case-insensitive, so "ab" matches
+            // "xABy".
             System.Text.RegularExpressions.Regex reg =
-                new System.Text.RegularExpressions.Regex(this.txtSearchText.Text.Trim().ToUpper());
+                Functions.SearchRegex(this.txtSearchText.Text.Trim().ToUpper());
             foreach (Telerik.Windows.Controls.GridViewColumn column in this.RadGridArticlesComplex.Columns)
             {
                 if (column.UniqueName != null && column.UniqueName.Length > 0)

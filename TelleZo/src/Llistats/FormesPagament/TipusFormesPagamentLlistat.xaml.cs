@@ -255,9 +255,10 @@ namespace TelleZo.Llistats.FormesPagament
             }
             else
             {
-                // The search text is used as a regular expression, not a literal. Both pattern and
-                // cell text are upper-cased, so matching ignores case: "efe" finds "Efectiu".
-                System.Text.RegularExpressions.Regex rex = new System.Text.RegularExpressions.Regex(txtSearchText.Text.Trim().ToUpper());
+                // The search text is used as a regular expression (as a literal when it is not a
+                // valid one). Both pattern and cell text are upper-cased, so matching ignores case:
+                // "efe" finds "Efectiu".
+                System.Text.RegularExpressions.Regex rex = Functions.SearchRegex(txtSearchText.Text.Trim().ToUpper());
 
                 // Only grid columns whose UniqueName is also a column of the row's DataTable are
                 // searched. One matching column is enough to keep the row.

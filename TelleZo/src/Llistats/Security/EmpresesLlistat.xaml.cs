@@ -242,10 +242,10 @@ namespace TelleZo.Llistats.Security
             bool HasMatches = false;
             if (txtSearchText.Text.Trim().Length == 0)
                 return true;
-            // The typed text is used as a regular expression pattern, not a literal, so characters
-            // such as "." or "(" keep their regex meaning, and an invalid pattern makes the Regex
-            // constructor throw. Both sides are upper-cased so matching ignores case.
-            Regex rx = new Regex(txtSearchText.Text.Trim().ToUpper());
+            // The typed text is used as a regular expression pattern, so characters such as "."
+            // keep their regex meaning; an invalid pattern such as "(" is searched as literal text.
+            // Both sides are upper-cased so matching ignores case.
+            Regex rx = Functions.SearchRegex(txtSearchText.Text.Trim().ToUpper());
             foreach (Telerik.Windows.Controls.GridViewColumn col in RadGridEmpreses.Columns)
             {
                 if (col.UniqueName != null && col.UniqueName.Length > 0)
