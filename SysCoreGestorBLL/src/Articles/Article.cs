@@ -320,7 +320,7 @@ namespace Sys.CoreGestor.BLL.Articles
                                 {
                                     if (artprosercom.RowState != DataRowState.Deleted) artprosercom.Delete();
                                 }
-                                if (ds.ArticlesFinals.GetChanges() != null) bSaved = bSaved && SaveArticlesFinals(ds);
+                                if (ds.ArticlesFinals.GetChanges() != null) bSaved = SaveArticlesFinals(ds);
 
                                 if (rowSerie.RowState != DataRowState.Deleted) rowSerie.Delete();
                             }
