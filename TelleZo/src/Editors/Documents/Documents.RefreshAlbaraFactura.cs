@@ -429,9 +429,9 @@ namespace TelleZo.Editors.Documents
                 // Si no es troba TipusIva deixem el camp a zero
                 LbImportIva18.Text = int.Parse("0").ToString("c");
 
-            // The else pairs with the inner if. An empty field skips both branches, and a value of
-            // zero or below hides the withholding rows. In both cases impRet stays 0 and Retencio
-            // is not rewritten.
+            // The first else pairs with the inner if, the second with the outer one. A value of
+            // zero or below hides the withholding rows and an empty field leaves them as they are.
+            // In both cases impRet stays 0 and Retencio takes the box's rate, 0 when empty.
             if (TxtRetencio.Value != null)
             if (Convert.ToDecimal(TxtRetencio.Value) > 0)
             {
@@ -446,7 +446,9 @@ namespace TelleZo.Editors.Documents
             {
                 LbRet.Visibility = Visibility.Collapsed;
                 LbImportRetencio.Visibility = Visibility.Collapsed;
+                _gestorFactura.FilaDocument.Retencio = Convert.ToDecimal(TxtRetencio.Value);
             }
+            else _gestorFactura.FilaDocument.Retencio = 0;
 
             _gestorFactura.FilaDocument.ImportRetencio = Math.Round(impRet, 2);
 

@@ -328,8 +328,8 @@ namespace TelleZo.Editors.Documents {
             else LbImportIva18.Text = int.Parse("0").ToString("c");
 
             // Withholding is only computed for a positive rate. For zero, negative or an empty
-            // box, SumImportRetencio stays 0. The stored Retencio is then left unchanged, and an
-            // empty box also leaves the label visibility as it was.
+            // box, SumImportRetencio stays 0. The stored Retencio follows the box (0 when it is
+            // empty), and an empty box leaves the label visibility as it was.
             if (TxtRetencio.Value != null)
             {
                 if (Convert.ToDecimal(TxtRetencio.Value) > 0)
@@ -345,8 +345,10 @@ namespace TelleZo.Editors.Documents {
                 {
                     LbRet.Visibility = Visibility.Hidden;
                     LbImportRetencio.Visibility = Visibility.Hidden;
+                    _gestorPressupost.FilaDocument.Retencio = Convert.ToDecimal(TxtRetencio.Value);
                 }
             }
+            else _gestorPressupost.FilaDocument.Retencio = 0;
 
             _gestorPressupost.FilaDocument.ImportRetencio = Math.Round(SumImportRetencio, 2);
             // Withholding is subtracted and tax added. The stored total rounds the unrounded sum

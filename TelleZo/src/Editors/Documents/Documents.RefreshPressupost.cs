@@ -368,11 +368,13 @@ namespace TelleZo.Editors.Documents
                 else
                 {
                     // A zero or negative rate hides the rows and leaves importRetencio at 0.
-                    // Retencio on the row is not updated in that case.
+                    // Retencio on the row takes the box's rate; an empty box stores 0 below.
                     LbRet.Visibility = Visibility.Collapsed;
                     LbImportRetencio.Visibility = Visibility.Collapsed;
+                    _gestorAlbara.FilaDocument.Retencio = Convert.ToDecimal(TxtRetencio.Value);
                 }
             }
+            else _gestorAlbara.FilaDocument.Retencio = 0;
 
             _gestorAlbara.FilaDocument.ImportRetencio = Math.Round(importRetencio, 2);
             // Total = adjusted base - withholding + VAT, rounded to two decimals.
