@@ -490,6 +490,14 @@ namespace TelleZo.Editors.Documents
             }
             else
             {
+                TxtDomicili.IsEnabled = true;
+                TxtCP.IsEnabled = true;
+                TxtPoblacio.IsEnabled = true;
+                TxtProvincia.IsEnabled = true;
+
+                TxtTelefon.IsEnabled = true;
+                TxtMobil.IsEnabled = true;
+                TxtMail.IsEnabled = true;
                 TxtDataDocument.IsEnabled = true;
 
                 searchingControlProjectes.IsEnabled = true;
