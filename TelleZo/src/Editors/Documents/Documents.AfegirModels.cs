@@ -70,7 +70,7 @@ namespace TelleZo.Editors.Documents
                 case (int)Document.TipusDocument.Comanda:         //Comanda Venda
                     BtAfegirMaterial.IsEnabled = !ChkCerradoComanda.IsChecked == true;
                     BtAfegirMat.IsEnabled = !ChkCerradoComanda.IsChecked == true;
-                    BtModificar.IsEnabled = !ChkCerrado.IsChecked == true && RadGridLinies.SelectedItems.Count > 0;
+                    BtModificar.IsEnabled = !ChkCerradoComanda.IsChecked == true && RadGridLinies.SelectedItems.Count > 0;
                     BtCopiarMaterial.IsEnabled = !ChkCerradoComanda.IsChecked == true && RadGridLinies.SelectedItems.Count > 0;
                     BtEliminarMaterial.IsEnabled = !ChkCerradoComanda.IsChecked == true && RadGridLinies.SelectedItems.Count > 0;
                     BtRecalcular.IsEnabled = !ChkCerradoComanda.IsChecked == true;
