@@ -410,7 +410,7 @@ namespace TelleZo
                 // The exterior trims have their own register and their own colour combo. The
                 // corner rules are the same as for the inner trims, using the Ext check boxes and
                 // width boxes.
-                if (chkT_InferiorExt.IsChecked.Value || chkT_DretExt.IsChecked.Value || chkT_SuperiorExt.IsChecked.Value || chkT_EsquerreExt.IsChecked.Value && EsborrarDescripcio)
+                if ((chkT_InferiorExt.IsChecked.Value || chkT_DretExt.IsChecked.Value || chkT_SuperiorExt.IsChecked.Value || chkT_EsquerreExt.IsChecked.Value) && EsborrarDescripcio)
                 {
 
 
