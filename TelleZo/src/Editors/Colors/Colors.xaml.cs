@@ -563,9 +563,9 @@ namespace TelleZo.Editors.Colors
             AfegirRal("RAL 3020", "RAL 3020\u00A0Rojo tráfico", "#C71712"); 
             AfegirRal("RAL 3022", "RAL 3022\u00A0Rojo salmón", "#D9594F"); 
             AfegirRal("RAL 3024", "RAL 3024 Rojo brillante", "#FC0A1C"); 
-            AfegirRal("RAL 3026", "RAL 1023\u00A0Amarillo tráfico", "#FC1414"); 
-            AfegirRal("RAL 3027", "RAL 1024\u00A0Amarillo ocre", "#B51233"); 
-            AfegirRal("RAL 3031", "RAL 1026 Amarillo brillante", "#A61C2E");
+            AfegirRal("RAL 3026", "RAL 3026\u00A0Rojo vivo brillante", "#FC1414"); 
+            AfegirRal("RAL 3027", "RAL 3027\u00A0Rojo frambuesa", "#B51233"); 
+            AfegirRal("RAL 3031", "RAL 3031 Rojo oriente", "#A61C2E");
         }
 
         private void Rals4000()
@@ -618,7 +618,7 @@ namespace TelleZo.Editors.Colors
             ListRals.Items.Clear();
 
             AfegirRal("RAL 6000", "RAL 6000\u00A0Verde patina", "#337854");
-            AfegirRal("RAL 6001", "RAL 6000\u00A0Verde esmeralda", "#266629");
+            AfegirRal("RAL 6001", "RAL 6001\u00A0Verde esmeralda", "#266629");
             AfegirRal("RAL 6002", "RAL 6002\u00A0Verde hoja", "#265721");
             AfegirRal("RAL 6003", "RAL 6003\u00A0Verde oliva", "#3D452E");
             AfegirRal("RAL 6004", "RAL 6004\u00A0Verde azulado", "#0D3B2E");
@@ -662,7 +662,7 @@ namespace TelleZo.Editors.Colors
             AfegirRal("RAL 7005", "RAL 7005\u00A0Gris ratón", "#616969"); 
             AfegirRal("RAL 7006", "RAL 7006\u00A0Gris beige", "#6B6157"); 
             AfegirRal("RAL 7008", "RAL 7008\u00A0Gris caqui", "#695438"); 
-            AfegirRal("RAL 7009", "RAL 7019\u00A0Gris verdoso", "#4D524A"); 
+            AfegirRal("RAL 7009", "RAL 7009\u00A0Gris verdoso", "#4D524A"); 
             AfegirRal("RAL 7010", "RAL 7010\u00A0Gris lona", "#4A4F4A");
             AfegirRal("RAL 7011", "RAL 7011\u00A0Gris hierro", "#404A54");
             AfegirRal("RAL 7012", "RAL 7012\u00A0Gris basalto", "#4A5459");
