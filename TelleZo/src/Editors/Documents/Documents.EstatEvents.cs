@@ -65,18 +65,18 @@ namespace TelleZo.Editors.Documents
         /// </summary>
         private void DataEnviat_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (_carregat && e.RemovedItems.Count > 0)
+            if (_carregat && e.RemovedItems.Count > 0 && DataEnviat.SelectedValue.HasValue)
             {
                 ModificarEstat();
-                // The cast assumes the picker holds a date. Reaching here means a previous value
-                // existed and was replaced.
+                // Reaching here means a previous value existed and was replaced by a date; a
+                // cleared picker leaves the row as it was.
                 _gestorPressupost.FilaPressupost.DataEnviament = (DateTime)DataEnviat.SelectedValue;
             }
         }
 
         private void DataAcceptat_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (_carregat && e.RemovedItems.Count > 0)
+            if (_carregat && e.RemovedItems.Count > 0 && DataAcceptat.SelectedValue.HasValue)
             {
                 ModificarEstat();
                 _gestorPressupost.FilaPressupost.DataAcceptacio = (DateTime)DataAcceptat.SelectedValue;
@@ -85,7 +85,7 @@ namespace TelleZo.Editors.Documents
 
         private void DataEntrega_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (_carregat && e.RemovedItems.Count > 0)
+            if (_carregat && e.RemovedItems.Count > 0 && DataEntrega.SelectedValue.HasValue)
             {
                 ModificarEstat();
                 _gestorPressupost.FilaPressupost.DataEntrega = (DateTime)DataEntrega.SelectedValue;
@@ -94,7 +94,7 @@ namespace TelleZo.Editors.Documents
 
         private void DataCancelat_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (_carregat && e.RemovedItems.Count > 0)
+            if (_carregat && e.RemovedItems.Count > 0 && DataCancelat.SelectedValue.HasValue)
             {
                 ModificarEstat();
                 _gestorPressupost.FilaPressupost.DataCancelacio = (DateTime)DataCancelat.SelectedValue;
@@ -203,7 +203,7 @@ namespace TelleZo.Editors.Documents
 
         private void DataConfirmat_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (_carregat && e.RemovedItems.Count > 0)
+            if (_carregat && e.RemovedItems.Count > 0 && DataConfirmat.SelectedValue.HasValue)
             {
                 ModificarEstat();
                 _gestorPressupost.FilaPressupost.DataConfirmacio = (DateTime)DataConfirmat.SelectedValue;
@@ -212,7 +212,7 @@ namespace TelleZo.Editors.Documents
 
         private void DataCompra_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (_carregat && e.RemovedItems.Count > 0)
+            if (_carregat && e.RemovedItems.Count > 0 && DataCompra.SelectedValue.HasValue)
             {
                 ModificarEstat();
                 _gestorPressupost.FilaPressupost.DataCompres = (DateTime)DataCompra.SelectedValue;
@@ -221,7 +221,7 @@ namespace TelleZo.Editors.Documents
 
         private void DataEntregaComanda_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (_carregat && e.RemovedItems.Count > 0)
+            if (_carregat && e.RemovedItems.Count > 0 && DataEntregaComanda.SelectedValue.HasValue)
             {
                 ModificarEstat();
                 _gestorPressupost.FilaPressupost.DataEntrega = (DateTime)DataEntregaComanda.SelectedValue;
@@ -230,7 +230,7 @@ namespace TelleZo.Editors.Documents
 
         private void DataCancelatComanda_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (_carregat && e.RemovedItems.Count > 0)
+            if (_carregat && e.RemovedItems.Count > 0 && DataCancelatComanda.SelectedValue.HasValue)
             {
                 ModificarEstat();
                 _gestorPressupost.FilaPressupost.DataCancelacio = (DateTime)DataCancelatComanda.SelectedValue;
@@ -263,7 +263,7 @@ namespace TelleZo.Editors.Documents
 
         private void DataEntregaAlbara_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (_carregat && e.RemovedItems.Count > 0)
+            if (_carregat && e.RemovedItems.Count > 0 && DataEntregaAlbara.SelectedValue.HasValue)
             {
                 ModificarEstat();
                 _gestorAlbara.FilaAlbaran.DataEntrega = (DateTime)DataEntregaAlbara.SelectedValue;
@@ -320,7 +320,7 @@ namespace TelleZo.Editors.Documents
 
         private void DataFacturat_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (_carregat && e.RemovedItems.Count > 0)
+            if (_carregat && e.RemovedItems.Count > 0 && DataFacturat.SelectedValue.HasValue)
             {
                 ModificarEstat();
                 _gestorFactura.FilaFactura.DataFacturat = (DateTime)DataFacturat.SelectedValue;
@@ -334,7 +334,7 @@ namespace TelleZo.Editors.Documents
         /// </summary>
         private void DataComptabilitzat_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (_carregat && e.RemovedItems.Count > 0)
+            if (_carregat && e.RemovedItems.Count > 0 && DataComptabilitzat.SelectedValue.HasValue)
             {
                 _gestorFactura.FilaDocument.DataComptabilizat = (DateTime)DataComptabilitzat.SelectedValue;
                 BloquejarFactura();
@@ -541,7 +541,8 @@ namespace TelleZo.Editors.Documents
                 TxtDescompteA.IsEnabled = true;
 
                 // The double-click handler is attached again so that lines can be edited once the
-                // accounting date is cleared.
+                // accounting date is cleared; it is taken off first so that it is never attached twice.
+                RadGridLinies.MouseDoubleClick -= RadGridLinies_MouseDoubleClick;
                 RadGridLinies.MouseDoubleClick += RadGridLinies_MouseDoubleClick;
             }
         }
