@@ -320,7 +320,9 @@ namespace TelleZo.Editors.Documents
                         _saved = _gestorPressupost.Save();
                         if (_saved == true)
                         {
-                            // A quote accepted before it was ever saved gets its key here.
+                            // A quote accepted before it was ever saved gets its key here; its tab
+                            // still has the bare header.
+                            long idPressupost = Id_Document;
                             Id_Document = _gestorPressupost.FilaPressupost.Id_Document;
                             BtAfegir.IsEnabled = false;
                             BtEliminar.IsEnabled = true;
@@ -339,7 +341,7 @@ namespace TelleZo.Editors.Documents
                             Documents documentsVenda = new Documents(_id_Document, _tipusDocument, _id_Numeracio, _numeroDocument);
                             documentsVenda.RadPaneGroup = RadPaneGroup;                                
                             documentsVenda.EditarDocument(); // Primero guardar y luego carga datos
-                            Functions.TancarDocument(RadPaneGroup, TelleZo.Resources.idiomas.idiomas.Document_Header_Presupuesto + Id_Document, "Pedido" + Id_Document);
+                            Functions.TancarDocument(RadPaneGroup, TelleZo.Resources.idiomas.idiomas.Document_Header_Presupuesto + (idPressupost > 0 ? Id_Document.ToString() : ""), "Pedido" + Id_Document);
                         }
                         else
                         {
