@@ -498,6 +498,8 @@ namespace TelleZo.Editors.Documents
                 // read. Deleting a row that was added in this session removes it from the table,
                 // so it is not counted below.
                 long idrebut = rowRebutPagaments.Id_Rebut;
+                // The payments are compared with their own receipt, whichever receipt is selected.
+                _importRebut = gestorFactures.DataSet.Rebuts.FindById_Rebut(idrebut).Import;
 
 				gestorFactures.DataSet.RebutsPagaments.FindById_RebutPagament(rowRebutPagaments.Id_RebutPagament).Delete();
 
@@ -511,10 +513,12 @@ namespace TelleZo.Editors.Documents
                 else if (_importRebuts == 0)
                 {
                     (gestorFactures.DataSet.Rebuts.FindById_Rebut(idrebut)).EstatRebut = 0;                    
+                    (gestorFactures.DataSet.Rebuts.FindById_Rebut(idrebut)).SetDataPagatNull();
                 }
                 else
                 {
                     (gestorFactures.DataSet.Rebuts.FindById_Rebut(idrebut)).EstatRebut = 1;
+                    (gestorFactures.DataSet.Rebuts.FindById_Rebut(idrebut)).SetDataPagatNull();
                 }
 
                 // The selection still points at the deleted row, so it is dropped before the
