@@ -215,8 +215,10 @@ namespace Sys.CoreGestor.BLL.Articles
                             else
                             {
                                 // RejectChanges turns the Deleted row back into an unchanged one,
-                                // so the final Articles update sends no delete for it.
+                                // so the final Articles update sends no delete for it. The refused
+                                // delete makes the result false.
                                 rowArt.RejectChanges();
+                                bSaved = false;
                                 // The children the caller deleted are restored as well, so the
                                 // saves below delete nothing that belongs to a kept article.
                                 foreach (DSFamiliesArticles.ArticlesProveidorsRow artproArt in (from articleproveidor in ds.ArticlesProveidors.Cast<DSFamiliesArticles.ArticlesProveidorsRow>() where articleproveidor.RowState == DataRowState.Deleted && articleproveidor.Id_Article == idDel select articleproveidor).ToArray())

@@ -106,11 +106,11 @@ namespace TelleZo.Tests.Articles
             Assert.Equal("<Modelo><Hoja /></Modelo>", llista.DataSet.ArticlesComplex.Single(a => a.Id_ArticleComplex == idComplex).Imatge);
             Assert.Equal(2, llista.DataSet.ArticlesComplexParts.Single(p => p.Id_ArticleComplex == idComplex).Quantitat);
 
-            // A part uses the article: it is not deleted until the complex article goes.
+            // A part uses the article: it is not deleted until the complex article goes, and the save says so.
             Article gestor = new Article();
             gestor.fillArticle(id, true);
             gestor.FilaArticle.Delete();
-            gestor.Save();
+            Assert.False(gestor.Save());
             gestor.fillArticle(id, true);
             Assert.True(gestor.Loaded);
 
