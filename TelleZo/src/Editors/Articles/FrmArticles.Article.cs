@@ -354,10 +354,11 @@ namespace TelleZo.Editors.Articles
             using (Article fillArticle = new Article())
             {
                 // Only new articles (Id_Article below 0) are checked for a duplicate reference; an
-                // existing article keeps its own reference without matching itself.
+                // existing article keeps its own reference without matching itself. The box is
+                // read, since it reaches the row only in IsValidArticle.
                 if (_gestorArticles.FilaArticle.Id_Article < 0)
                 {
-                    fillArticle.fillArticle(_gestorArticles.FilaArticle.Referencia);
+                    fillArticle.fillArticle(TxtReferencia.Text);
                     articleRepetit = fillArticle.Loaded; //Si es nul es que es buida i no existeix el registre
                 }
 
@@ -406,7 +407,7 @@ namespace TelleZo.Editors.Articles
                 }
                 else
                     MessageBox.Show(TelleZo.Resources.idiomas.idiomas.mb_FrmArticles_13 + Strings.Chr(13) + Strings.Chr(10) +
-                        TelleZo.Resources.idiomas.idiomas.mb_FrmArticles_14 + _gestorArticles.FilaArticle.Referencia + ".", TelleZo.Resources.idiomas.idiomas.mb_revise_los_datos_del_formulario, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                        TelleZo.Resources.idiomas.idiomas.mb_FrmArticles_14 + TxtReferencia.Text + ".", TelleZo.Resources.idiomas.idiomas.mb_revise_los_datos_del_formulario, MessageBoxButton.OK, MessageBoxImage.Exclamation);
             }
         }       
         
@@ -430,7 +431,10 @@ namespace TelleZo.Editors.Articles
         {
             // Leaving asks to save only when the dataset has pending changes. The save runs in the
             // background, so the editor is closed when it has finished (RunWorkerCompleted); a save
-            // that does not start leaves the editor open with its changes.
+            // that does not start leaves the editor open with its changes. The reference and
+            // description boxes reach the row only when pushed, so they are pushed first.
+            TxtReferencia.GetBindingExpression(TextBox.TextProperty).UpdateSource();
+            TxtDescripcio.GetBindingExpression(TextBox.TextProperty).UpdateSource();
             if (((Sys.CoreGestor.BLL.CoreObject)_gestorArticles).DataSet.HasChanges())
             {
                 _referencia = TxtReferencia.Text;
