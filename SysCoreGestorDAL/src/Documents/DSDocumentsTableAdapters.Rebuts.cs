@@ -26,6 +26,12 @@ namespace Sys.CoreGestor.DAL.Documents.DSDocumentsTableAdapters
             return FillWhere(dataTable, "\"Id_Rebut\" IN (SELECT \"Id_Rebut\" FROM \"Rebuts\" WHERE \"Id_Document\" = @p0)", Id_Document);
         }
 
+        /// <summary>The payments of the receipts of the client's invoices.</summary>
+        public int FillByClient(DSDocuments.RebutsPagamentsDataTable dataTable, long Id_Client)
+        {
+            return FillWhere(dataTable, "\"Id_Rebut\" IN (SELECT \"Id_Rebut\" FROM \"RebutsVista\" WHERE \"Id_Client\" = @p0)", Id_Client);
+        }
+
         /// <summary>The payments of the receipts of the project's documents.</summary>
         public int FillByProjecte(DSDocuments.RebutsPagamentsDataTable dataTable, long Id_Projecte)
         {

@@ -94,6 +94,8 @@ namespace TelleZo.Tests.Documents
             Assert.Equal(1, perClient.DataSet.LlistaFactures.Single().EstadoFactura);
             Assert.Equal(new[] { 0m, 50.01m }, perClient.DataSet.RebutsVista.OrderBy(r => r.DataVenciment).Select(r => r.ImportPendent));
             Assert.Equal(primer, perClient.DataSet.RebutsVista.Single(r => r.EstatRebut == 2).Id_Rebut);
+            // The payments shown under each receipt in the client editor.
+            Assert.Equal(primer, perClient.DataSet.RebutsPagaments.Single().Id_Rebut);
 
             gestor.fillFacturaByDocument(id);
             Assert.Equal(primer, gestor.DataSet.RebutsPagaments.Single().RebutsRow.Id_Rebut);

@@ -296,6 +296,7 @@ namespace Sys.CoreGestor.BLL.Documents.Venda
             _taVista.FillByClient(_ds.FacturesVendaVista, Id_Client);
             _taLlista.FillByClient(_ds.LlistaFactures, Id_Client);
             _taRebutsVista.FillByClient(_ds.RebutsVista, Id_Client);
+            _taPagaments.FillByClient(_ds.RebutsPagaments, Id_Client);
             _loaded = _ds.FacturesVendaVista.Count > 0;
         }
 
