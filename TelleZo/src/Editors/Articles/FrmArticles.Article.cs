@@ -432,9 +432,10 @@ namespace TelleZo.Editors.Articles
             // Leaving asks to save only when the dataset has pending changes. The save runs in the
             // background, so the editor is closed when it has finished (RunWorkerCompleted); a save
             // that does not start leaves the editor open with its changes. The reference and
-            // description boxes reach the row only when pushed, so they are pushed first.
-            TxtReferencia.GetBindingExpression(TextBox.TextProperty).UpdateSource();
-            TxtDescripcio.GetBindingExpression(TextBox.TextProperty).UpdateSource();
+            // description boxes reach the row only when pushed, so a box that was edited is pushed
+            // first (pushing an unchanged one would mark the row modified).
+            foreach (TextBox text in new[] { TxtReferencia, TxtDescripcio })
+                if (text.GetBindingExpression(TextBox.TextProperty).IsDirty) text.GetBindingExpression(TextBox.TextProperty).UpdateSource();
             if (((Sys.CoreGestor.BLL.CoreObject)_gestorArticles).DataSet.HasChanges())
             {
                 _referencia = TxtReferencia.Text;

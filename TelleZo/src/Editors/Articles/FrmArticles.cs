@@ -45,8 +45,13 @@ namespace TelleZo.Editors.Articles
                     if (!selectorFamilia.SelectedId_Familia.HasValue)
                         MessageBox.Show(TelleZo.Resources.idiomas.idiomas.mb_FrmArticles_8, TelleZo.Resources.idiomas.idiomas.mb_revise_los_datos_del_formulario, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 }
-                // A save started on leaving closes the editor once it has succeeded.
-                if (_sortir && _saved) BtSortir_Click(this, null);
+                // A save started on leaving closes the editor once it has succeeded, as Exit does.
+                if (_sortir && _saved)
+                {
+                    if (_numeroArticle > 0) Functions.TancarDocument(RadPaneGroup, "Article" + (_numeroArticle).ToString(), "Articles");
+                    else Functions.TancarDocument(RadPaneGroup, "Article", "Articles");
+                    this.Dispose();
+                }
                 _sortir = false;
             }
             else if (_arguments == "Loading Table")
