@@ -380,8 +380,9 @@ namespace TelleZo.Editors.Entitats
                             MessageBox.Show(idiomas.mb_entitat_13, idiomas.mb_revise_los_datos_del_formulario, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                         break;
                 }
-                // The host window is closed after the message, even when the save failed.
-                if (containerWindow != null)
+                // The host window is closed after the message only when the save succeeded, so a
+                // failed save leaves the form open to be corrected.
+                if (containerWindow != null && _saved)
                     containerWindow.Close();
             }
             else if (_arguments == "Editing")
