@@ -1623,6 +1623,7 @@ namespace Sys.CoreGestor.BLL.Articles
                         }
                         else _loaded = _dsArticles.ArticlesTarifes.Count > 0;
                     }
+                    else _loaded = false;
                 }
                 _filaArticle = _dsArticles.Articles[0];
             }

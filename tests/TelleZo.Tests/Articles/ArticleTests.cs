@@ -275,6 +275,9 @@ namespace TelleZo.Tests.Articles
             Assert.Equal(0.21m, calculat.PercentatgeIva);
             // No price for another colour group.
             Assert.Equal(0m, new CalculPreuArticle().getPreuArticle(id, venda.FilaTarifa.Id_Tarifa, 603, null, null, 5, null, null).PreuVenda);
+            Article sensePreu = new Article();
+            sensePreu.fillPreu(id, cost.FilaTarifa.Id_Tarifa, 603, null, 5, null, null);
+            Assert.False(sensePreu.Loaded);
         }
     }
 }
