@@ -1691,6 +1691,11 @@ namespace Sys.CoreGestor.BLL.Articles
                     _taArticlesProveidors.FillByTipusMaterial(dsAux.ArticlesProveidors, (int)TipusMaterial.Monobloc);
                     _dsArticles.Merge(dsAux.ArticlesProveidors);
 
+                    _taArticlesProveidorsTarifes.FillByTipusMaterial(dsAux.ArticlesProveidorsTarifes, (int)TipusMaterial.Registre);
+                    _dsArticles.Merge(dsAux.ArticlesProveidorsTarifes);
+                    _taArticlesProveidorsTarifes.FillByTipusMaterial(dsAux.ArticlesProveidorsTarifes, (int)TipusMaterial.Monobloc);
+                    _dsArticles.Merge(dsAux.ArticlesProveidorsTarifes);
+
                     _taArticleProveidorSerie.FillByTipusMaterial(dsAux.ArticleProveidorSerie, (int)TipusMaterial.Registre);
                     _dsArticles.Merge(dsAux.ArticleProveidorSerie);
                     _taArticleProveidorSerie.FillByTipusMaterial(dsAux.ArticleProveidorSerie, (int)TipusMaterial.Monobloc);

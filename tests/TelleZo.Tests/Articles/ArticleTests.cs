@@ -130,9 +130,11 @@ namespace TelleZo.Tests.Articles
             long id = NewArticle("ART-PROV", Article.TipoCalculo.Directe);
             Article gestor = new Article();
             gestor.fillArticle(id, true);
+            gestor.FilaArticle.Id_TipusMaterial = (short)Article.TipusMaterial.Registre;
             Assert.True(gestor.AddNewArticleProveidor(id, 501));
             DSFamiliesArticles.ArticlesProveidorsRow prov = gestor.DataSet.ArticlesProveidors[0];
             prov.PerDefecte = true;
+            Assert.True(gestor.AddNewArticleProveidorTarifa(prov.Id_ArticleProveidor));
             Assert.True(gestor.AddNewArticleProveidorSerie(prov.Id_ArticleProveidor));
             DSFamiliesArticles.ArticleProveidorSerieRow serie = gestor.DataSet.ArticleProveidorSerie[0];
             serie.Id_Serie = 7;
@@ -151,6 +153,10 @@ namespace TelleZo.Tests.Articles
             DSFamiliesArticles.ArticleProveidorSerieRow loadedSerie = loaded.GetArticleProveidorSerieRows().Single();
             Assert.Equal(7, loadedSerie.Id_Serie);
             Assert.Equal(2400m, loadedSerie.AmpleMaxim);
+            // Shutters (Registre) load with their suppliers' tariffs, as Monobloc does.
+            Article persianes = new Article();
+            persianes.fillArticlesByTipusMaterial((int)Article.TipusMaterial.Registre);
+            Assert.Contains(persianes.DataSet.ArticlesProveidorsTarifes, t => t.Id_ArticleProveidor == loaded.Id_ArticleProveidor);
 
             // Removing the supplier removes its series too.
             loaded.Delete();
