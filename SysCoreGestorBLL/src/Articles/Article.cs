@@ -1086,6 +1086,9 @@ namespace Sys.CoreGestor.BLL.Articles
                 case((short)TipusMaterial.Panel):
                     tipusMaterial = TipusMaterial.Panel;
                     break;
+                case((short)TipusMaterial.Mat):
+                    tipusMaterial = TipusMaterial.Mat;
+                    break;
             }
             return tipusMaterial;
         }

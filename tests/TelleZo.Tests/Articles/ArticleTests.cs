@@ -35,6 +35,8 @@ namespace TelleZo.Tests.Articles
             Article gestor = new Article();
             gestor.fillArticle(id, true);
             Assert.True(gestor.Loaded);
+            // The editor offers a Mat article the calculation types of Mat, metres among them.
+            Assert.Contains(gestor.getListTipusCalculs(Article.getCastTipusMaterial((short)Article.TipusMaterial.Mat)), t => t.Id_TipusCalcul == (int)Article.TipoCalculo.Metros);
             gestor.FilaArticle.Descripcio = "Ventana corredera";
             gestor.FilaArticle.Profunditat = 60m;
             gestor.FilaArticle.Imatge = "<Modelo><Hoja /></Modelo>";
