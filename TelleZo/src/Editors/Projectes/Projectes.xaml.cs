@@ -655,13 +655,15 @@ namespace TelleZo.Editors.Projectes
             if (System.Windows.MessageBox.Show(TelleZo.Resources.idiomas.idiomas.mb_projectes_5 + _gestorProjectes.FilaProjecte.Nom + "?" + Convert.ToChar(13) + Convert.ToChar(10) + TelleZo.Resources.idiomas.idiomas.mb_el_proceso_no_se_puede_revertir, TelleZo.Resources.idiomas.idiomas.mb_eliminacion_registro,
             MessageBoxButton.YesNo, MessageBoxImage.Exclamation) == MessageBoxResult.Yes)
             {
-                // Delete only marks the row; nothing is removed from storage until Save runs.
+                // Delete only marks the row; nothing is removed from storage until Save runs. The
+                // name is read first: a row still deleted after a failed save cannot be read.
+                string nom = _gestorProjectes.FilaProjecte.Nom;
                 _gestorProjectes.FilaProjecte.Delete();
                 eliminado = _gestorProjectes.Save();
                 if (eliminado)
                     Functions.TancarDocument(RadPaneGroup, "Projecte" + _idProjecte, "Projectes");
                 else
-                    System.Windows.MessageBox.Show(TelleZo.Resources.idiomas.idiomas.mb_projectes_6 + _gestorProjectes.FilaProjecte.Nom + TelleZo.Resources.idiomas.idiomas.mb_projectes_7,
+                    System.Windows.MessageBox.Show(TelleZo.Resources.idiomas.idiomas.mb_projectes_6 + nom + TelleZo.Resources.idiomas.idiomas.mb_projectes_7,
                         TelleZo.Resources.idiomas.idiomas.mb_eliminacion_cancelada, MessageBoxButton.OK, MessageBoxImage.Exclamation);
             }
         }
