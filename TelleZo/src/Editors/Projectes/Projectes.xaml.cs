@@ -710,8 +710,9 @@ namespace TelleZo.Editors.Projectes
         private void TxtDataFinal_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // The first selection raised by binding, before Loaded and with nothing removed, is
-            // ignored so opening the editor does not mark the row as changed.
-            if (_carregat || e.RemovedItems.Count > 0)
+            // ignored so opening the editor does not mark the row as changed. A cleared picker
+            // leaves the row as it was.
+            if ((_carregat || e.RemovedItems.Count > 0) && TxtDataFinal.SelectedValue.HasValue)
             {
                 _gestorProjectes.FilaProjecte.DataFin = TxtDataFinal.SelectedValue.Value;
             }
@@ -723,7 +724,7 @@ namespace TelleZo.Editors.Projectes
         /// <remarks></remarks>
         private void TxtDataInici_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (_carregat || e.RemovedItems.Count > 0)
+            if ((_carregat || e.RemovedItems.Count > 0) && TxtDataInici.SelectedValue.HasValue)
             {
                 _gestorProjectes.FilaProjecte.DataInici = TxtDataInici.SelectedValue.Value;
             }
