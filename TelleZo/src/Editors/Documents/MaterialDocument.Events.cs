@@ -487,7 +487,7 @@ namespace TelleZo.Editors.Documents
         private void BuscarPreu()
         {
             decimal alt, ample;
-            if (Decimal.TryParse(TxtAlt.Value.ToString(), out alt) && Decimal.TryParse(TxtAmple.Value.ToString(), out ample))
+            if (Decimal.TryParse(Convert.ToString(TxtAlt.Value), out alt) && Decimal.TryParse(Convert.ToString(TxtAmple.Value), out ample))
             {
                 if (TxtAlt.Value != null)
                 {
@@ -560,7 +560,7 @@ namespace TelleZo.Editors.Documents
         private void ComprovarMides()
         {
             decimal alt, ample;
-            if (Decimal.TryParse(TxtAlt.Value.ToString(), out alt) && Decimal.TryParse(TxtAmple.Value.ToString(), out ample))
+            if (Decimal.TryParse(Convert.ToString(TxtAlt.Value), out alt) && Decimal.TryParse(Convert.ToString(TxtAmple.Value), out ample))
             {
                 decimal newAlt = decimal.Parse(TxtAlt.Value.ToString());
                 decimal newAmple = decimal.Parse(TxtAmple.Value.ToString());
@@ -664,9 +664,9 @@ namespace TelleZo.Editors.Documents
             else
             {
                 // Whichever field fails to parse gets its warning icon, and the price is cleared.
-                if (!Decimal.TryParse(TxtAmple.Value.ToString(), out ample))
+                if (!Decimal.TryParse(Convert.ToString(TxtAmple.Value), out ample))
                     ImgExAmple.Visibility = Visibility.Visible;
-                if (!Decimal.TryParse(TxtAlt.Value.ToString(), out alt))
+                if (!Decimal.TryParse(Convert.ToString(TxtAlt.Value), out alt))
                     ImgExAlt.Visibility = Visibility.Visible;
 
                 TxtPreu.Value = zero;
