@@ -333,11 +333,11 @@ namespace TelleZo.Editors.Documents
                                 }
                             }
 
+                            // The colour line is added only when a colour is chosen, as in
+                            // ActualitzarDescripcio.
+                            if (_id_Color != null)
                             using (var gestor = new color())
                             {
-                                // _id_Color.Value throws InvalidOperationException when there is
-                                // no colour id, so a colour id must be set whenever _id_Serie is
-                                // set.
                                 gestor.fillColor(_id_Color.Value);
                                 if (!gestor.FilaColor.IsDescripcioNull())
                                 {
@@ -432,6 +432,7 @@ namespace TelleZo.Editors.Documents
                                 }
                             }
                         }
+                        if (_id_Color != null)
                         using (var gestor = new color())
                         {
                             gestor.fillColor(_id_Color.Value);
