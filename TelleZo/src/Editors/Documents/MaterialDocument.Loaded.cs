@@ -181,8 +181,9 @@ namespace TelleZo.Editors.Documents
 				}
 				
 				// The starting price and quantity are kept so later changes can be compared
-				// against them. Parsing goes through ToString, so a null Value throws here. The
+				// against them. An empty price becomes 0, as for a line without an article. The
 				// quantity is stored as a decimal (1.0000) and kept as its whole part.
+				if (TxtPreu.Value == null) TxtPreu.Value = 0;
 				originalPrice = double.Parse(TxtPreu.Value.ToString());
 				originalQuantity = (int)decimal.Parse(TxtQuantitat.Value.ToString());
 			}
