@@ -454,7 +454,7 @@ namespace TelleZo
             {
                 _id_ArticleComplex = _rowArticleComplex.Id_ArticleComplex;
                 _docArticlesIntern.Clear();
-                    if (gestorArticles.FilaArticle == null || gestorArticles.FilaArticle.Id_Article != _id_ArticleComplex)
+                    if (gestorArticles.FilaArticle == null || gestorArticles.FilaArticle.Id_Article != _rowArticleComplex.Id_Article)
                         gestorArticles.fillArticle(_rowArticleComplex.Id_Article, false);
                     _docArticlesIntern.Merge(gestorArticles.DataSet);
                     List<long> familiesFills = Familia.getListFamiliesFills(gestorArticles.FilaArticle.Id_Familia);
