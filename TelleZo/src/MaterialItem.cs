@@ -403,9 +403,9 @@ namespace TelleZo
             _id_Serie = id_Serie;
             _id_Color = id_Color;
             _dtoLinea = (double)dtoLinea;
-            // Only the raw image is stored here. ImageContainer stays null until the Imagen setter
-            // is used.
-            _imagen = imagen;
+            // The image goes through the Imagen setter, which also builds ImageContainer; the
+            // setter cannot take null, so without an image both stay null.
+            if (imagen != null) Imagen = imagen;
         }
 
         /// <summary>
