@@ -654,7 +654,7 @@ namespace TelleZo.Editors.Colors
         private void Rals7000()
         {
             ListRals.Items.Clear();
-            AfegirRal("RAL 7000", "RAL 7000\u00A0Gris ardilla", "#D6C794");
+            AfegirRal("RAL 7000", "RAL 7000\u00A0Gris ardilla", "#78858B");
             AfegirRal("RAL 7001", "RAL 7001\u00A0Gris plata", "#8794A6");
             AfegirRal("RAL 7002", "RAL 7002\u00A0Gris oliva", "#7A7561");
             AfegirRal("RAL 7003", "RAL 7003\u00A0Gris musgo", "#707061"); 
