@@ -91,6 +91,7 @@ namespace TelleZo
                         RadGridAcabat.DataContext = _acabatsItems;
                         RadGridAcabat.ItemsSource = _acabatsItems;
                         break;
+                    case (Int16)TipusMaterial.Panel:
                     case (Int16)TipusMaterial.Vidre:
                         item.ValueChanged += Line_ValueChanged;
                         item.ForceChangePrice += item_ForceChangePrice;
@@ -143,6 +144,7 @@ namespace TelleZo
                         RadGridTapajunts.ItemsSource = _tapajuntasItems;
                         break;
                     case (Int16) TipusMaterial.Persiana:
+                    case (Int16) TipusMaterial.Monobloc:
                     case (Int16) TipusMaterial.PersianaElectricaRadioControlada:
                         item.ValueChanged += Line_ValueChanged;
                         item.ForceChangePrice += item_ForceChangePrice;
@@ -263,6 +265,7 @@ namespace TelleZo
                         RadGridAcabat.DataContext = _acabatsItems;
                         RadGridAcabat.ItemsSource = _acabatsItems;
                         break;
+                    case (Int16)TipusMaterial.Panel:
                     case (Int16)TipusMaterial.Vidre:
                         if (_model != null) _model.HasVidre = true;
                         _cristalesItems.Add(item);
@@ -304,6 +307,7 @@ namespace TelleZo
                         RadGridTapajunts.ItemsSource = _tapajuntasItems;
                         break;
                     case (Int16)TipusMaterial.Persiana:
+                    case (Int16)TipusMaterial.Monobloc:
                     case (Int16)TipusMaterial.PersianaElectricaRadioControlada:
                         _persianasItems.Add(item);
                         RadGridPersiana.DataContext = _persianasItems;
