@@ -105,8 +105,8 @@ namespace TelleZo.Editors.Documents
 
 		private bool esborrarDescripcio()
 		{
-			// True only if the setting is on, the price is zero and a family is selected.
-			return (gestorEmpresa.FilaEmpresaConf.EsborrarDescripcio && double.Parse(this.TxtPreu.Value.ToString()) == 0 && this.selectorFamilia.SelectedId_Familia.HasValue);
+			// True only if the setting is on, the price is zero (or empty) and a family is selected.
+			return (gestorEmpresa.FilaEmpresaConf.EsborrarDescripcio && Convert.ToDouble(this.TxtPreu.Value) == 0 && this.selectorFamilia.SelectedId_Familia.HasValue);
 		}
 		#endregion Metodos Genericos
 		#endregion Metodos

@@ -40,8 +40,9 @@ namespace TelleZo.Editors.Documents
                 {
                     _lineaDocument["IvaPercentatge"] = preu.PercentatgeIva;
                     // The VAT amount comes from the unit price alone, without the quantity. A
-                    // price of 100 and a PercentatgeIva of 0.21 store 21.
-                    _lineaDocument["ImportIva"] = decimal.Parse(TxtPreu.Value.ToString()) * preu.PercentatgeIva;
+                    // price of 100 and a PercentatgeIva of 0.21 store 21. An empty price counts as 0,
+                    // as below.
+                    _lineaDocument["ImportIva"] = Convert.ToDecimal(TxtPreu.Value) * preu.PercentatgeIva;
                 }
 
                 if (TxtQuantitat.Value != null)
@@ -111,9 +112,10 @@ namespace TelleZo.Editors.Documents
                 // longer revert it.
                 _lineaDocument.EndEdit();
 
-                // _changedPrice compares against the price and quantity captured when the line was
-                // loaded, so the caller can tell whether totals need recalculating.
-                _changedPrice = originalPrice != double.Parse(TxtPreu.Value.ToString()) || originalQuantity != (int)decimal.Parse(TxtQuantitat.Value.ToString());
+                // _changedPrice compares the price and quantity just stored on the line with those
+                // captured when the line was loaded, so the caller can tell whether totals need
+                // recalculating.
+                _changedPrice = originalPrice != Convert.ToDouble(_lineaDocument["ImportUnitari"]) || originalQuantity != Convert.ToDecimal(_lineaDocument["Quantitat"]);
 
                 // The caller reads _goodClosed to tell Accept from any other way of closing.
                 _goodClosed = true;
@@ -404,7 +406,7 @@ namespace TelleZo.Editors.Documents
             {
                 _lineaDocument["ImportLinia"] = decimal.Parse(TxtPreu.Value.ToString()) * decimal.Parse(TxtQuantitat.Value.ToString());
 
-                _changedPrice = originalPrice != double.Parse(TxtPreu.Value.ToString()) || originalQuantity != (int)decimal.Parse(TxtQuantitat.Value.ToString());
+                _changedPrice = originalPrice != double.Parse(TxtPreu.Value.ToString()) || originalQuantity != decimal.Parse(TxtQuantitat.Value.ToString());
 
                 if (!esborrarDescripcio())
                 {

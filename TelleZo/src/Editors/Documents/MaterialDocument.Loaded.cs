@@ -181,11 +181,10 @@ namespace TelleZo.Editors.Documents
 				}
 				
 				// The starting price and quantity are kept so later changes can be compared
-				// against them. An empty price becomes 0, as for a line without an article. The
-				// quantity is stored as a decimal (1.0000) and kept as its whole part.
+				// against them. An empty price becomes 0, as for a line without an article.
 				if (TxtPreu.Value == null) TxtPreu.Value = 0;
 				originalPrice = double.Parse(TxtPreu.Value.ToString());
-				originalQuantity = (int)decimal.Parse(TxtQuantitat.Value.ToString());
+				originalQuantity = decimal.Parse(TxtQuantitat.Value.ToString());
 			}
 			else
 			{

@@ -75,7 +75,7 @@ namespace TelleZo.Editors.Documents
         bool _goodClosed = false;
         bool _changedPrice = false;
         double originalPrice = 0;
-        int originalQuantity = 0;
+        decimal originalQuantity = 0;
 
         TelleZo.Desing.Modelo _model = new TelleZo.Desing.Modelo();
         XmlNode _xmlModel = null;
