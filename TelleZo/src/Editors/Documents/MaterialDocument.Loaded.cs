@@ -180,11 +180,8 @@ namespace TelleZo.Editors.Documents
 
 				}
 				
-				// The starting price and quantity are kept so later changes can be compared
-				// against them. An empty price becomes 0, as for a line without an article.
+				// An empty price becomes 0, as for a line without an article.
 				if (TxtPreu.Value == null) TxtPreu.Value = 0;
-				originalPrice = double.Parse(TxtPreu.Value.ToString());
-				originalQuantity = decimal.Parse(TxtQuantitat.Value.ToString());
 			}
 			else
 			{
@@ -200,6 +197,11 @@ namespace TelleZo.Editors.Documents
 				// ReBindingControl gets false here and true in the article branch.
 				selectorFamilia.ReBindingControl(false);
 			}
+
+			// The starting price and quantity, with or without an article, are kept so later
+			// changes can be compared against them.
+			originalPrice = double.Parse(TxtPreu.Value.ToString());
+			originalQuantity = decimal.Parse(TxtQuantitat.Value.ToString());
 
 			// Runs after both branches, so the model document loads with the selectors already
 			// bound.
