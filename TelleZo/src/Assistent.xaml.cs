@@ -279,7 +279,7 @@ namespace TelleZo
                         {
                             // The SAI image is read the same way as for document lines, and a
                             // parse failure leaves the previous image.
-                            gestorArticle.fillArticleSensePreuInfo(row.Id_Article, false);
+                            gestorArticle.fillArticleSensePreuInfoAmbImatge(row.Id_Article, false);
                             if (gestorArticle.FilaArticle != null && !gestorArticle.FilaArticle.IsImatgeNull())
                             {
                                 try
